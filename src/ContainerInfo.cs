@@ -1,6 +1,4 @@
 using System;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 
 [Serializable()]
 public class ContainerInfo

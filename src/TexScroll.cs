@@ -88,6 +88,6 @@ public class TexScroll : MonoBehaviour
                 materials[i].SetTextureOffset(prop, newOffset);
             }
         }
-        else if (materials[this.material_ID].HasProperty(prop)) materials[this.material_ID].SetTextureOffset(prop, new Vector2(offsetX, offsetY));
+        else if (materials[this.material_ID].HasProperty(prop)) materials[this.material_ID].SetTextureOffset(prop, materials[this.material_ID].GetTextureOffset(prop) + new Vector2(offsetX, offsetY));
     }
 }

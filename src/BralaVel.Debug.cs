@@ -1,0 +1,9 @@
+namespace BralaVel
+{
+	/// <summary>The project's logging wrapper: passes each message to Unity's log.</summary>
+	public static class Debug
+	{
+		public static void Log(object message) { UnityEngine.Debug.Log(message); }
+		public static void LogError(object message) { UnityEngine.Debug.LogError(message); }
+	}
+}

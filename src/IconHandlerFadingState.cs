@@ -1,0 +1,6 @@
+public enum IconHandlerFadingState
+{
+	None,
+	FadingIn,
+	FadingOut
+}
