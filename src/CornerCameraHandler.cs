@@ -113,6 +113,7 @@ public class CornerCameraHandler : MonoBehaviour
             // Reset on play so any serialized values in these hidden fields are overridden.
             fadingSpeed                 = 4;
             MAX_ALPHA                   = 0.5f;
+            defaultScreenRatio          = fixScreenSize.x / fixScreenSize.y;
         }
         else
         {

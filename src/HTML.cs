@@ -378,7 +378,7 @@ public class kHTML : kAsset
 	}
 	
 	#region UnityScript main function (will be converted)
-	public override void Main ()
+	public virtual void Main ()
 	{
 
 	}

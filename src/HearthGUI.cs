@@ -46,7 +46,7 @@ public class HearthGUI : kWindow
 	/// Switches to the clip only if it is not already current, so a repeat click does not restart a
 	/// playing animation.
 	/// </summary>
-	public override void  DoAction(int index)
+	public virtual void  DoAction(int index)
 	{
 		if (anim.clip != clips[index]) {
 			anim.clip = clips[index];
@@ -66,7 +66,7 @@ public class HearthGUI : kWindow
 	/// press is then latched in lastStates, and all other buttons are cleared so one clip stays
 	/// active.
 	/// </summary>
-	public override void  UpdateAnim()
+	public virtual void  UpdateAnim()
 	{
 		int i;
 		int j;
@@ -95,7 +95,7 @@ public class HearthGUI : kWindow
 		}
 	}
 	
-	public override void  UpdateAutoAnim()
+	public virtual void  UpdateAutoAnim()
 	{
 		int i;
 		

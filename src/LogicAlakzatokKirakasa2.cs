@@ -285,7 +285,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		DoBeforeStart();
 	}
 
-	public override void InitCubeArrays()
+	public virtual void InitCubeArrays()
 	{
 		CUBE_1[0, 0, 0] = string.Empty;
 		CUBE_1[0, 0, 1] = string.Empty;
@@ -856,7 +856,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		CUBE_21[2, 2, 2] = string.Empty;
 	}
 
-	public override void CreateReferences()
+	public virtual void CreateReferences()
 	{
 		int num = default(int);
 		// Each CubeHandlerAlakzatokKirakasa in the scene becomes one entry in cubes, keyed by its
@@ -898,7 +898,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		floor = GameObject.Find(RuntimeServices.Coerce(RuntimeServices.Coerce(PARENT_ROOT, typeof(string)) + "/", typeof(string)) + OBJECT_FLOOR);
 	}
 
-	public override void ResetCubes()
+	public virtual void ResetCubes()
 	{
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(cubes.Keys);
 		while (enumerator.MoveNext())
@@ -916,7 +916,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		}
 	}
 
-	public override void ResetPositions()
+	public virtual void ResetPositions()
 	{
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(positions.Keys);
 		while (enumerator.MoveNext())
@@ -928,7 +928,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		}
 	}
 
-	public override void ResetWindow()
+	public virtual void ResetWindow()
 	{
 		if ((bool)windowFeladat)
 		{
@@ -942,7 +942,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		}
 	}
 
-	public override void ResetButton()
+	public virtual void ResetButton()
 	{
 		buttonNextVisible = false;
 		buttonNextMouseDown = false;
@@ -950,7 +950,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		autoContinue = true;
 	}
 
-	public override void ResetSymbol()
+	public virtual void ResetSymbol()
 	{
 		if ((bool)rightSymbol)
 		{
@@ -963,11 +963,11 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		IsRightSymbolAnimating = false;
 	}
 
-	public override void ResetSounds()
+	public virtual void ResetSounds()
 	{
 	}
 
-	public override void SetCubesOcclusion(bool occlusion)
+	public virtual void SetCubesOcclusion(bool occlusion)
 	{
 		GameObject gameObject = default(GameObject);
 		CubeHandlerAlakzatokKirakasa cubeHandlerAlakzatokKirakasa = default(CubeHandlerAlakzatokKirakasa);
@@ -985,7 +985,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		}
 	}
 
-	public override void SetCubesVisible(bool visible, bool unbuiltOnly)
+	public virtual void SetCubesVisible(bool visible, bool unbuiltOnly)
 	{
 		GameObject gameObject = default(GameObject);
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(cubes.Keys);
@@ -1004,7 +1004,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		}
 	}
 
-	public override void SetPositionsOcclusion(bool occlusion)
+	public virtual void SetPositionsOcclusion(bool occlusion)
 	{
 		GameObject gameObject = default(GameObject);
 		PositionHandlerAlakzatokKirakasa positionHandlerAlakzatokKirakasa = default(PositionHandlerAlakzatokKirakasa);
@@ -1022,7 +1022,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		}
 	}
 
-	public override void SetFloorOcclusion(bool occlusion)
+	public virtual void SetFloorOcclusion(bool occlusion)
 	{
 		if ((bool)floor)
 		{
@@ -1038,7 +1038,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	/// Clears the given array in place to string.Empty. The newly created array is thrown away at
 	/// once, so the caller's array is the one changed.
 	/// </summary>
-	public override void InitArray(string[,,] array)
+	public virtual void InitArray(string[,,] array)
 	{
 		string[,,] array2 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
 		array2 = array;
@@ -1058,7 +1058,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	/// Copies every cell after clearing the destination. If source and destination are the same
 	/// array, the clear empties it before it is read.
 	/// </summary>
-	public override void CopyArray(string[,,] source, string[,,] destination)
+	public virtual void CopyArray(string[,,] source, string[,,] destination)
 	{
 		string[,,] source2 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
 		string[,,] destination2 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
@@ -1077,7 +1077,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		}
 	}
 
-	public override void RotateArray90(string[,,] source, string[,,] destination)
+	public virtual void RotateArray90(string[,,] source, string[,,] destination)
 	{
 		string[,,] source2 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
 		string[,,] destination2 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
@@ -1105,7 +1105,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	/// Compares the two grids cell by cell with string equality. An empty cell must be string.Empty
 	/// in both grids, so a null in one and string.Empty in the other counts as a mismatch.
 	/// </summary>
-	public override bool ArrayEquals(string[,,] array1, string[,,] array2)
+	public virtual bool ArrayEquals(string[,,] array1, string[,,] array2)
 	{
 		string[,,] array3 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
 		string[,,] array4 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
@@ -1138,7 +1138,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	/// array6 and array7 hold 90, 180 and 270 degrees. The first match stops the later rotations.
 	/// The tower axis k is never rotated, so flipped or tilted builds never match.
 	/// </summary>
-	public override bool ArrayEqualsWithRotate(string[,,] array1, string[,,] array2)
+	public virtual bool ArrayEqualsWithRotate(string[,,] array1, string[,,] array2)
 	{
 		string[,,] array3 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
 		string[,,] array4 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
@@ -1172,7 +1172,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	/// on the same index, so fewer than count swaps may happen and some orders are more likely than
 	/// others.
 	/// </summary>
-	public override void BlendArray(int[] array, int count)
+	public virtual void BlendArray(int[] array, int count)
 	{
 		object obj = null;
 		for (int i = 0; i < count; i++)
@@ -1192,7 +1192,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	/// Picks which target grid a question uses. Only 1 to 21 match a grid. Any other value sets
 	/// tempArray to null, which is how DoBeforeStart clears it with -1.
 	/// </summary>
-	public override void SetTempArray(int num)
+	public virtual void SetTempArray(int num)
 	{
 		switch (num)
 		{
@@ -1265,7 +1265,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		}
 	}
 
-	public override bool IsCube(GameObject _object)
+	public virtual bool IsCube(GameObject _object)
 	{
 		bool result = false;
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(cubes.Keys);
@@ -1282,7 +1282,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		return result;
 	}
 
-	public override bool IsPosition(GameObject _object)
+	public virtual bool IsPosition(GameObject _object)
 	{
 		bool result = false;
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(positions.Keys);
@@ -1299,7 +1299,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		return result;
 	}
 
-	public override bool FirstOnPosition(GameObject cube)
+	public virtual bool FirstOnPosition(GameObject cube)
 	{
 		// A cube that is not built keeps the index from ResetIndex, so the meaning of this result
 		// for such a cube depends on what ResetIndex sets.
@@ -1310,7 +1310,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	/// The top layer, z == 2, can never have a cube above it. Otherwise this looks for any cube in
 	/// the same x, y column with a higher z.
 	/// </summary>
-	public override bool HasCubeOnTop(GameObject cube)
+	public virtual bool HasCubeOnTop(GameObject cube)
 	{
 		bool result = false;
 		if ((cubes[cube] as CubeLogicAlakzatokKirakasa).index.z == 2)
@@ -1335,7 +1335,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		return result;
 	}
 
-	public override GameObject GetPositionOfCube(GameObject cube)
+	public virtual GameObject GetPositionOfCube(GameObject cube)
 	{
 		GameObject result = null;
 		GameObject gameObject = default(GameObject);
@@ -1356,7 +1356,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		return result;
 	}
 
-	public override GameObject GetPositionByIndex(IndexLogicAlakzatokKirakasa index)
+	public virtual GameObject GetPositionByIndex(IndexLogicAlakzatokKirakasa index)
 	{
 		return GetPositionByIndex(index.x, index.y, index.z);
 	}
@@ -1364,7 +1364,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	/// <summary>
 	/// Matches only on x and y, because every position is on the floor. The z argument is ignored.
 	/// </summary>
-	public override GameObject GetPositionByIndex(int x, int y, int z)
+	public virtual GameObject GetPositionByIndex(int x, int y, int z)
 	{
 		GameObject result = null;
 		GameObject gameObject = default(GameObject);
@@ -1383,7 +1383,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		return result;
 	}
 
-	public override void Deselect(GameObject cube)
+	public virtual void Deselect(GameObject cube)
 	{
 		// Only the selected cube is recoloured. Other cubes are left as they are.
 		if (cube == selected)
@@ -1393,7 +1393,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		}
 	}
 
-	public override void Select(GameObject cube)
+	public virtual void Select(GameObject cube)
 	{
 		if ((bool)selected)
 		{
@@ -1410,7 +1410,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	/// its old cell is cleared first, and its position is freed when it stood on the floor. Then it
 	/// takes its new index, and the grid, transform and completion check are updated.
 	/// </summary>
-	public override void AddTo(GameObject cube, GameObject whereTo)
+	public virtual void AddTo(GameObject cube, GameObject whereTo)
 	{
 		GameObject gameObject = null;
 		IndexLogicAlakzatokKirakasa indexLogicAlakzatokKirakasa = null;
@@ -1494,7 +1494,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	/// layer, and its cell is cleared. This must happen before ResetIndex, which would otherwise
 	/// lose the cell to clear. Any cubes stacked on top keep their cells.
 	/// </summary>
-	public override void Remove(GameObject cube)
+	public virtual void Remove(GameObject cube)
 	{
 		cube.transform.position = (cubes[cube] as CubeLogicAlakzatokKirakasa).origPosition;
 		GameObject gameObject;
@@ -1531,7 +1531,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	/// matching cube or position object are left out of the scene, though they are still marked in
 	/// gameArray.
 	/// </summary>
-	public override void BuildFromArray(string[,,] source)
+	public virtual void BuildFromArray(string[,,] source)
 	{
 		string[,,] source2 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
 		source2 = source;
@@ -1636,7 +1636,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	/// is the value the CUBE_n grids hold. A name with no "_" gives LastIndexOf -1, and Remove then
 	/// throws.
 	/// </summary>
-	public override string RemoveNumFromName(string objectName)
+	public virtual string RemoveNumFromName(string objectName)
 	{
 		int num = objectName.LastIndexOf("_");
 		return objectName.Remove(num, objectName.Length - num);
@@ -1680,7 +1680,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	/// Puts everything into a neutral state with no target, occlusion off, all cubes visible and
 	/// the window hidden.
 	/// </summary>
-	public override void DoBeforeStart()
+	public virtual void DoBeforeStart()
 	{
 		StopAllCoroutines();
 		InitArray(gameArray);
@@ -1695,7 +1695,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		ResetWindow();
 	}
 
-	public override void DoStartGame()
+	public virtual void DoStartGame()
 	{
 		StopAllCoroutines();
 		ResetWindow();
@@ -1718,7 +1718,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	/// image_ followed by the puzzle number, and turns occlusion on. The texts are only set when
 	/// the language data is loaded.
 	/// </summary>
-	public override void DoShowCurrentQuestion()
+	public virtual void DoShowCurrentQuestion()
 	{
 		StopAllCoroutines();
 		InitArray(gameArray);
@@ -1757,7 +1757,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		SetFloorOcclusion(true);
 	}
 
-	public override void DoResetCurrentQuestion()
+	public virtual void DoResetCurrentQuestion()
 	{
 		DoShowCurrentQuestion();
 	}
@@ -1766,7 +1766,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	/// Shows the solution built from the target grid and hides the cubes that are not used. It does
 	/// nothing before a question is set, while tempArray is null.
 	/// </summary>
-	public override void DoShowCurrentSolution()
+	public virtual void DoShowCurrentSolution()
 	{
 		if (RuntimeServices.ToBool(tempArray))
 		{
@@ -1793,7 +1793,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	/// over to DoWhatNext. This reads the language data without the null check used in
 	/// DoShowCurrentQuestion.
 	/// </summary>
-	public override void DoCurrentQuestionDone()
+	public virtual void DoCurrentQuestionDone()
 	{
 		SetCubesOcclusion(false);
 		SetPositionsOcclusion(false);
@@ -1816,13 +1816,13 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		cheerSound.Play();
 	}
 
-	public override void DoNextQuestion()
+	public virtual void DoNextQuestion()
 	{
 		current++;
 		DoShowCurrentQuestion();
 	}
 
-	public override void DoAnimateSymbol()
+	public virtual void DoAnimateSymbol()
 	{
 		if ((bool)rightSymbol)
 		{
@@ -1832,13 +1832,13 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		}
 	}
 
-	public override void DoStopSymbolAnimation()
+	public virtual void DoStopSymbolAnimation()
 	{
 		IsRightSymbolAnimating = false;
 		StartCoroutine("DoFadeSymbol");
 	}
 
-	public override void DoFadeSymbol()
+	public virtual void DoFadeSymbol()
 	{
 		DoWhatNext();
 	}
@@ -1863,11 +1863,11 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		}
 	}
 
-	public override void DoEndGame()
+	public virtual void DoEndGame()
 	{
 	}
 
-	public override void OnGUI()
+	public virtual void OnGUI()
 	{
 		if (!buttonNextVisible)
 		{
@@ -1904,7 +1904,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		}
 	}
 
-	public override void OnReady()
+	public virtual void OnReady()
 	{
 		LoadButtonTextures();
 	}
@@ -1915,7 +1915,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		LoadButtonTextures();
 	}
 
-	protected override void LoadButtonTextures()
+	protected virtual void LoadButtonTextures()
 	{
 		SkinStruct skinStruct = kSkinManager.skin;
 		string text = RuntimeServices.Coerce(skinStruct.prefix, typeof(string)) + kConstants.BUTTON_TEXTURE_NEXT;
@@ -1928,7 +1928,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	/// Finds a texture in images by its exact name. The result is null when none match, including
 	/// when the array is empty.
 	/// </summary>
-	public override Texture2D LoadResourceImage(string resourceName)
+	public virtual Texture2D LoadResourceImage(string resourceName)
 	{
 		int num = default(int);
 		for (num = 0; num < images.Length; num++)

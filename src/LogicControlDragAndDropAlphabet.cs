@@ -163,7 +163,7 @@ public class LogicControlDragAndDropAlphabet : LogicDragAndDrop
 	}
 
 	// This method checks if the click is in array
-	public override bool IsClickInArray(DragAndDropClick click, DragAndDropClick[] array)
+	public virtual bool IsClickInArray(DragAndDropClick click, DragAndDropClick[] array)
     {
         for (int i = 0; i < array.Length; i += 1)
         {
@@ -176,7 +176,7 @@ public class LogicControlDragAndDropAlphabet : LogicDragAndDrop
 	}
 
 	// This method checks if the integer is in array
-	public override bool IsIntInArray(int[] array, int index)
+	public virtual bool IsIntInArray(int[] array, int index)
     {
         for (int i = 0; i < array.Length; i += 1)
         {
@@ -262,10 +262,10 @@ public class LogicControlDragAndDropAlphabet : LogicDragAndDrop
                                                                                                 );
                 itemIndex += 1;
                 // Once the current area has its slice, the collected items are handed over and
-                // filling moves to the next area. Items left after the last full slice are not
-                // added to any area, and a zero slice still receives one item because the check
-                // follows the increment.
-                if (itemIndex >= boundSlicesCount[remainingBoundCount])
+                // filling moves to the next area; the last area takes every item left over from
+                // the rounding. A zero slice still receives one item because the check follows
+                // the increment.
+                if (itemIndex >= boundSlicesCount[remainingBoundCount] && remainingBoundCount < settings.bounds.Length - 1)
                 {
                     settings.bounds[remainingBoundCount].AddItems(remainingBoundItems);
                     remainingBoundItems = new DragAndDropClick[0];
@@ -274,6 +274,8 @@ public class LogicControlDragAndDropAlphabet : LogicDragAndDrop
                 }
             }
         }
+        if (remainingBoundItems.Length > 0)
+            settings.bounds[remainingBoundCount].AddItems(remainingBoundItems);
 
         for (i = 0; i < randomItems.Length; i += 1)
         {
@@ -401,7 +403,7 @@ public class LogicControlDragAndDropAlphabet : LogicDragAndDrop
         DoShowQuestion();
     }
 
-    public override void PlayAudio(GameObject characterSound)
+    public virtual void PlayAudio(GameObject characterSound)
     {
         characterSound.GetComponent<AudioSource>().Play();
     }

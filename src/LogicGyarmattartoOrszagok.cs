@@ -69,7 +69,7 @@ public class LogicGyarmattartoOrszagok : LogicQuiz {
 		base.Start();
 	}
 			
-	public override IEnumerator LoadXML() {
+	public virtual IEnumerator LoadXML() {
 		int i;
 		// Waits in half-second steps until the lesson node is set, so the lookup never runs
 		// against missing data.
@@ -113,7 +113,7 @@ public class LogicGyarmattartoOrszagok : LogicQuiz {
 	/// <summary>
 	/// Matches by object name, so the first child with a duplicate name wins.
 	/// </summary>
-	public override Collider GetCollider(string objName) {
+	public virtual Collider GetCollider(string objName) {
 		int i;
 		for(i = 0; i < allColliders.Length; i++)
 			if(allColliders[i].name == objName)
@@ -178,7 +178,7 @@ public class LogicGyarmattartoOrszagok : LogicQuiz {
 		commonClickHandler.Reset();
 	}
 	
-	public override void UpdateAlpha() {
+	public virtual void UpdateAlpha() {
 		int i;
 		for(i = 0; i < clickRenderers.Length; i++) if(clickRenderers[i]) {
 			tempColor = clickRenderers[i].material.color;
@@ -194,12 +194,12 @@ public class LogicGyarmattartoOrszagok : LogicQuiz {
 		}
 	}
 	
-	public override void resetSelectedId() {
+	public virtual void resetSelectedId() {
 		selectedId = -1;
 		UpdateAlpha();
 	}
 	
-	public override void SwitchContent() {
+	public virtual void SwitchContent() {
 		// An open window is never refilled in place; it is hidden first and reopened from Update,
 		// so each window shows one content index.
 		if(xmlDataConverter && windowInfo) {		
@@ -217,7 +217,7 @@ public class LogicGyarmattartoOrszagok : LogicQuiz {
 		}
 	}
 	
-	public override int GetInfoId(Collider c) {
+	public virtual int GetInfoId(Collider c) {
 		int i;
 		for(i = 0; i < clicks.Length; i++)
 			if(clicks[i] == c) return i;

@@ -50,7 +50,7 @@ public class LogicInfo : Logic {
 		base.DoStartCurrentQuestion();
 	}
 	
-	public override void ResetColliders() {
+	public virtual void ResetColliders() {
 		int i;
 		for(i = 0; i < data.Length; i++) {			
 			data[i].selected = false;
@@ -86,7 +86,7 @@ public class LogicInfo : Logic {
 		}
 	}
 	
-	public override void OnColliderClick(object[] _params) {
+	public virtual void OnColliderClick(object[] _params) {
 		int i;
 		int index = -1;
 		if(_params != null && _params.Length > 0)
@@ -113,7 +113,7 @@ public class LogicInfo : Logic {
 		}
 	}
 	
-	public override void OnColliderEnter(object[] _params) {
+	public virtual void OnColliderEnter(object[] _params) {
 		int index = -1;
 		if(_params != null && _params.Length > 0)
 			index = System.Convert.ToInt32(_params[0]);
@@ -124,7 +124,7 @@ public class LogicInfo : Logic {
 		}
 	}
 	
-	public override void OnColliderExit(object[] _params) {		
+	public virtual void OnColliderExit(object[] _params) {		
 		int index = -1;
 		if(_params != null && _params.Length > 0)
 			index = System.Convert.ToInt32(_params[0]);
@@ -137,7 +137,7 @@ public class LogicInfo : Logic {
 		}
 	}
 	
-	public override void OnWindowHide(object[] _params) {
+	public virtual void OnWindowHide(object[] _params) {
 		kCustomWindow w = (kCustomWindow) _params[0];
 		if(w == windowData) {
 			// Closing this window clears the selection and sets every object blinking again.

@@ -99,12 +99,12 @@ public class LogicQuizClickMennyiAzIdo : LogicQuizClick
 		}
 	}
 
-	public override void DoEnterLogicByDifficulty()
+	public virtual void DoEnterLogicByDifficulty()
 	{
 		DoEnterLogicByDifficulty(true);
 	}
 
-	public override void DoEnterLogicByDifficulty(bool needReset)
+	public virtual void DoEnterLogicByDifficulty(bool needReset)
 	{
 		// Calls the base DoEnterLogic directly, because this class's override would show the
 		// difficulty window again.
@@ -121,13 +121,13 @@ public class LogicQuizClickMennyiAzIdo : LogicQuizClick
 		}
 	}
 
-	public override void SetDifficulty(object[] _params)
+	public virtual void SetDifficulty(object[] _params)
 	{
 		difficulty = Convert.ToInt32(_params[0]);
 		DoEnterLogicByDifficulty();
 	}
 
-	public override void SetDifficulty(int[] _params)
+	public virtual void SetDifficulty(int[] _params)
 	{
 		difficulty = _params[0];
 		DoEnterLogicByDifficulty();

@@ -77,7 +77,7 @@ public class LogicQuizClickTortTopoCsatakNemetorszagKozigazgatas : LogicQuizClic
         this.SetExcludedCollidersEnabled(false);
     }
 
-    public override void SetExcludedCollidersEnabled(bool state)
+    public virtual void SetExcludedCollidersEnabled(bool state)
     {
         int index = 0;
         index = 0;
@@ -99,7 +99,7 @@ public class LogicQuizClickTortTopoCsatakNemetorszagKozigazgatas : LogicQuizClic
     /// Selects the click object whose main object matches the first parameter; if nothing matches,
     /// infoId is left unchanged.
     /// </summary>
-    public override void SwitchContent(object[] _params)
+    public virtual void SwitchContent(object[] _params)
     {
         int index = 0;
         GameObject target = null;

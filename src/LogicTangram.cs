@@ -62,13 +62,13 @@ public partial class LogicTangram : LogicQuiz
     }
 
     
-	public override void ResetTable()
+	public virtual void ResetTable()
 	{
         if (stageEditor) stageEditor.ResetTable();
         receiveClicks = true;
 	}
 
-	public override void SendCombinationExample(object[] @params)
+	public virtual void SendCombinationExample(object[] @params)
 	{
         string id = System.Convert.ToString(@params[0]);
         Texture2D currentImage = @params[1] as Texture2D;
@@ -86,7 +86,7 @@ public partial class LogicTangram : LogicQuiz
     /// receiveClicks is cleared before the one second wait so further clicks during the wait cannot
     /// call DoRight a second time.
     /// </summary>
-    public override IEnumerator SetCurrentCombination(object[] @params)
+    public virtual IEnumerator SetCurrentCombination(object[] @params)
     {
         if (isActive && receiveClicks)
         {
@@ -105,7 +105,7 @@ public partial class LogicTangram : LogicQuiz
 	/// The goal is always the last entry in combinationData, the one most recently added by
 	/// AddCombinationData; an empty array would throw here, so callers check its length first.
 	/// </summary>
-	public override bool CombinationIsValid(string currentCombination) {
+	public virtual bool CombinationIsValid(string currentCombination) {
 		bool retVal = false;
         string goalCombination = combinationData[combinationData.Length - 1].name;
         
@@ -143,7 +143,7 @@ public partial class LogicTangram : LogicQuiz
 	/// gets a mirrored value, for example "120000000" becomes "004000000", because cell 1 moves to
 	/// 3 and value 2 becomes 4.
 	/// </summary>
-	public override string QuadMirror(string combination) 
+	public virtual string QuadMirror(string combination) 
 	{
 		string[] quadMirror = new string[combination.Length];
 		
@@ -174,7 +174,7 @@ public partial class LogicTangram : LogicQuiz
 	/// Triangle rotations 2 and 4 swap under the quad mirror, while 1, 3 and the square 5 stay as
 	/// they are; any other character becomes an empty cell "0".
 	/// </summary>
-	public override string GetQuadMirrorValue(string combination, int i)
+	public virtual string GetQuadMirrorValue(string combination, int i)
 	{
         if(combination[i] == "1"[0])
             return "1";
@@ -194,7 +194,7 @@ public partial class LogicTangram : LogicQuiz
     /// Swaps the cell pairs 1 and 3, 2 and 6, 5 and 7; every other index maps to itself. For a
     /// nine-cell string this is a reflection across the diagonal through cells 0, 4 and 8.
     /// </summary>
-    public override int GetQuadMirrorIndex(int index)
+    public virtual int GetQuadMirrorIndex(int index)
     {
         if(index == 1)
             index = 3;
@@ -216,7 +216,7 @@ public partial class LogicTangram : LogicQuiz
     /// For the double mirror the pairs 1 and 4 swap, and so do 2 and 3; 5 is kept and anything else
     /// becomes "0".
     /// </summary>
-    public override string GetDoubleMirrorValue(string combination, int i)
+    public virtual string GetDoubleMirrorValue(string combination, int i)
     {
         if(combination[i] == "5"[0])
             return "5";
@@ -236,7 +236,7 @@ public partial class LogicTangram : LogicQuiz
     /// Swaps the cell pairs 0 and 6, 1 and 7, 2 and 8, exchanging the first three cells with the
     /// last three while 3, 4 and 5 stay where they are.
     /// </summary>
-    public override int GetDoubleMirrorIndex(int index)
+    public virtual int GetDoubleMirrorIndex(int index)
 	{
         if(index == 0)
             index = 6;
@@ -258,11 +258,11 @@ public partial class LogicTangram : LogicQuiz
 		base.Update();
 	}
 	
-	public override void GetReferences() {
+	public virtual void GetReferences() {
 		stageEditor = (TangramStageEditor)GameObject.FindObjectOfType(typeof(TangramStageEditor));
 	}
 	
-	public override void AddCombinationData(string id) {
+	public virtual void AddCombinationData(string id) {
         LogicTangramCombinationData newData = new LogicTangramCombinationData();
         newData.name = id;
         // Appends the new entry, and this becomes the goal that CombinationIsValid reads from the
@@ -361,7 +361,7 @@ public partial class LogicTangram : LogicQuiz
 		if(isActive && windowQuiz && windowQuiz.enabled) DoShowQuestion();
 	}
 	
-	public override string GetRandomCombination() {
+	public virtual string GetRandomCombination() {
 		// The seed string contains "000", so the loop runs at least once. A new nine-digit string
 		// with values 0 to 5 is drawn until it has no run of three empty cells; after 100 tries
 		// the last string is returned even if it still contains one.
@@ -381,7 +381,7 @@ public partial class LogicTangram : LogicQuiz
         return randomiCombination;
     }
 
-    public override void Main()
+    public virtual void Main()
     {
 
     }

@@ -77,7 +77,7 @@ public class LogicUrgevar : Logic {
 	/// Drives one frame of the game: time limit, critter animation phases, click hits, difficulty
 	/// blending and spawning, in that order.
 	/// </summary>
-	public override void UpdateGame() {
+	public virtual void UpdateGame() {
 		settings.gameTime = Time.time - startTime;
 		
 		// Shows the remaining seconds, rounded; it turns negative once gameTime passes gameLength.
@@ -315,7 +315,7 @@ public class LogicUrgevar : Logic {
 		if(critterText) critterText.SetText((catchedCritterCount + 0.001f)/(missedCritterCount + 0.001f) + "");
 	}
 	
-	public override void DoEndGame() {
+	public virtual void DoEndGame() {
 		if(windowQuiz) windowQuiz.Hide();
 		if(windowEvaluate) {
 			windowEvaluate.Show();
@@ -337,7 +337,7 @@ public class LogicUrgevar : Logic {
 		if(windowEvaluate) windowEvaluate.Hide();
 	}
 	
-	public override void ResetWindowQuiz() {
+	public virtual void ResetWindowQuiz() {
 	}
 	
 	/// <summary>
@@ -382,5 +382,5 @@ public class LogicUrgevar : Logic {
 		}
 	}
 
-	public override void Main() {}
+	public virtual void Main() {}
 }

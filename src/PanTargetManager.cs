@@ -1,4 +1,4 @@
-using System.Collections;using System.Collections.Generic;using Boo.Lang.Runtime;using UnityEngine;using Debug=UnityEngine.Debug;using UnityScript.Lang;using UP=UnityEngine.Playables;using UI=UnityEngine.UI;using LitJson;
+using System.Collections;using System.Collections.Generic;using Boo.Lang.Runtime;using UnityEngine;using Debug=UnityEngine.Debug;using UnityScript.Lang;using UI=UnityEngine.UI;using LitJson;
 [System.Serializable]
 [UnityEngine.ExecuteInEditMode]
 public class PanTargetManager : UnityEngine.MonoBehaviour {

@@ -71,7 +71,7 @@ protected override void Content (bool isRTL, Event @event) {
 	}
 }
 
-public override void SetAlpha() {
+public virtual void SetAlpha() {
 	tempColor = reconPhotos.photos[reconPhotos.activeIndex].image.color;
 	// Time 0 gives alpha 0.5 and time fadeLength gives 0, e.g. time 2 of 4 gives 0.25.
 	tempColor.a = 0.5f - (time/(fadeLength*2));

@@ -1006,13 +1006,13 @@ public class RenderPlayer : MonoBehaviour
 				json = JsonMapper.ToObject<JsonData>(kJson.CleanJsonDataString(telriLiaJson));
 				
 				//A json-ből a bundle elérési útvonal kinyerése - .../SCENE_ID/index.html esetén .../SCENE_ID
-				bundleUrl = ClearBundleUrl(((IJsonWrapper) json["bundleUrl"]).GetString());
+				bundleUrl = ((IJsonWrapper) json["bundleUrl"]).GetString().Replace("/index.html", string.Empty);
 				
 				WriteLog("Bundle URL: " + bundleUrl);
 
 				//Part of online bundle url
 				if (((IDictionary) json).Contains("onlineBundleUrl")) {
-					onlineBundleUrl = ClearBundleUrl(((IJsonWrapper) json["onlineBundleUrl"]).GetString());
+					onlineBundleUrl = ((IJsonWrapper) json["onlineBundleUrl"]).GetString().Replace("/index.html", string.Empty);
 					RenderSharp.Debug.Log("!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!!" + "RenderPlayer - onlineBundleUrl = " + onlineBundleUrl);
 				}
 
@@ -1716,17 +1716,17 @@ public class RenderPlayer : MonoBehaviour
 				
 				RenderSharp.Debug.Log("DO LOAD PROJECT OFFLINE " + loadProjectUrl);
 				
-				yield return StartCoroutine(mainBundle.LoadRenderPlayerBundle());
+				yield return StartCoroutine(mainBundle.LoadRenderPlayerBundle(true));
 				
 				//Letöltéskori hiba feldolgozása, ha van
 				if (mainBundle.loadFailed && !guiServerLoaderEnabled) {
-					loadProjectUrl = "http://127.0.0.1/" + directory + "/" + mainBundleNameTmp + platformSpecificBundleExtension;
+					loadProjectUrl = devGUI.localServerBundleBaseUrl + directory + "/" + mainBundleNameTmp + platformSpecificBundleExtension;
 					
 					mainBundle = RenderPlayerBundleWWW.GetWWW(mainBundleNameTmp, loadProjectUrl);
 					
 					RenderSharp.Debug.Log("DO LOAD PROJECT LOCALHOST PROXY " + loadProjectUrl);
 					
-					yield return StartCoroutine(mainBundle.LoadRenderPlayerBundle());
+					yield return StartCoroutine(mainBundle.LoadRenderPlayerBundle(true));
 				}
 			}
 		} else {

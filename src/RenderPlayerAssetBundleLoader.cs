@@ -65,9 +65,8 @@ public class RenderPlayerAssetBundleLoader : MonoBehaviour
 			if (flag3)
 			{
 				// The version and the CRC from the .txt file are passed with the URL, so a cached
-				// copy is used only when they match. Convert.ToInt32 throws if the crc does not
-				// fit in an int.
-				container.SetDownload(RenderPlayer.downloadManager.CreateDownload((container.bundleUrl + container.urlPostFix), container.bundleInfo.version, Convert.ToInt32(container.bundleInfo.crc)));
+				// copy is used only when they match.
+				container.SetDownload(RenderPlayer.downloadManager.CreateDownload((container.bundleUrl + container.urlPostFix), container.bundleInfo.version, (int)Convert.ToInt64(container.bundleInfo.crc)));
 				yield return StartCoroutine_Auto(DoYieldTimeCounted(container));
 				yield return StartCoroutine_Auto(EndLoading(container));
 			}

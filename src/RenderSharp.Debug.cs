@@ -5,6 +5,8 @@ namespace RenderSharp
 	{
 		public static void Log(object message) { UnityEngine.Debug.Log(message); }
 		public static void LogWarning(object message) { UnityEngine.Debug.LogWarning(message); }
+		public static void LogWarning(object message, UnityEngine.Object context) { UnityEngine.Debug.LogWarning(message, context); }
 		public static void LogError(object message) { UnityEngine.Debug.LogError(message); }
+		public static void LogError(object message, UnityEngine.Object context) { UnityEngine.Debug.LogError(message, context); }
 	}
 }

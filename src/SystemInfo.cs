@@ -24,18 +24,18 @@ public class kSystemInfo : kModifiedInput
 	private string  logString = string.Empty;
 	private TestModeVersionNote[] systemInfos = new TestModeVersionNote[0];
 	
-	public override void Awake()
+	public virtual void Awake()
 	{
 		skin = (GUISkin)Resources.Load(kConstants.SKIN_TESTMODE, typeof(GUISkin));
 	}
 	
-	public override void Update()
+	public virtual void Update()
 	{
 		if (kGlobals.sceneStarted || kGlobals.sceneStartedWithErrors)
 			StoreOldAxes();
 	}
 
-	public override void AddSystemInfo(string _name, string _info)
+	public virtual void AddSystemInfo(string _name, string _info)
 	{
 		bool containsName = false;
 		
@@ -56,7 +56,7 @@ public class kSystemInfo : kModifiedInput
 		}
 	}
 	
-	public override void OnGUI()
+	public virtual void OnGUI()
 	{
 		#if UNITY_EDITOR || TELTATIX_INTERNAL || UNITY_IPHONE		
 		Font orig = GUI.skin.font;
@@ -83,7 +83,7 @@ public class kSystemInfo : kModifiedInput
 	}
 	
 	#region UnityScript main function (will be converted)
-	public override void Main ()
+	public virtual void Main ()
 	{
 
 	}

@@ -50,7 +50,7 @@ public class TemplateEventButtonCorner : TemplateEventButtonToggle
 	/// Params are sender, button id and on/off. Only the first event whose button matches the
 	/// current control button is started.
 	/// </summary>
-	public override void OnCornerButtonClick( object[] @params)
+	public virtual void OnCornerButtonClick( object[] @params)
 	{
 		object sender = @params[0];
 		String id = Convert.ToString((@params[1]));
@@ -80,7 +80,7 @@ public class TemplateEventButtonCorner : TemplateEventButtonToggle
 		}
 	}
 	
-	public override void Main()
+	public virtual void Main()
 	{
 	}
 }

@@ -23,7 +23,7 @@ if (this.moviePlayer.play == playState) this.SetState(PlayerState.Playing); else
 public override void OnSkinChanged() {
 this.playerTexture = k.skinManager.LoadTextureFromSkin("GUI Help Link");
 }
-public override void Start() {
+public virtual void Start() {
 this.SetPlayButtonState();
 }
 public virtual void Content(Rect rect, bool isRTL, Event @event, Rect windowRect, Rect headerRect) {

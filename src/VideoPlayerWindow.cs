@@ -35,7 +35,7 @@ this.timeParameter = -1;
 this.showPlayerBar = true;
 this.videoStyle = new GUIStyle();
 }
-public override Rect GetContentRect() {
+public virtual Rect GetContentRect() {
 return this.contentRect;
 }
 public override void OnDisable() {
@@ -45,7 +45,7 @@ if (this.videoPlayerBar) this.videoPlayerBar.OnVideoPlayerWindowDisable();
 public override void Awake() {
 kService.events.AddToReceivers(this.gameObject, MessageSendingMethod.Send, false);
 }
-public override void Start() {
+public virtual void Start() {
 this.videoTexture = (this.videoGameObject.GetComponent(typeof(Renderer)) as Renderer).material.mainTexture;
 this.videoAspectRatio = (this.videoTexture.width * 1f / this.videoTexture.height);
 this.videoPlayerBar = this.GetComponent(typeof(VideoPlayerBar)) as VideoPlayerBar;

@@ -61,7 +61,7 @@ public class WindowImages : kWindow
         if ((bool)imageLoader)
             imageLoader.SetSkinSizeBasedRenderTextures(false);
     }
-    public override void OnReady()
+    public virtual void OnReady()
     {
         GetXMLData();
         UpdateImages();
@@ -100,7 +100,7 @@ public class WindowImages : kWindow
         base.Update();
         UpdateImages();
     }
-    public override string GetLanguagePath()
+    public virtual string GetLanguagePath()
     {
         return RuntimeServices.op_Addition(RuntimeServices.op_Addition("languages/", kGlobals.languageId), "/");
     }
@@ -109,7 +109,7 @@ public class WindowImages : kWindow
     /// stored or with the language folder prefixed, e.g. "languages/" + languageId + "/" +
     /// filePath.
     /// </summary>
-    public override Vector2 GetImageIndexByFilePath(string _filePath)
+    public virtual Vector2 GetImageIndexByFilePath(string _filePath)
     {
         Vector2 invalid = new Vector2(-1, -1);
         int groupIdx;
@@ -132,7 +132,7 @@ public class WindowImages : kWindow
         }
         return invalid;
     }
-    public override int FindInternalImageIndex(string name)
+    public virtual int FindInternalImageIndex(string name)
     {
         int start = 0;
         int end = internalImages.Length;
@@ -147,7 +147,7 @@ public class WindowImages : kWindow
     /// Only multi-language entries are reset to None, so the next UpdateImages asks the loader for
     /// them again in the new language.
     /// </summary>
-    public override void ReloadImages()
+    public virtual void ReloadImages()
     {
         imageUpdateFinished = false;
         int groupStart = 0;
@@ -167,7 +167,7 @@ public class WindowImages : kWindow
     /// Requests images still in state None and marks imageUpdateFinished, which CheckIfForceHidden
     /// waits on before deciding visibility.
     /// </summary>
-    public override void UpdateImages()
+    public virtual void UpdateImages()
     {
         int groupIdx;
         int i;
@@ -197,7 +197,7 @@ public class WindowImages : kWindow
         if ((!imagesError && !everyImageNull) || everyImageNull)
             imageUpdateFinished = true;
     }
-    public override void GetXMLData()
+    public virtual void GetXMLData()
     {
         int i;
         // A group node is one whose first child has its own children; then each child becomes a
@@ -229,7 +229,7 @@ public class WindowImages : kWindow
     /// An entry whose path is already known only has its title, rawTitle and multi-language flag
     /// updated, so reloading after a language change does not add duplicates.
     /// </summary>
-    public override void AddImageGroupData(XMLNode node)
+    public virtual void AddImageGroupData(XMLNode node)
     {
         int childIdx;
         WindowImageGroupStruct imageGroup = new WindowImageGroupStruct();
@@ -282,7 +282,7 @@ public class WindowImages : kWindow
         if (imageGroup.imageData.Length > 0)
             imageGroupData = ((WindowImageGroupStruct[])(RuntimeServices.AddArrays(typeof(WindowImageGroupStruct), imageGroupData, new WindowImageGroupStruct[] { imageGroup })));
     }
-    public override void SetImageGroupIndex(object[] _params)
+    public virtual void SetImageGroupIndex(object[] _params)
     {
         if (_params.Length > 0)
         {
@@ -295,7 +295,7 @@ public class WindowImages : kWindow
             lastImageIndex = 0;
         }
     }
-    public override void SetImageIndex(object[] _params)
+    public virtual void SetImageIndex(object[] _params)
     {
         if (_params.Length > 0)
         {
@@ -305,7 +305,7 @@ public class WindowImages : kWindow
             lastImageIndex = desired;
         }
     }
-    public override void SetIndex(object[] _params)
+    public virtual void SetIndex(object[] _params)
     {
         if (_params.Length > 0)
         {
@@ -319,11 +319,11 @@ public class WindowImages : kWindow
             lastImageIndex = _imageIndex;
         }
     }
-    public override void SetSkinBasedScale(bool _state)
+    public virtual void SetSkinBasedScale(bool _state)
     {
         skinBasedScale = _state;
     }
-    protected override void ContentStepButtons(Rect rect, bool isRTL, Event _event)
+    protected virtual void ContentStepButtons(Rect rect, bool isRTL, Event _event)
     {
         if (imageStepButton)
         {
@@ -392,11 +392,11 @@ public class WindowImages : kWindow
                 contentSizeWidth = 2 * buttonWidth + 3 * imageBorder;
         }
     }
-    public override Vector2 GetTitleSize()
+    public virtual Vector2 GetTitleSize()
     {
         return new Vector2(minimumHeaderWidth, 0);
     }
-    protected override void ContentImage(Rect rect, bool isRTL, Event _event)
+    protected virtual void ContentImage(Rect rect, bool isRTL, Event _event)
     {
         if (imageFadingState == WindowImagesFadingState.Fading)
         {
@@ -530,7 +530,7 @@ public class WindowImages : kWindow
         alpha = 1;
         imageFadingState = WindowImagesFadingState.None;
     }
-    public override void OnEnable()
+    public virtual void OnEnable()
     {
         lastImageGroupIndex = imageGroupIndex;
     }
@@ -542,7 +542,7 @@ public class WindowImages : kWindow
         ReloadImages();
         base.OnLanguageChanged(_params);
     }
-    public override void OnSkinChanged(object[] _params)
+    public virtual void OnSkinChanged(object[] _params)
     {
         // Rescales from the unscaled values, so repeated skin changes do not add up.
         imageBorder = Mathf.FloorToInt(origImageBorder * kGlobals.skinSize);

@@ -52,7 +52,7 @@ public class WindowImagesLabeled : WindowImages
     {
         base.OnLanguageChanged(_params);
     }
-    protected override void ContentLabelButtons(Rect rect, bool isRTL, Event _event)
+    protected virtual void ContentLabelButtons(Rect rect, bool isRTL, Event _event)
     {
         int i;
         string label = null;

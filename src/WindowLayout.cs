@@ -2,7 +2,6 @@ using UnityEngine;
 
 using System;
 
-using prisaZa.Scalable2D;
 
 [Serializable]
 public class WindowLayoutDataItemStruct {
@@ -248,7 +247,7 @@ public class WindowLayout : WindowBase {
 			imageLoader = GetComponent(typeof(ImageLoader)) as ImageLoader;
 		}
 		
-		public override void Start() {
+		public virtual void Start() {
 		}
 		
 		public override void Update() {
@@ -278,10 +277,10 @@ public class WindowLayout : WindowBase {
 			if( getImagesOnLoad == true ) UpdateImages();
 		}
 		
-		public override void UpdateImages() {
+		public virtual void UpdateImages() {
 			for(int i=0;i<data.Length;i++) UpdateContentImage(data[i]);
 		}
-		public override void UpdateContentImage(WindowLayoutDataItemStruct contentNode) {
+		public virtual void UpdateContentImage(WindowLayoutDataItemStruct contentNode) {
 			// An item with an empty path never triggers a load. Items nested in rows are updated
 			// by recursion.
 			if(contentNode.imageData!=null && contentNode.imageData.path!=String.Empty) contentNode.imageData.image=imageLoader.GetImage(contentNode.imageData.path, contentNode.imageData.multiLanguage);
@@ -307,7 +306,7 @@ public class WindowLayout : WindowBase {
 			Debug.Log("WindowLayout: "+debugLog);
 		}
 		
-		public override void UpdatePendingSettings() {
+		public virtual void UpdatePendingSettings() {
 			if(pendingSettings.Length>0) {
 				// Pending changes are applied while the window is hidden. A window that is fully
 				// shown is first faded out.
@@ -327,18 +326,18 @@ public class WindowLayout : WindowBase {
 				}
 			}
 		}
-		public override void ApplyPendingSettings() {
+		public virtual void ApplyPendingSettings() {
 			for(Int32 i=0;i<pendingSettings.Length; i++) ApplyPendingSetting(pendingSettings[i]);
 			// The queue is cleared after it runs, so each setting is applied only once.
 			pendingSettings=new PendingWindowsLayoutSettingsStruct[]{};
 		}
-		public override void ApplyPendingSetting(PendingWindowsLayoutSettingsStruct pendingSetting) {
+		public virtual void ApplyPendingSetting(PendingWindowsLayoutSettingsStruct pendingSetting) {
 			if(pendingSetting.setContentIndex)		contentIndex=pendingSetting.contentIndex;
 			if(pendingSetting.setHorizontalAlign)	horizontalAlign=pendingSetting.horizontalAlign;
 			if(pendingSetting.setVerticalAlign)		verticalAlign=pendingSetting.verticalAlign;
 		}
 		
-		public override void SetContentIndex(params System.Object[] @params) {
+		public virtual void SetContentIndex(params System.Object[] @params) {
 			Int32 val=Convert.ToInt32(@params[0]);
 			Boolean instant=false;
 			if(@params.Length>1)	instant=Convert.ToBoolean(@params[1]);
@@ -350,14 +349,14 @@ public class WindowLayout : WindowBase {
 		
 		public override void SetClosable(params System.Object[] @params)					{	closable=Convert.ToBoolean(@params[0]);	}
 		
-		public override void SetHorizontalAlign(params System.Object[] @params) {
+		public virtual void SetHorizontalAlign(params System.Object[] @params) {
 			String val=Convert.ToString(@params[0]);
 			Boolean instant=false;
 			if(@params.Length>1)	instant=Convert.ToBoolean(@params[1]);
 			if(!enabled || instant) horizontalAlign=ParseHorizontalAlign(val);
 			else pendingSettings=ArrayExtensions.AddArrays(pendingSettings, new PendingWindowsLayoutSettingsStruct[]{new PendingWindowsLayoutSettingsStruct( ParseHorizontalAlign(val) )});
 		}
-		public override void SetVerticalAlign(params System.Object[] @params) {
+		public virtual void SetVerticalAlign(params System.Object[] @params) {
 			String val=Convert.ToString(@params[0]);
 			Boolean instant=false;
 			if(@params.Length>1)	instant=Convert.ToBoolean(@params[1]);
@@ -365,7 +364,7 @@ public class WindowLayout : WindowBase {
 			else pendingSettings=ArrayExtensions.AddArrays(pendingSettings, new PendingWindowsLayoutSettingsStruct[]{new PendingWindowsLayoutSettingsStruct( ParseVerticalAlign(val) )});
 		}
 		
-		public override HorizontalAlign ParseHorizontalAlign(String align) {
+		public virtual HorizontalAlign ParseHorizontalAlign(String align) {
 			// If the string is not recognised, the enum's default value is returned.
 			HorizontalAlign value=new HorizontalAlign();
 			if(align=="Left") value=HorizontalAlign.Left;
@@ -374,7 +373,7 @@ public class WindowLayout : WindowBase {
 			else if(align=="None") value=HorizontalAlign.None;
 			return value;
 		}
-		public override VerticalAlign ParseVerticalAlign(String align) {
+		public virtual VerticalAlign ParseVerticalAlign(String align) {
 			VerticalAlign value=new VerticalAlign();
 			if(align=="Top") value=VerticalAlign.Top;
 			else if(align=="Bottom") value=VerticalAlign.Bottom;
@@ -388,7 +387,7 @@ public class WindowLayout : WindowBase {
 			base.Show();
 		}
 		
-		public override void GetSpeech() {
+		public virtual void GetSpeech() {
 			GetSpeech(null);
 		}
 		
@@ -396,7 +395,7 @@ public class WindowLayout : WindowBase {
 			String sTextToSpeech=GetAllText();
 			k.textToSpeech.GetSpeechByType(sTextToSpeech, GetTextToSpeechType());
 		}
-		public override String GetAllText() {
+		public virtual String GetAllText() {
 			String ret=String.Empty;
 			// Only title and label texts of items in rows are read aloud. Each label ends with ".
 			// " so the speech engine pauses between them.

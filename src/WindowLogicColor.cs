@@ -2,7 +2,6 @@ using UnityEngine;
 
 using System;
 
-using prisaZa.Scalable2D;
 
 [Serializable]
 public class WindowLogicColorEventData {

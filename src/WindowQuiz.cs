@@ -201,7 +201,7 @@ public class WindowQuiz : kWindow
        }
     }
 
-    public override void Reset()
+    public virtual void Reset()
     {
        width = 275;
        height = 314;
@@ -220,7 +220,7 @@ public class WindowQuiz : kWindow
        base.Initialize();
     }
 
-    public override void ResetWindow()
+    public virtual void ResetWindow()
     {
        ClearQuestion();
        ClearAnswers();
@@ -248,23 +248,23 @@ public class WindowQuiz : kWindow
        base.SetSize(newWidth, newHeight);
     }
 
-    public override void UpdateHeight()
+    public virtual void UpdateHeight()
     {
        heightUpdated = false;
     }
 
-    public override void UpdateTexts()
+    public virtual void UpdateTexts()
     {
        textsUpdated = false;
     }
 
-    public override void ClearQuestion()
+    public virtual void ClearQuestion()
     {
        question = string.Empty;
        rawQuestion = string.Empty;
     }
 
-    public override string GetQuestionTranslationId()
+    public virtual string GetQuestionTranslationId()
     {
        string result = string.Empty;
        string[] array = new string[0] { };
@@ -292,17 +292,17 @@ public class WindowQuiz : kWindow
        return result;
     }
 
-    public override string GetQuestion()
+    public virtual string GetQuestion()
     {
        return question;
     }
 
-    public override string GetRawQuestion()
+    public virtual string GetRawQuestion()
     {
        return rawQuestion;
     }
 
-    public override void SetQuestion(string s)
+    public virtual void SetQuestion(string s)
     {
        ClearQuestion();
        question = s;
@@ -311,7 +311,7 @@ public class WindowQuiz : kWindow
        readContent = true;
     }
 
-    public override void UpdateQuestion()
+    public virtual void UpdateQuestion()
     {
        // RTL text has to be rewrapped against the content width, which is only known while
        // drawing. So the flag is cleared here and ContentQuiz does the conversion. In LTR the raw
@@ -327,7 +327,7 @@ public class WindowQuiz : kWindow
        }
     }
 
-    public override void ClearAnswers()
+    public virtual void ClearAnswers()
     {
        answers = new string[0] { };
 
@@ -342,22 +342,22 @@ public class WindowQuiz : kWindow
        UpdateHeight();
     }
 
-    public override string[] GetAnswers()
+    public virtual string[] GetAnswers()
     {
        return answers;
     }
 
-    public override string[] GetRawAnswers()
+    public virtual string[] GetRawAnswers()
     {
        return rawAnswers;
     }
 
-    public override string[] GetAnswersIds()
+    public virtual string[] GetAnswersIds()
     {
        return answersIds;
     }
 
-    public override void SetAnswers(string[] s)
+    public virtual void SetAnswers(string[] s)
     {
        ClearAnswers();
        answers = s;
@@ -373,7 +373,7 @@ public class WindowQuiz : kWindow
        UpdateAnswers();
     }
 
-    public override void SetExplanation(string explanation)
+    public virtual void SetExplanation(string explanation)
     {
        if (windowQuizPanel == null)
        {
@@ -388,7 +388,7 @@ public class WindowQuiz : kWindow
        windowQuizPanel.SetExplanation(explanation);
     }
 
-    public override void AddAnswer(string s)
+    public virtual void AddAnswer(string s)
     {
        if (!kUtils.StringEmpty(s))
        {
@@ -401,7 +401,7 @@ public class WindowQuiz : kWindow
        UpdateAnswers();
     }
 
-    public override void UpdateAnswers()
+    public virtual void UpdateAnswers()
     {
        // Same deferral as UpdateQuestion. Also, any non-empty answer list marks the quiz exercise
        // visible. Entering Evaluate state clears that again.
@@ -420,7 +420,7 @@ public class WindowQuiz : kWindow
        }
     }
 
-    public override void ShuffleAnswers(int count)
+    public virtual void ShuffleAnswers(int count)
     {
        for (int i = 0; i < count; i = i + 1)
        {
@@ -472,12 +472,12 @@ public class WindowQuiz : kWindow
        }
     }
 
-    public override string GetCurrentQuizItemTranslationId()
+    public virtual string GetCurrentQuizItemTranslationId()
     {
        return null;
     }
 
-    public override void ReadContent()
+    public virtual void ReadContent()
     {
        string text = RuntimeServices.op_Addition(rawQuestion, " ");
        string[] answerList = rawAnswers;
@@ -501,18 +501,18 @@ public class WindowQuiz : kWindow
        }
     }
 
-    public override int GetAnswersCount()
+    public virtual int GetAnswersCount()
     {
        return rawAnswers.Length;
     }
 
-    public override void ResetCorrectAnswer()
+    public virtual void ResetCorrectAnswer()
     {
        correctAnswer = -1;
        correctAnswers = new int[0] { };
     }
 
-    public override void SetCorrectAnswer(int index)
+    public virtual void SetCorrectAnswer(int index)
     {
        // Appends rather than replaces, so multiple correct answers accumulate until
        // ResetCorrectAnswer or ClearAnswers. Also clears any earlier click so the answer buttons
@@ -525,32 +525,32 @@ public class WindowQuiz : kWindow
        clickedAnswer = -1;
     }
 
-    public override int[] GetCorrectAnswers()
+    public virtual int[] GetCorrectAnswers()
     {
        return correctAnswers;
     }
 
-    public override bool HasCorrectAnswer()
+    public virtual bool HasCorrectAnswer()
     {
        return correctAnswers.Length > 0;
     }
 
-    public override int GetClickedAnswer()
+    public virtual int GetClickedAnswer()
     {
        return clickedAnswer;
     }
 
-    public override bool HasClickedAnswer()
+    public virtual bool HasClickedAnswer()
     {
        return clickedAnswer > -1;
     }
 
-    public override void SetScores(int _scoreCorrect, int _scoreWrong, int _currentQuestion, int _maxQuestion)
+    public virtual void SetScores(int _scoreCorrect, int _scoreWrong, int _currentQuestion, int _maxQuestion)
     {
        SetScores(_scoreCorrect, _scoreWrong, _currentQuestion, _maxQuestion, true);
     }
 
-    public override void SetScores(int _scoreCorrect, int _scoreWrong, int _currentQuestion, int _maxQuestion, bool showTextures)
+    public virtual void SetScores(int _scoreCorrect, int _scoreWrong, int _currentQuestion, int _maxQuestion, bool showTextures)
     {
        scoreCorrect = _scoreCorrect;
        scoreWrong = _scoreWrong;
@@ -579,17 +579,17 @@ public class WindowQuiz : kWindow
        }
     }
 
-    public override void ResetScores()
+    public virtual void ResetScores()
     {
        SetScores(0, 0, 0, 0);
     }
 
-    public override bool HasExplanation()
+    public virtual bool HasExplanation()
     {
        return windowQuizPanel != null;
     }
 
-    public override void SetButtonState(QuizButtonState state)
+    public virtual void SetButtonState(QuizButtonState state)
     {
        buttonState = state;
        if (state == QuizButtonState.Evaluate)
@@ -598,32 +598,32 @@ public class WindowQuiz : kWindow
        }
     }
 
-    public override QuizButtonState GetButtonState()
+    public virtual QuizButtonState GetButtonState()
     {
        return buttonState;
     }
 
-    public override void SetButtonsEnabled(bool _enabled)
+    public virtual void SetButtonsEnabled(bool _enabled)
     {
        buttonsEnabled = _enabled;
     }
 
-    public override bool GetButtonsEnabled()
+    public virtual bool GetButtonsEnabled()
     {
        return buttonsEnabled;
     }
 
-    public override void SetTexturesVisible(bool visible)
+    public virtual void SetTexturesVisible(bool visible)
     {
        texturesVisible = visible;
     }
 
-    public override bool GetTexturesVisible()
+    public virtual bool GetTexturesVisible()
     {
        return texturesVisible;
     }
 
-    public override bool IsIntInArray(int _int, int[] _array)
+    public virtual bool IsIntInArray(int _int, int[] _array)
     {
        bool result = false;
        for (int i = 0; i < _array.Length; i = i + 1)
@@ -637,27 +637,27 @@ public class WindowQuiz : kWindow
        return result;
     }
 
-    public override void SetBoardGameQuizItems(QuizItem[] _quizItems, bool updateButtonVisible)
+    public virtual void SetBoardGameQuizItems(QuizItem[] _quizItems, bool updateButtonVisible)
     {
        boardGameQuizItems = _quizItems;
     }
 
-    public override void SetBoardGameQuizItems(QuizItem[] _quizItems)
+    public virtual void SetBoardGameQuizItems(QuizItem[] _quizItems)
     {
        SetBoardGameQuizItems(_quizItems, false);
     }
 
-    public override QuizItem[] GetQuizItems()
+    public virtual QuizItem[] GetQuizItems()
     {
        return quizItems;
     }
 
-    public override void SetQuizItems(QuizItem[] _quizItems)
+    public virtual void SetQuizItems(QuizItem[] _quizItems)
     {
        quizItems = _quizItems;
     }
 
-    public override QuizItem[] GetBoardGameQuizItems()
+    public virtual QuizItem[] GetBoardGameQuizItems()
     {
        return boardGameQuizItems;
     }
@@ -682,7 +682,7 @@ public class WindowQuiz : kWindow
        }
     }
 
-    protected override void ContentEvaluate(Rect rect, bool isRTL, Event @event)
+    protected virtual void ContentEvaluate(Rect rect, bool isRTL, Event @event)
     {
        if (!textsUpdated)
        {
@@ -752,7 +752,7 @@ public class WindowQuiz : kWindow
        }
     }
 
-    protected override void ContentQuiz(Rect rect, bool isRTL, Event @event)
+    protected virtual void ContentQuiz(Rect rect, bool isRTL, Event @event)
     {
        if (!textsUpdated)
        {
@@ -903,7 +903,7 @@ public class WindowQuiz : kWindow
        }
     }
 
-   protected override IEnumerator SwitchInspectorWindow()
+   protected virtual IEnumerator SwitchInspectorWindow()
    {
       if (!isInspectorWindow)
       {
@@ -1075,32 +1075,32 @@ public class WindowQuiz : kWindow
        GUILayout.EndArea();
     }
 
-    public override void SetLogicQuizObject(GameObject _logicQuizObject)
+    public virtual void SetLogicQuizObject(GameObject _logicQuizObject)
     {
        logicQuizObject = _logicQuizObject;
     }
 
-    public override void SetDefaultLogic(bool _isDefaultLogic)
+    public virtual void SetDefaultLogic(bool _isDefaultLogic)
     {
        isDefaultLogic = _isDefaultLogic;
     }
 
-    public override bool IsDefaultLogic()
+    public virtual bool IsDefaultLogic()
     {
        return isDefaultLogic;
     }
 
-    public override void SetInspectorWindow(bool _isInspectorWindow)
+    public virtual void SetInspectorWindow(bool _isInspectorWindow)
     {
        isInspectorWindow = _isInspectorWindow;
     }
 
-    public override void SetQuestionCount(int _questionCount)
+    public virtual void SetQuestionCount(int _questionCount)
     {
        questionCount = _questionCount;
     }
 
-    public override void SetCurrentQuestionNum(int _currentQuestionNum)
+    public virtual void SetCurrentQuestionNum(int _currentQuestionNum)
     {
        currentQuestionNum = _currentQuestionNum;
     }
@@ -1109,17 +1109,17 @@ public class WindowQuiz : kWindow
     /// currentQuestionNum is 1-based here, so the first question has no previous and the last (==
     /// questionCount) has no next.
     /// </summary>
-    public override bool InspectorHasNextQuestion()
+    public virtual bool InspectorHasNextQuestion()
     {
        return questionCount > currentQuestionNum;
     }
 
-    public override bool InspectorHasPreviousQuestion()
+    public virtual bool InspectorHasPreviousQuestion()
     {
        return currentQuestionNum > 1;
     }
 
-    protected override void LoadButtonTextures()
+    protected virtual void LoadButtonTextures()
     {
        string prefix = string.Empty;
        SkinStruct skin = kSkinManager.skin;
@@ -1175,7 +1175,7 @@ public class WindowQuiz : kWindow
        }
     }
 
-    protected override void GetWindowTitle()
+    protected virtual void GetWindowTitle()
     {
        title = kConstants.STRING_TRIPLE_DOTS;
        // The title stays as triple dots when the language data lacks the entry or reading it
@@ -1198,7 +1198,7 @@ public class WindowQuiz : kWindow
        }
     }
 
-    protected override Texture2D GetButtonTexture(QuizButtonState state)
+    protected virtual Texture2D GetButtonTexture(QuizButtonState state)
     {
        Texture2D result = null;
        switch (state)
@@ -1227,7 +1227,7 @@ public class WindowQuiz : kWindow
        }
     }
 
-    protected override void DoAnswerClick(int index)
+    protected virtual void DoAnswerClick(int index)
     {
        // The answer is spoken before the index check, so a negative index would throw here first.
        k.textToSpeech.GetSpeechByType(rawAnswers[index], "WindowQuiz");
@@ -1245,12 +1245,12 @@ public class WindowQuiz : kWindow
        }
     }
 
-    protected override void DoNextClick()
+    protected virtual void DoNextClick()
     {
        kService.events.DoCustomEvent("OnQuizNextClicked", new object[1]);
     }
 
-    protected override void GetWindowTexts()
+    protected virtual void GetWindowTexts()
     {
        texts.Clear();
        rawTexts.Clear();
@@ -1264,7 +1264,7 @@ public class WindowQuiz : kWindow
        AddText("restartButton");
     }
 
-    protected override void AddText(string id)
+    protected virtual void AddText(string id)
     {
        // Every requested id always gets an entry in both dictionaries. A missing or unreadable
        // text becomes triple dots, so the evaluation lookups find a key once GetWindowTexts has
@@ -1298,12 +1298,12 @@ public class WindowQuiz : kWindow
        }
     }
 
-    protected override void SetTextures(Texture2D texture)
+    protected virtual void SetTextures(Texture2D texture)
     {
        textureEvaluation = texture;
     }
 
-    protected override Texture2D GetRandomTexture(Texture2D[] fromArray)
+    protected virtual Texture2D GetRandomTexture(Texture2D[] fromArray)
     {
        Texture2D result = null;
        if (fromArray != null && fromArray.Length > 0)
@@ -1313,7 +1313,7 @@ public class WindowQuiz : kWindow
        return result;
     }
 
-    protected override int GetScorePercent(int _scoreCorrect, int _scoreWrong)
+    protected virtual int GetScorePercent(int _scoreCorrect, int _scoreWrong)
     {
        int num = 0;
        if (_scoreCorrect + _scoreWrong > 0)
@@ -1335,7 +1335,7 @@ public class WindowQuiz : kWindow
        return num;
     }
 
-    public override string GetEvaluationText(int scorePercent)
+    public virtual string GetEvaluationText(int scorePercent)
     {
        string result = string.Empty;
        try
@@ -1374,7 +1374,7 @@ public class WindowQuiz : kWindow
        return result;
     }
 
-    public override string GetRawEvaluationText(int scorePercent)
+    public virtual string GetRawEvaluationText(int scorePercent)
     {
        string result = string.Empty;
        if (scorePercent == 100)
@@ -1404,7 +1404,7 @@ public class WindowQuiz : kWindow
        return result;
     }
 
-    protected override void DoRestartClick()
+    protected virtual void DoRestartClick()
     {
        // State returns to None before the event, so the quiz view is drawn again even if no
        // handler reacts.
@@ -1433,7 +1433,7 @@ public class WindowQuiz : kWindow
        k.control.SetExerciseVisible(false, ExerciseLockType.Quiz);
     }
 
-   public override IEnumerator ShowQuestion()
+   public virtual IEnumerator ShowQuestion()
    {
       yield return new WaitForEndOfFrame();
       logicQuizObject.SendMessage("DoShowQuestionWithoutShuffle", SendMessageOptions.DontRequireReceiver);
@@ -1461,7 +1461,7 @@ public class WindowQuiz : kWindow
        }
     }
 
-    public override void OnSkinChanged(object[] @params)
+    public virtual void OnSkinChanged(object[] @params)
     {
        if (initialized)
        {

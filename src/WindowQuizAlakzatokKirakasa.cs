@@ -36,7 +36,7 @@ public class WindowQuizAlakzatokKirakasa : WindowQuiz
         clickedAnswer = -1;
     }
 
-    public override void SetImages(Texture2D[] _images)
+    public virtual void SetImages(Texture2D[] _images)
     {
         images = _images;
     }
@@ -45,7 +45,7 @@ public class WindowQuizAlakzatokKirakasa : WindowQuiz
     /// Clears the per-label pictures so the drawing loop falls through to the single shared
     /// picture.
     /// </summary>
-    public override void SetImage(Texture2D _image)
+    public virtual void SetImage(Texture2D _image)
     {
         images = new Texture2D[0];
         image = _image;
@@ -55,7 +55,7 @@ public class WindowQuizAlakzatokKirakasa : WindowQuiz
     /// The array passed in is kept and, for right-to-left languages, its entries are overwritten in
     /// place with the converted text.
     /// </summary>
-    public override void SetLabels(string[] _labels)
+    public virtual void SetLabels(string[] _labels)
     {
         labels = _labels;
 

@@ -19,7 +19,7 @@ public class WindowQuizClickImage : WindowQuiz
     /// <summary>
     /// Appends to the existing pictures instead of replacing them, so repeated calls accumulate.
     /// </summary>
-    public override void SetImage(Texture2D[] tex)
+    public virtual void SetImage(Texture2D[] tex)
     {
         for (int i = 0; i < tex.Length; i++)
             questionTexture = questionTexture.Concat(new Texture2D[] { tex[i] }).ToArray();

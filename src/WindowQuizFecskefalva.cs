@@ -25,7 +25,7 @@ public class WindowQuizFecskefalva : WindowQuiz
     /// Hiding the button also closes the map and resets both states so Update sees no pending
     /// change.
     /// </summary>
-    public override void SetButtonVisibility(bool _showButton)
+    public virtual void SetButtonVisibility(bool _showButton)
     {
         showButton = _showButton;
 
@@ -42,13 +42,13 @@ public class WindowQuizFecskefalva : WindowQuiz
     /// <summary>
     /// Sets both states together so Update does not treat it as a toggle and show or hide the map.
     /// </summary>
-    public override void SetButtonState(bool _helpButtonState)
+    public virtual void SetButtonState(bool _helpButtonState)
     {
         helpButtonState = _helpButtonState;
         lastHelpButtonState = _helpButtonState;
     }
     
-    public override void SetButtonLabel(string _buttonLabel)
+    public virtual void SetButtonLabel(string _buttonLabel)
     {
         buttonLabel = _buttonLabel;
     }

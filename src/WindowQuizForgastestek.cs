@@ -24,7 +24,7 @@ public class WindowQuizForgastestek : WindowQuiz
     /// A new picture clears both highlight rectangles and re-enables evaluation for the next
     /// answer.
     /// </summary>
-    public override void SetImage(Texture2D _image)
+    public virtual void SetImage(Texture2D _image)
 	{
 		image = _image;
 

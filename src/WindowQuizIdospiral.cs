@@ -63,7 +63,7 @@ public class WindowQuizIdospiral : WindowQuiz
 		}
 	}
 	
-	public override void SetQuestionEvent(string header, string text)
+	public virtual void SetQuestionEvent(string header, string text)
 	{
 		// The leading and trailing newlines add a blank line above and below the text, so the
 		// measured label height includes that spacing.
@@ -73,7 +73,7 @@ public class WindowQuizIdospiral : WindowQuiz
 		this.rawQuestionEventHeader = header;
 	}
 	
-	public override void SetQuestionYear(string header, string text)
+	public virtual void SetQuestionYear(string header, string text)
 	{
 		this.questionYear = "\n" + text + "\n";
 		this.rawQuestionYear = "\n" + text + "\n";
@@ -92,7 +92,7 @@ public class WindowQuizIdospiral : WindowQuiz
 	/// For right-to-left text the flag is cleared so ContentQuiz redoes the conversion at the
 	/// current rect width; left-to-right text needs only a height update.
 	/// </summary>
-	public override void UpdateQuestionEvent()
+	public virtual void UpdateQuestionEvent()
 	{
 		if (kService.data.IsRightToLeft() == true)
 		{
@@ -105,7 +105,7 @@ public class WindowQuizIdospiral : WindowQuiz
 		}
 	}
 	
-	public override void UpdateQuestionYear()
+	public virtual void UpdateQuestionYear()
 	{
 		if (kService.data.IsRightToLeft() == true)
 		{

@@ -17,7 +17,7 @@ public class WindowQuizImage : WindowQuiz
 	
 	private	float contentWidth = 0f;
 
-	public override void SetImage(Texture2D _image)
+	public virtual void SetImage(Texture2D _image)
 	{
 		this.image = _image;
 		
@@ -33,7 +33,7 @@ public class WindowQuizImage : WindowQuiz
 		this.clickedAnswer = -1;
 	}
 	
-	public override void SetAnswer(string _answer)
+	public virtual void SetAnswer(string _answer)
 	{
 		// The right-to-left wrap uses contentWidth from the last ContentQuiz call, so before the
 		// first draw it wraps at width 0.
@@ -43,7 +43,7 @@ public class WindowQuizImage : WindowQuiz
 			this.answer = _answer;
 	}
 	
-	public override void SetLabel(string _label)
+	public virtual void SetLabel(string _label)
 	{
 		if (k.data.IsRightToLeft() == true)
 			this.label = kConverter.TextToRTL(_label, this.contentWidth, this.GetCurrentContentStyle());

@@ -112,7 +112,7 @@ public class WindowQuizImageKerekparBiztonsag : WindowQuiz
 		}
 	}
 	
-	public override void SetTitle(string _title)
+	public virtual void SetTitle(string _title)
 	{
 		this.title = _title;
 		
@@ -120,7 +120,7 @@ public class WindowQuizImageKerekparBiztonsag : WindowQuiz
 			this.title = kConverter.TextToRTL(this.title);
 	}
 	
-	public override void SetImage(Texture2D _image)
+	public virtual void SetImage(Texture2D _image)
 	{
 		this.image = _image;
 	}

@@ -18,7 +18,7 @@ public class WindowQuizIroasztal : WindowQuiz
 	private Rect correctRect;
 	private Rect wrongRect;
 
-	public override void SetImage(Texture2D _image)
+	public virtual void SetImage(Texture2D _image)
 	{
 		this.image = _image;
 		
@@ -34,7 +34,7 @@ public class WindowQuizIroasztal : WindowQuiz
 		this.clickedAnswer = -1;
 	}
 	
-	public override void SetLabels(string _labelElol, string _labelOldal, string _labelFelul)
+	public virtual void SetLabels(string _labelElol, string _labelOldal, string _labelFelul)
 	{
 		this.labelElol = _labelElol;
 		this.labelOldal = _labelOldal;

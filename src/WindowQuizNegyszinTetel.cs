@@ -22,7 +22,7 @@ public class WindowQuizNegyszinTetel : WindowQuiz
 		}
 	}
 	
-	public override void SetSolutionLabel(string _solutionLabel)
+	public virtual void SetSolutionLabel(string _solutionLabel)
 	{
 		this.solutionLabel = _solutionLabel;
 		
@@ -30,7 +30,7 @@ public class WindowQuizNegyszinTetel : WindowQuiz
 			this.solutionLabel = kConverter.TextToRTL(this.solutionLabel);
 	}
 	
-	public override void SetTitle(string _title)
+	public virtual void SetTitle(string _title)
 	{
 		this.title = _title;
 		

@@ -27,7 +27,7 @@ public class WindowQuizNemzetiParkok : WindowQuiz
 	/// <summary>
 	/// Treats Vector2.zero and Vector2.one as "not yet measured" sizes.
 	/// </summary>
-	protected override bool IsSizeValid(UnityEngine.Vector2 textSize)
+	protected virtual bool IsSizeValid(UnityEngine.Vector2 textSize)
 	{
 		return textSize != UnityEngine.Vector2.zero && textSize != UnityEngine.Vector2.one;
 	}

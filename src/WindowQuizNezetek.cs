@@ -15,7 +15,7 @@ public class WindowQuizNezetek : WindowQuiz
 	/// Clears the cached answer rects and re-enables the buttons so a new image starts a fresh
 	/// round.
 	/// </summary>
-	public override void SetImage(UnityEngine.Texture2D _image)
+	public virtual void SetImage(UnityEngine.Texture2D _image)
 	{
 		image = _image;
 		wrongRect = new UnityEngine.Rect(0, 0, 0, 0);

@@ -26,7 +26,7 @@ public class WindowQuizOrszagJelkepek : WindowQuiz
 	/// <summary>
 	/// Zero and one-by-one sizes count as "not yet measured".
 	/// </summary>
-	protected override bool IsSizeValid(UnityEngine.Vector2 textSize)
+	protected virtual bool IsSizeValid(UnityEngine.Vector2 textSize)
 	{
 		return textSize != UnityEngine.Vector2.zero && textSize != UnityEngine.Vector2.one;
 	}

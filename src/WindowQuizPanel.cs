@@ -40,13 +40,13 @@ using Boo.Lang;
 	/// Sets the explanatory text displayed by the window.
 	/// </summary>
 	/// <param name="_explanation">explanation</param>
-	public override void SetExplanation( string _explanation )
+	public virtual void SetExplanation( string _explanation )
 	{
 		explanation = _explanation;
 		explanationUpdate = true;
 	}
 
-	public override bool HasExplanation()
+	public virtual bool HasExplanation()
 	{
 		// Only the empty string counts as no explanation; a null explanation still reports true.
 		return explanation != string.Empty;
@@ -56,7 +56,7 @@ using Boo.Lang;
 	/// Sets a flag for the window to display the arrow pointing to the right.
 	/// </summary>
 	/// <param name="_arrowOnRight">_arrow on right</param>
-	public override void SetArrowOnRight( bool _arrowOnRight )
+	public virtual void SetArrowOnRight( bool _arrowOnRight )
 	{
 		arrowOnRight = _arrowOnRight;
 	}
@@ -151,7 +151,7 @@ using Boo.Lang;
 	/// <summary>
 	/// Called on the frame when a script is enabled just before any of the Update methods is called the first time.
 	/// </summary>
-	public override void Start()
+	public virtual void Start()
 	{
 	}
 	
@@ -161,7 +161,7 @@ using Boo.Lang;
 	/// <param name="newLeft">new left</param>
 	/// <param name="newTop">new top</param>
 	/// <param name="_arrowOnRight">_arrow on right</param>
-	public override void SetPosition( int newLeft, int newTop, bool _arrowOnRight )
+	public virtual void SetPosition( int newLeft, int newTop, bool _arrowOnRight )
 	{
 		// The flag is set before positioning so the arrow side is already known when the window is
 		// placed.

@@ -14,7 +14,7 @@ public class WindowQuizRobot : WindowQuiz
 	/// <summary>
 	/// Clears cached answer rects and re-enables the buttons for the new picture.
 	/// </summary>
-	public override void SetImage(UnityEngine.Texture2D _image)
+	public virtual void SetImage(UnityEngine.Texture2D _image)
 	{
 		image = _image;
 		wrongRect = new UnityEngine.Rect(0, 0, 0, 0);
@@ -25,7 +25,7 @@ public class WindowQuizRobot : WindowQuiz
 	/// <summary>
 	/// Same reset as SetImage, so changing either texture starts a fresh round.
 	/// </summary>
-	public override void SetImageSilouette(UnityEngine.Texture2D _image)
+	public virtual void SetImageSilouette(UnityEngine.Texture2D _image)
 	{
 		imageSilouette = _image;
 		wrongRect = new UnityEngine.Rect(0, 0, 0, 0);

@@ -25,7 +25,7 @@ public class WindowQuizTortTopoCsatak : WindowQuiz
 	/// <summary>
 	/// Zero and one-by-one sizes mean the panel has not measured yet.
 	/// </summary>
-	protected override bool IsSizeValid(UnityEngine.Vector2 textSize)
+	protected virtual bool IsSizeValid(UnityEngine.Vector2 textSize)
 	{
 		return textSize != UnityEngine.Vector2.zero && textSize != UnityEngine.Vector2.one;
 	}

@@ -22,7 +22,7 @@ public class WindowTangram : WindowQuiz
 		this.logic = (LogicTangram)UnityEngine.Object.FindObjectOfType(typeof(LogicTangram));
 	}
 	
-	public override void Start()
+	public virtual void Start()
 	{
 	}
 	
@@ -50,12 +50,12 @@ public class WindowTangram : WindowQuiz
 		base.SetQuestion(s);
 	}
 	
-	public override void SetImage( Texture2D _image)
+	public virtual void SetImage( Texture2D _image)
 	{
 		this.image = _image;
 	}
 	
-	public override void SetImage( object[] @params)
+	public virtual void SetImage( object[] @params)
 	{
 		this.image = @params[0] as Texture2D;
 	}

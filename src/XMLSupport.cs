@@ -443,7 +443,7 @@ public class kXML : kAsset
 	/// <summary>
 	/// Raises the language part changed event.
 	/// </summary>
-	public override void OnLanguageChanged(object[] @params)
+	public virtual void OnLanguageChanged(object[] @params)
 	{
 		// Recent picks belong to the old language's content, so clear them.
 		ClearLastNodeNumbers();
@@ -452,7 +452,7 @@ public class kXML : kAsset
 	/// <summary>
 	/// Main function.
 	/// </summary>
-	public override void Main()
+	public virtual void Main()
 	{
 	}
 	

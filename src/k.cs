@@ -198,7 +198,7 @@ public class k : kAsset
 	 * 	Main function
 	 */
 	
-	public override void Main()
+	public virtual void Main()
 	{
 		
 	}

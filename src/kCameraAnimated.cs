@@ -96,5 +96,5 @@ public class kCameraAnimated : kCameraControl {
 		else originals.fieldOfView = permanentOriginals.fieldOfView;
 	}
 	
-	public override void Main() {}
+	public virtual void Main() {}
 }

@@ -25,11 +25,11 @@ public class kFps : kAsset
 	
 	private float averageFpsBeforeReset;
 	
-	public override void Start()
+	public virtual void Start()
 	{
 	}
 	
-	public override void Update()
+	public virtual void Update()
 	{	
 		if (!waitForStart)
 		{
@@ -69,42 +69,42 @@ public class kFps : kAsset
 		}
 	}
 	
-	public override float GetFPS() 
+	public virtual float GetFPS() 
 	{
 		return fps;
 	}
 	
-	public override void ResetAverageFPS()
+	public virtual void ResetAverageFPS()
 	{
 		averageFpsBeforeReset = fpsAverage;
 		fpsAverage = fps;
 		intervalsCount = 1;
 	}
 	
-	public override float GetAverageFPS() 
+	public virtual float GetAverageFPS() 
 	{
 		// During the first few windows after a reset, the average from before the reset is
 		// reported, because the new average rests on too few samples.
 		return (intervalsCount <= 4) ? averageFpsBeforeReset : fpsAverage;
 	}
 	
-	public override string GetFPSText() 
+	public virtual string GetFPSText() 
 	{
 		return GetFPS().ToString("f2");
 	}
 	
-	public override string GetAverageFPSText() 
+	public virtual string GetAverageFPSText() 
 	{
 		return GetAverageFPS().ToString("f2");
 	}
 	
-	public override bool HasFPS()
+	public virtual bool HasFPS()
 	{
 		// Right after a reset, this reports FPS only when an earlier average exists.
 		return (intervalsCount <= 4) ? averageFpsBeforeReset != 0 : true;
 	}
 	
-	public override void OnReady(object[] _params)
+	public virtual void OnReady(object[] _params)
 	{
 		// Timing starts only after OnReady. Until then Update counts nothing, so startup frames
 		// never skew the figures.
@@ -114,7 +114,7 @@ public class kFps : kAsset
 	}
 	
 	#region UnityScript main function (will be converted)
-	public override void Main ()
+	public virtual void Main ()
 	{
 
 	}

@@ -32,7 +32,7 @@
 		touchEndedPosition = UnityEngine.Vector2.zero;
 		customGUIElements = new kGUIBase[]{};
 	}
-	public override void Awake() {
+	public virtual void Awake() {
 		// Scales the double-tap tolerance to the shorter screen side, so the constructor's 20 is
 		// replaced; for example a 1080x1920 screen gives 1080 * 0.125 = 135 pixels.
 		doubleClickDistance = UnityEngine.Mathf.Min(UnityEngine.Screen.width, UnityEngine.Screen.height) * 0.125f;
@@ -41,7 +41,7 @@
 	/// Runs in LateUpdate and turns a single touch into tap, double-tap and long-press events; more
 	/// than one finger counts as no touch and leaves any pending tap to time out.
 	/// </summary>
-	public override void LateUpdate() {
+	public virtual void LateUpdate() {
 		float dist = 0;
 		if(UnityEngine.Input.touchCount == 1) {
 			UnityEngine.Touch touch = UnityEngine.Input.GetTouch(0);
@@ -133,7 +133,7 @@
 	/// flag is in exclude, and null excludes nothing. Even when nothing blocks, the result is false
 	/// until the scene has started.
 	/// </summary>
-	public override bool IsMouseFree(FreeExclude[] exclude) {
+	public virtual bool IsMouseFree(FreeExclude[] exclude) {
 		if(exclude == null || System.Array.IndexOf(exclude, FreeExclude.Screen) < 0) {
 			if(!IsMouseOnScreen()) {
 				return false;
@@ -182,7 +182,7 @@
 	/// <summary>
 	/// Throws on a null array, unlike IsMouseFree.
 	/// </summary>
-	public override bool IsFreeExcludeInArray(FreeExclude freeExclude, FreeExclude[] array) {
+	public virtual bool IsFreeExcludeInArray(FreeExclude freeExclude, FreeExclude[] array) {
 		for(int i = 0; i < array.Length; i++) {
 			if(freeExclude == array[i]) {
 				return true;
@@ -190,14 +190,14 @@
 		}
 		return false;
 	}
-	public override bool IsMouseFree() {
+	public virtual bool IsMouseFree() {
 		return IsMouseFree(null);
 	}
 	/// <summary>
 	/// Same chain as IsMouseFree minus the on-screen check; exclude must not be null because
 	/// Array.IndexOf throws on it.
 	/// </summary>
-	public override bool IsTouchFree(FreeExclude[] exclude) {
+	public virtual bool IsTouchFree(FreeExclude[] exclude) {
 		if(!(System.Array.IndexOf(exclude, FreeExclude.GUI) < 0 && IsTouchOverGUI())) {
 			if(!(System.Array.IndexOf(exclude, FreeExclude.Text2D) < 0 && IsTouchOverText2D())) {
 				if(!(System.Array.IndexOf(exclude, FreeExclude.Text3D) < 0 && IsTouchOverText3D())) {
@@ -224,13 +224,13 @@
 		}
 		return false;
 	}
-	public override bool IsTouchFree() {
+	public virtual bool IsTouchFree() {
 		return IsTouchFree(new FreeExclude[]{});
 	}
-	public override bool IsMouseOnScreen() {
+	public virtual bool IsMouseOnScreen() {
 		return true;
 	}
-	public override bool IsMouseOverGUIElement() {
+	public virtual bool IsMouseOverGUIElement() {
 		bool overUI = false;
 		kCameraControl camera = kService.cameraManager.GetCurrentCamera();
 		if((bool)camera) {
@@ -245,7 +245,7 @@
 	/// Hit-tests the most recent touch, index touchCount - 1, which is the only one when a single
 	/// finger is down.
 	/// </summary>
-	public override bool IsTouchOverGUIElement() {
+	public virtual bool IsTouchOverGUIElement() {
 		bool overUI = false;
 		if(UnityEngine.Input.touchCount > 0) {
 			kCameraControl camera = kService.cameraManager.GetCurrentCamera();
@@ -258,7 +258,7 @@
 		}
 		return overUI;
 	}
-	public override bool IsMouseOverText2D() {
+	public virtual bool IsMouseOverText2D() {
 		bool mouseOverText = false;
 		kCameraControl camera = kService.cameraManager.GetCurrentCamera();
 		if((bool)camera) {
@@ -275,7 +275,7 @@
 		}
 		return mouseOverText;
 	}
-	public override bool IsTouchOverText2D() {
+	public virtual bool IsTouchOverText2D() {
 		bool touchOverText = false;
 		if(UnityEngine.Input.touchCount > 0) {
 			kCameraControl camera = kService.cameraManager.GetCurrentCamera();
@@ -295,7 +295,7 @@
 	/// <summary>
 	/// Unlike IsMouseOverText2D, returns the label even when it is hidden or inactive.
 	/// </summary>
-	public override kText2D GetText2DUnderMouse() {
+	public virtual kText2D GetText2DUnderMouse() {
 		kText2D txt = null;
 		kCameraControl camera = k.cameraManager.GetCurrentCamera();
 		if((bool)camera) {
@@ -309,7 +309,7 @@
 		}
 		return txt;
 	}
-	public override kText2D GetText2DUnderTouch() {
+	public virtual kText2D GetText2DUnderTouch() {
 		kText2D txt = null;
 		if(UnityEngine.Input.touchCount > 0) {
 			kCameraControl camera = k.cameraManager.GetCurrentCamera();
@@ -325,7 +325,7 @@
 		}
 		return txt;
 	}
-	public override bool IsMouseOverText3D() {
+	public virtual bool IsMouseOverText3D() {
 		bool mouseOverText = false;
 		kCameraControl camera = kService.cameraManager.GetCurrentCamera();
 		if((bool)camera) {
@@ -339,7 +339,7 @@
 		}
 		return mouseOverText;
 	}
-	public override bool IsTouchOverText3D() {
+	public virtual bool IsTouchOverText3D() {
 		bool touchOverText = false;
 		if(UnityEngine.Input.touchCount > 0) {
 			kCameraControl camera = kService.cameraManager.GetCurrentCamera();
@@ -354,7 +354,7 @@
 		}
 		return touchOverText;
 	}
-	public override bool IsMouseOverGUI() {
+	public virtual bool IsMouseOverGUI() {
 		// An active GUI drag counts as being over GUI, so a drag leaving a panel still blocks
 		// scene input.
 		bool result = k.guiManager.IsMouseOverAnyGUI() || (k.windowManager.IsMouseOverAnyWindow() || (k.pageManager.IsMouseOverAnyPage() || isGUIDragging));
@@ -366,7 +366,7 @@
 		}
 		return result;
 	}
-	public override bool IsTouchOverGUI() {
+	public virtual bool IsTouchOverGUI() {
 		bool result = k.guiManager.IsTouchOverAnyGUI() || (k.windowManager.IsTouchOverAnyWindow() || (k.pageManager.IsTouchOverAnyPage() || isGUIDragging));
 		for(int i = 0; i < customGUIElements.Length; i++) {
 			if(!(customGUIElements[i] == null) && customGUIElements[i].IsTouchOver()) {
@@ -376,16 +376,16 @@
 		}
 		return result;
 	}
-	public override void SetGUIDragging(bool dragging) {
+	public virtual void SetGUIDragging(bool dragging) {
 		isGUIDragging = dragging;
 	}
-	public override void AddCustomGUIElement(kGUIBase _customGUIElement) {
+	public virtual void AddCustomGUIElement(kGUIBase _customGUIElement) {
 		if(_customGUIElement != null) {
 			// Each call copies the array into a new one, and duplicates are not filtered; a null
 			// element is ignored.
 			customGUIElements = (kGUIBase[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(kGUIBase), customGUIElements, new kGUIBase[]{_customGUIElement});
 		}
 	}
-	public override void Main() {
+	public virtual void Main() {
 	}
 }

@@ -161,6 +161,24 @@ public class kJson : kAsset
 		return returnValue;
 	}
 	
+	/// <summary>The plain value of the item: string, int, long, double or bool; an array gives object[] of its items, an object itself.</summary>
+	public static object JsonToObject(JsonData jsonData)
+	{
+		if (jsonData == null) return null;
+		if (jsonData.IsString) return JsonToString(jsonData);
+		if (jsonData.IsInt) return (int)jsonData;
+		if (jsonData.IsLong) return (long)jsonData;
+		if (jsonData.IsDouble) return (double)jsonData;
+		if (jsonData.IsBoolean) return (bool)jsonData;
+		if (jsonData.IsArray)
+		{
+			object[] items = new object[jsonData.Count];
+			for (int i = 0; i < items.Length; i++) items[i] = JsonToObject(jsonData[i]);
+			return items;
+		}
+		return jsonData;
+	}
+	
 	public static bool JsonToBool(JsonData jsonData)
 	{
 		return JsonToBoolean(jsonData);
@@ -210,7 +228,7 @@ public class kJson : kAsset
 	}
 	
 	#region UnityScript main function (will be converted)
-	public override void Main ()
+	public virtual void Main ()
 	{
 
 	}

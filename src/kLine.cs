@@ -68,7 +68,7 @@ public class kLine : kAsset {
 	/// Order matters: peak must point at this object before the renderer and symbols read its
 	/// position. The line ends up inactive until SetActive(true) is called.
 	/// </summary>
-	public override void Start () {
+	public virtual void Start () {
 		lastTintColor = tintColor;
 		lastRenderQueue = renderQueue;
 		lastVisible = visible;
@@ -109,7 +109,7 @@ public class kLine : kAsset {
 	/// Runs each frame after movement so the line follows objects moved this frame; ring width
 	/// depends on the scale that DoDrawLine has just set.
 	/// </summary>
-	public override void LateUpdate () {
+	public virtual void LateUpdate () {
 		ForcePeakObject();
 		DoDrawLine();
 		CalculateRingLineWidth();
@@ -147,12 +147,12 @@ public class kLine : kAsset {
 	/// Only stores the alpha; materials pick it up on the next LateUpdate via the tint-change
 	/// check.
 	/// </summary>
-	public override void SetAlpha (float alpha) {
+	public virtual void SetAlpha (float alpha) {
 		tintColor.a = alpha;
 	}
 
 	
-	public override void SetLineAlpha (float alpha) {
+	public virtual void SetLineAlpha (float alpha) {
 		if (GetComponent<Renderer>()) tempColor = GetComponent<Renderer>().material.color;
 		tempColor.a = alpha * tintColor.a;
 		GetComponent<Renderer>().material.color = tempColor;
@@ -164,7 +164,7 @@ public class kLine : kAsset {
 	/// A ring peak takes the base colour's alpha, matching the base colour used for its body in
 	/// CreatePeakSymbolObject.
 	/// </summary>
-	public override void SetSymbolsAlpha (float alpha) {
+	public virtual void SetSymbolsAlpha (float alpha) {
 		if (peakSymbolObject) {
 			if (peak.symbol == LineEndSymbol.Ring) {
 				tempColor = peakSymbolObject.GetComponent<Renderer>().material.color;
@@ -184,7 +184,7 @@ public class kLine : kAsset {
 		}
 	}
 	
-	public override void SetSymbolsColor (Color _peakColor, Color _baseColor) {
+	public virtual void SetSymbolsColor (Color _peakColor, Color _baseColor) {
 		if (peakSymbolObject) {
 			if (peak.symbol == LineEndSymbol.Ring) {
 				peakSymbolObject.GetComponent<Renderer>().material.color = _baseColor * tintColor;
@@ -203,7 +203,7 @@ public class kLine : kAsset {
 	/// Activating runs one LateUpdate first, so the line and symbols are placed before they show
 	/// rather than a frame late.
 	/// </summary>
-	public override void SetActive (bool _active) {
+	public virtual void SetActive (bool _active) {
 		if (_active) LateUpdate();
 		
 		gameObject.SetActive(_active);
@@ -215,7 +215,7 @@ public class kLine : kAsset {
 	/// <summary>
 	/// Also updates lastVisible so LateUpdate does not apply the same change again.
 	/// </summary>
-	public override void SetVisible (bool _visible) {
+	public virtual void SetVisible (bool _visible) {
 		if (lineRenderer)
 			lineRenderer.enabled = _visible;
 			
@@ -230,17 +230,17 @@ public class kLine : kAsset {
 	}
 
 	
-	public override bool GetStoredVisible () {
+	public virtual bool GetStoredVisible () {
 		return originalVisible;
 	}
 
 	
-	public override void StoreVisible () {
+	public virtual void StoreVisible () {
 		originalVisible = visible;
 	}
 
 	
-	public override float GetStuckOverRunAlpha () {
+	public virtual float GetStuckOverRunAlpha () {
 		return stuckOverRunAlpha;
 	}
 
@@ -591,17 +591,17 @@ public class kLine : kAsset {
 	}
 
 
-	public override void OnDrawGizmos () {
+	public virtual void OnDrawGizmos () {
 		Gizmos.DrawIcon(transform.position, "Gizmo Line Object");
 	}
 
-	public override void OnDrawGizmosSelected () {
+	public virtual void OnDrawGizmosSelected () {
 		if (@base != null && @base.@object)	 {
 		Gizmos.color = new Color(0, 0, 0);
 		Gizmos.DrawLine(transform.position, @base.@object.transform.position);
 		}
 	}
 
-	public override void Main(){
+	public virtual void Main(){
 	}
 }

@@ -10,17 +10,17 @@ public class kLineBase : kAsset {
 
 	public kLine line;
 
-	public override void OnDrawGizmos () {
+	public virtual void OnDrawGizmos () {
 		Gizmos.DrawIcon(transform.position, "Gizmo Line Base Object");
 	}
 
-	public override void OnDrawGizmosSelected () {
+	public virtual void OnDrawGizmosSelected () {
 		if (line) {
 			Gizmos.color = new Color(0, 0, 0);
 			Gizmos.DrawLine(transform.position, line.transform.position);
 		}
 	}
 
-	public override void Main(){
+	public virtual void Main(){
 	}
 }

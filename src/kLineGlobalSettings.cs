@@ -108,7 +108,7 @@ public class kLineGlobalSettings : kAsset {
 	/// Runs in Awake so values are written before each line's Start builds its renderer and
 	/// symbols; changes made after Start are not rebuilt. Inactive children are included.
 	/// </summary>
-	public override void Awake () {
+	public virtual void Awake () {
 		UnityEngine.Component[] objects = this.GetComponentsInChildren(typeof(kLine), true);
 		for ( int n = 0; n < objects.Length; n++) {
 			if (objects[n] as kLine && !(objects[n]as kLine).ignoreGlobalSettings) {
@@ -128,6 +128,6 @@ public class kLineGlobalSettings : kAsset {
 		}
 	}
 
-	public override void Main(){
+	public virtual void Main(){
 	}
 }

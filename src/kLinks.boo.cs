@@ -76,7 +76,7 @@
 		LoadLinks();
 		EndInitialization();
 	}
-	public override void LoadLinks() {
+	public virtual void LoadLinks() {
 		// Appends without clearing, so calling this again duplicates every entry; nothing is
 		// loaded when the "links" key is missing.
 		if(kJson.JsonContainsKey(kData.dbinit, "links")) {
@@ -105,7 +105,7 @@
 			}
 		}
 	}
-	public override bool HasLink(string _translationId) {
+	public virtual bool HasLink(string _translationId) {
 		for(int i = 0; i < linkTexts.Length; i++) {
 			if(kUtils.StringsEqual(_translationId, linkTexts[i].translationId)) {
 				return true;
@@ -117,14 +117,14 @@
 	/// Only the first link of each matching entry opens, and an entry with an empty link array
 	/// throws; if several entries share an id, each one opens.
 	/// </summary>
-	public override void OpenLink(string _translationId) {
+	public virtual void OpenLink(string _translationId) {
 		for(int i = 0; i < linkTexts.Length; i++) {
 			if(kUtils.StringsEqual(_translationId, linkTexts[i].translationId)) {
 				DoOpenLink(linkTexts[i].links[0]);
 			}
 		}
 	}
-	public override void OpenLink(ControlButtonStruct _button) {
+	public virtual void OpenLink(ControlButtonStruct _button) {
 		for(int i = 0; i < linkTexts.Length; i++) {
 			if(kUtils.StringsEqual(_button.id, linkTexts[i].translationId)) {
 				DoOpenLink(linkTexts[i].links[0]);
@@ -134,7 +134,7 @@
 	/// <summary>
 	/// Only the first parameter is used as the translation id; an empty array throws.
 	/// </summary>
-	public override void OpenLink(object[] _params) {
+	public virtual void OpenLink(object[] _params) {
 		string link0 = System.Convert.ToString(_params[0] );
 		for(int i = 0; i < linkTexts.Length; i++) {
 			if(kUtils.StringsEqual(link0, linkTexts[i].translationId)) {
@@ -142,7 +142,7 @@
 			}
 		}
 	}
-	public override void DoOpenLink(LinkStruct _link) {
+	public virtual void DoOpenLink(LinkStruct _link) {
 		LinkType type = _link.type;
 		if(type == LinkType.Scene3D) {
 			RelatedStruct related = new RelatedStruct();
@@ -164,7 +164,7 @@
 	/// Returns the translation id of the last entry holding the scene, or an empty string when none
 	/// does.
 	/// </summary>
-	public override string GetLinkIdBySceneId(string _sceneId) {
+	public virtual string GetLinkIdBySceneId(string _sceneId) {
 		string translationId = string.Empty;
 		for(int i = 0; i < linkTexts.Length; i++) {
 			for(int j = 0; j < linkTexts[i].links.Length; j++) {
@@ -175,10 +175,10 @@
 		}
 		return translationId;
 	}
-	public override bool GetVisible() {
+	public virtual bool GetVisible() {
 		return kGlobals.linksVisible;
 	}
-	public override void Main() {
+	public virtual void Main() {
 	}
 }
 [System.Serializable] public class PerfomanceLightSettings {

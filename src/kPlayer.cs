@@ -33,7 +33,7 @@ public class kPlayer : kCustomWindow {
 		base.Awake();
 	}
 
-	public override void Reset() {
+	public virtual void Reset() {
 		width = Mathf.FloorToInt(400 * kGlobals.skinSize);
 		height = Mathf.FloorToInt(45 * kGlobals.skinSize);
 		draggable = false;
@@ -82,15 +82,15 @@ public class kPlayer : kCustomWindow {
 		base.Show();
 	}
 
-	public override void HideAndDisable() {
+	public virtual void HideAndDisable() {
 		Hide(true, false);
 	}
 
-	public override void HideAndKeepEnabled() {
+	public virtual void HideAndKeepEnabled() {
 		Hide(false, false);
 	}
 
-	public override void ResetPlayer() {
+	public virtual void ResetPlayer() {
 		ResetUptimeTimer();
 		time = 0;
 		lastTime = 0;
@@ -124,69 +124,69 @@ public class kPlayer : kCustomWindow {
 		AlignToScreen();
 	}
 
-	public override void Play() {
+	public virtual void Play() {
 		SetState(PlayerState.Playing);
 	}
 
-	protected override void UnmuteSound() {
+	protected virtual void UnmuteSound() {
 		// Only raises the volume when it is fully muted; a nonzero volume is left alone.
 		if (kGlobals.volume == 0) k.control.SetVolume(0.25f);
 	}
 
-	public override void Pause() {
+	public virtual void Pause() {
 		SetState(PlayerState.Paused);
 	}
 
-	public override void Rewind() {}
+	public virtual void Rewind() {}
 
-	public override void Stop() {
+	public virtual void Stop() {
 		Pause();
 		Rewind();
 	}
 
-	public override PlayerState GetState() {
+	public virtual PlayerState GetState() {
 		return state;
 	}
 
-	public override void ResetUptimeTimer() {
+	public virtual void ResetUptimeTimer() {
 		startTime = 0;
 		currentTime = 0;
 	}
 
-	public override void SetTime(float _time) {
+	public virtual void SetTime(float _time) {
 		time = _time;
 		lastTime = _time;
 	}
 
-	public override float GetTime() {
+	public virtual float GetTime() {
 		return time;
 	}
 
-	public override float GetLength() {
+	public virtual float GetLength() {
 		return length;
 	}
 
-	public override bool IsPlaying() {
+	public virtual bool IsPlaying() {
 		return state == PlayerState.Playing;
 	}
 
-	public override bool IsPaused() {
+	public virtual bool IsPaused() {
 		return state == PlayerState.Paused;
 	}
 
-	public override bool IsDownloading() {
+	public virtual bool IsDownloading() {
 		return state == PlayerState.Downloading;
 	}
 
-	public override bool IsGUIChanged() {
+	public virtual bool IsGUIChanged() {
 		return isGUIChanged;
 	}
 
-	public override bool IsOpaque() {
+	public virtual bool IsOpaque() {
 		return (currentAlpha >= 1.0f);
 	}
 
-	public override void ResetVisibility() {
+	public virtual void ResetVisibility() {
 		if (!IsOpaque()) fadingState = GUIFadingState.FadingIn;
 		ResetUptimeTimer();
 	}
@@ -197,16 +197,16 @@ public class kPlayer : kCustomWindow {
 		SetSize(width, height);
 	}
 
-	public override void SetState(PlayerState _state) {
+	public virtual void SetState(PlayerState _state) {
 		state = _state;
 	}
 
-	protected override void SetLength(float _length) {
+	protected virtual void SetLength(float _length) {
 		length = _length;
 		lastLength = length;
 	}
 
-	protected override GUIStyle GetCurrentButtonStyle(bool isRTL) {
+	protected virtual GUIStyle GetCurrentButtonStyle(bool isRTL) {
 		GUIStyle curStyle = GUIStyle.none;
 		if (state == PlayerState.Downloading) curStyle = GUI.skin.GetStyle("Player Button Download");
 		else if (state == PlayerState.Paused) curStyle = GUI.skin.GetStyle("Player Button Play");
@@ -214,7 +214,7 @@ public class kPlayer : kCustomWindow {
 		return curStyle;
 	}
 
-	protected override string FormatTime(float _time) {
+	protected virtual string FormatTime(float _time) {
 
 		// Example: 125.7 seconds gives 12570 hundredths, so minutes is 2 and seconds is 5,
 		// formatted "2:05".
@@ -307,11 +307,11 @@ public class kPlayer : kCustomWindow {
 		isGUIChanged = GUI.changed;
 	}
 
-	protected override void Content(bool isRTL, Event @event) {}
+	protected virtual void Content(bool isRTL, Event @event) {}
 
-	protected override void DoButtonClick() {}
+	protected virtual void DoButtonClick() {}
 
-	public override void OnEnable() {
+	public virtual void OnEnable() {
 		// Enabling a player resets it to Downloading with zero time and length.
 		ResetPlayer();
 		if (k.drawTool) k.drawTool.SetHasVisiblePlayer(true);
@@ -326,5 +326,5 @@ public class kPlayer : kCustomWindow {
 		SkinSizeMultiply();
 	}
 
-	public override void Main() {}
+	public virtual void Main() {}
 }

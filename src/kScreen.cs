@@ -106,7 +106,7 @@ public class kScreen : kAsset
 
 	// internal things
 	//------------------------
-	public override void Awake ()
+	public virtual void Awake ()
 	{	
 		originalWindowWidth =  Screen.width;
 		originalWindowHeight = Screen.height;
@@ -125,7 +125,7 @@ public class kScreen : kAsset
 	}
 	//--------------------
 	
-	public override Vector2 GetOriginalWindowSize () 
+	public virtual Vector2 GetOriginalWindowSize () 
 	{
 		return new Vector2(originalWindowWidth, originalWindowHeight);
 	}
@@ -134,7 +134,7 @@ public class kScreen : kAsset
 	/// Coroutine doesn't wait until the end of the frame duration - it loops until resolution of the screen changed
 	/// </summary>
 	/// <returns></returns>
-	public override IEnumerator WaitForScreenResolutionChange ()
+	public virtual IEnumerator WaitForScreenResolutionChange ()
 	{
 		// Loops one frame at a time until either dimension differs from its value at start. If the
 		// size never changes, it never ends.
@@ -143,7 +143,7 @@ public class kScreen : kAsset
 		while (Screen.width == origWidth && Screen.height == origHeight) yield return null;
 	}
 	
-	public override bool IsResolutionDivisorChanged ()
+	public virtual bool IsResolutionDivisorChanged ()
 	{
 		// Greater than 1 means a Medium or Low divisor was applied by the last SetResolution.
 		return resolutionDivisor > 1; 
@@ -155,13 +155,13 @@ public class kScreen : kAsset
 	/// <summary>
 	/// Set screen resolution
 	/// </summary>
-	public override void SetResolution ()
+	public virtual void SetResolution ()
 	{
 		// just a wrapper
 		StartCoroutine(SetResolution(false));
 	}
 	
-	public override IEnumerator ResetResolution ()
+	public virtual IEnumerator ResetResolution ()
 	{
 		int resMin = Mathf.Min(originalWindowWidth, originalWindowHeight);
 		int resMax = Mathf.Max(originalWindowWidth, originalWindowHeight);
@@ -179,7 +179,7 @@ public class kScreen : kAsset
 	/// <summary>
 	/// Set the size of the active screen
 	/// </summary>
-	public override IEnumerator SetResolution (bool _reset)
+	public virtual IEnumerator SetResolution (bool _reset)
 	{
 		float lastWidth = Screen.width;
 		float lastHeight = Screen.height;
@@ -244,7 +244,7 @@ public class kScreen : kAsset
 		resetSkinSize = true;
 	}
 
-	public override void Update ()
+	public virtual void Update ()
 	{
 		UpdateVirtualScreenRect();
 
@@ -267,7 +267,7 @@ public class kScreen : kAsset
 	
 	// calculate screen rect in game virtual coordinates
 	//------------------------
-	public override void UpdateVirtualScreenRect()
+	public virtual void UpdateVirtualScreenRect()
 	{
 		isRTL = k.data.IsRightToLeft();
 		
@@ -333,19 +333,19 @@ public class kScreen : kAsset
 	/// <param name='height'>
 	/// Height of the screenshot, 0 - same as screen size
 	/// </param>
-	public override void TakeScreenshot (int width, int height)
+	public virtual void TakeScreenshot (int width, int height)
 	{
 		ClearScreenshotTexture();
 		StartCoroutine(CreateScreenshotTexture(width, height));
 		k.events.DoScreenshot(screenshotTexture);
 	}
 	
-	public override void TakeScreenshot ()
+	public virtual void TakeScreenshot ()
 	{
 		TakeScreenshot(0, 0);
 	}
 
-	public override IEnumerator CreateScreenshotTexture (int width, int height)
+	public virtual IEnumerator CreateScreenshotTexture (int width, int height)
 	{
 		// ReadPixels needs to run after rendering is done, so wait for the end of the frame.
 		yield return new WaitForEndOfFrame();
@@ -367,17 +367,17 @@ public class kScreen : kAsset
 		if (width > 0 && height > 0) screenshotTexture = ScaleTexture(screenshotTexture, width, height);
 	}
 
-	public override Texture2D GetScreenshotTexture ()
+	public virtual Texture2D GetScreenshotTexture ()
 	{
 		return screenshotTexture;
 	}
 	
-	public override void ClearScreenshotTexture ()
+	public virtual void ClearScreenshotTexture ()
 	{
 		screenshotTexture = null;
 	}
 	
-	public override IEnumerator LockScreenOrientation()
+	public virtual IEnumerator LockScreenOrientation()
 	{
 		yield return new WaitForEndOfFrame();
 		
@@ -394,7 +394,7 @@ public class kScreen : kAsset
 		Screen.autorotateToLandscapeRight = false;
 	}
 	
-	public override IEnumerator UnlockScreenOrientation()
+	public virtual IEnumerator UnlockScreenOrientation()
 	{
 		yield return new WaitForEndOfFrame();
 		
@@ -410,18 +410,18 @@ public class kScreen : kAsset
 	}
 	
 	// this check if device has screen large enough to be counted as tablet class device
-	public override bool IsDeviceTablet ()
+	public virtual bool IsDeviceTablet ()
 	{
 		// Tablet class is decided only by the diagonal measured in Awake.
 		return GetScreenPhysicalSize () >= kConstants.TABLET_MINIMUM_PHYSICAL_SCREEN_SIZE; 
 	}
 	
-	public override float GetScreenPhysicalSize ()
+	public virtual float GetScreenPhysicalSize ()
 	{
 		return physicalSize;
 	}
 	
-	public override void CheckScreenPhysicalSize ()
+	public virtual void CheckScreenPhysicalSize ()
 	{
 		// Diagonal in pixels. Example: 1920x1080 gives about 2203 px.
 		float virtualSize = Mathf.Sqrt(Screen.currentResolution.width * Screen.currentResolution.width + Screen.currentResolution.height * Screen.currentResolution.height);
@@ -454,7 +454,7 @@ public class kScreen : kAsset
 	/// <summary>
 	/// Fullscreens loading screen
 	/// </summary>
-	public override void SwitchToFullScreen (bool _state)
+	public virtual void SwitchToFullScreen (bool _state)
 	{
 	}
 
@@ -462,17 +462,17 @@ public class kScreen : kAsset
 	
 	// transform texture
 	//--------------------
-	public override Texture2D ScaleTexture (Texture2D source, int targetWidth, int targetHeight)
+	public virtual Texture2D ScaleTexture (Texture2D source, int targetWidth, int targetHeight)
 	{
 		return ScaleTexture(source, targetWidth, targetHeight, true);
 	}
 	
 	// scales textures opposite to ScaleTexture function which works on main thread.
-	public override void UpdateAsyncThumbnailScale ()
+	public virtual void UpdateAsyncThumbnailScale ()
 	{
 	}
 	
-	public override void AsyncScaleThumbnail (ControlButtonStruct controlButtonStruct, int targetWidth, int targetHeight)
+	public virtual void AsyncScaleThumbnail (ControlButtonStruct controlButtonStruct, int targetWidth, int targetHeight)
 	{
 		// The queue grows by one entry per call, with a full array copy each time.
 		System.Array.Resize(ref asyncThumbnailScaleData, asyncThumbnailScaleData.Length + 1);
@@ -482,7 +482,7 @@ public class kScreen : kAsset
 	/// <summary>
 	/// custom texture rescale <a href="http://forum.unity3d.com/threads/improving-bilinear-filtering-of-scaled-textures.85798/#post-914212">original idea 
 	/// </summary>
-	public override Texture2D ScaleTexture (Texture2D source, int targetWidth, int targetHeight, bool isScreenshot)
+	public virtual Texture2D ScaleTexture (Texture2D source, int targetWidth, int targetHeight, bool isScreenshot)
 	{
 		// When the size already matches, the same texture object is returned, not a copy.
 		if (source && targetWidth > 0 && targetHeight > 0 && source.width == targetWidth && source.height == targetHeight) return source;
@@ -587,7 +587,7 @@ public class kScreen : kAsset
 	}
 	//--------------------
 	
-	public override bool HasBigScreen () 
+	public virtual bool HasBigScreen () 
 	{
 		string phisycalSizeStr = string.Empty;
 		bool hasBigScreen = false;
@@ -607,7 +607,7 @@ public class kScreen : kAsset
 		return hasBigScreen;
 	}
 
-	public override void OnSkinChanged ()
+	public virtual void OnSkinChanged ()
 	{
 		// Scale the base offsets by the skin size. With skinSize 2, a right offset of 4 becomes 8
 		// and a top of -4 becomes -8.
@@ -619,13 +619,13 @@ public class kScreen : kAsset
 		);
 	}
 	
-	public override void OnExecuteRelated () {
+	public virtual void OnExecuteRelated () {
 		SwitchToFullScreen(false);
 	}
 
-	public override void OnExecuteMenu3D () {
+	public virtual void OnExecuteMenu3D () {
 		SwitchToFullScreen(false);
 	}
 	
-	public override void Main () {}
+	public virtual void Main () {}
 }

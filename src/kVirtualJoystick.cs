@@ -42,7 +42,7 @@ public class kVirtualJoystick : kAsset
 	private Rect tempRect;
 	private Color tempColor;
 	
-	public override void Awake()
+	public virtual void Awake()
 	{
 		// These backups are never read again in the shown code; StoreOriginals keeps the values
 		// that scaling uses.
@@ -56,7 +56,7 @@ public class kVirtualJoystick : kAsset
 		lastScale = scale;
 	}
 	
-	public override void Update()
+	public virtual void Update()
 	{
 		// Comparing against the last applied values lets Inspector edits made at runtime take
 		// effect without a setter call.
@@ -93,9 +93,9 @@ public class kVirtualJoystick : kAsset
 				}
 				else if(isTouched && touchedElement)
 				{
-					// If the touch was canceled one way or the other, stop everything and
+					// If the touch was released or canceled one way or the other, stop everything and
 					// don't let the joystick stay stuck on the screen
-					if(firstTouch.phase == TouchPhase.Canceled || 
+					if(firstTouch.phase == TouchPhase.Ended || firstTouch.phase == TouchPhase.Canceled || 
 					(Mathf.Abs(firstTouch.position.x - pxOrigPosition.x) > (pixelRadius * 4) ||
 					Mathf.Abs(firstTouch.position.y - pxOrigPosition.y) > (pixelRadius * 4)))
 					{
@@ -156,7 +156,7 @@ public class kVirtualJoystick : kAsset
 		}
 	}
 	
-	public override void Create()
+	public virtual void Create()
 	{
 		if(!hasCreated)
 		{
@@ -203,7 +203,7 @@ public class kVirtualJoystick : kAsset
 		}
 	}
 	
-	public override void ResetJoystick()
+	public virtual void ResetJoystick()
 	{
 		isTouched = false;
 		touchedElement = null;
@@ -211,7 +211,7 @@ public class kVirtualJoystick : kAsset
 		pxOffset = Vector2.zero;
 	}
 	
-	public override void AttachToCamera(kCameraControl cam)
+	public virtual void AttachToCamera(kCameraControl cam)
 	{
 		// Detaching first restores the previous layer and resets touch state before the new
 		// camera's layer is applied.
@@ -234,7 +234,7 @@ public class kVirtualJoystick : kAsset
 		}
 	}
 	
-	public override void DetachFromCamera()
+	public virtual void DetachFromCamera()
 	{
 		if(cameraToAttach)
 		{
@@ -247,12 +247,12 @@ public class kVirtualJoystick : kAsset
 		}
 	}
 	
-	public override bool IsAttached()
+	public virtual bool IsAttached()
 	{
 		return cameraToAttach != null;
 	}
 	
-	public override void SetActive(bool _active)
+	public virtual void SetActive(bool _active)
 	{
 		if(@object && stick && background)
 		{
@@ -264,7 +264,7 @@ public class kVirtualJoystick : kAsset
 		SetEnabled(_active);
 	}
 	
-	public override void SetScale(float _scale)
+	public virtual void SetScale(float _scale)
 	{
 		// Non-positive and NaN scales are forced to 0.01, so the insets never become zero or
 		// negative in size.
@@ -301,7 +301,7 @@ public class kVirtualJoystick : kAsset
 		}
 	}
 	
-	public override void SetLayer(int layer)
+	public virtual void SetLayer(int layer)
 	{
 		if(@object && stick && background)
 		{
@@ -311,7 +311,7 @@ public class kVirtualJoystick : kAsset
 		}
 	}
 	
-	public override void SetHorizontalAlign(JoystickHorizontalAlign align)
+	public virtual void SetHorizontalAlign(JoystickHorizontalAlign align)
 	{
 		alignHorizontal = align;
 		lastAlignHorizontal = align;
@@ -321,7 +321,7 @@ public class kVirtualJoystick : kAsset
 		kService.control.SetJoystickAlign(alignHorizontal, SenderType.Value);
 	}
 	
-	public override void SetVerticalAlign(JoystickVerticalAlign align)
+	public virtual void SetVerticalAlign(JoystickVerticalAlign align)
 	{
 		alignVertical = align;
 		lastAlignVertical = align;
@@ -329,7 +329,7 @@ public class kVirtualJoystick : kAsset
 		AlignToScreen();
 	}
 	
-	public override void SetAlignOffset(Vector2 offset)
+	public virtual void SetAlignOffset(Vector2 offset)
 	{
 		alignOffset = offset;
 		lastAlignOffset = offset;
@@ -337,7 +337,7 @@ public class kVirtualJoystick : kAsset
 		AlignToScreen();
 	}
 	
-	public override void SetVisible(bool _visible)
+	public virtual void SetVisible(bool _visible)
 	{
 		// Assumes both textures exist, so it must only be called after Create has found them.
 		tempColor = background.color;
@@ -349,7 +349,7 @@ public class kVirtualJoystick : kAsset
 		stick.color = tempColor;
 	}
 	
-	public override bool IsMouseOverJoystick()
+	public virtual bool IsMouseOverJoystick()
 	{
 		if(background && background.texture)
 		{
@@ -362,27 +362,27 @@ public class kVirtualJoystick : kAsset
 		return false || isTouched;
 	}
 	
-	public override bool IsTouchOverJoystick()
+	public virtual bool IsTouchOverJoystick()
 	{
 		return isTouched;
 	}
 	
-	public override GameObject GetObject()
+	public virtual GameObject GetObject()
 	{
 		return @object;
 	}
 	
-	public override GUITexture GetStick()
+	public virtual GUITexture GetStick()
 	{
 		return stick;
 	}
 	
-	public override GUITexture GetBackground()
+	public virtual GUITexture GetBackground()
 	{
 		return background;
 	}
 	
-	public override JoystickHorizontalAlign HorizontalAlignStringToEnum(string alignString)
+	public virtual JoystickHorizontalAlign HorizontalAlignStringToEnum(string alignString)
 	{
 		// Null and unrecognised strings give Left.
 		JoystickHorizontalAlign _align = JoystickHorizontalAlign.Left;
@@ -400,7 +400,7 @@ public class kVirtualJoystick : kAsset
 		return _align;
 	}
 	
-	public override string HorizontalAlignEnumToString(JoystickHorizontalAlign alignEnum)
+	public virtual string HorizontalAlignEnumToString(JoystickHorizontalAlign alignEnum)
 	{
 		string _align = kConstants.JOYSTICK_ALIGN_LEFT;
 		
@@ -486,7 +486,7 @@ public class kVirtualJoystick : kAsset
 					break;
 				
 				case JoystickVerticalAlign.Center:
-					y = Mathf.FloorToInt((float)(kScreen.rect.height / 2));
+					y = Mathf.FloorToInt((float)(kScreen.rect.top + (kScreen.rect.height / 2)));
 					break;
 				
 				case JoystickVerticalAlign.Bottom:
@@ -567,12 +567,12 @@ public class kVirtualJoystick : kAsset
 	 *	Events
 	 */
 	
-	public override void OnScreenResize(params object[] @params)
+	public virtual void OnScreenResize(params object[] @params)
 	{
 		AlignToScreen();
 	}
 	
-	public override void OnSkinChanged(params object[] @params)
+	public virtual void OnSkinChanged(params object[] @params)
 	{
 		if(hasCreated)
 		{
@@ -596,7 +596,7 @@ public class kVirtualJoystick : kAsset
 		}
 	}
 	
-	public override void Main()
+	public virtual void Main()
 	{
 		
 	}

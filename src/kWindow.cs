@@ -89,7 +89,7 @@ public class kWindow : kCustomWindow {
 		return curStyle;
 	}
 	
-	protected override GUIStyle GetCurrentIconStyle(bool isRTL) {
+	protected virtual GUIStyle GetCurrentIconStyle(bool isRTL) {
 		
 		GUIStyle curStyle = GUIStyle.none;
 		GUISkin skin = kService.skinManager.GetCurrentGUISkin();
@@ -183,7 +183,7 @@ public class kWindow : kCustomWindow {
 		}
 	}
 
-	public override bool IsMouseOverTitle() {
+	public virtual bool IsMouseOverTitle() {
 		// Converts the title rect to screen space and flips the mouse Y, since Input.mousePosition
 		// has Y up and GUI has Y down.
 		Rect realTitleRect = new Rect(windowRect.x + titleRect.x + headerStyle.padding.left, windowRect.y + titleRect.y, titleRect.width, titleRect.height);
@@ -292,7 +292,7 @@ public class kWindow : kCustomWindow {
 		GUILayout.EndArea();
 	}
 	
-	protected override void UpdateMinimumHeaderWidth(Rect rect, bool isRTL, Event @event) {
+	protected virtual void UpdateMinimumHeaderWidth(Rect rect, bool isRTL, Event @event) {
 
 		// Minimum header width is title width plus icon and close button widths, plus the window's
 		// outer frame (width minus rect width).
@@ -388,15 +388,15 @@ public class kWindow : kCustomWindow {
 	
 	protected override void Footer(Rect rect, bool isRTL, Event @event) {}
 	
-	public override void SetClosable(object[] @params) {
+	public virtual void SetClosable(object[] @params) {
 		// Only the first parameter is read, converted to a bool.
 		bool _closable = Convert.ToBoolean(@params[0]);
 		SetClosable(_closable);
 	}
 	
-	public override void SetClosable(bool _closable) {
+	public virtual void SetClosable(bool _closable) {
 		closable = _closable;
 	}
 
-	public override void Main() {}
+	public virtual void Main() {}
 }

@@ -59,12 +59,12 @@ public class kWindowDialog : kWindow
 
 	private string lexikonId;
 
-	public override string GetLexikonId()
+	public virtual string GetLexikonId()
 	{
 		return lexikonId;
 	}
 
-	public override void SetLexikonId(string lexikonId)
+	public virtual void SetLexikonId(string lexikonId)
 	{
 		this.lexikonId = lexikonId;
 	}
@@ -95,7 +95,7 @@ public class kWindowDialog : kWindow
 		Initialize();
 	}
 
-	public override void SetMinWidth(int _width)
+	public virtual void SetMinWidth(int _width)
 	{
 		minWidth = (float)_width;
 	}
@@ -111,7 +111,7 @@ public class kWindowDialog : kWindow
 		base.Hide(_disableAfterHide, _closedWithButton);
 	}
 
-	public override void ShowDialog()
+	public virtual void ShowDialog()
 	{
 		AlignToScreen();
 		Show();
@@ -126,7 +126,7 @@ public class kWindowDialog : kWindow
 	/// Centering is set again on every enable, so a dialog that was dragged earlier opens centred
 	/// the next time.
 	/// </summary>
-	public override void OnEnable()
+	public virtual void OnEnable()
 	{
 		horizontalAlign = HorizontalAlign.Center;
 		verticalAlign = VerticalAlign.Center;
@@ -147,12 +147,12 @@ public class kWindowDialog : kWindow
 		textUpdated = false;
 	}
 
-	public override void SetDialogMsg(string _dialogMsg)
+	public virtual void SetDialogMsg(string _dialogMsg)
 	{
 		dialogMsg = _dialogMsg;
 	}
 
-	public override string GetDialogMsg()
+	public virtual string GetDialogMsg()
 	{
 		return dialogMsg;
 	}
@@ -161,7 +161,7 @@ public class kWindowDialog : kWindow
 	/// Cancel arrives as an object and is turned into a string, so a null or non-string value still
 	/// becomes a usable label.
 	/// </summary>
-	public override void UpdateText(string titleMsg, string dialog, string yes, string no, object cancel)
+	public virtual void UpdateText(string titleMsg, string dialog, string yes, string no, object cancel)
 	{
 		dialogMsg = dialog;
 		dialogMsgSet = false;
@@ -182,7 +182,7 @@ public class kWindowDialog : kWindow
 		textUpdated = false;
 	}
 
-	public override void UpdateDialogSize()
+	public virtual void UpdateDialogSize()
 	{
 		// This clears the cached measurements so that the next Repaint measures and resizes the
 		// dialog again.

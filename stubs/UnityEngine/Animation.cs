@@ -263,6 +263,8 @@ namespace UnityEngine
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
         /// <summary>A copy of the keys, sorted by time.</summary>
+        public int length { get { return curveKeys.Length; } }
+
         public Keyframe[] keys
         {
             get { return (Keyframe[])curveKeys.Clone(); }

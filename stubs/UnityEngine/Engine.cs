@@ -41,6 +41,7 @@ namespace StandIn
         public static bool EditMode { get; set; }
         public static bool EchoLog { get; set; } = true;
         public static RuntimePlatform Platform { get; set; } = RuntimePlatform.WindowsPlayer;
+        public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static Vector2 ScreenSize { get { return new Vector2(Screen.w, Screen.h); } set { Screen.w = (int)value.x; Screen.h = (int)value.y; } }
         public static bool QuitRequested { get; internal set; }
         public static IReadOnlyList<LogEntry> Log { get { return log; } }
@@ -66,6 +67,7 @@ namespace StandIn
             GuiFrame.Reset();
             RenderingFrame.Reset();
             PhysicsFrame.Reset();
+            SpeechEngine.Clear();
             log.Clear();
             drawn.Clear();
             openedUrls.Clear();
@@ -74,6 +76,7 @@ namespace StandIn
             EditMode = false;
             QuitRequested = false;
             Platform = RuntimePlatform.WindowsPlayer;
+            InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
 
         public static void Click(float x, float y, int button = 0) { InputQueue.Click(x, y, button); }

@@ -169,29 +169,20 @@ namespace UnityEngine
             StandIn.Messages.Send(SelfAndAncestors().ToArray(), methodName, value, options);
         }
 
-        /// <summary>An active object by name, or by a path "a/b/c" from a root object.</summary>
+        /// <summary>An active object by name, or by a path "a/b/c" from an object named a ("/a/b/c": a root object).</summary>
         public static GameObject Find(string name)
         {
             if (string.IsNullOrEmpty(name)) return null;
+            bool rootOnly = name.StartsWith("/");
             string path = name.TrimStart('/');
             int slash = path.IndexOf('/');
-            if (slash < 0 || name.StartsWith("/"))
-            {
-                string first = slash < 0 ? path : path.Substring(0, slash);
-                foreach (var go in StandIn.World.All())
-                {
-                    if (!go.activeInHierarchy || go.name != first) continue;
-                    if (name.StartsWith("/") && go.transform.parent != null) continue;
-                    if (slash < 0) return go;
-                    var t = go.transform.Find(path.Substring(slash + 1));
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                }
-                if (slash < 0) return null;
-            }
+            string first = slash < 0 ? path : path.Substring(0, slash);
             foreach (var go in StandIn.World.All())
             {
-                if (!go.activeInHierarchy) continue;
-                var t = go.transform.Find(path);
+                if (!go.activeInHierarchy || go.name != first) continue;
+                if (rootOnly && go.transform.parent != null) continue;
+                if (slash < 0) return go;
+                var t = go.transform.Find(path.Substring(slash + 1));
                 if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
             }
             return null;

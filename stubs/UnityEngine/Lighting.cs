@@ -20,8 +20,21 @@ namespace UnityEngine
     public static class RenderSettings
     {
         public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
+        public static bool fog;
+        public static Color fogColor = new Color(0.5f, 0.5f, 0.5f, 1f);
+        public static float fogDensity = 0.01f;
+        public static float fogStartDistance;
+        public static float fogEndDistance = 300f;
 
-        internal static void Reset() { ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f); }
+        internal static void Reset()
+        {
+            ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
+            fog = false;
+            fogColor = new Color(0.5f, 0.5f, 0.5f, 1f);
+            fogDensity = 0.01f;
+            fogStartDistance = 0f;
+            fogEndDistance = 300f;
+        }
     }
 
     public sealed class LightProbes : Object { }
@@ -59,8 +72,9 @@ namespace UnityEngine
     public static class QualitySettings
     {
         public static int antiAliasing;
+        public static float shadowDistance = 150f;
 
-        internal static void Reset() { antiAliasing = 0; }
+        internal static void Reset() { antiAliasing = 0; shadowDistance = 150f; }
     }
 
     public static class Graphics

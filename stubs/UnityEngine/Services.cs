@@ -38,6 +38,12 @@ namespace UnityEngine
         }
     }
 
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+        public const int SystemSetting = -2;
+    }
+
     public struct Resolution
     {
         public int width;
@@ -82,6 +88,7 @@ namespace UnityEngine
         public static bool isEditor { get { return Engine.EditMode; } }
         public static RuntimePlatform platform { get { return Engine.Platform; } }
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        public static NetworkReachability internetReachability { get { return Engine.InternetReachability; } }
         public static string dataPath { get { return Folder("Data"); } }
         public static string persistentDataPath { get { return Folder("Persistent"); } }
         public static string streamingAssetsPath { get { return Folder("StreamingAssets"); } }
@@ -96,6 +103,12 @@ namespace UnityEngine
 
         /// <summary>Recorded in StandIn.Engine.OpenedUrls, not opened.</summary>
         public static void OpenURL(string url) { Engine.openedUrls.Add(url); }
+
+        /// <summary>A call into the page that embeds the player: recorded in StandIn.Engine.ExternalCalls.</summary>
+        public static void ExternalCall(string functionName, params object[] args)
+        {
+            Engine.externalCalls.Add(functionName + "(" + string.Join(", ", args) + ")");
+        }
 
         /// <summary>Recorded in StandIn.Engine.QuitRequested; the program goes on.</summary>
         public static void Quit() { Engine.QuitRequested = true; }

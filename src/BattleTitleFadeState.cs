@@ -1,0 +1,7 @@
+/// <summary>The fade of the title banner.</summary>
+public enum BattleTitleFadeState
+{
+	None,
+	FadingIn,
+	FadingOut
+}

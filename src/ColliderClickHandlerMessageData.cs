@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>One message of a ColliderClickHandler: the function sent to an object, with its object parameters.</summary>
+[System.Serializable]
+public class ColliderClickHandlerMessageData
+{
+	public GameObject @object;
+	public string functionName = "";
+	public GameObject[] gameObjectParameters = new GameObject[0];
+}

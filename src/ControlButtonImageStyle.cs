@@ -1,0 +1,6 @@
+public enum ControlButtonImageStyle
+{
+	None,
+	Normal,
+	Separated
+}

@@ -1,0 +1,14 @@
+public enum ControlButtonStyle
+{
+	None,
+	NarrAnim,
+	Narration,
+	Animation,
+	QuizGame,
+	OtherGame,
+	Timeline,
+	Walking,
+	Globe,
+	Related,
+	Custom
+}

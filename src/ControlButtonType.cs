@@ -1,0 +1,9 @@
+public enum ControlButtonType
+{
+	None,
+	Button,
+	ButtonFixed,
+	ButtonStretched,
+	Separator,
+	Image
+}

@@ -1,0 +1,6 @@
+public enum ControlSeparatorStyle
+{
+	None,
+	Space,
+	Line
+}

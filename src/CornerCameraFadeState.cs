@@ -1,0 +1,6 @@
+public enum CornerCameraFadeState
+{
+	None,
+	FadingIn,
+	FadingOut
+}

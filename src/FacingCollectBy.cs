@@ -1,0 +1,6 @@
+public enum FacingCollectBy
+{
+	Prefixes,
+	Tags,
+	Layers
+}

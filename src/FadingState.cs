@@ -1,0 +1,6 @@
+public enum FadingState
+{
+	None,
+	FadingIn,
+	FadingOut
+}

@@ -1,0 +1,6 @@
+/// <summary>The game type of a click quiz.</summary>
+[System.Serializable]
+public enum GameType
+{
+	None
+}

@@ -1,0 +1,7 @@
+public enum HTMLTextType
+{
+	Paragraph,
+	ParagraphBegin,
+	ParagraphMiddle,
+	ParagraphEnd
+}

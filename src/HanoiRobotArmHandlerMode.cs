@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum HanoiRobotArmHandlerMode
+{
+	StandBy,
+	Manual,
+	Auto
+}

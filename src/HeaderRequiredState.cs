@@ -1,0 +1,6 @@
+public enum HeaderRequiredState
+{
+	None,
+	Visible,
+	Hidden
+}

@@ -1,0 +1,6 @@
+public enum JoystickHorizontalAlign
+{
+	Left,
+	Center,
+	Right
+}

@@ -1,0 +1,6 @@
+public enum JoystickVerticalAlign
+{
+	Top,
+	Center,
+	Bottom
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class LanguageFlagsStruct
+{
+	public Texture2D icon;
+}

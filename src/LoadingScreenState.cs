@@ -1,0 +1,6 @@
+public enum LoadingScreenState
+{
+	None,
+	In,
+	Out
+}

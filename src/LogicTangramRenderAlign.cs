@@ -1,0 +1,6 @@
+[System.Serializable]
+public enum LogicTangramRenderAlign
+{
+	Normal,
+	Slanted
+}

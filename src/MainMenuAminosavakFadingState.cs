@@ -1,0 +1,7 @@
+/// <summary>The fade of the picture menu.</summary>
+public enum MainMenuAminosavakFadingState
+{
+	None,
+	FadingIn,
+	FadingOut
+}

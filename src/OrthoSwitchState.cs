@@ -1,0 +1,7 @@
+public enum OrthoSwitchState
+{
+	Ortho,
+	Perspective,
+	OrthoToPerspective,
+	PerspectiveToOrtho
+}

@@ -1,0 +1,6 @@
+public enum PerformanceLevel
+{
+	High,
+	Medium,
+	Low
+}

@@ -1,0 +1,6 @@
+public enum RenderPlayerModeGroups
+{
+	Development,
+	GalvoDex,
+	TelriLia
+}

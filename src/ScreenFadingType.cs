@@ -1,0 +1,6 @@
+public enum ScreenFadingType
+{
+	None,
+	FadeIn,
+	FadeOut
+}

@@ -1,0 +1,6 @@
+/// <summary>Who asks a player control to change a setting.</summary>
+public enum SenderType
+{
+	Anything,
+	Value
+}

@@ -1,0 +1,5 @@
+public enum UpdateIn
+{
+	Update,
+	LateUpdate
+}

@@ -1,0 +1,50 @@
+using UnityEngine;
+
+/// <summary>
+/// The gaze camera menu's root: it stays at the camera (an orbit camera's target) shifted by
+/// positionOffset and, with followY, turns after the camera's yaw. uiAlpha fades the menu's UI in
+/// while it is visible and out otherwise.
+/// </summary>
+[System.Serializable()]
+[ExecuteInEditMode]
+[AddComponentMenu("Teltatix Assets NG/VR/Virtual Camera Menu")]
+public class VirtualCameraMenu : MonoBehaviour {
+
+	/// <summary>The camera followed; the current camera when empty.</summary>
+	public kCameraControl cameraControl;
+	public Vector3 positionOffset;
+	public bool followY = true;
+	public float followSpeed = 2.0f;
+	public bool visible = true;
+	public float fadeSpeed = 2.0f;
+	[Range(0.0f, 1.0f)]
+	public float uiAlpha = 1.0f;
+
+	public virtual kCameraControl GetCameraControl () {
+		if (cameraControl != null) return cameraControl;
+		return k.cameraManager != null ? k.cameraManager.GetCurrentCamera() : null;
+	}
+
+	/// <summary>
+	/// The point the menu is centred on: the orbit camera's target, or the camera itself.
+	/// </summary>
+	public virtual Vector3 GetCenter (kCameraControl _cameraControl) {
+		if (_cameraControl.GetComponent<kCameraOrbit>() != null && _cameraControl.target != null) return _cameraControl.target.position + positionOffset;
+		return _cameraControl.transform.position + positionOffset;
+	}
+
+	public virtual void LateUpdate () {
+		if (!Application.isPlaying) return;
+
+		uiAlpha = Mathf.MoveTowards(uiAlpha, visible ? 1.0f : 0.0f, Time.deltaTime * fadeSpeed);
+
+		kCameraControl currentCamera = GetCameraControl();
+		if (currentCamera == null) return;
+
+		transform.position = GetCenter(currentCamera);
+		if (followY) {
+			Quaternion yaw = Quaternion.Euler(0.0f, currentCamera.transform.eulerAngles.y, 0.0f);
+			transform.rotation = Quaternion.Slerp(transform.rotation, yaw, Mathf.Clamp01(Time.deltaTime * followSpeed));
+		}
+	}
+}

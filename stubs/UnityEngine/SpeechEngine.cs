@@ -1,0 +1,40 @@
+// Stand-in for the platform's speech engine (text-to-speech of the device; not available here): it
+// speaks nothing and records what it was asked to say, in order, with the language asked for.
+using System.Collections.Generic;
+
+public static class SpeechEngine
+{
+	public sealed class Utterance
+	{
+		public string text;
+		public string language;
+		public override string ToString() { return "[" + language + "] " + text; }
+	}
+
+	static readonly List<Utterance> spoken = new List<Utterance>();
+
+	/// <summary>Whether the device has a speech engine; the tests may switch it off.</summary>
+	public static bool Available { get; set; } = true;
+
+	/// <summary>What the engine was asked to say, oldest first.</summary>
+	public static IReadOnlyList<Utterance> Spoken { get { return spoken; } }
+
+	/// <summary>The text being spoken (the last one asked for), or null after Stop.</summary>
+	public static string Current { get; private set; }
+
+	public static bool IsSpeaking { get { return Current != null; } }
+
+	/// <summary>Starts saying the text in the language, cutting off what was being said; false when there is no engine.</summary>
+	public static bool Speak(string text, string language)
+	{
+		if (!Available || string.IsNullOrEmpty(text)) return false;
+		spoken.Add(new Utterance { text = text, language = language ?? "" });
+		Current = text;
+		return true;
+	}
+
+	public static void Stop() { Current = null; }
+
+	/// <summary>Forgets what was said (for a new test).</summary>
+	public static void Clear() { spoken.Clear(); Current = null; Available = true; }
+}
