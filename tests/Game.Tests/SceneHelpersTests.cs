@@ -4,10 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The small scene scripts: billboards, scrolling textures, particles, hints, banners, layouts, icons, lightmaps.</summary>
-public class SceneHelpersTests
+public class SceneHelpersTests : SceneTest
 {
-	public SceneHelpersTests() { Engine.Reset(); }
-
 	[Fact]
 	public void LookAtTheCameraKeepsFacingTheMovingCamera()
 	{
