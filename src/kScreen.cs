@@ -467,9 +467,13 @@ public class kScreen : kAsset
 		return ScaleTexture(source, targetWidth, targetHeight, true);
 	}
 	
-	// scales textures opposite to ScaleTexture function which works on main thread.
+	// scales textures opposite to ScaleTexture function which works on main thread: one queued thumbnail a frame.
 	public virtual void UpdateAsyncThumbnailScale ()
 	{
+		if (asyncThumbnailScaleData.Length == 0) return;
+		AsyncThumbnailScaleData data = asyncThumbnailScaleData[0];
+		asyncThumbnailScaleData = kUtils.SubArray(asyncThumbnailScaleData, 1, asyncThumbnailScaleData.Length - 1);
+		if (data.controlButtonStruct.thumbnail) data.controlButtonStruct.thumbnail = ScaleTexture(data.controlButtonStruct.thumbnail, data.targetWidth, data.targetHeight, false);
 	}
 	
 	public virtual void AsyncScaleThumbnail (ControlButtonStruct controlButtonStruct, int targetWidth, int targetHeight)

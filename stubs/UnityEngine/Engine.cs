@@ -44,6 +44,8 @@ namespace StandIn
         public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static Vector2 ScreenSize { get { return new Vector2(Screen.w, Screen.h); } set { Screen.w = (int)value.x; Screen.h = (int)value.y; } }
         public static bool QuitRequested { get; internal set; }
+        /// <summary>How the device is held; the screen follows it while the app allows auto-rotation.</summary>
+        public static ScreenOrientation DeviceOrientation { get { return Screen.device; } set { Screen.device = value; } }
         public static IReadOnlyList<LogEntry> Log { get { return log; } }
         public static IReadOnlyList<DrawnItem> Drawn { get { return drawn; } }
         public static IReadOnlyList<string> OpenedUrls { get { return openedUrls; } }

@@ -58,7 +58,14 @@ namespace UnityEngine
         public static int width { get { return w; } }
         public static int height { get { return h; } }
         public static float dpi { get; set; } = 96f;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
+        internal static ScreenOrientation requested = ScreenOrientation.LandscapeLeft, device = ScreenOrientation.LandscapeLeft;
+
+        /// <summary>The orientation asked for; with AutoRotation it reads as the device's (StandIn.Engine.DeviceOrientation).</summary>
+        public static ScreenOrientation orientation
+        {
+            get { return requested == ScreenOrientation.AutoRotation ? device : requested; }
+            set { requested = value; }
+        }
         public static bool fullScreen { get; set; }
         public static bool autorotateToPortrait { get; set; } = true;
         public static bool autorotateToPortraitUpsideDown { get; set; } = true;
@@ -77,7 +84,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             w = 1024; h = 768; dpi = 96f; fullScreen = false; sleepTimeout = 0;
-            orientation = ScreenOrientation.LandscapeLeft;
+            requested = device = ScreenOrientation.LandscapeLeft;
             autorotateToPortrait = autorotateToPortraitUpsideDown = autorotateToLandscapeLeft = autorotateToLandscapeRight = true;
         }
     }
