@@ -297,8 +297,8 @@ public class GalvoDexAppLoading : MonoBehaviour
     {
         // These limits stay in effect until the next ResetLoading restores the plain modifier
         // values.
-        netCheckingTime = Time.time + netCheckingTimeModifier;
-        loadingTimeTreshold = Time.time + loadingTimeTresholdModifier;
+        netCheckingTime = timer + netCheckingTimeModifier;
+        loadingTimeTreshold = timer + loadingTimeTresholdModifier;
         loadingCircle.SetActive(true);
         tempColor = background.color;
         tempColor.a = 1f;

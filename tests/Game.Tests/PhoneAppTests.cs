@@ -1,0 +1,370 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The phone app's screens: book-code redemption, loading overlay, collapsing header, scroll fades and slide panels, no-connection dialog.</summary>
+public class PhoneAppTests : SceneTest
+{
+	/// <summary>The render player's download manager, noting each URL asked for.</summary>
+	class RecordingDownloads : kDownloadManager
+	{
+		public List<string> urls = new List<string>();
+
+		public override DownloadStruct CreateDownload(string url)
+		{
+			urls.Add(url);
+			return base.CreateDownload(url);
+		}
+	}
+
+	/// <summary>The app's canvas, inactive: the locator with its parts, the toast and the named panels (switched off).</summary>
+	static GameObject AppCanvas(string texts = "{}", params string[] panels)
+	{
+		var root = Scene.Inactive("galvoDexFreeViewCanvas");
+		foreach (var type in new[] { typeof(GalvoDexAppPanels), typeof(GalvoDexAppManager), typeof(GalvoDexAppServer), typeof(GalvoDexAppUtilities), typeof(GalvoDexAppLanguage), typeof(GalvoDexAppScroll), typeof(GalvoDexAppViews), typeof(GalvoDexAppOffline), typeof(GalvoDexAppController), typeof(GalvoDexAppQR), typeof(app) })
+			root.AddComponent(type);
+		root.GetComponent<GalvoDexAppLanguage>().languageFile = new TextAsset(texts);
+		var toast = Scene.Inactive("Toast", root.transform);
+		toast.AddComponent<CanvasGroup>().alpha = 0;
+		toast.AddComponent<GalvoDexAndroidFade>().timeToFade = 0.2f;
+		var utilities = root.GetComponent<GalvoDexAppUtilities>();
+		utilities.toast = toast;
+		utilities.toastText = Child(toast, "ToastText").AddComponent<Text>();
+		foreach (var name in panels) Scene.Inactive(name, root.transform);
+		return root;
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	static RectTransform Rect(GameObject go, float width, float height)
+	{
+		var rect = go.AddComponent<RectTransform>();
+		rect.sizeDelta = new Vector2(width, height);
+		return rect;
+	}
+
+	/// <summary>A list view of the given height whose content is tiles x 100 tall.</summary>
+	static ScrollRect List(GameObject parent, float height, int tiles)
+	{
+		var view = Child(parent, "List");
+		Rect(view, 400, height);
+		var scroll = view.AddComponent<ScrollRect>();
+		var content = Child(view, "Content");
+		scroll.content = Rect(content, 400, tiles * 100);
+		for (int i = 0; i < tiles; i++) Child(content, "Tile" + i);
+		return scroll;
+	}
+
+	/// <summary>The render player's download manager, as RenderPlayer.Awake finds it.</summary>
+	static RecordingDownloads Downloads()
+	{
+		var player = new GameObject("RenderPlayer");
+		player.AddComponent<RecordingDownloads>();
+		RenderPlayer.downloadManager = UnityEngine.Object.FindObjectOfType<kDownloadManager>();
+		return (RecordingDownloads)RenderPlayer.downloadManager;
+	}
+
+	/// <summary>A folder standing in for the account server: every book code gets this reply.</summary>
+	static string RedemptionServer(string reply)
+	{
+		string folder = Path.Combine(Application.temporaryCachePath, "server-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(folder, "Mobile", "api"));
+		if (reply != null) File.WriteAllText(Path.Combine(folder, "Mobile", "api", "redeem_book_code"), reply);
+		return "file://" + folder + "/";
+	}
+
+	/// <summary>The book-code panel with three boxes of three letters, each box reporting its edits to the panel.</summary>
+	static GalvoDexAppBookCodePanel BookCodePanel(GameObject root, out InputField[] boxes)
+	{
+		var panelObject = root.transform.Find("BookCode").gameObject;
+		var panel = panelObject.AddComponent<GalvoDexAppBookCodePanel>();
+		var error = Child(panelObject, "Error");
+		panel.errorText = error.AddComponent<Text>();
+		error.SetActive(false);
+		boxes = new InputField[3];
+		panel.fields = new BookCodeFieldStruct[3];
+		for (int i = 0; i < 3; i++)
+		{
+			var box = Child(panelObject, "Code" + i);
+			var field = boxes[i] = box.AddComponent<InputField>();
+			box.AddComponent<NativeEdit.NativeEditBox>();
+			field.onValueChanged.AddListener(_ => panel.SerialInputFieldController(field));
+			panel.fields[i] = new BookCodeFieldStruct { field = field, fieldLength = 3 };
+		}
+		return panel;
+	}
+
+	/// <summary>Types the characters one by one, as the phone's keyboard does.</summary>
+	static void Type(InputField field, string characters)
+	{
+		foreach (char c in characters) field.text += c;
+	}
+
+	static bool Focused(InputField field)
+	{
+		return field.GetComponent<NativeEdit.NativeEditBox>().focused;
+	}
+
+	/// <summary>A server on this machine that takes requests and answers none until it is stopped; url is its address.</summary>
+	static TcpListener SilentServer(out string url)
+	{
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/tile";
+		return listener;
+	}
+
+	/// <summary>Runs frames until the condition holds (downloads end on threads of their own).</summary>
+	static void FramesUntil(Func<bool> condition)
+	{
+		for (int i = 0; i < 300 && !condition(); i++)
+		{
+			Engine.Frame();
+			Thread.Sleep(10);
+		}
+		Assert.True(condition());
+	}
+
+	/// <summary>The loading overlay under the canvas: a panel (shown at start, as the splash) with its spinner and error.</summary>
+	static GalvoDexAppLoading LoadingOverlay(GameObject root)
+	{
+		var go = Child(root, "Loading");
+		var panel = Child(go, "LoadingPanel");
+		panel.AddComponent<Image>();
+		panel.AddComponent<CanvasGroup>();
+		var loading = go.AddComponent<GalvoDexAppLoading>();
+		loading.autoMode = true;
+		loading.loadingPanel = panel;
+		loading.loadingCircle = Child(panel, "LoadingCircle");
+		loading.loadingError = Child(panel, "LoadingError");
+		loading.netCheckingTimeModifier = 1;
+		loading.loadingTimeTresholdModifier = 2;
+		return loading;
+	}
+
+	[Fact]
+	public void BookCodeIsTypedInCapitalsSentWithTheLoginTokenAndTheRefusalIsShown()
+	{
+		var root = AppCanvas("{\"book_code_login_needed\":\"Log in to use a book code.\",\"book_code_error_invalid_code\":\"This book code is not valid.\"}", "Main", "Login", "BookCode");
+		var panel = BookCodePanel(root, out var boxes);
+		root.GetComponent<GalvoDexAppServer>().baseUrl = RedemptionServer("{\"status\":\"invalid_code\"}");
+		var downloads = Downloads();
+		root.SetActive(true);
+		app.panels.PanelTransitionByName("Main", false);
+
+		// Still logging in: the login panel comes instead, with the reason as a toast, and nothing is sent.
+		panel.BookCodePanel();
+		Assert.Equal("Login", app.panels.currentPanel);
+		Assert.True(root.transform.Find("Login").gameObject.activeSelf);
+		Assert.Equal("Log in to use a book code.", app.utilities.toastText.text);
+		Assert.True(app.qr.callbackAfterLogin);
+		panel.CallConnectCode();
+		Engine.Frame(3);
+		Assert.Empty(downloads.urls);
+
+		app.manager.galvodexLoginInfo.subscriptionType = SubscriptionType.free;
+		app.manager.galvodexLoginInfo.loginToken = "tok42";
+		panel.BookCodePanel();
+		Assert.Equal("BookCode", app.panels.currentPanel);
+
+		Type(boxes[0], "ab1");
+		Assert.Equal("AB1", boxes[0].text);
+		Assert.True(Focused(boxes[1]));
+		Type(boxes[1], "xyzq");
+		Assert.Equal("XYZ", boxes[1].text);
+		Assert.Equal("XYZ", boxes[1].GetComponent<NativeEdit.NativeEditBox>().nativeText);
+		Assert.True(Focused(boxes[2]));
+		Type(boxes[2], "k9m");
+
+		panel.CallConnectCode();
+		Engine.Frame(3);
+		string url = Assert.Single(downloads.urls);
+		Assert.EndsWith("/Mobile/api/redeem_book_code?login_token=tok42&licence_key=AB1-XYZ-K9M", url);
+		Assert.True(panel.errorText.gameObject.activeSelf);
+		Assert.Equal("This book code is not valid.", panel.errorText.text);
+		Assert.Equal("BookCode", app.panels.currentPanel);
+	}
+
+	[Fact]
+	public void BookCodeBoxesAreCheckedBeforeSendingAndUnlistedRefusalsShowTheGeneralError()
+	{
+		var root = AppCanvas("{\"book_code_error_empty\":\"Fill in every box.\",\"book_code_error_general\":\"The code could not be checked.\"}", "BookCode");
+		var panel = BookCodePanel(root, out var boxes);
+		panel.forceInputFieldOrder = true;
+		var downloads = Downloads();
+		root.SetActive(true);
+		app.manager.galvodexLoginInfo.subscriptionType = SubscriptionType.free;
+		panel.BookCodePanel();
+
+		// With the order forced, typing into a later box is wiped and the focus goes back.
+		Type(boxes[1], "q");
+		Assert.Equal("", boxes[1].text);
+		Assert.True(Focused(boxes[0]));
+
+		// A box not filled to its length: the empty-box error, no request.
+		Type(boxes[0], "abc");
+		Type(boxes[1], "def");
+		Type(boxes[2], "gh");
+		panel.CallConnectCode();
+		Engine.Frame(3);
+		Assert.Empty(downloads.urls);
+		Assert.Equal("Fill in every box.", panel.errorText.text);
+
+		// A refusal of the general kind, and a reply without a status, show the general error.
+		Type(boxes[2], "i");
+		foreach (var reply in new[] { "{\"status\":\"wrong\"}", "{\"message\":\"no\"}" })
+		{
+			panel.errorText.text = "";
+			app.server.baseUrl = RedemptionServer(reply);
+			panel.CallConnectCode();
+			Engine.Frame(3);
+			Assert.Equal("The code could not be checked.", panel.errorText.text);
+		}
+		Assert.Equal(2, downloads.urls.Count);
+
+		// Closing clears the boxes and the error, and drops the QR link that waited for a code.
+		app.qr.waitingUrl = "http://example.invalid/book";
+		panel.CloseBookCode();
+		Assert.All(boxes, b => Assert.Equal("", b.text));
+		Assert.False(panel.errorText.gameObject.activeSelf);
+		Assert.Equal("", app.qr.waitingUrl);
+	}
+
+	[Fact]
+	public void LoadingOverlayFadesWithTheLoadingAndGoesToTheOfflinePageAfterTheCheckTime()
+	{
+		var root = AppCanvas("{}", "Main", "OfflineMain");
+		var loading = LoadingOverlay(root);
+		var panel = loading.loadingPanel;
+		var group = panel.GetComponent<CanvasGroup>();
+		var offline = root.GetComponent<GalvoDexAppOffline>();
+		offline.offlineFolder = "Offline-" + Guid.NewGuid().ToString("N");
+		Downloads();
+		root.SetActive(true);
+
+		// The splash shown at start fades out, as nothing is loading.
+		Assert.Equal(1f, group.alpha);
+		Engine.Frame(10);
+		Assert.False(panel.activeSelf);
+		Assert.Equal(0f, group.alpha);
+
+		var server = SilentServer(out string url);
+		try
+		{
+			app.manager.LoadPage(new[] { url + "1", url + "2" }, false);
+			Engine.Frame(2);
+			Assert.True(panel.activeSelf);
+			Assert.InRange(group.alpha, 0.01f, 0.99f);
+			Engine.Frame(8);
+			Assert.Equal(1f, group.alpha);
+			Assert.True(loading.loadingCircle.activeSelf);
+			Assert.False(loading.loadingError.activeSelf);
+
+			// The connection drops; with offline content and the offline mode on, the offline main page comes after the check time.
+			string folder = Path.Combine(Application.persistentDataPath, offline.offlineFolder);
+			Directory.CreateDirectory(folder);
+			File.WriteAllText(Path.Combine(folder, "book1.json"), "{}");
+			offline.offlineModeEnabled = true;
+			Engine.InternetReachability = NetworkReachability.NotReachable;
+			Engine.Frame(15);
+			Assert.False(offline.IsOfflineModeActivated());
+			Engine.Frame(15);
+			Assert.True(offline.IsOfflineModeActivated());
+			Assert.Equal("OfflineMain", app.panels.currentPanel);
+			Assert.True(root.transform.Find("OfflineMain").gameObject.activeSelf);
+		}
+		finally { server.Stop(); }
+
+		// The downloads end: the overlay fades out.
+		FramesUntil(() => !app.manager.IsLoading());
+		Engine.Frame(10);
+		Assert.False(panel.activeSelf);
+	}
+
+	[Fact]
+	public void LoadingOverlayShowsTheTimeoutWithFewTilesAndAfterARetryAgainAndTheErrorWhenOfflineWithoutContent()
+	{
+		var root = AppCanvas();
+		var loading = LoadingOverlay(root);
+		root.GetComponent<GalvoDexAppManager>().numberOfTilesPerPage = 4;
+		Downloads();
+		string tile = Path.Combine(Application.temporaryCachePath, "tile-" + Guid.NewGuid().ToString("N") + ".png");
+		File.WriteAllBytes(tile, new byte[] { 1, 2, 3 });
+		root.SetActive(true);
+		Engine.Frame(90);
+
+		var server = SilentServer(out string url);
+		try
+		{
+			// One tile of four arrives; the rest wait.
+			app.manager.LoadPage(new[] { "file://" + tile, url + "1", url + "2", url + "3" }, false);
+			Engine.Frame(45);
+			Assert.Equal(1, app.manager.imageLoadedCount);
+			Assert.True(loading.loadingCircle.activeSelf);
+			Assert.False(loading.loadingError.activeSelf);
+			Engine.Frame(30);
+			Assert.False(loading.loadingCircle.activeSelf);
+			Assert.True(loading.loadingError.activeSelf);
+
+			// A retry shows the spinner again, and the timeout error once the time has passed again.
+			loading.OnRestartLoading();
+			Engine.Frame(2);
+			Assert.True(loading.loadingCircle.activeSelf);
+			Assert.False(loading.loadingError.activeSelf);
+			Engine.Frame(75);
+			Assert.True(loading.loadingError.activeSelf);
+		}
+		finally { server.Stop(); }
+		FramesUntil(() => !app.manager.IsLoading());
+		Engine.Frame(10);
+		Assert.False(loading.loadingPanel.activeSelf);
+
+		// Offline without offline content: the error after the check time, not the offline page.
+		Engine.InternetReachability = NetworkReachability.NotReachable;
+		server = SilentServer(out url);
+		try
+		{
+			app.manager.LoadPage(new[] { url + "4" }, false);
+			Engine.Frame(20);
+			Assert.True(loading.loadingCircle.activeSelf);
+			Engine.Frame(15);
+			Assert.True(loading.loadingError.activeSelf);
+			Assert.False(app.offline.IsOfflineModeActivated());
+		}
+		finally { server.Stop(); }
+	}
+
+	[Fact]
+	public void HideDialogDismissesTheNoConnectionDialogOnceWifiOrAllowedMobileDataIsBack()
+	{
+		var root = AppCanvas();
+		var dialog = Child(root, "NoConnection");
+		dialog.AddComponent<GalvoDexAppDialog>();
+		dialog.AddComponent<GalvoDexAppHideDialog>();
+		Engine.InternetReachability = NetworkReachability.NotReachable;
+		root.SetActive(true);
+		Engine.Frame(3);
+		Assert.True(dialog.activeSelf);
+
+		// Mobile data counts only when the user allowed playing on it.
+		Engine.InternetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
+		Engine.Frame(3);
+		Assert.True(dialog.activeSelf);
+		app.server.internet.playOnMobileData = true;
+		Engine.Frame();
+		Assert.False(dialog.activeSelf);
+	}
+}
