@@ -347,6 +347,194 @@ public class PhoneAppTests : SceneTest
 		finally { server.Stop(); }
 	}
 
+	/// <summary>The header (100 tall, a button that taps it) over a list of 500 whose content is 2000 tall.</summary>
+	static GalvoDexAppHeader Header(GameObject root, out ScrollRect scroll)
+	{
+		var go = Child(root, "Header");
+		var header = go.AddComponent<GalvoDexAppHeader>();
+		header.header = Rect(go, 400, 100);
+		go.AddComponent<CanvasGroup>();
+		go.AddComponent<Button>().onClick.AddListener(header.OnHeaderPress);
+		header.scroll = scroll = List(root, 500, 20);
+		return header;
+	}
+
+	/// <summary>The finger goes down, then moves while the list follows it to the position.</summary>
+	static void Drag(ScrollRect scroll, float position)
+	{
+		Engine.MouseDown(200, 400);
+		Engine.Frame();
+		Engine.MouseMove(200, 300);
+		scroll.verticalNormalizedPosition = position;
+		Engine.Frame();
+	}
+
+	static void Release()
+	{
+		Engine.MouseUp(200, 300);
+		Engine.Frame();
+	}
+
+	[Fact]
+	public void HeaderScrollsAwayWithTheListEasesToTheNearerEndAfterADragAndATapScrollsToTheTop()
+	{
+		var root = AppCanvas();
+		var header = Header(root, out var scroll);
+		root.SetActive(true);
+		Engine.Frame(2);
+
+		Drag(scroll, 0.9f);
+		Assert.Equal(100f, header.header.anchoredPosition.y);
+		Engine.MouseMove(200, 350);
+		scroll.verticalNormalizedPosition = 0.93f;
+		Engine.Frame(5);
+		Assert.Equal(40f, header.header.anchoredPosition.y, 2);
+
+		// Let go partway: nearer the shown end, it eases there.
+		Release();
+		Engine.Frame(2);
+		Assert.InRange(header.header.anchoredPosition.y, 30f, 39f);
+		Engine.Frame(25);
+		Assert.Equal(0f, header.header.anchoredPosition.y);
+
+		// Past its middle it eases away.
+		Drag(scroll, 0.9f);
+		Assert.Equal(60f, header.header.anchoredPosition.y, 2);
+		Release();
+		Engine.Frame(25);
+		Assert.Equal(100f, header.header.anchoredPosition.y);
+
+		header.GetComponent<Button>().onClick.Invoke();
+		Engine.Frame(3);
+		Assert.Equal(1f, scroll.verticalNormalizedPosition);
+		Assert.Equal(0f, header.header.anchoredPosition.y);
+	}
+
+	[Fact]
+	public void HeaderTapAtTheTopResetsTheAppOnlyOnlineAndAShortListKeepsTheHeaderShown()
+	{
+		var root = AppCanvas("{}", "Main", "Settings", "OfflineMain");
+		var header = Header(root, out var scroll);
+		root.SetActive(true);
+		Engine.Frame(2);
+
+		// At the top a tap takes the app back to its start.
+		app.panels.PanelTransitionByName("Main", false);
+		app.panels.PanelTransitionByName("Settings", true);
+		app.controller.searchActive = true;
+		header.OnHeaderPress();
+		Assert.Equal("Main", app.panels.currentPanel);
+		Assert.Empty(app.panels.history);
+		Assert.False(app.controller.searchActive);
+
+		// In offline mode it stays on the offline page.
+		app.offline.LoadOfflineMainPage();
+		header.OnHeaderPress();
+		Engine.Frame(3);
+		Assert.Equal("OfflineMain", app.panels.currentPanel);
+
+		// The header scrolled away comes back when the list shrinks to fit its view.
+		Drag(scroll, 0.8f);
+		Release();
+		Assert.Equal(100f, header.header.anchoredPosition.y);
+		var content = scroll.content;
+		for (int i = content.childCount - 1; i >= 3; i--) UnityEngine.Object.DestroyImmediate(content.transform.GetChild(i).gameObject);
+		content.sizeDelta = new Vector2(400, 300);
+		Engine.Frame(2);
+		Assert.Equal(0f, header.header.anchoredPosition.y);
+	}
+
+	/// <summary>A panel that slides in from the left, from x -600 to 0, in 0.3 s.</summary>
+	static GalvoDexAndroidFloat Float(GameObject parent, string name)
+	{
+		var slide = Child(parent, name).AddComponent<GalvoDexAndroidFloat>();
+		slide.timeToFade = 0.3f;
+		slide.startPosition = -600;
+		return slide;
+	}
+
+	[Fact]
+	public void FooterAlphaFollowsTheScrollAndItsFloatsSlideOutBelowTheThreshold()
+	{
+		var root = AppCanvas();
+		var scroll = List(root, 500, 20);
+		root.GetComponent<GalvoDexAppViews>().views = new[] { new GalvoDexAppView { name = "list", scroll = scroll, holder = scroll.content.gameObject } };
+		var footer = Child(root, "Footer");
+		var group = footer.AddComponent<CanvasGroup>();
+		var fader = footer.AddComponent<GalvoDexUIHeaderFooterFader>();
+		fader.targetUIElement = scroll.gameObject;
+		fader.alphaTreshold = 0.3f;
+		var floats = new[] { Float(footer, "FooterBackground"), Float(footer, "UpButton") };
+		fader.backGround = floats[0].gameObject;
+		fader.button = floats[1].gameObject;
+		root.SetActive(true);
+		Engine.Frame(2);
+		Assert.Equal(0f, group.alpha);
+		Assert.All(floats, f => Assert.Equal(-600f, f.transform.localPosition.x));
+
+		scroll.verticalNormalizedPosition = 0.25f;
+		Engine.Frame(15);
+		Assert.Equal(0.75f, group.alpha, 3);
+		Assert.All(floats, f => Assert.Equal(0f, f.transform.localPosition.x));
+		Assert.All(floats, f => Assert.True(f.isVisible));
+
+		// Back near the top the footer is faint, and the floats slide out and are put away.
+		scroll.verticalNormalizedPosition = 0.9f;
+		Engine.Frame(15);
+		Assert.Equal(0.1f, group.alpha, 3);
+		Assert.All(floats, f => Assert.False(f.gameObject.activeSelf));
+		Assert.All(floats, f => Assert.Equal(-600f, f.transform.localPosition.x));
+
+		// A list of three tiles or fewer never shows the footer.
+		scroll.verticalNormalizedPosition = 0.25f;
+		for (int i = scroll.content.childCount - 1; i >= 3; i--) UnityEngine.Object.DestroyImmediate(scroll.content.transform.GetChild(i).gameObject);
+		Engine.Frame();
+		Assert.Equal(0f, group.alpha);
+		Assert.False(group.blocksRaycasts);
+	}
+
+	[Fact]
+	public void PanelFadesAndSlidesClearTheTransitionFlagWhenDone()
+	{
+		var root = AppCanvas("{}", "Main", "Settings");
+		foreach (var name in new[] { "Main", "Settings" })
+		{
+			var panel = root.transform.Find(name).gameObject;
+			panel.AddComponent<CanvasGroup>();
+			panel.AddComponent<GalvoDexAndroidFade>().timeToFade = 0.2f;
+		}
+		var drawer = Float(root, "Drawer");
+		root.SetActive(true);
+		Engine.Frame();
+		var main = root.transform.Find("Main").GetComponent<CanvasGroup>();
+		var settings = root.transform.Find("Settings").GetComponent<CanvasGroup>();
+
+		app.panels.PanelTransitionByName("Main", false);
+		Assert.True(app.panels.isTransitioning);
+		Engine.Frame(3);
+		Assert.True(app.panels.isTransitioning);
+		Assert.InRange(main.alpha, 0.01f, 0.99f);
+		Engine.Frame(7);
+		Assert.False(app.panels.isTransitioning);
+		Assert.Equal(1f, main.alpha);
+
+		app.panels.PanelTransitionByName("Settings", true);
+		Assert.True(app.panels.isTransitioning);
+		Engine.Frame(10);
+		Assert.False(app.panels.isTransitioning);
+		Assert.False(main.gameObject.activeSelf);
+		Assert.Equal(1f, settings.alpha);
+		Assert.True(settings.blocksRaycasts);
+
+		app.panels.isTransitioning = true;
+		drawer.panelFloatHandler();
+		Engine.Frame(3);
+		Assert.True(app.panels.isTransitioning);
+		Engine.Frame(12);
+		Assert.Equal(0f, drawer.transform.localPosition.x);
+		Assert.False(app.panels.isTransitioning);
+	}
+
 	[Fact]
 	public void HideDialogDismissesTheNoConnectionDialogOnceWifiOrAllowedMobileDataIsBack()
 	{
