@@ -87,7 +87,8 @@ namespace UnityScript.Lang
         public static IEnumerator GetEnumerator(object obj)
         {
             if (obj == null) return EmptyEnumerator;
-            if (obj is IList list && !list.IsReadOnly) return new ListEnumerator(list);
+            // A dictionary that is also a list (LitJson's JsonData) is walked by its own enumerator: its entries.
+            if (!(obj is IDictionary) && obj is IList list && !list.IsReadOnly) return new ListEnumerator(list);
             if (obj is IEnumerable enumerable) return enumerable.GetEnumerator();
             if (obj is IEnumerator enumerator) return enumerator;
             throw new ArgumentException("Cannot iterate over " + obj.GetType());

@@ -73,7 +73,8 @@ namespace UnityEngine
 
         /// <summary>
         /// A placeholder prefab: a GameObject asset (not in the scene) whose file lists, one a line, the
-        /// components that the code looks up on it; lines starting with '#' are comments.
+        /// components that the code looks up on it ("Child/Type" puts one on a child of that name);
+        /// lines starting with '#' are comments.
         /// </summary>
         static GameObject Prefab(string name, string[] lines)
         {
@@ -82,8 +83,22 @@ namespace UnityEngine
             {
                 var line = raw.Trim();
                 if (line.Length == 0 || line.StartsWith("#")) continue;
+                var target = go;
+                int slash = line.LastIndexOf('/');
+                if (slash > 0)
+                {
+                    string child = line.Substring(0, slash);
+                    line = line.Substring(slash + 1);
+                    var found = go.transform.Find(child);
+                    if (found != null) target = found.gameObject;
+                    else
+                    {
+                        target = new GameObject(child, false) { isAsset = true };
+                        target.transform.parent = go.transform;
+                    }
+                }
                 var type = StandIn.World.FindType(line);
-                if (type != null) go.AddComponent(type);
+                if (type != null) target.AddComponent(type);
             }
             return go;
         }

@@ -1,0 +1,261 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The player's controls: control-bar buttons, corner button, joystick, links, language flags, help page.</summary>
+public class ControlsTests : SceneTest
+{
+	const string Buttons = "{\"controlButtons\":{" +
+		"\"walk\":{\"type\":\"button\",\"style\":\"custom\",\"order\":2,\"visible\":true,\"toggle\":false}," +
+		"\"quiz\":{\"type\":\"button\",\"style\":\"quizgame\",\"order\":1,\"visible\":true,\"toggle\":false}," +
+		"\"race\":{\"type\":\"button\",\"style\":\"othergame\",\"order\":3,\"visible\":true,\"toggle\":false}," +
+		"\"gap\":{\"type\":\"separator\",\"style\":\"line\",\"order\":4,\"visible\":true}," +
+		"\"more\":{\"type\":\"button\",\"style\":\"globe\",\"order\":5,\"visible\":true,\"toggle\":true,\"popupButtons\":{" +
+			"\"north\":{\"type\":\"button\",\"style\":\"custom\",\"order\":1,\"visible\":true,\"toggle\":false}}}}}";
+	const string Captions = "{\"controlButtons\":{\"walk\":\"\u05d0\u05d1 go\",\"quiz\":\"Quiz\",\"race\":\"Race\",\"more\":\"More\",\"north\":\"North\"}}";
+
+	/// <summary>The project's Resources and these files (path, text) in a fresh folder; any bytes under .png load as a texture.</summary>
+	static void Resource(params string[] pathsAndTexts)
+	{
+		string root = Path.Combine(Engine.DataFolder, "res-" + System.Guid.NewGuid().ToString("N"));
+		foreach (string file in Directory.GetFiles(Resources.Root, "*", SearchOption.AllDirectories))
+			Write(Path.Combine(root, Path.GetRelativePath(Resources.Root, file)), File.ReadAllText(file));
+		for (int i = 0; i < pathsAndTexts.Length; i += 2) Write(Path.Combine(root, pathsAndTexts[i]), pathsAndTexts[i + 1]);
+		Resources.Root = root;
+	}
+
+	static void Write(string path, string text)
+	{
+		Directory.CreateDirectory(Path.GetDirectoryName(path));
+		File.WriteAllText(path, text);
+	}
+
+	/// <summary>The captions drawn on the control bar.</summary>
+	static string[] DrawnButtons()
+	{
+		return Engine.Drawn.Where(d => d.kind == "Button" && d.rect.y >= k.controlBar.GetRect().y).Select(d => d.text).ToArray();
+	}
+
+	[Fact]
+	public void ControlButtonsFromJsonGetStateIconAndRtlTextAndQuizButtonsFollowTheRules()
+	{
+		Resource("Skins/GUI/ControlButtonIcons/image walk disabled.png", "x", "Skins/GUI/ControlButtonIcons/image walk enabled.png", "x");
+		Scene.Service(dbinit: Buttons.Substring(0, Buttons.Length - 1) + ",\"settings\":{\"exercise\":false,\"language\":\"he\"}}", texts: Captions, language: "he");
+		Engine.Frame();
+
+		ControlButtonStruct walk = k.controlButtons.GetButton("walk"), more = k.controlButtons.GetButton("more");
+		Assert.Equal(new[] { "quiz", "walk", "race", "gap", "more" }, k.controlButtons.buttons.Select(b => b.id));
+		Assert.True(walk.hasIcon);
+		Assert.Equal("go \u05d1\u05d0", walk.text);
+		Assert.Equal("\u05d0\u05d1 go", walk.rawText);
+		Assert.True(walk.state);
+		Assert.Same(walk, k.controlButtons.GetCurrentButton());
+		Assert.True(more.toggle && more.hasPopupButtons);
+		Assert.Same(more, more.popupButtons[0].parent);
+		Assert.True(more.popupButtons[0].isPopupButton);
+		// No quizzes: the quiz button is hidden, the game button stays.
+		Assert.False(k.controlButtons.GetButton("quiz").visible);
+		Assert.Equal(new[] { "go \u05d1\u05d0", "Race", "More" }, DrawnButtons());
+
+		// A host the product does not allow: the game button goes as well.
+		k.siteLock.URLCheck("http://mirror.example.net/scene.unity3d");
+		Engine.Frame();
+		Assert.True(k.siteLock.hijacked);
+		Assert.Equal(new[] { "go \u05d1\u05d0", "More" }, DrawnButtons());
+	}
+
+	class MoveTurnListener : MonoBehaviour
+	{
+		public List<Vector2> got = new List<Vector2>();
+		public void OnJoystickMoveTurn(object[] p) { got.Add(new Vector2(System.Convert.ToSingle(p[0]), System.Convert.ToSingle(p[1]))); }
+	}
+
+	[Fact]
+	public void JoystickTouchMovesTheStickWithinItsRadiusAndSendsMoveTurn()
+	{
+		Resource("Prefabs/Joystick.prefab", "Stick/GUITexture\nBackground/GUITexture");
+		Scene.Service();
+		Camera camera = Scene.Camera("Walker", Vector3.zero, Vector3.forward);
+		MoveTurnListener listener = camera.gameObject.AddComponent<MoveTurnListener>();
+		k.virtualJoystick.Create();
+		k.virtualJoystick.AttachToCamera(camera.gameObject.AddComponent<kCameraControl>());
+		Transform stick = k.virtualJoystick.GetStick().transform;
+		Vector3 rest = stick.position;
+		Vector3 centre = camera.ViewportToScreenPoint(rest);
+		float x = centre.x, y = Screen.height - centre.y;
+
+		Engine.Touch(0, TouchPhase.Began, x, y);
+		Engine.Frame();
+		Engine.Touch(0, TouchPhase.Moved, x + 30, y);
+		Engine.Frame();
+		Assert.Equal(new Vector2(0, 1), listener.got.Last());
+		Assert.Equal(centre.x + 20, camera.ViewportToScreenPoint(stick.position).x, 3);
+		Engine.Touch(0, TouchPhase.Moved, x, y - 10);
+		Engine.Frame();
+		Assert.Equal(new Vector2(0.5f, 0), listener.got.Last());
+
+		Engine.Touch(0, TouchPhase.Ended, x, y - 10);
+		Engine.Frame(10);
+		Assert.Equal(Vector2.zero, listener.got.Last());
+		Assert.Equal(rest, stick.position);
+	}
+
+	class Recorder : TemplateEvent
+	{
+		public int started;
+		public override void StartEventSpecific(object[] @params) { started++; }
+	}
+
+	static T Component<T>(string name) where T : Component
+	{
+		return new GameObject(name).AddComponent<T>();
+	}
+
+	static TemplateEventButtonToggleEvent ButtonEvent(string buttonId, TemplateEvent on, TemplateEvent off)
+	{
+		var buttonEvent = new TemplateEventButtonToggleEvent { onEnable = new[] { on }, onDisable = new[] { off } };
+		buttonEvent.button.id = buttonId;
+		return buttonEvent;
+	}
+
+	[Fact]
+	public void CornerButtonStartsTheEventsOfTheCurrentControlButton()
+	{
+		Scene.Service(dbinit: "{\"controlButtons\":{\"walk\":{\"type\":\"button\",\"style\":\"walking\",\"order\":1,\"visible\":true,\"toggle\":false}," +
+			"\"fly\":{\"type\":\"button\",\"style\":\"globe\",\"order\":2,\"visible\":true,\"toggle\":false}}}",
+			texts: "{\"controlButtons\":{\"walk\":\"Walk\",\"fly\":\"Fly\"}}");
+		Recorder walkOn = Component<Recorder>("walk on"), walkOff = Component<Recorder>("walk off"), flyOn = Component<Recorder>("fly on"), flyOff = Component<Recorder>("fly off");
+		var corner = Scene.Inactive("Corner").AddComponent<TemplateEventButtonCorner>();
+		corner.id = "corner";
+		corner.buttonEvents = new[] { ButtonEvent("fly", flyOn, flyOff), ButtonEvent("walk", walkOn, walkOff) };
+		corner.gameObject.SetActive(true);
+
+		k.events.SendEvent("OnCornerButtonClick", new object[] { null, "corner", true });
+		k.events.SendEvent("OnCornerButtonClick", new object[] { null, "other corner", false });
+		corner.SetOff();
+		Assert.Equal(new[] { 1, 1, 0, 0 }, new[] { walkOn.started, walkOff.started, flyOn.started, flyOff.started });
+
+		Engine.Frame();
+		Rect fly = k.controlButtons.GetButton("fly").rect;
+		Engine.Click(fly.center.x, fly.center.y);
+		Engine.Frame(2);
+		Assert.Equal("fly", k.controlButtons.GetCurrentButton().id);
+		corner.SetOn();
+		Assert.Equal(new[] { 1, 1, 1, 0 }, new[] { walkOn.started, walkOff.started, flyOn.started, flyOff.started });
+	}
+
+	[Fact]
+	public void LinksOpenASceneThroughTheDialogAndAWebPageUnlessEmbedded()
+	{
+		Scene.Service(dbinit: "{\"links\":{\"castle\":[{\"id\":\"castle2\",\"type\":\"Scene3D\",\"category\":\"history\",\"startButton\":\"walk\"}]," +
+			"\"wiki\":[{\"type\":\"WebPage\",\"url\":\"https://encyclopedia.example.org/castle\"},{\"type\":\"WebPage\",\"url\":\"https://other.example.org\"}]}}",
+			texts: "{\"dialogs\":{\"related\":{\"title\":\"Related\",\"message\":\"Open the castle?\"}}}");
+		Assert.True(k.links.HasLink("wiki"));
+		Assert.Equal("castle", k.links.GetLinkIdBySceneId("castle2"));
+
+		k.links.OpenLink("castle");
+		Engine.Frame(5);
+		Assert.Equal(kWindowDialogManager.DIALOG_RELATED, k.windowDialogManager.GetDialog().windowId);
+		Assert.Contains(Engine.Drawn, d => d.text != null && d.text.Contains("Open the castle?"));
+
+		k.links.OpenLink(new object[] { "wiki" });
+		Assert.Equal(new[] { "https://encyclopedia.example.org/castle" }, Engine.OpenedUrls);
+		kGlobals.telrilia = true;
+		k.links.OpenLink("wiki");
+		Assert.Single(Engine.OpenedUrls);
+	}
+
+	[Fact]
+	public void LanguageFlagsBesideTheVolumeButtonSetTheLanguageAndHighlightTheCurrentOne()
+	{
+		var flags = Scene.Inactive("Flags").AddComponent<AlternativeLanguageGUI>();
+		flags.languageIconData = new[] {
+			new AlternativeLanguageGUILanguageIconData("en") { iconEnabled = new Texture2D(24, 16) { name = "en on" } },
+			new AlternativeLanguageGUILanguageIconData("he") { iconEnabled = new Texture2D(24, 16) { name = "he on" } } };
+		flags.gameObject.SetActive(true);
+		Scene.Service();
+		kData.languages[0].flags.icon = new Texture2D(24, 16) { name = "en" };
+		kData.languages[1].flags.icon = new Texture2D(24, 16) { name = "he" };
+		k.dataSource.internalFiles.languageData = k.dataSource.internalFiles.languageData.Append(new TextAsset("<data/>") { name = "he" }).ToArray();
+		Engine.Frame(2);
+
+		Rect volume = k.toolButtons.GetButton("Volume").rect;
+		var drawn = Engine.Drawn.Where(d => d.kind == "Texture" && d.texture != null && (d.texture.StartsWith("en") || d.texture.StartsWith("he"))).ToList();
+		Assert.Equal(new[] { "he", "en on" }, drawn.Select(d => d.texture));
+		Assert.True(drawn.All(d => d.rect.xMax <= volume.x - flags.padding));
+
+		Engine.Click(drawn[0].rect.center.x, drawn[0].rect.center.y);
+		Engine.Frame(5);
+		Assert.Equal("he", kData.language.id);
+		Assert.Equal(new[] { "he on", "en" }, Engine.Drawn.Where(d => d.kind == "Texture" && d.texture != null && (d.texture.StartsWith("en") || d.texture.StartsWith("he"))).Select(d => d.texture));
+	}
+
+	[Fact]
+	public void HelpPageShowsAndHidesAndLeavingHelpStartsTheOffEvent()
+	{
+		Scene.Service(texts: "{\"pages\":{\"help\":{\"title\":\"Help\",\"text\":\"Walk with the arrows\"}}}");
+		var help = Scene.Inactive("Help").AddComponent<HelpPageManager>();
+		var off = Component<Recorder>("help closed");
+		help.offEvent = off;
+		help.gameObject.SetActive(true);
+
+		help.Show();
+		Engine.Frame(10);
+		Assert.Same(k.helpPage, k.pageManager.GetCurrentPage());
+		Assert.Contains(Engine.Drawn, d => d.text == "Walk with the arrows");
+		help.Hide();
+		Engine.Frame(10);
+		Assert.Equal(string.Empty, kGlobals.pageId);
+		Assert.DoesNotContain(Engine.Drawn, d => d.text == "Walk with the arrows");
+		Assert.Equal(1, off.started);
+
+		// Hide leaves another page alone; leaving help for another page also starts the off event.
+		k.control.SetPage("related", true);
+		Engine.Frame();
+		help.Hide();
+		Assert.Equal("related", kGlobals.pageId);
+		help.Show();
+		Engine.Frame();
+		k.control.SetPage("related", true);
+		Engine.Frame();
+		Assert.Equal(2, off.started);
+	}
+
+	[Fact]
+	public void LanguageToolingCollectsTheCamerasAndQuizIdsReachableFromAnEvent()
+	{
+		Scene.Service(xml: "<data><group><q/><q/></group><group><q/></group></data>", language: "he", dbinit: "{\"settings\":{\"language\":\"he\"}}");
+		var tool = Component<LanguageElementConnections>("Tool");
+		TemplateEventCamera Shot(string camera)
+		{
+			var shot = Component<TemplateEventCamera>("to " + camera);
+			shot.cameraTo = Scene.Camera(camera, Vector3.zero, Vector3.forward);
+			return shot;
+		}
+		var control = Scene.Inactive("Logics").AddComponent<LogicControl>();
+		control.logics = new Logic[] { control.gameObject.AddComponent<LogicQuiz>(), control.gameObject.AddComponent<LogicQuiz>() };
+		((LogicQuiz)control.logics[1]).xmlChildIndex = 1;
+		control.gameObject.SetActive(true);
+
+		var button = Component<TemplateEvent>("button");
+		var branch = Component<TemplateEventCaseGlobalState>("branch");
+		branch.isEnabled = new TemplateEvent[] { Shot("tower") };
+		branch.languageGlobalState = new[] { new TemplateEventGlobalStateCase { value = "en", events = new TemplateEvent[] { Shot("gate") } } };
+		var quiz = Component<TemplateEventLogicControl>("quiz");
+		quiz.logicControl = control;
+		quiz.actionType = TemplateEventLogicActionType.StartSpecificQueue;
+		quiz.gameQueue = "1,,1,0";
+		button.linkedEvents = new TemplateEvent[] { branch, quiz };
+
+		Assert.Equal(new[] { "tower", "gate" }, tool.GetCamerasByButton(button).Select(c => c.name));
+		Assert.Equal(new[] { "1/0", "0/0", "0/1" }, tool.GetQuizIdsByButton(button));
+		// An event's own camera counts only when none is reached through its links.
+		var shot = Shot("hall");
+		Assert.Equal(new[] { "hall" }, tool.GetCamerasByButton(shot).Select(c => c.name));
+		shot.linkedEvents = new TemplateEvent[] { branch };
+		Assert.Equal(new[] { "tower", "gate" }, tool.GetCamerasByButton(shot).Select(c => c.name));
+	}
+}
