@@ -74,19 +74,18 @@ public class kControlButtons : kAsset
 
 	protected virtual void UpdateButton(ControlButtonStruct button)
 	{
-		JsonData source;
-		if (sourceData.TryGetValue(button, out source)) button.UpdateVisible(source, button.id);
 		JsonData texts = kData.language != null ? kData.language.service : null;
 		JsonData entry = texts != null && kJson.JsonContainsKey(texts, "controlButtons/" + button.id) ? texts["controlButtons"][button.id] : null;
+		// Without overrides of this language the button gets back the type and style it was loaded with.
+		JsonData overrides = entry != null && entry.IsObject ? entry : JsonMapper.ToObject("{}");
+		button.UpdateType(overrides);
+		button.UpdateStyle(overrides);
+		JsonData source;
+		if (sourceData.TryGetValue(button, out source)) button.UpdateVisible(source, button.id);
+		button.UpdateVisible(overrides, button.id);
 		string text = kConstants.STRING_TRIPLE_DOTS;
 		if (entry != null && entry.IsString) text = kJson.JsonToString(entry);
-		else if (entry != null && entry.IsObject)
-		{
-			button.UpdateType(entry);
-			button.UpdateStyle(entry);
-			button.UpdateVisible(entry, button.id);
-			if (kJson.JsonContainsKey(entry, "text")) text = kJson.JsonToString(entry["text"]);
-		}
+		else if (kJson.JsonContainsKey(overrides, "text")) text = kJson.JsonToString(overrides["text"]);
 		if (button.IsButton()) button.SetText(text);
 		else button.ResetRect();
 		foreach (ControlButtonStruct popupButton in button.popupButtons) UpdateButton(popupButton);

@@ -258,4 +258,110 @@ public class ControlsTests : SceneTest
 		shot.linkedEvents = new TemplateEvent[] { branch };
 		Assert.Equal(new[] { "tower", "gate" }, tool.GetCamerasByButton(shot).Select(c => c.name));
 	}
+
+	class ClickListener : MonoBehaviour
+	{
+		public List<object[]> got = new List<object[]>();
+		public void OnControlButtonClick(object[] p) { got.Add(p); }
+	}
+
+	[Fact]
+	public void ControlButtonRulesCaptionsOverridesTogglesAndPopups()
+	{
+		Resource("Skins/GUI/ControlButtonImages/icon logo disabled.png", "x", "Skins/GUI/ControlButtonImages/icon logo enabled.png", "x");
+		var listener = Component<ClickListener>("listener");
+		Scene.Service(dbinit: "{\"settings\":{\"exercise\":false},\"controlButtons\":{" +
+			"\"walk\":{\"type\":\"button\",\"style\":\"walking\",\"order\":1,\"visible\":true,\"toggle\":false}," +
+			"\"silent\":{\"type\":\"button\",\"style\":\"narration\",\"order\":2,\"visible\":true,\"toggle\":false}," +
+			"\"logo\":{\"type\":\"image\",\"style\":\"normal\",\"order\":3,\"visible\":true,\"toggle\":false}," +
+			"\"map\":{\"type\":\"button\",\"style\":\"globe\",\"order\":4,\"visible\":true,\"toggle\":false}," +
+			"\"more\":{\"type\":\"button\",\"style\":\"related\",\"order\":5,\"visible\":true,\"toggle\":false}," +
+			"\"views\":{\"type\":\"button\",\"style\":\"animation\",\"order\":6,\"visible\":true,\"toggle\":false,\"popupButtons\":{" +
+				"\"top\":{\"type\":\"button\",\"style\":\"animation\",\"order\":1,\"visible\":true,\"toggle\":false}}}}}",
+			texts: "{\"controlButtons\":{\"walk\":\"Walk\",\"map\":{\"text\":\"Map\",\"style\":\"quizgame\",\"visible\":true},\"more\":\"More\",\"views\":\"Views\",\"top\":\"Top\"}}");
+		Engine.Frame();
+
+		// No caption hides a button but not an image; a style given by the language falls under the quiz rule.
+		Assert.Equal(new[] { "Walk", null, "More", "Views" }, DrawnButtons());
+		Assert.Equal(ControlButtonStyle.QuizGame, k.controlButtons.GetButton("map").style);
+		ControlButtonStruct more = k.controlButtons.GetButton("more"), walk = k.controlButtons.GetButton("walk"), top = k.controlButtons.GetButton("top");
+		// The related style always toggles: its click opens the related page and keeps the current button.
+		Assert.True(more.toggle);
+		k.controlButtons.ButtonClick(more);
+		Assert.True(more.state);
+		Assert.Equal("related", kGlobals.pageId);
+		Assert.Same(walk, k.controlButtons.GetCurrentButton());
+		// A popup button becomes current and lights its parent.
+		k.controlButtons.ButtonClick(top);
+		Assert.Same(top, k.controlButtons.GetCurrentButton());
+		Assert.True(top.parent.state && !walk.state);
+		Assert.Equal(new object[] { k.controlButtons, "top", true }, listener.got.Last());
+	}
+
+	[Fact]
+	public void SiteLockRefusesEveryHostThatIsNotTheProducts()
+	{
+		Scene.Service();
+		foreach (string url in new[] { "http://eduportal.example.mirror.net/a", "http://xeduportal.example/", "http://eduportal.example@mirror.net/",
+			"http://mirror.net\\@eduportal.example/", "http://mirror.net?eduportal.example", "file:///C:/eduportal.example/scene", "eduportal.example/scene", "" })
+		{
+			kSiteLock check = Component<kSiteLock>("lock");
+			check.URLCheck(url);
+			Assert.True(check.hijacked, url);
+		}
+		k.siteLock.URLCheck("HTTPS://WWW.EDUPORTAL.EXAMPLE:8080/scenes/castle.unity3d");
+		Assert.False(k.siteLock.hijacked);
+		k.siteLock.URLCheck("http://mirror.net/castle.unity3d");
+		k.siteLock.URLCheck("https://eduportal.example/castle.unity3d");
+		Assert.True(k.siteLock.hijacked);
+	}
+
+	[Fact]
+	public void JoystickLetsGoOfAStrayFingerAndIgnoresTouchesOverThePages()
+	{
+		Resource("Prefabs/Joystick.prefab", "Stick/GUITexture\nBackground/GUITexture");
+		Scene.Service();
+		Camera camera = Scene.Camera("Walker", Vector3.zero, Vector3.forward);
+		MoveTurnListener listener = camera.gameObject.AddComponent<MoveTurnListener>();
+		k.virtualJoystick.Create();
+		k.virtualJoystick.AttachToCamera(camera.gameObject.AddComponent<kCameraControl>());
+		k.control.SetJoystickAlign(JoystickHorizontalAlign.Right, SenderType.Anything);
+		Assert.Equal(JoystickHorizontalAlign.Right, k.virtualJoystick.alignHorizontal);
+		Vector3 centre = camera.ViewportToScreenPoint(k.virtualJoystick.GetStick().transform.position);
+		float x = centre.x, y = Screen.height - centre.y;
+		Assert.Equal(kScreen.rect.right - k.virtualJoystick.alignOffset.x, x, 0);
+
+		Engine.Touch(0, TouchPhase.Began, x, y);
+		Engine.Frame();
+		Assert.True(k.virtualJoystick.IsTouchOverJoystick());
+		Engine.Touch(0, TouchPhase.Moved, x - 5 * k.virtualJoystick.pixelRadius, y);
+		Engine.Frame();
+		Assert.False(k.virtualJoystick.IsTouchOverJoystick());
+		Assert.Equal(Vector2.zero, listener.got.Last());
+
+		k.control.SetPage("help", true);
+		Engine.Frame(10);
+		Engine.Touch(0, TouchPhase.Began, x, y);
+		Engine.Frame();
+		Assert.False(k.virtualJoystick.IsTouchOverJoystick());
+	}
+
+	[Fact]
+	public void ControlButtonsFollowTheLanguageAndDropItsOverrides()
+	{
+		Scene.Service(dbinit: "{\"settings\":{\"exercise\":false},\"controlButtons\":{" +
+			"\"map\":{\"type\":\"button\",\"style\":\"globe\",\"order\":1,\"visible\":true,\"toggle\":false}," +
+			"\"walk\":{\"type\":\"button\",\"style\":\"walking\",\"order\":2,\"visible\":true,\"toggle\":false}}}",
+			texts: "{\"controlButtons\":{\"map\":{\"text\":\"Map\",\"style\":\"quizgame\",\"visible\":true},\"walk\":\"Walk\"}}");
+		Engine.Frame();
+		Assert.Equal(new[] { "Walk" }, DrawnButtons());
+
+		InternalFilesStruct files = k.dataSource.internalFiles;
+		files.languageData = files.languageData.Append(new TextAsset("<data/>") { name = "he" }).ToArray();
+		files.languageTexts = files.languageTexts.Append(new TextAsset("{\"controlButtons\":{\"map\":\"\u05de\u05e4\u05d4\"}}") { name = "he" }).ToArray();
+		k.control.SetLanguage("he", SenderType.Anything);
+		Engine.Frame(3);
+		Assert.Equal(ControlButtonStyle.Globe, k.controlButtons.GetButton("map").style);
+		Assert.Equal(new[] { "\u05d4\u05e4\u05de" }, DrawnButtons());
+	}
 }
