@@ -6,36 +6,20 @@ using UnityEngine;
 /// </summary>
 [System.Serializable]
 [AddComponentMenu("Teltatix Assets NG/Service/Control/Contrast Bar")]
-public class kContrastBar : kGUIBase
+public class kContrastBar : kSliderBar
 {
-	public bool visible;
-	public float width = 200f;
-	public float height = 24f;
-
-	public kContrastBar()
+	protected override float GetTop(float h)
 	{
-		depth = -200;
+		return k.toolBar ? k.toolBar.GetVisibleHeight() : 0;
 	}
 
-	public override Rect GetRect()
+	protected override float GetValue()
 	{
-		if (!visible) return new Rect(0, 0, 0, 0);
-		float top = k.toolBar ? k.toolBar.GetVisibleHeight() : 0;
-		float w = Mathf.Floor(width * kGlobals.skinSize);
-		return new Rect(Screen.width - w, top, w, Mathf.Floor(height * kGlobals.skinSize));
+		return kGlobals.contrast;
 	}
 
-	public override bool IsVisible()
+	protected override void SetValue(float value)
 	{
-		return visible && enabled && gameObject.activeInHierarchy;
-	}
-
-	public virtual void OnGUI()
-	{
-		if (!visible) return;
-		GUI.depth = depth;
-		rect = GetRect();
-		float value = GUI.HorizontalSlider(rect, kGlobals.contrast, 0f, 1f);
-		if (value != kGlobals.contrast && k.contrast) k.contrast.SetContrast(value);
+		if (k.contrast) k.contrast.SetContrast(value);
 	}
 }

@@ -4,34 +4,17 @@ using UnityEngine;
 /// The bar along the bottom of the screen holding the control buttons in their order (from the right
 /// edge in right-to-left languages): fixed buttons as wide as their style, others as their caption and
 /// icon, stretched ones sharing the width left, separators as a gap (with a line for the Line style).
-/// It slides in and out (visible); kScreen leaves its visible height out of the scene's rect.
 /// </summary>
 [System.Serializable]
 [AddComponentMenu("Teltatix Assets NG/Service/Control/Control Bar")]
-public class kControlBar : kGUIBase
+public class kControlBar : kBar
 {
-	public float height = 56f;
-	public bool visible = true;
-	/// <summary>Share of the height slid in or out per second.</summary>
-	public float slideSpeed = 4f;
 	public float separatorWidth = 12f;
 	public float padding = 6f;
 
-	private float visibleAmount = 1f;
-
 	public kControlBar()
 	{
-		depth = -100;
-	}
-
-	public virtual void Update()
-	{
-		visibleAmount = Mathf.MoveTowards(visibleAmount, visible ? 1f : 0f, slideSpeed * Time.deltaTime);
-	}
-
-	public virtual float GetVisibleHeight()
-	{
-		return Mathf.Floor(height * kGlobals.skinSize * visibleAmount);
+		height = 56f;
 	}
 
 	public override Rect GetRect()

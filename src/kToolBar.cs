@@ -2,17 +2,12 @@ using UnityEngine;
 
 /// <summary>
 /// The bar along the top of the screen holding the tool buttons: history buttons from the left edge,
-/// the others from the right edge, each a square as high as the bar. It slides in and out (visible);
-/// kScreen leaves its visible height out of the scene's rect.
+/// the others from the right edge, each a square as high as the bar.
 /// </summary>
 [System.Serializable]
 [AddComponentMenu("Teltatix Assets NG/Service/Control/Tool Bar")]
-public class kToolBar : kGUIBase
+public class kToolBar : kBar
 {
-	public float height = 40f;
-	public bool visible = true;
-	/// <summary>Share of the height slid in or out per second.</summary>
-	public float slideSpeed = 4f;
 	public float buttonSpacing = 4f;
 
 	[System.NonSerialized]
@@ -21,13 +16,6 @@ public class kToolBar : kGUIBase
 	public int historyLength;
 	[System.NonSerialized]
 	public int historyId;
-
-	private float visibleAmount = 1f;
-
-	public kToolBar()
-	{
-		depth = -100;
-	}
 
 	public virtual void SetExitIconVisible(bool _visible)
 	{
@@ -41,16 +29,6 @@ public class kToolBar : kGUIBase
 		historyLength = length;
 		historyId = id;
 		if (k.toolButtons) k.toolButtons.UpdateButtons();
-	}
-
-	public virtual void Update()
-	{
-		visibleAmount = Mathf.MoveTowards(visibleAmount, visible ? 1f : 0f, slideSpeed * Time.deltaTime);
-	}
-
-	public virtual float GetVisibleHeight()
-	{
-		return Mathf.Floor(height * kGlobals.skinSize * visibleAmount);
 	}
 
 	public override Rect GetRect()

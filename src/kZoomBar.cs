@@ -6,37 +6,25 @@ using UnityEngine;
 /// </summary>
 [System.Serializable]
 [AddComponentMenu("Teltatix Assets NG/Service/Control/Zoom Bar")]
-public class kZoomBar : kGUIBase
+public class kZoomBar : kSliderBar
 {
-	public bool visible;
-	public float width = 200f;
-	public float height = 24f;
-
-	public kZoomBar()
+	protected override float GetTop(float h)
 	{
-		depth = -200;
+		return Screen.height - (k.controlBar ? k.controlBar.GetVisibleHeight() : 0) - h;
 	}
 
-	public override Rect GetRect()
+	protected override float GetValue()
 	{
-		if (!visible) return new Rect(0, 0, 0, 0);
-		float bottom = k.controlBar ? k.controlBar.GetVisibleHeight() : 0;
-		float w = Mathf.Floor(width * kGlobals.skinSize);
-		float h = Mathf.Floor(height * kGlobals.skinSize);
-		return new Rect(Screen.width - w, Screen.height - bottom - h, w, h);
+		return k.zoom.zoom;
 	}
 
-	public override bool IsVisible()
+	protected override void SetValue(float value)
 	{
-		return visible && enabled && gameObject.activeInHierarchy;
+		k.zoom.SetZoom(value);
 	}
 
-	public virtual void OnGUI()
+	public override void OnGUI()
 	{
-		if (!visible || !k.zoom) return;
-		GUI.depth = depth;
-		rect = GetRect();
-		float value = GUI.HorizontalSlider(rect, k.zoom.zoom, 0f, 1f);
-		if (value != k.zoom.zoom) k.zoom.SetZoom(value);
+		if (k.zoom) base.OnGUI();
 	}
 }

@@ -364,4 +364,32 @@ public class ControlsTests : SceneTest
 		Assert.Equal(ControlButtonStyle.Globe, k.controlButtons.GetButton("map").style);
 		Assert.Equal(new[] { "\u05d4\u05e4\u05de" }, DrawnButtons());
 	}
+
+	[Fact]
+	public void LanguageToolingFollowsEachLogicActionAndTheAnimatedCamerasLayers()
+	{
+		Scene.Service(xml: "<data><group><q/><q/></group><group><q/></group></data>");
+		var tool = Component<LanguageElementConnections>("Tool");
+		var control = Scene.Inactive("Logics").AddComponent<LogicControl>();
+		control.logics = new Logic[] { control.gameObject.AddComponent<LogicQuiz>(), control.gameObject.AddComponent<LogicQuiz>() };
+		((LogicQuiz)control.logics[1]).xmlChildIndex = 1;
+		control.logicIndex = 1;
+		control.gameObject.SetActive(true);
+		var quiz = Component<TemplateEventLogicControl>("quiz");
+		quiz.logicControl = control;
+		quiz.logicIndex = 0;
+		quiz.logicReference = control.logics[1];
+		var ids = new[] { TemplateEventLogicActionType.StartQueue, TemplateEventLogicActionType.StartLogicByIndex, TemplateEventLogicActionType.StartLogicByReference }
+			.Select(action => { quiz.actionType = action; return string.Join(",", tool.GetQuizIdsByButton(quiz)); });
+		Assert.Equal(new[] { "1/0", "0/0,0/1", "1/0" }, ids);
+
+		Camera plain = Scene.Camera("plain", Vector3.zero, Vector3.forward), animated = Scene.Camera("animated", Vector3.zero, Vector3.forward);
+		plain.cullingMask = animated.cullingMask = 1 << 9;
+		var change = Scene.Inactive("Layers").AddComponent<AnimationLayerChange>();
+		change.animatedCamera = animated.gameObject.AddComponent<kCameraAnimated>();
+		change.phases = new[] { new AnimationLayerChangePhase { layerMask = 1 << 10 }, new AnimationLayerChangePhase { layerMask = 1 << 11 } };
+		change.gameObject.SetActive(true);
+		Assert.Equal(new[] { true, false }, new[] { 9, 10 }.Select(layer => tool.IsLayerRendered(plain, layer)));
+		Assert.Equal(new[] { false, true, true }, new[] { 9, 10, 11 }.Select(layer => tool.IsLayerRendered(animated, layer)));
+	}
 }
