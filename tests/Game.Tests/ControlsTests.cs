@@ -8,15 +8,6 @@ using Xunit;
 /// <summary>The player's controls: control-bar buttons, corner button, joystick, links, language flags, help page.</summary>
 public class ControlsTests : SceneTest
 {
-	const string Buttons = "{\"controlButtons\":{" +
-		"\"walk\":{\"type\":\"button\",\"style\":\"custom\",\"order\":2,\"visible\":true,\"toggle\":false}," +
-		"\"quiz\":{\"type\":\"button\",\"style\":\"quizgame\",\"order\":1,\"visible\":true,\"toggle\":false}," +
-		"\"race\":{\"type\":\"button\",\"style\":\"othergame\",\"order\":3,\"visible\":true,\"toggle\":false}," +
-		"\"gap\":{\"type\":\"separator\",\"style\":\"line\",\"order\":4,\"visible\":true}," +
-		"\"more\":{\"type\":\"button\",\"style\":\"globe\",\"order\":5,\"visible\":true,\"toggle\":true,\"popupButtons\":{" +
-			"\"north\":{\"type\":\"button\",\"style\":\"custom\",\"order\":1,\"visible\":true,\"toggle\":false}}}}}";
-	const string Captions = "{\"controlButtons\":{\"walk\":\"\u05d0\u05d1 go\",\"quiz\":\"Quiz\",\"race\":\"Race\",\"more\":\"More\",\"north\":\"North\"}}";
-
 	/// <summary>The project's Resources and these files (path, text) in a fresh folder; any bytes under .png load as a texture.</summary>
 	static void Resource(params string[] pathsAndTexts)
 	{
@@ -43,7 +34,14 @@ public class ControlsTests : SceneTest
 	public void ControlButtonsFromJsonGetStateIconAndRtlTextAndQuizButtonsFollowTheRules()
 	{
 		Resource("Skins/GUI/ControlButtonIcons/image walk disabled.png", "x", "Skins/GUI/ControlButtonIcons/image walk enabled.png", "x");
-		Scene.Service(dbinit: Buttons.Substring(0, Buttons.Length - 1) + ",\"settings\":{\"exercise\":false,\"language\":\"he\"}}", texts: Captions, language: "he");
+		Scene.Service(dbinit: "{\"settings\":{\"exercise\":false,\"language\":\"he\"},\"controlButtons\":{" +
+			"\"walk\":{\"type\":\"button\",\"style\":\"custom\",\"order\":2,\"visible\":true,\"toggle\":false}," +
+			"\"quiz\":{\"type\":\"button\",\"style\":\"quizgame\",\"order\":1,\"visible\":true,\"toggle\":false}," +
+			"\"race\":{\"type\":\"button\",\"style\":\"othergame\",\"order\":3,\"visible\":true,\"toggle\":false}," +
+			"\"gap\":{\"type\":\"separator\",\"style\":\"line\",\"order\":4,\"visible\":true}," +
+			"\"more\":{\"type\":\"button\",\"style\":\"globe\",\"order\":5,\"visible\":true,\"toggle\":true,\"popupButtons\":{" +
+				"\"north\":{\"type\":\"button\",\"style\":\"custom\",\"order\":1,\"visible\":true,\"toggle\":false}}}}}",
+			texts: "{\"controlButtons\":{\"walk\":\"\u05d0\u05d1 go\",\"quiz\":\"Quiz\",\"race\":\"Race\",\"more\":\"More\",\"north\":\"North\"}}", language: "he");
 		Engine.Frame();
 
 		ControlButtonStruct walk = k.controlButtons.GetButton("walk"), more = k.controlButtons.GetButton("more");
@@ -176,21 +174,24 @@ public class ControlsTests : SceneTest
 			new AlternativeLanguageGUILanguageIconData("en") { iconEnabled = new Texture2D(24, 16) { name = "en on" } },
 			new AlternativeLanguageGUILanguageIconData("he") { iconEnabled = new Texture2D(24, 16) { name = "he on" } } };
 		flags.gameObject.SetActive(true);
-		Scene.Service();
+		Scene.Service(service: Scene.LanguageList.Replace("]}", ",{\"id\":\"de\"}]}"));
 		kData.languages[0].flags.icon = new Texture2D(24, 16) { name = "en" };
 		kData.languages[1].flags.icon = new Texture2D(24, 16) { name = "he" };
+		kData.languages[2].flags.icon = new Texture2D(24, 16) { name = "de" };
 		k.dataSource.internalFiles.languageData = k.dataSource.internalFiles.languageData.Append(new TextAsset("<data/>") { name = "he" }).ToArray();
 		Engine.Frame(2);
 
+		// A language without a highlighted flag in the inspector gets no flag.
 		Rect volume = k.toolButtons.GetButton("Volume").rect;
-		var drawn = Engine.Drawn.Where(d => d.kind == "Texture" && d.texture != null && (d.texture.StartsWith("en") || d.texture.StartsWith("he"))).ToList();
+		var drawn = Engine.Drawn.Where(d => d.kind == "Texture").ToList();
 		Assert.Equal(new[] { "he", "en on" }, drawn.Select(d => d.texture));
+		Assert.Equal(new[] { "en", "he", "de" }, flags.languageIconData.Select(d => d.id));
 		Assert.True(drawn.All(d => d.rect.xMax <= volume.x - flags.padding));
 
 		Engine.Click(drawn[0].rect.center.x, drawn[0].rect.center.y);
 		Engine.Frame(5);
 		Assert.Equal("he", kData.language.id);
-		Assert.Equal(new[] { "he on", "en" }, Engine.Drawn.Where(d => d.kind == "Texture" && d.texture != null && (d.texture.StartsWith("en") || d.texture.StartsWith("he"))).Select(d => d.texture));
+		Assert.Equal(new[] { "he on", "en" }, Engine.Drawn.Where(d => d.kind == "Texture").Select(d => d.texture));
 	}
 
 	[Fact]
@@ -227,7 +228,7 @@ public class ControlsTests : SceneTest
 	[Fact]
 	public void LanguageToolingCollectsTheCamerasAndQuizIdsReachableFromAnEvent()
 	{
-		Scene.Service(xml: "<data><group><q/><q/></group><group><q/></group></data>", language: "he", dbinit: "{\"settings\":{\"language\":\"he\"}}");
+		Scene.Service(xml: "<data><group><q/><q/></group><group><q/></group></data>");
 		var tool = Component<LanguageElementConnections>("Tool");
 		TemplateEventCamera Shot(string camera)
 		{
@@ -391,5 +392,22 @@ public class ControlsTests : SceneTest
 		change.gameObject.SetActive(true);
 		Assert.Equal(new[] { true, false }, new[] { 9, 10 }.Select(layer => tool.IsLayerRendered(plain, layer)));
 		Assert.Equal(new[] { false, true, true }, new[] { 9, 10, 11 }.Select(layer => tool.IsLayerRendered(animated, layer)));
+	}
+
+	[Fact]
+	public void LinksIgnoreEmptyUrlsAndUnknownIdsAndTakeOtherTypesForScenes()
+	{
+		Scene.Service(dbinit: "{\"links\":{\"empty\":[{\"type\":\"WebPage\",\"url\":\"\"}],\"odd\":[{\"id\":\"castle2\",\"type\":\"webpage\",\"url\":\"https://encyclopedia.example.org\"}]}}");
+		k.links.OpenLink("empty");
+		k.links.OpenLink("missing");
+		Engine.Frame();
+		Assert.Empty(Engine.OpenedUrls);
+		Assert.False(k.windowDialogManager.GetDialog().enabled);
+		var button = new ControlButtonStruct();
+		button.id = "odd";
+		k.links.OpenLink(button);
+		Engine.Frame();
+		Assert.Empty(Engine.OpenedUrls);
+		Assert.Equal(kWindowDialogManager.DIALOG_RELATED, k.windowDialogManager.GetDialog().windowId);
 	}
 }
