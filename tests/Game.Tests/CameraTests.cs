@@ -1,0 +1,214 @@
+using System.Collections.Generic;
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The camera system: switching with fades and flights, the camera helpers, clicks on objects.</summary>
+public class CameraTests : SceneTest
+{
+	class CameraListener : MonoBehaviour
+	{
+		public List<string> heard = new List<string>();
+		public void OnBeforeCameraChange(object[] p) { heard.Add("before " + Name(p[0]) + ">" + Name(p[1]) + " " + p[2]); }
+		public void OnCameraFadedOut(object[] p) { heard.Add("fadedout " + Name(p[0]) + ">" + Name(p[1])); }
+		public void OnCameraChanged(object[] p) { heard.Add("changed " + Name(p[0]) + ">" + Name(p[1]) + " " + p[2]); }
+		static string Name(object o) { return o is Component c ? c.name : "-"; }
+	}
+
+	class EventRecorder : TemplateEvent
+	{
+		public int started;
+		public override void StartEventSpecific(object[] p) { started++; }
+	}
+
+	/// <summary>A scene camera with its controller, built inactive and activated after its fields are set.</summary>
+	static T Cam<T>(string name, Vector3 position, System.Action<T> setup = null) where T : kCameraControl
+	{
+		var go = Scene.Inactive(name);
+		go.transform.position = position;
+		go.AddComponent<Camera>();
+		var control = go.AddComponent<T>();
+		setup?.Invoke(control);
+		go.SetActive(true);
+		return control;
+	}
+
+	[Fact]
+	public void SwitchFadesThroughTheColourAndBackOntoTheNewCamera()
+	{
+		var a = Cam<kCameraFixed>("a", new Vector3(0, 0, -10));
+		var b = Cam<kCameraFixed>("b", new Vector3(10, 0, 0), c => { c.fadingColor = Color.red; c.fadingSpeed = 2f; });
+		var listener = new GameObject("listener").AddComponent<CameraListener>();
+		Scene.Service();
+		Assert.Same(a, k.cameraManager.GetCurrentCamera());
+		Assert.False(b.GetComponent<Camera>().enabled);
+
+		k.cameraManager.Switch("b");
+		Engine.Frame(5);
+		var fader = Object.FindObjectOfType<CameraFader>();
+		var overlay = fader.GetComponent<GUITexture>();
+		Assert.True(overlay.enabled);
+		Assert.Equal(Color.red.r, overlay.color.r);
+		Assert.InRange(overlay.color.a, 0.1f, 0.9f);
+		Assert.True(a.GetComponent<Camera>().enabled);
+		Assert.Equal("a", k.cameraManager.GetCurrentCameraName());
+
+		Engine.Frame(12);
+		Assert.Equal("b", k.cameraManager.GetCurrentCameraName());
+		Assert.True(b.GetComponent<Camera>().enabled);
+		Assert.False(a.GetComponent<Camera>().enabled);
+		Assert.InRange(overlay.color.a, 0.1f, 0.99f);
+		Assert.NotNull(k.cameraManager.GetCurrentTransition());
+
+		Engine.Frame(20);
+		Assert.False(overlay.enabled);
+		Assert.Null(k.cameraManager.GetCurrentTransition());
+		Assert.Equal(new[] { "before a>b Fade", "fadedout a>b", "changed a>b Fade" }, listener.heard);
+
+		// The cross-fade: the new camera renders at once under a live copy of the old view that fades away.
+		a.fadingMethod = FadingMethod.CameraView;
+		listener.heard.Clear();
+		k.cameraManager.Switch("a");
+		Engine.Frame(2);
+		Assert.Equal("a", k.cameraManager.GetCurrentCameraName());
+		var copy = fader.GetTemporaryCamera();
+		Assert.Equal(b.transform.position, copy.transform.position);
+		Assert.Same(copy.GetComponent<Camera>().targetTexture, overlay.texture);
+		Assert.InRange(overlay.color.a, 0.5f, 0.999f);
+		Engine.Frame(30);
+		Assert.False(overlay.enabled);
+		Assert.False(copy);
+		Assert.Equal(new[] { "before b>a Fade", "fadedout b>a", "changed b>a Fade" }, listener.heard);
+	}
+
+	[Fact]
+	public void AnimatedCameraLooksAtItsTargetAndInVrTurnsFromItsStartYaw()
+	{
+		var a = Cam<kCameraFixed>("a", new Vector3(0, 0, -10));
+		var target = new GameObject("target").transform;
+		var animated = Cam<kCameraAnimated>("animated", new Vector3(-10, 0, 0), c => { c.target = target; c.fadingMethod = FadingMethod.None; });
+		Scene.Service();
+		Engine.Frame();
+		kGlobals.vr = true;
+		k.cameraManager.Switch("animated");
+		Assert.Equal(kConstants.CAMERA_VR_FOV_ANIMATED, animated.GetComponent<Camera>().fieldOfView);
+
+		// The animation moves the camera; it keeps looking at its target.
+		kGlobals.vr = false;
+		animated.transform.position = new Vector3(0, 10, -10);
+		Engine.Frame();
+		Assert.True(Vector3.Angle(animated.transform.forward, -animated.transform.position) < 0.1f);
+
+		// In VR the head turns the view from the yaw the camera started with.
+		kGlobals.vr = true;
+		animated.looksAtTargetInPlayMode = false;
+		k.cameraSensorInterface.GetSensorTransform().rotation = Quaternion.Euler(0, 30, 0);
+		Engine.Frame();
+		Assert.Equal(120f, animated.transform.eulerAngles.y, 2);
+	}
+
+	[Fact]
+	public void AmbientLightFollowsTheCameraFadedTo()
+	{
+		Cam<kCameraFixed>("camera_saturn", new Vector3(0, 0, -10));
+		Cam<kCameraFixed>("camera_leszallas", new Vector3(10, 0, 0));
+		var switcher = new GameObject("light").AddComponent<AmbientLightSwitcherHoldraszallas>();
+		Scene.Service();
+		Assert.Equal(switcher.colorTakeOff, RenderSettings.ambientLight);
+		k.cameraManager.Switch("camera_leszallas");
+		Engine.Frame(25);
+		Assert.Equal(switcher.colorTakeOff, RenderSettings.ambientLight);
+		Engine.Frame(10);
+		Assert.Equal(switcher.colorMoon, RenderSettings.ambientLight);
+	}
+
+	[Fact]
+	public void TargetCameraAnimationPhaseReparentsAndScrubsThatPhase()
+	{
+		var data = new TargetCameraAnimationData[2];
+		for (int i = 0; i < 2; i++)
+		{
+			var holder = new GameObject("phase" + i);
+			var anim = holder.AddComponent<Animation>();
+			anim.playAutomatically = false;
+			anim.clip = new AnimationClip { name = "fly" + i, length = 4f };
+			data[i] = new TargetCameraAnimationData { camera = new GameObject("c_" + i).transform, cameraTarget = new GameObject("t_" + i).transform, anim = anim };
+			data[i].camera.parent = holder.transform;
+			data[i].cameraTarget.parent = holder.transform;
+		}
+		var cam = Scene.Camera("animationCamera", Vector3.zero, Vector3.forward);
+		var go = Scene.Inactive("animator");
+		var user = go.AddComponent<UseTargetCameraAnimation>();
+		user.animationCamera = cam;
+		user.animationCameraTarget = new GameObject("target").transform;
+		user.targetAnimationData = data;
+		go.SetActive(true);
+		Engine.Frame();
+		Assert.Same(data[0].camera, cam.transform.parent);
+
+		user.phase = 0.8f;
+		user.time = 1.5f;
+		data[1].camera.position = new Vector3(3, 0, 0);
+		Engine.Frame();
+		Assert.Same(data[1].camera, cam.transform.parent);
+		Assert.Same(data[1].cameraTarget, user.animationCameraTarget.parent);
+		Assert.Equal(new Vector3(3, 0, 0), cam.transform.position);
+		Assert.True(data[1].anim.isPlaying);
+		Assert.Equal(1.5f + Engine.FrameTime, data[1].anim["fly1"].time, 3);
+	}
+
+	[Fact]
+	public void OrthoSwitchBlendsToOrthographicAndBackThenStartsItsEvents()
+	{
+		Engine.ScreenSize = new Vector2(800, 600);
+		var target = new GameObject("target").transform;
+		var control = Cam<kCameraFixed>("a", new Vector3(0, 0, -10), c => c.target = target);
+		var cam = control.GetComponent<Camera>();
+		Scene.Service();
+		var go = Scene.Inactive("ortho");
+		var on = go.AddComponent<EventRecorder>();
+		var off = go.AddComponent<EventRecorder>();
+		var orthoSwitch = go.AddComponent<OrthoSwitch>();
+		orthoSwitch.eventOn = on;
+		orthoSwitch.eventOff = off;
+		go.SetActive(true);
+		Engine.Frame();
+
+		go.SendMessage("SetOrthographic", new object[] { true });
+		Engine.Frame(15);
+		float w = cam.projectionMatrix[3, 3];
+		Assert.InRange(w, 0.05f, 0.95f);
+		Assert.Equal(0, on.started);
+		Engine.Frame(16);
+		Assert.True(cam.orthographic);
+		Assert.Equal(Mathf.Tan(30f * Mathf.Deg2Rad) * 10f, cam.orthographicSize, 3);
+		Assert.Equal(1f, cam.projectionMatrix[3, 3]);
+		Assert.Equal(1, on.started);
+
+		go.SendMessage("SetOrthographic", new object[0]);
+		Engine.Frame(33);
+		Assert.False(cam.orthographic);
+		Assert.Equal(0f, cam.projectionMatrix[3, 3]);
+		Assert.Equal(new[] { 1, 1 }, new[] { on.started, off.started });
+	}
+
+	[Fact]
+	public void PanSpeedFollowsPixelsPerUnitAtTheZoom()
+	{
+		Engine.ScreenSize = new Vector2(800, 600);
+		var target = new GameObject("target").transform;
+		var orbit = Cam<kCameraOrbit>("orbit", new Vector3(0, 0, -10), c => c.target = target);
+		var go = Scene.Inactive("pan");
+		go.AddComponent<PanSpeedManager>().cameras = new[] { orbit };
+		go.SetActive(true);
+		Engine.Frame(2);
+		// 600 pixels show 2 tan(30) 10 units at the target: 51 whole pixels per unit.
+		Assert.Equal(50f / 51f, orbit.panSpeed, 4);
+
+		Engine.Scroll(1f);
+		Engine.Frame(3);
+		Assert.Equal(8.2f, Vector3.Distance(orbit.transform.position, target.position), 3);
+		Assert.Equal(50f / Mathf.Floor(300f / (Mathf.Tan(30f * Mathf.Deg2Rad) * 8.2f)), orbit.panSpeed, 4);
+	}
+}
