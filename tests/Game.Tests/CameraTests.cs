@@ -22,6 +22,21 @@ public class CameraTests : SceneTest
 		public override void StartEventSpecific(object[] p) { started++; }
 	}
 
+	class ClickAsker : MonoBehaviour
+	{
+		public MainClickHandlerZsofiIroasztala handler;
+		public int left, right, middle;
+		public void Update()
+		{
+			for (int i = 0; i < 2; i++)
+			{
+				if (handler.LeftClick(this)) left++;
+				if (handler.RightClick(this)) right++;
+				if (handler.MiddleClick(this)) middle++;
+			}
+		}
+	}
+
 	/// <summary>A scene camera with its controller, built inactive and activated after its fields are set.</summary>
 	static T Cam<T>(string name, Vector3 position, System.Action<T> setup = null) where T : kCameraControl
 	{
@@ -32,6 +47,14 @@ public class CameraTests : SceneTest
 		setup?.Invoke(control);
 		go.SetActive(true);
 		return control;
+	}
+
+	/// <summary>Clicks where the object's centre shows through the camera (GUI coordinates).</summary>
+	static void ClickOn(Camera cam, Vector3 world)
+	{
+		Vector3 p = cam.WorldToScreenPoint(world);
+		Engine.Click(p.x, Screen.height - p.y);
+		Engine.Frame(2);
 	}
 
 	[Fact]
@@ -210,5 +233,97 @@ public class CameraTests : SceneTest
 		Engine.Frame(3);
 		Assert.Equal(8.2f, Vector3.Distance(orbit.transform.position, target.position), 3);
 		Assert.Equal(50f / Mathf.Floor(300f / (Mathf.Tan(30f * Mathf.Deg2Rad) * 8.2f)), orbit.panSpeed, 4);
+	}
+
+	[Fact]
+	public void ClickedHoverObjectRisesOthersDropAndACameraChangeResetsThem()
+	{
+		Engine.ScreenSize = new Vector2(800, 600);
+		var a = Cam<kCameraFixed>("a", new Vector3(0, 0, -10));
+		Cam<kCameraFixed>("b", new Vector3(0, 0, 10), c => c.fadingMethod = FadingMethod.None);
+		Scene.Service();
+		var managerObject = Scene.Inactive("hover");
+		var manager = managerObject.AddComponent<HoverObjectManager>();
+		var boxes = new HoverObject[2];
+		for (int i = 0; i < 2; i++)
+		{
+			var box = Scene.Inactive("box" + i);
+			box.transform.position = new Vector3(i * 4 - 2, 0, 0);
+			box.AddComponent<BoxCollider>();
+			boxes[i] = box.AddComponent<HoverObject>();
+			boxes[i].speed = 10f;
+			box.AddComponent<ColliderClickHandler>().onClickEvents = new[] { new ColliderClickHandlerMessageData { @object = managerObject, functionName = "DoHover", gameObjectParameters = new[] { box } } };
+			box.SetActive(true);
+		}
+		manager.hoverObjects = boxes;
+		managerObject.SetActive(true);
+		var cam = a.GetComponent<Camera>();
+
+		ClickOn(cam, new Vector3(-2, 0, 0));
+		Engine.Frame(60);
+		Assert.Equal(new Vector3(-2, 0.5f, 0), boxes[0].transform.position);
+		Assert.Equal(new Vector3(2, 0, 0), boxes[1].transform.position);
+
+		ClickOn(cam, new Vector3(2, 0, 0));
+		Engine.Frame(60);
+		Assert.Equal(new Vector3(-2, 0, 0), boxes[0].transform.position);
+		Assert.Equal(new Vector3(2, 0.5f, 0), boxes[1].transform.position);
+
+		k.cameraManager.Switch("b");
+		Engine.Frame(60);
+		Assert.Equal(new Vector3(2, 0, 0), boxes[1].transform.position);
+	}
+
+	[Fact]
+	public void MainClickHandlerHandsEachClickOnceToEachAskingComponent()
+	{
+		var handler = new GameObject("clicks").AddComponent<MainClickHandlerZsofiIroasztala>();
+		var askers = new[] { new GameObject("desk").AddComponent<ClickAsker>(), new GameObject("drawer").AddComponent<ClickAsker>() };
+		foreach (var asker in askers) asker.handler = handler;
+		Engine.Click(100, 100);
+		Engine.Frame(4);
+		Engine.Click(100, 100, 1);
+		Engine.Frame(4);
+		Engine.Click(100, 100, 2);
+		Engine.Frame(4);
+		Assert.All(askers, a => Assert.Equal(new[] { 1, 1, 1 }, new[] { a.left, a.right, a.middle }));
+
+		// A press moved further than the threshold is a drag: no click.
+		Engine.MouseDown(100, 100);
+		Engine.Frame();
+		Engine.MouseMove(200, 100);
+		Engine.Frame();
+		Assert.True(handler.commonClickHandler.leftButton.drag);
+		Engine.MouseUp(200, 100);
+		Engine.Frame(3);
+		Assert.All(askers, a => Assert.Equal(1, a.left));
+	}
+
+	[Fact]
+	public void ImageEffectsFollowTheLeonardoSettings()
+	{
+		var go = Scene.Inactive("camera");
+		var cam = go.AddComponent<Camera>();
+		var tiltShift = go.AddComponent<TiltShift>();
+		var vignetting = go.AddComponent<Vignetting>();
+		var handler = go.AddComponent<ImageEffectHandlerLeonardo>();
+		handler.interpolationSpeed = 15f;
+		handler.tiltShiftSettings.smoothness = 5f;
+		handler.tiltShiftSettings.focalPoint = new GameObject("face");
+		handler.tiltShiftSettings.focalPoint.transform.position = new Vector3(0, 0, 7);
+		handler.vignettingSettings.intensity = 2f;
+		go.SetActive(true);
+		Engine.Frame(40);
+		Assert.Equal(5f, tiltShift.smoothness, 3);
+		Assert.Equal(2f, vignetting.intensity, 3);
+		Assert.Equal(7f, tiltShift.focalPoint, 4);
+
+		// A camera switched off leaves the effects to ease in again from full blur and no vignette.
+		cam.enabled = false;
+		Engine.Frame();
+		Assert.Equal(new[] { 100f, 0f }, new[] { tiltShift.smoothness, vignetting.intensity });
+		cam.enabled = true;
+		Engine.Frame();
+		Assert.Equal(100f + (5f - 100f) * 0.5f, tiltShift.smoothness, 3);
 	}
 }
