@@ -326,4 +326,115 @@ public class CameraTests : SceneTest
 		Engine.Frame();
 		Assert.Equal(100f + (5f - 100f) * 0.5f, tiltShift.smoothness, 3);
 	}
+
+	[Fact]
+	public void FadeScreenDimsAtMostHalfAndFadesBackIn()
+	{
+		Cam<kCameraFixed>("a", new Vector3(0, 0, -10));
+		Scene.Service();
+		var go = Scene.Inactive("fade");
+		var overlay = go.AddComponent<GUITexture>();
+		var fade = go.AddComponent<FadeScreen>();
+		fade.method = ScreenFadingMethod.Scriptable;
+		go.SetActive(true);
+		Engine.Frame();
+		Assert.False(overlay.enabled);
+
+		fade.FadeOut();
+		Engine.Frame(15);
+		Assert.InRange(overlay.color.a, 0.1f, 0.4f);
+		Assert.True(overlay.enabled);
+		Engine.Frame(20);
+		Assert.Equal(0.5f, overlay.color.a);
+		fade.FadeIn();
+		Engine.Frame(35);
+		Assert.Equal(0f, overlay.color.a);
+		Assert.False(overlay.enabled);
+
+		// Animated: a colour set from outside shows at once, its alpha kept to the half.
+		fade.method = ScreenFadingMethod.Animated;
+		fade.color = new Color(1, 0, 0, 0.8f);
+		Engine.Frame();
+		Assert.Equal(new Color(1, 0, 0, 0.5f), overlay.color);
+		Assert.True(overlay.enabled);
+	}
+
+	[Fact]
+	public void FacingObjectsTurnToTheCurrentCameraAndStickyObjectsKeepTheirScreenPoint()
+	{
+		var a = Cam<kCameraFixed>("a", new Vector3(0, 0, -10), c => c.fadingMethod = FadingMethod.None);
+		var b = Cam<kCameraFixed>("b", new Vector3(10, 5, 0), c => c.fadingMethod = FadingMethod.None);
+		Scene.Service();
+		var sprite = new GameObject("sprite_tree");
+		sprite.transform.position = new Vector3(1, 0, 0);
+		sprite.AddComponent<MeshRenderer>();
+		var other = new GameObject("rock");
+		other.AddComponent<MeshRenderer>();
+		var go = Scene.Inactive("facing");
+		go.AddComponent<FacingGlobal>().prefixes = new[] { "sprite_" };
+		go.SetActive(true);
+		Engine.Frame();
+		Assert.True(Vector3.Angle(sprite.transform.forward, a.transform.position - sprite.transform.position) < 0.1f);
+		k.cameraManager.Switch("b");
+		Engine.Frame();
+		Assert.True(Vector3.Angle(sprite.transform.forward, b.transform.position - sprite.transform.position) < 0.1f);
+		Assert.Equal(Quaternion.identity, other.transform.rotation);
+
+		// A sticky object sits at its screen point of the camera while that camera renders.
+		var logo = new GameObject("logo").transform;
+		var stick = b.gameObject.AddComponent<StickToScreen>();
+		stick.stickyObject = logo.gameObject;
+		stick.screenPosition = new Vector3(0.5f, 0.5f, 2f);
+		stick.screenScale = Vector3.one * 0.1f;
+		Engine.Frame();
+		var camera = b.GetComponent<Camera>();
+		Assert.True(Vector3.Distance(b.transform.position + b.transform.forward * (2f + camera.nearClipPlane), logo.position) < 0.001f);
+		Assert.True(Vector3.Distance(Vector3.one * 0.1f, logo.localScale) < 1e-5f);
+		k.cameraManager.Switch("a");
+		Engine.Frame();
+		Assert.Equal(Vector3.zero, logo.position);
+		Assert.Equal(Vector3.one, logo.localScale);
+	}
+
+	[Fact]
+	public void MorphAnimationBlendsTheMeshesByPhase()
+	{
+		var from = new Mesh { vertices = new[] { Vector3.zero, Vector3.up } };
+		var to = new Mesh { vertices = new[] { Vector3.one * 2, Vector3.up * 3 } };
+		var go = Scene.Inactive("blob");
+		var filter = go.AddComponent<MeshFilter>();
+		var morph = go.AddComponent<MorphAnimation>();
+		morph.meshes = new[] { from, to };
+		go.SetActive(true);
+		morph.phase = 0.5f;
+		Engine.Frame();
+		Assert.Equal(new[] { Vector3.one, Vector3.up * 2 }, filter.mesh.vertices);
+		Assert.Equal(new[] { Vector3.zero, Vector3.up }, from.vertices);
+		morph.phase = 7f;
+		Engine.Frame();
+		Assert.Equal(1f, morph.phase);
+		Assert.Equal(to.vertices, filter.mesh.vertices);
+	}
+
+	[Fact]
+	public void ExternalInitRequestStartsTheServiceWithTheEditorsDbinit()
+	{
+		var go = Scene.Inactive("Service");
+		foreach (var type in typeof(k).GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static).Select(f => f.FieldType).Distinct())
+			if (typeof(Component).IsAssignableFrom(type) && type != typeof(kService) && type != typeof(kGlobals)) go.AddComponent(type);
+		var files = go.AddComponent<InternalData>().internalFiles;
+		files.dbinit = new TextAsset("{\"id\":\"internal\"}");
+		files.service = new TextAsset(Scene.LanguageList);
+		files.languageData = new[] { new TextAsset("<data/>") { name = "en" } };
+		files.languageTexts = new[] { new TextAsset("{}") { name = "en" } };
+		go.GetComponent<DbInitData>().editor.passedDbinit = new TextAsset("{\"id\":\"edited\"}");
+		go.AddComponent<InternalService>();
+		var service = go.AddComponent<kService>();
+		go.SetActive(true);
+		go.SendMessage("OnRequestForExternalInit");
+		Engine.Frame(20);
+		Assert.True(kGlobals.sceneStarted);
+		Assert.Equal("edited", k.data.GetSceneId());
+		Assert.Equal("../../../service_ng", service.servicePath);
+	}
 }
