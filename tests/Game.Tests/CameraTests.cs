@@ -437,4 +437,31 @@ public class CameraTests : SceneTest
 		Assert.Equal("edited", k.data.GetSceneId());
 		Assert.Equal("../../../service_ng", service.servicePath);
 	}
+
+	[Fact]
+	public void FadeScreenCaptureShowsTheScreenAtFrameEndOrTheGreyTexture()
+	{
+		Engine.ScreenSize = new Vector2(80, 60);
+		var a = Cam<kCameraFixed>("a", new Vector3(0, 0, -10));
+		var cam = a.GetComponent<Camera>();
+		cam.clearFlags = CameraClearFlags.SolidColor;
+		cam.backgroundColor = Color.blue;
+		Scene.Service();
+		var go = Scene.Inactive("fade");
+		var overlay = go.AddComponent<GUITexture>();
+		var capture = go.AddComponent<FadeScreenCapture>();
+		capture.fadeScreen = go.AddComponent<FadeScreen>();
+		capture.greyTexture = new Texture2D(4, 4) { name = "grey" };
+		go.SetActive(true);
+
+		capture.StartCoroutine(capture.GetCameraView());
+		Assert.Null(overlay.texture);
+		Engine.Frame();
+		var shot = (Texture2D)overlay.texture;
+		Assert.Equal(new[] { 80, 60 }, new[] { shot.width, shot.height });
+		Assert.Equal(Color.blue, shot.GetPixel(40, 30));
+
+		capture.GetGrey();
+		Assert.Same(capture.greyTexture, overlay.texture);
+	}
 }
