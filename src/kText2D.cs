@@ -5,7 +5,7 @@ using UnityEngine;
 /// An on-screen label of a 3D point (its object's position), drawn by a GUIText through the current
 /// camera, centred on the point. A label whose point leaves the usable screen (kScreen.rect) or goes
 /// behind the camera sticks to the screen edge (stuck, GetStuckPosition); with external stuck handling
-/// (a stick-area manager) stuck only says so, and the place comes from SetStuckPosition. With fixed
+/// (a stick-area manager) the place where it stopped comes from SetStuckPosition. With fixed
 /// positioning it is aligned to the screen by fixedHorzAlign/fixedVertAlign plus fixedOffset pixels
 /// instead. Its callout lines (kLine
 /// objects whose base is this label) are shown with it and fade as the stuck label nears their object.
@@ -104,14 +104,20 @@ public class kText2D : kAsset
 
 	public virtual bool IsStuck()
 	{
-		return externalStuckHandling ? externalStuck : stuck;
+		return stuck;
 	}
 
 	/// <summary>Where the stuck label is, in the world: its screen place at its object's depth.</summary>
 	public virtual Vector3 GetStuckPosition()
 	{
 		Camera camera = GetCurrentCamera();
-		return camera ? camera.ScreenToWorldPoint(externalStuckHandling ? externalStuckPosition : stuckPosition) : transform.position;
+		return camera ? camera.ScreenToWorldPoint(GetStuckScreenPosition()) : transform.position;
+	}
+
+	/// <summary>The stuck place on the screen: the external one while the stick area has placed the label, else at the edge.</summary>
+	private Vector3 GetStuckScreenPosition()
+	{
+		return externalStuckHandling && externalStuck ? externalStuckPosition : stuckPosition;
 	}
 
 	/// <summary>The external stuck place: screen pixels (origin bottom-left), z the distance from the camera.</summary>
@@ -121,7 +127,7 @@ public class kText2D : kAsset
 		externalStuck = _stuck;
 	}
 
-	/// <summary>With external handling on, only SetStuckPosition places a stuck label.</summary>
+	/// <summary>With external handling on, SetStuckPosition places a stuck label (where it was stopped).</summary>
 	public virtual void SetExternalStuckHandling(bool external)
 	{
 		externalStuckHandling = external;
@@ -191,7 +197,7 @@ public class kText2D : kAsset
 		stuck = behind || clamped != point;
 		stuckPosition = new Vector3(clamped.x, clamped.y, Mathf.Max(camera.nearClipPlane, Mathf.Abs(screen.z)));
 		Vector2 position = screen;
-		if (IsStuck()) position = externalStuckHandling ? (Vector2)externalStuckPosition : (Vector2)stuckPosition;
+		if (IsStuck()) position = GetStuckScreenPosition();
 		label.anchor = TextAnchor.MiddleCenter;
 		label.pixelOffset = Vector2.zero;
 		label.transform.position = new Vector3(position.x / Screen.width, position.y / Screen.height, 0f);

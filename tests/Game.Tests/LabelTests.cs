@@ -126,4 +126,72 @@ public class LabelTests : SceneTest
 		float distance = Vector3.Distance(new Vector3(0, 0, -10), label.transform.position);
 		Assert.Equal(distance * 0.1f * 0.1f * 240f / 600f, lines[0].GetComponent<LineRenderer>().endWidth, 4);
 	}
+
+	[Fact]
+	public void PanTargetScalesWithTheZoomOfItsOrbitCamera()
+	{
+		Engine.ScreenSize = new Vector2(800, 600);
+		var area = new GameObject("panArea").transform;
+		var go = Scene.Inactive("orbit");
+		go.transform.position = new Vector3(0, 0, -10);
+		go.AddComponent<Camera>();
+		var orbit = go.AddComponent<kCameraOrbit>();
+		orbit.target = new GameObject("target").transform;
+		orbit.panTarget = area;
+		go.SetActive(true);
+		Scene.Service();
+		area.gameObject.SetActive(false);
+		var manager = area.gameObject.AddComponent<PanTargetManager>();
+		manager.maximumPanReach = 30f;
+		area.gameObject.SetActive(true);
+		Engine.Frame(2);
+		// Pan height: the reach less the view height, between the widest and the closest zoom.
+		float Expected(float distance)
+		{
+			float h(float d) => 2f * Mathf.Tan(30f * Mathf.Deg2Rad) * d;
+			return Mathf.Lerp(30f - h(20f), 30f - h(2f), 1f - Mathf.InverseLerp(2f, 20f, distance)) / 2f;
+		}
+		Assert.Equal(Expected(10f), area.localScale.y, 3);
+
+		Engine.MouseMove(400, 300);
+		Engine.Frame();
+		Engine.Scroll(2f);
+		Engine.Frame(3);
+		Assert.Equal(Expected(6.4f), area.localScale.y, 3);
+
+		// The target pans no further than the pan radius at that scale.
+		Engine.MouseDown(400, 300, 1);
+		Engine.Frame();
+		Engine.MouseMove(-5000, 300);
+		Engine.Frame();
+		Engine.MouseUp(-5000, 300, 1);
+		Engine.Frame();
+		Assert.Equal(Expected(6.4f), orbit.target.position.magnitude, 3);
+	}
+
+	[Fact]
+	public void StickAreaStopsAStuckLabelAtABlockingRect()
+	{
+		var cam = StartScene();
+		var label = Label("label", new Vector3(200, 0, 0), "Pump");
+		var go = Scene.Inactive("pump");
+		go.AddComponent<kLine>().@base.@object = label.gameObject;
+		go.SetActive(true);
+		var areaObject = Scene.Inactive("stickArea");
+		var area = areaObject.AddComponent<Text2DStickAreaManager>();
+		area.rectData.blockingRects = new[] { new Rect(700, 250, 100, 100) };
+		areaObject.SetActive(true);
+		Engine.Frame(4);
+		Assert.True(label.IsStuck());
+		Rect rect = label.GetScreenRect();
+		Assert.Equal(700f - 10f, rect.xMax, 1);
+		Assert.InRange(rect.center.y, 300f - rect.height, 300f + rect.height);
+
+		// Back on the screen, the label is no longer stuck and shows at its object.
+		label.transform.position = new Vector3(1, 0, 0);
+		Engine.Frame(2);
+		Assert.False(label.IsStuck());
+		Vector3 p = cam.WorldToScreenPoint(label.transform.position);
+		Assert.Equal(p.x, label.GetScreenRect().center.x, 1);
+	}
 }
