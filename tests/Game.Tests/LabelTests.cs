@@ -194,4 +194,24 @@ public class LabelTests : SceneTest
 		Vector3 p = cam.WorldToScreenPoint(label.transform.position);
 		Assert.Equal(p.x, label.GetScreenRect().center.x, 1);
 	}
+
+	[Fact]
+	public void WindowLabelShowsTheTextOfItsLabelInsideTheView()
+	{
+		var label = Label("pump", Vector3.zero, "Pump");
+		var data = new WindowText2DLabelData { text = label, position = new Vector2(0.5f, 0.5f) };
+		var style = new GUIStyle { fontSize = 20 };
+		data.UpdateRect(style, 200, 100, 0.5f);
+		Vector2 size = style.CalcSize(new GUIContent("Pump"));
+		Assert.Equal(new Rect(100 - size.x / 2, 50 - size.y / 2, size.x, size.y), data.rect);
+		Assert.Equal(new Vector2(size.x + 10, size.y + 10), data.backgroundRect.size);
+
+		// A new text of the label, near the corner: the background stays in the view, the text on it.
+		label.SetText("Pump housing");
+		data.position = Vector2.one;
+		data.UpdateRect(style, 200, 100, 0.5f);
+		Assert.Equal(style.CalcSize(new GUIContent("Pump housing")).x, data.rect.width);
+		Assert.Equal(new Vector2(200, 100), data.backgroundRect.max);
+		Assert.Equal(data.backgroundRect.center, data.rect.center);
+	}
 }
