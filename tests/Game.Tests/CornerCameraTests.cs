@@ -1,0 +1,98 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The corner picture-in-picture view, clicks and labels in it, and the anaglyph auto-focus.</summary>
+public class CornerCameraTests : SceneTest
+{
+	static kCameraFixed Cam(string name, Vector3 position)
+	{
+		var go = Scene.Inactive(name);
+		go.transform.position = position;
+		go.AddComponent<Camera>();
+		var control = go.AddComponent<kCameraFixed>();
+		control.fadingMethod = FadingMethod.None;
+		go.SetActive(true);
+		return control;
+	}
+
+	/// <summary>A scene with a host camera "main", another camera "other", the service, and a corner view of the camera "pip" on main.</summary>
+	static CornerCameraHandler CornerScene(out Camera pip)
+	{
+		Engine.ScreenSize = new Vector2(800, 600);
+		var main = Cam("main", new Vector3(0, 0, -10));
+		Cam("other", new Vector3(10, 0, 0));
+		Scene.Service();
+		pip = new GameObject("pip").AddComponent<Camera>();
+		pip.transform.position = new Vector3(0, 20, 0);
+		pip.transform.LookAt(Vector3.zero);
+		var go = Scene.Inactive("corner");
+		var handler = go.AddComponent<CornerCameraHandler>();
+		handler.horizontalAlign = HorizontalAlign.Right;
+		handler.verticalAlign = VerticalAlign.Top;
+		handler.cameras = new[] { new CornerCameraClass { name = "map", renderCamera = pip, hostCameras = new kCameraControl[] { main } } };
+		go.SetActive(true);
+		return handler;
+	}
+
+	[Fact]
+	public void CornerViewFadesInOnItsHostCameraAndFollowsMessagesCameraChangesAndTheScreen()
+	{
+		var handler = CornerScene(out Camera pip);
+		var view = handler.cameras[0];
+		Engine.Frame(2);
+		Assert.True(view.renderGUITexture.enabled);
+		Assert.InRange(view.renderGUITexture.color.a, 0.01f, 0.49f);
+		Engine.Frame(10);
+		Assert.Equal(0.5f, view.renderGUITexture.color.a);
+
+		// Sized from the screen height at the default window ratio, at the top right of the usable screen.
+		float width = 600f * 1024f / 768f * 0.2f;
+		var expected = new Rect(kScreen.rect.right - 20 - 2 - width, 600 - 10 - 2 - 120 - kScreen.rect.top, width, 120);
+		Assert.Equal(expected, view.renderGUITexture.pixelInset);
+		Assert.True(pip.enabled);
+		Assert.Same(view.renderTexture, pip.targetTexture);
+		Assert.Same(view.renderTexture, view.renderGUITexture.texture);
+		Assert.Equal(new[] { (int)width, 120 }, new[] { view.renderTexture.width, view.renderTexture.height });
+		Engine.MouseMove(expected.center.x, 600 - expected.center.y);
+		Engine.Frame();
+		Assert.True(k.windowManager.IsMouseOverAnyWindow());
+
+		handler.gameObject.SendMessage("SetVisible", new object[] { false });
+		Engine.Frame(10);
+		Assert.False(view.renderGUITexture.enabled);
+		Assert.False(pip.enabled);
+		handler.gameObject.SendMessage("SetVisible", new object[] { true });
+		Engine.Frame(10);
+		Assert.True(view.renderGUITexture.enabled);
+		handler.gameObject.SendMessage("SetEnabled", new object[] { false, 0 });
+		Engine.Frame(10);
+		Assert.False(view.renderGUITexture.enabled);
+		handler.gameObject.SendMessage("SetEnabled", new object[] { true, 0 });
+		Engine.Frame(10);
+		Assert.True(view.renderGUITexture.enabled);
+
+		// Not on the other camera.
+		k.cameraManager.Switch("other");
+		Engine.Frame(10);
+		Assert.False(view.renderGUITexture.enabled);
+		Assert.False(pip.enabled);
+		k.cameraManager.Switch("main");
+		Engine.Frame(10);
+		Assert.Equal(0.5f, view.renderGUITexture.color.a);
+
+		Engine.ScreenSize = new Vector2(1000, 800);
+		Engine.Frame(2);
+		Assert.Equal(160f, view.renderGUITexture.pixelInset.height);
+		Assert.Equal(160, view.renderTexture.height);
+		Assert.Same(view.renderTexture, pip.targetTexture);
+
+		// A fixed-size view follows the skin size on the fixed screen.
+		handler.fixSize = true;
+		kGlobals.skinSize = 1.5f;
+		handler.gameObject.SendMessage("OnSkinChanged");
+		Engine.Frame();
+		Assert.Equal(768f * 0.3f, view.renderGUITexture.pixelInset.height, 3);
+	}
+}
