@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// Knows the windows on the screen: every window registers itself in windows, and other screen
 /// parts that act as windows (a corner camera view) give their rect with SetWindowRect. The input
-/// asks it whether the pointer or a touch is over any of them.
+/// asks it whether the pointer or a touch is over any window; those screen parts are GUI elements,
+/// which the input finds through the camera's GUILayer (so a click handler may exclude them).
 /// </summary>
 [System.Serializable]
 [AddComponentMenu("Teltatix Assets NG/Service/GUI/Window Manager")]
@@ -40,23 +41,13 @@ public class kWindowManager : kAsset
 
 	public virtual bool IsMouseOverAnyWindow()
 	{
-		Vector2 point = kUtils.ReverseY(Input.mousePosition);
 		foreach (kCustomWindow window in windows) if (window && window.IsMouseOverWindow()) return true;
-		return IsOverWindowRect(point);
+		return false;
 	}
 
 	public virtual bool IsTouchOverAnyWindow()
 	{
 		foreach (kCustomWindow window in windows) if (window && window.IsTouchOverWindow()) return true;
-		for (int i = 0; i < Input.touchCount; i++)
-			if (IsOverWindowRect(kUtils.ReverseY((Vector3)Input.GetTouch(i).position))) return true;
-		return false;
-	}
-
-	protected virtual bool IsOverWindowRect(Vector2 point)
-	{
-		foreach (KeyValuePair<GameObject, Rect> entry in windowRects)
-			if (entry.Key && entry.Key.activeInHierarchy && entry.Value.Contains(point)) return true;
 		return false;
 	}
 }

@@ -73,7 +73,7 @@ namespace UnityEngine
 
         /// <summary>
         /// A placeholder prefab: a GameObject asset (not in the scene) whose file lists, one a line, the
-        /// components that the code looks up on it (a renderer gets a blank material); lines starting with '#' are comments.
+        /// components that the code looks up on it; lines starting with '#' are comments.
         /// </summary>
         static GameObject Prefab(string name, string[] lines)
         {
@@ -83,9 +83,7 @@ namespace UnityEngine
                 var line = raw.Trim();
                 if (line.Length == 0 || line.StartsWith("#")) continue;
                 var type = StandIn.World.FindType(line);
-                if (type == null) continue;
-                // A prefab's renderer carries its art's material.
-                if (go.AddComponent(type) is Renderer renderer && renderer.sharedMaterial == null) renderer.sharedMaterial = new Material(Shader.Find("Diffuse")) { name = name };
+                if (type != null) go.AddComponent(type);
             }
             return go;
         }

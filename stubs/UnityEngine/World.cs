@@ -82,6 +82,8 @@ namespace StandIn
             if (c is MonoBehaviour) Serialization.FillDefaults(c);
             c.owner = go;
             go.components.Add(c);
+            // The renderer of a placeholder prefab carries its art's material.
+            if (go.isAsset && c is Renderer renderer) renderer.sharedMaterial = new Material(Shader.Find("Diffuse")) { name = go.name };
             if (!go.isAsset && go.activeInHierarchy) Awaken(c);
             return c;
         }

@@ -6,6 +6,12 @@ using Xunit;
 /// <summary>The corner picture-in-picture view, clicks and labels in it, and the anaglyph auto-focus.</summary>
 public class CornerCameraTests : SceneTest
 {
+	class PickListener : MonoBehaviour
+	{
+		public int picked;
+		public void OnPicked(object[] p) { picked++; }
+	}
+
 	static kCameraFixed Cam(string name, Vector3 position)
 	{
 		var go = Scene.Inactive(name);
@@ -22,6 +28,7 @@ public class CornerCameraTests : SceneTest
 	{
 		Engine.ScreenSize = new Vector2(800, 600);
 		var main = Cam("main", new Vector3(0, 0, -10));
+		main.gameObject.AddComponent<GUILayer>();
 		Cam("other", new Vector3(10, 0, 0));
 		Scene.Service();
 		pip = new GameObject("pip").AddComponent<Camera>();
@@ -55,9 +62,11 @@ public class CornerCameraTests : SceneTest
 		Assert.Same(view.renderTexture, pip.targetTexture);
 		Assert.Same(view.renderTexture, view.renderGUITexture.texture);
 		Assert.Equal(new[] { (int)width, 120 }, new[] { view.renderTexture.width, view.renderTexture.height });
+		// The pointer over the view is not free for the scene, but free for clicks that let GUI elements through.
 		Engine.MouseMove(expected.center.x, 600 - expected.center.y);
 		Engine.Frame();
-		Assert.True(k.windowManager.IsMouseOverAnyWindow());
+		Assert.False(k.input.IsMouseFree());
+		Assert.True(k.input.IsMouseFree(new[] { FreeExclude.GUIElement }));
 
 		handler.gameObject.SendMessage("SetVisible", new object[] { false });
 		Engine.Frame(10);
@@ -94,5 +103,36 @@ public class CornerCameraTests : SceneTest
 		handler.gameObject.SendMessage("OnSkinChanged");
 		Engine.Frame();
 		Assert.Equal(768f * 0.3f, view.renderGUITexture.pixelInset.height, 3);
+	}
+
+	[Fact]
+	public void ClickInTheCornerViewSendsTheMessageOfTheObjectHitThroughItsCamera()
+	{
+		var handler = CornerScene(out Camera pip);
+		var listener = new GameObject("listener").AddComponent<PickListener>();
+		var box = Scene.Inactive("box");
+		box.transform.position = new Vector3(3, 0, 2);
+		box.AddComponent<BoxCollider>();
+		box.AddComponent<ColliderClickHandler>().onClickEvents = new[] { new ColliderClickHandlerMessageData { @object = listener.gameObject, functionName = "OnPicked" } };
+		box.SetActive(true);
+		var go = Scene.Inactive("cornerClicks");
+		var clicks = go.AddComponent<CornerCameraColliderClickHandler>();
+		clicks.cornerCameraHandler = handler;
+		clicks.renderCamera = pip;
+		go.SetActive(true);
+		Engine.Frame(12);
+
+		// Where the box shows in the corner view, in GUI coordinates.
+		Rect inset = handler.cameras[0].renderGUITexture.pixelInset;
+		Vector3 v = pip.WorldToViewportPoint(box.transform.position);
+		Vector2 point = new Vector2(inset.x + v.x * inset.width, Screen.height - (inset.y + v.y * inset.height));
+		Engine.Click(point.x, point.y);
+		Engine.Frame(2);
+		Assert.Equal(1, listener.picked);
+
+		// Beside the box in the view: nothing.
+		Engine.Click(point.x + 30, point.y);
+		Engine.Frame(2);
+		Assert.Equal(1, listener.picked);
 	}
 }
