@@ -135,4 +135,35 @@ public class CornerCameraTests : SceneTest
 		Engine.Frame(2);
 		Assert.Equal(1, listener.picked);
 	}
+
+	[Fact]
+	public void ProjectorPinsLabelsToTheAnchorsSeenInTheCornerView()
+	{
+		var handler = CornerScene(out Camera pip);
+		var anchor = new GameObject("tower").transform;
+		anchor.position = new Vector3(2, 0, 1);
+		var labelObject = Scene.Inactive("towerLabel");
+		var label = labelObject.AddComponent<kText2D>();
+		label.text = "Tower";
+		labelObject.SetActive(true);
+		var go = Scene.Inactive("projector");
+		var projector = go.AddComponent<CornerCameraHandlerProjector>();
+		projector.renderCamera = pip;
+		projector.cornerCameraHandler = handler;
+		projector.data = new[] { new CornerCameraHandlerProjectorData { anchor = anchor, text2ds = new[] { label } } };
+		go.SetActive(true);
+		Engine.Frame(3);
+
+		// The anchor as the corner camera sees it, placed in the corner view on the screen.
+		Rect inset = handler.cameras[0].renderGUITexture.pixelInset;
+		Vector3 seen = pip.WorldToScreenPoint(anchor.position);
+		Rect rect = label.GetScreenRect();
+		Assert.Equal(seen.x + inset.x, rect.xMin, 2);
+		Assert.Equal(Screen.height - (seen.y + inset.y), rect.yMax, 2);
+
+		anchor.position = new Vector3(-1, 0, -2);
+		Engine.Frame();
+		seen = pip.WorldToScreenPoint(anchor.position);
+		Assert.True(Vector2.Distance(new Vector2(seen.x + inset.x, Screen.height - (seen.y + inset.y)), new Vector2(label.GetScreenRect().xMin, label.GetScreenRect().yMax)) < 0.01f);
+	}
 }
