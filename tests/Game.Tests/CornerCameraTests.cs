@@ -166,4 +166,44 @@ public class CornerCameraTests : SceneTest
 		seen = pip.WorldToScreenPoint(anchor.position);
 		Assert.True(Vector2.Distance(new Vector2(seen.x + inset.x, Screen.height - (seen.y + inset.y)), new Vector2(label.GetScreenRect().xMin, label.GetScreenRect().yMax)) < 0.01f);
 	}
+
+	static Texture2D Depth(float alpha)
+	{
+		var texture = new Texture2D(36, 18);
+		texture.SetPixels(Enumerable.Repeat(new Color(0, 0, 0, alpha), 36 * 18).ToArray(), 0);
+		texture.Apply();
+		return texture;
+	}
+
+	[Fact]
+	public void AnaglyphFocusMovesToTheDepthAheadAndSetsTheInteraxialScale()
+	{
+		var main = Cam("main", new Vector3(0, 0, -10));
+		main.target = new GameObject("target").transform;
+		Scene.Service();
+		k.anaglyph.activated = true;
+		var go = Scene.Inactive("anaglyphFocus");
+		var data = new CameraDepthMaskData { camera = main, depthImage = Depth(0.8f), maximumPixelDepth = 10f };
+		// The baked depths under the view: the nearest 0.2, the farthest 0.7 of the maximum.
+		data.bakedAlphas = Enumerable.Range(0, 36).Select(i => 0.2f + 0.5f * i / 35f).ToArray();
+		go.AddComponent<CameraDepthMaskManager>().cameraData = new[] { data };
+		go.AddComponent<AnaglyphFocusManager>();
+		go.SetActive(true);
+		Engine.Frame();
+
+		// The depth toward the camera is 0.8 of 10 from the far end: the focus is 2 in front of the target.
+		Transform focus = main.anaglyphSettings.focalPointTransform;
+		Assert.True(Vector3.Distance(new Vector3(0, 0, -2), focus.position) < 1e-4f);
+		Assert.Equal(8f, main.anaglyphSettings.focalPointDistance, 3);
+		Assert.Equal(30f + 0.5f * 90f, k.anaglyph.minimumInteraxialScale, 3);
+		Assert.True(Vector3.Angle(k.anaglyph.leftEye.transform.forward, focus.position - k.anaglyph.leftEye.transform.position) < 0.01f);
+
+		// Nearer depth: the focus eases toward it.
+		data.depthImage = Depth(0.5f);
+		Engine.Frame(15);
+		Assert.InRange(focus.position.z, -4.9f, -2.1f);
+		Engine.Frame(150);
+		Assert.Equal(-5f, focus.position.z, 1);
+		Assert.Equal(5f, main.anaglyphSettings.focalPointDistance, 1);
+	}
 }
