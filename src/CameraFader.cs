@@ -481,6 +481,7 @@ using Boo.Lang.Runtime;
         /// its render texture go away.
         /// </summary>
         public virtual IEnumerator DestroyTemporaryCamera() {
+            kCameraControl temporaryCamera = this.temporaryCamera;
             if (((bool)(temporaryCamera))) {
                 yield return new WaitForEndOfFrame();
                 temporaryCamera.GetComponent<Camera>().enabled = false;

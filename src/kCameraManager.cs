@@ -227,17 +227,20 @@ public class kCameraManager : kAsset
 		if (faderCamera) faderCamera.enabled = false;
 		currentTransition = null;
 		Announce("OnCameraChanged", new object[] { transition.fromCamera, transition.toCamera, transition.method, transition.flyingStruct, transition.fadingStruct });
-		if (pendingIndex >= 0 && currentTransition == null)
+	}
+
+	/// <summary>
+	/// Starts a switch asked for during the last transition (here, not inside the fader's end of
+	/// fading); flies the new camera from the old camera's view to its own, eased, in 1 / speed seconds.
+	/// </summary>
+	public virtual void LateUpdate()
+	{
+		if (currentTransition == null && pendingIndex >= 0)
 		{
 			int next = pendingIndex;
 			pendingIndex = -1;
 			Switch(next);
 		}
-	}
-
-	/// <summary>Flies the new camera from the old camera's view to its own, eased, in 1 / speed seconds.</summary>
-	public virtual void LateUpdate()
-	{
 		if (currentTransition == null || currentTransition.method != CameraChangeMethod.Fly) return;
 		FlyingStruct flying = currentTransition.flyingStruct;
 		kCameraControl to = flying.toCamera;

@@ -464,4 +464,88 @@ public class CameraTests : SceneTest
 		capture.GetGrey();
 		Assert.Same(capture.greyTexture, overlay.texture);
 	}
+
+	[Fact]
+	public void SwitchRulesUnknownNamesQueuedSwitchesFlightsAndSwitchOnlyCameras()
+	{
+		var a = Cam<kCameraFixed>("a", new Vector3(0, 0, -10));
+		var b = Cam<kCameraFixed>("b", new Vector3(10, 0, 0), c => { c.changeMethod = CameraChangeMethod.Fly; c.flyingSpeed = 2f; });
+		var c3 = Cam<kCameraAnimated>("c", new Vector3(0, 10, 0), c => { c.target = new GameObject("t").transform; c.changeMethod = CameraChangeMethod.Fly; c.fadingSpeed = 3f; });
+		var listener = new GameObject("listener").AddComponent<CameraListener>();
+		Scene.Service();
+		k.cameraManager.Switch("nowhere");
+		Assert.Equal("a", k.cameraManager.GetCurrentCameraName());
+		Assert.Contains(Engine.Log, l => l.type == LogType.Warning && l.message.Contains("nowhere"));
+
+		// A flight starts from the old view; a switch asked for meanwhile follows it.
+		k.cameraManager.Switch("b");
+		Assert.Equal(a.transform.position, b.transform.position);
+		k.cameraManager.Switch("c");
+		Engine.Frame(8);
+		Assert.InRange(b.transform.position.x, 1f, 9f);
+		Engine.Frame(8);
+		Assert.Equal(new Vector3(10, 0, 0), b.transform.position);
+		// An animated camera is switch-only: it is faded to.
+		Engine.Frame(25);
+		Assert.Equal("c", k.cameraManager.GetCurrentCameraName());
+		Assert.Equal(new[] { "before a>b Fly", "fadedout a>b", "changed a>b Fly", "before b>c Fade", "fadedout b>c", "changed b>c Fade" }, listener.heard);
+	}
+
+	[Fact]
+	public void AnaglyphOnFocusesTheCurrentCameraOnItsTargetAndOffRemovesTheEyes()
+	{
+		var target = new GameObject("target").transform;
+		var a = Cam<kCameraFixed>("a", new Vector3(0, 0, -12), c => { c.target = target; c.anaglyphSettings.minimumInteraxialScale = 50f; });
+		Scene.Service();
+		k.anaglyph.activated = true;
+		Engine.Frame();
+		Assert.Equal(12f, a.anaglyphSettings.focalPointDistance, 4);
+		var left = k.anaglyph.leftEye;
+		Assert.Equal(0.064f * 0.5f, Vector3.Distance(left.transform.position, k.anaglyph.rightEye.transform.position), 5);
+		Assert.True(Vector3.Angle(left.transform.forward, target.position - left.transform.position) < 0.01f);
+		k.anaglyph.activated = false;
+		Engine.Frame();
+		Assert.False(left);
+	}
+
+	[Fact]
+	public void TextureFadeFallsBackToTheBackgroundThenToTheColour()
+	{
+		Cam<kCameraFixed>("a", new Vector3(0, 0, -10));
+		var b = Cam<kCameraFixed>("b", new Vector3(10, 0, 0), c => { c.fadingMethod = FadingMethod.Texture; c.fadingColor = Color.green; c.backgroundTexture = new Texture2D(2, 2) { name = "sky" }; });
+		Scene.Service();
+		k.cameraManager.Switch("b");
+		Engine.Frame(5);
+		var overlay = Object.FindObjectOfType<CameraFader>().GetComponent<GUITexture>();
+		Assert.Same(b.backgroundTexture, overlay.texture);
+		Assert.Equal(0.5f, overlay.color.r);
+		Engine.Frame(60);
+		b.backgroundTexture = null;
+		k.cameraManager.Switch("a");
+		Engine.Frame(65);
+		k.cameraManager.Switch("b");
+		Engine.Frame(5);
+		Assert.Equal(new Color(0, 1, 0), new Color(overlay.color.r, overlay.color.g, overlay.color.b));
+	}
+
+	[Fact]
+	public void CrossFadeAskedForWhileOneRunsShowsALiveCopyOfItsOldView()
+	{
+		var a = Cam<kCameraFixed>("a", new Vector3(0, 0, -10), c => { c.fadingMethod = FadingMethod.CameraView; c.fadingSpeed = 3f; });
+		Cam<kCameraFixed>("b", new Vector3(10, 0, 0), c => { c.fadingMethod = FadingMethod.CameraView; c.fadingSpeed = 3f; });
+		Scene.Service();
+		k.cameraManager.Switch("b");
+		Engine.Frame();
+		k.cameraManager.Switch("a");
+		Engine.Frame(12);
+		var fader = Object.FindObjectOfType<CameraFader>();
+		var copy = fader.GetTemporaryCamera();
+		Assert.True(fader.IsFading());
+		Assert.True(copy && copy.GetComponent<Camera>().enabled);
+		Assert.Equal(new Vector3(10, 0, 0), copy.transform.position);
+		Assert.Same(copy.GetComponent<Camera>().targetTexture, fader.GetComponent<GUITexture>().texture);
+		Engine.Frame(10);
+		Assert.Single(Object.FindObjectsOfType<Camera>().Where(c => c.enabled && c.targetTexture == null && c.GetComponent<kCameraControl>()));
+		Assert.Empty(k.temporary.GetObject().GetComponentsInChildren<kCameraControl>());
+	}
 }
