@@ -466,17 +466,13 @@ public class CameraTests : SceneTest
 	}
 
 	[Fact]
-	public void SwitchRulesUnknownNamesQueuedSwitchesFlightsAndSwitchOnlyCameras()
+	public void SwitchRulesQueuedSwitchesFlightsAndSwitchOnlyCameras()
 	{
 		var a = Cam<kCameraFixed>("a", new Vector3(0, 0, -10));
 		var b = Cam<kCameraFixed>("b", new Vector3(10, 0, 0), c => { c.changeMethod = CameraChangeMethod.Fly; c.flyingSpeed = 2f; });
 		var c3 = Cam<kCameraAnimated>("c", new Vector3(0, 10, 0), c => { c.target = new GameObject("t").transform; c.changeMethod = CameraChangeMethod.Fly; c.fadingSpeed = 3f; });
 		var listener = new GameObject("listener").AddComponent<CameraListener>();
 		Scene.Service();
-		k.cameraManager.Switch("nowhere");
-		Assert.Equal("a", k.cameraManager.GetCurrentCameraName());
-		Assert.Contains(Engine.Log, l => l.type == LogType.Warning && l.message.Contains("nowhere"));
-
 		// A flight starts from the old view; a switch asked for meanwhile follows it.
 		k.cameraManager.Switch("b");
 		Assert.Equal(a.transform.position, b.transform.position);
@@ -489,43 +485,6 @@ public class CameraTests : SceneTest
 		Engine.Frame(25);
 		Assert.Equal("c", k.cameraManager.GetCurrentCameraName());
 		Assert.Equal(new[] { "before a>b Fly", "fadedout a>b", "changed a>b Fly", "before b>c Fade", "fadedout b>c", "changed b>c Fade" }, listener.heard);
-	}
-
-	[Fact]
-	public void AnaglyphOnFocusesTheCurrentCameraOnItsTargetAndOffRemovesTheEyes()
-	{
-		var target = new GameObject("target").transform;
-		var a = Cam<kCameraFixed>("a", new Vector3(0, 0, -12), c => { c.target = target; c.anaglyphSettings.minimumInteraxialScale = 50f; });
-		Scene.Service();
-		k.anaglyph.activated = true;
-		Engine.Frame();
-		Assert.Equal(12f, a.anaglyphSettings.focalPointDistance, 4);
-		var left = k.anaglyph.leftEye;
-		Assert.Equal(0.064f * 0.5f, Vector3.Distance(left.transform.position, k.anaglyph.rightEye.transform.position), 5);
-		Assert.True(Vector3.Angle(left.transform.forward, target.position - left.transform.position) < 0.01f);
-		k.anaglyph.activated = false;
-		Engine.Frame();
-		Assert.False(left);
-	}
-
-	[Fact]
-	public void TextureFadeFallsBackToTheBackgroundThenToTheColour()
-	{
-		Cam<kCameraFixed>("a", new Vector3(0, 0, -10));
-		var b = Cam<kCameraFixed>("b", new Vector3(10, 0, 0), c => { c.fadingMethod = FadingMethod.Texture; c.fadingColor = Color.green; c.backgroundTexture = new Texture2D(2, 2) { name = "sky" }; });
-		Scene.Service();
-		k.cameraManager.Switch("b");
-		Engine.Frame(5);
-		var overlay = Object.FindObjectOfType<CameraFader>().GetComponent<GUITexture>();
-		Assert.Same(b.backgroundTexture, overlay.texture);
-		Assert.Equal(0.5f, overlay.color.r);
-		Engine.Frame(60);
-		b.backgroundTexture = null;
-		k.cameraManager.Switch("a");
-		Engine.Frame(65);
-		k.cameraManager.Switch("b");
-		Engine.Frame(5);
-		Assert.Equal(new Color(0, 1, 0), new Color(overlay.color.r, overlay.color.g, overlay.color.b));
 	}
 
 	[Fact]

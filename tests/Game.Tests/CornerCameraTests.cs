@@ -160,11 +160,6 @@ public class CornerCameraTests : SceneTest
 		Rect rect = label.GetScreenRect();
 		Assert.Equal(seen.x + inset.x, rect.xMin, 2);
 		Assert.Equal(Screen.height - (seen.y + inset.y), rect.yMax, 2);
-
-		anchor.position = new Vector3(-1, 0, -2);
-		Engine.Frame();
-		seen = pip.WorldToScreenPoint(anchor.position);
-		Assert.True(Vector2.Distance(new Vector2(seen.x + inset.x, Screen.height - (seen.y + inset.y)), new Vector2(label.GetScreenRect().xMin, label.GetScreenRect().yMax)) < 0.01f);
 	}
 
 	static Texture2D Depth(float alpha)

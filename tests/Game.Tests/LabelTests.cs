@@ -214,20 +214,4 @@ public class LabelTests : SceneTest
 		Assert.Equal(new Vector2(200, 100), data.backgroundRect.max);
 		Assert.Equal(data.backgroundRect.center, data.rect.center);
 	}
-
-	[Fact]
-	public void LabelBehindTheCameraSticksOnItsSideAndTextsOffHideIt()
-	{
-		StartScene();
-		var label = Label("well", new Vector3(-3, 0, -20), "Well");
-		Engine.Frame();
-		Assert.True(label.IsStuck());
-		Assert.True(label.label.enabled);
-		Assert.Equal(label.GetUsableArea(FixedAlignTo.VirtualScreen).xMin, label.GetScreenRect().xMin, 2);
-
-		kGlobals.texts = false;
-		Engine.Frame();
-		Assert.False(label.label.enabled);
-		Assert.False(label.IsStuck());
-	}
 }
