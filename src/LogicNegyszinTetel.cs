@@ -59,7 +59,7 @@ public class LogicNegyszinTetel : LogicQuiz
 		}
 		windowQuiz.SetQuestion(GetQuestionText(allNodes));
 		windowQuiz.ClearAnswers();
-		if (!windowQuiz.enabled) windowQuiz.Show();
+		if (!windowQuiz.enabled || windowQuiz.GetFadingState() == GUIFadingState.FadingOut) windowQuiz.Show();
 	}
 
 	public override void Update()

@@ -23,6 +23,39 @@ public class QuizTests : SceneTest
 
 	static void NoErrors() { Assert.DoesNotContain(Engine.Log, l => l.type == LogType.Error || l.type == LogType.Exception); }
 
+	/// <summary>A scene's quiz: a control that starts the logic's queue on OnReady, the logic and its window.</summary>
+	static L Quiz<L>(WindowQuiz window, int maxQuestion, System.Action<L> set = null) where L : LogicQuiz
+	{
+		window.Reset();
+		var logic = Component<L>("logic");
+		logic.windowQuiz = window;
+		logic.maxQuestion = maxQuestion;
+		set?.Invoke(logic);
+		var control = Component<LogicControl>("control");
+		control.logics = new Logic[] { logic };
+		control.startOnReady = true;
+		foreach (var c in new Component[] { window, logic, control }) c.gameObject.SetActive(true);
+		return logic;
+	}
+
+	static kCameraControl Cam(string name, Vector3 position, Vector3 lookAt) { return Scene.Camera(name, position, lookAt).gameObject.AddComponent<kCameraControl>(); }
+
+	static GameObject Cube(string name, Vector3 position)
+	{
+		var go = GameObject.CreatePrimitive(PrimitiveType.Cube);
+		go.name = name;
+		go.transform.position = position;
+		return go;
+	}
+
+	/// <summary>A click on the point of the world, seen through the current camera.</summary>
+	static void ClickWorld(Vector3 point)
+	{
+		var screen = k.cameraManager.GetCurrentCamera().GetComponent<Camera>().WorldToScreenPoint(point);
+		Engine.Click(screen.x, Screen.height - screen.y);
+		Engine.Frame(2);
+	}
+
 	static Texture2D Tex(string name, int width = 40, int height = 20) { return new Texture2D(width, height) { name = name }; }
 
 	static void Below(string upper, string lower)
@@ -41,15 +74,8 @@ public class QuizTests : SceneTest
 	[Fact]
 	public void MultipleChoiceQuizScoresAnswersMovesOnAndEvaluates()
 	{
-		var window = Component<WindowQuiz>("window");
-		window.Reset();
-		var quiz = Component<LogicQuiz>("quiz");
-		quiz.windowQuiz = window;
-		quiz.maxQuestion = 2;
-		var control = Component<LogicControl>("control");
-		control.logics = new Logic[] { quiz };
-		control.startOnReady = true;
-		foreach (var c in new Component[] { window, quiz, control }) c.gameObject.SetActive(true);
+		var quiz = Quiz<LogicQuiz>(Component<WindowQuiz>("window"), 2);
+		var control = quiz.logicControl;
 		Scene.Service(xml: "<data><quiz kerdes=\"Pick\"><q kerdes=\"2+2?\" valasz1=\"4\" valasz2=\"5\" valasz3=\"3\"/><q valasz1=\"Paris\" valasz2=\"Rome\" nolang_helyes=\"1\"/></quiz></data>", texts: Texts);
 		var skin = k.skinManager.GetCurrentGUISkin();
 		skin.GetStyle("Quiz Game Answer Label Correct").normal.background = new Texture2D(1, 1) { name = "green" };
@@ -175,6 +201,113 @@ public class QuizTests : SceneTest
 				Assert.True(label.rect.yMax <= window.windowRect.yMax);
 				break;
 		}
+		NoErrors();
+	}
+
+	[Fact]
+	public void ForgastestekQuarterClickScoresAndShowsTheOverlays()
+	{
+		var window = Component<WindowQuizForgastestek>("window");
+		window.foregroundCorrent = Tex("right overlay");
+		window.foregroundWrong = Tex("wrong overlay");
+		var quiz = Quiz<LogicQuiz>(window, 1);
+		Scene.Service(xml: "<data><quiz><q kerdes=\"Which quarter?\" valasz1=\"1\" valasz2=\"2\" valasz3=\"3\" valasz4=\"4\" nolang_helyes=\"2\"/></quiz></data>", texts: Texts);
+		window.SetImage(Tex("solids", 200, 200));
+		Engine.Frame(10);
+		var image = Engine.Drawn.First(d => d.texture == "solids").rect;
+		Assert.Null(Engine.Drawn.FirstOrDefault(d => d.texture == "wrong overlay"));
+
+		// The top-left quarter is wrong: it gets the wrong overlay, the top-right one (answer 2) the right overlay.
+		Engine.Click(image.x + image.width / 4, image.y + image.height / 4);
+		Engine.Frame(5);
+		Assert.Equal(1f, quiz.logicControl.scores.scoreWrong);
+		Assert.Equal(0f, quiz.logicControl.scores.scoreRight);
+		Assert.Equal(new Rect(image.x, image.y, 100, 100), Engine.Drawn.First(d => d.texture == "wrong overlay").rect);
+		Assert.Equal(new Rect(image.x + 100, image.y, 100, 100), Engine.Drawn.First(d => d.texture == "right overlay").rect);
+
+		// A second click counts no more.
+		Engine.Click(image.x + image.width * 0.75f, image.y + image.height / 4);
+		Engine.Frame(5);
+		Assert.Equal(0f, quiz.logicControl.scores.scoreRight);
+		NoErrors();
+	}
+
+	[Fact]
+	public void NegyszinTetelPaletteSetsTheColourAndTheSolutionButtonShowsTheSolution()
+	{
+		Cam("cam", new Vector3(0, 0, -10), Vector3.zero);
+		var regions = new[] { Cube("north", new Vector3(-1, 0, 0)), Cube("south", new Vector3(1, 0, 0)) };
+		var window = Component<WindowQuizNegyszinTetel>("window");
+		window.icons = new[] { Tex("red", 32, 32), Tex("green", 32, 32), Tex("blue", 32, 32), Tex("yellow", 32, 32) };
+		window.brush = Tex("brush", 16, 16);
+		window.horizontalAlign = HorizontalAlign.Right;
+		var logic = Quiz<LogicNegyszinTetel>(window, 1, l =>
+		{
+			l.regions = regions.Select(r => r.GetComponent<Renderer>()).ToArray();
+			l.solution = new[] { 3, 1 };
+			window.logic = l;
+		});
+		Scene.Service(xml: "<data><map cim=\"Four colours\" kerdes=\"Colour the map\" megoldas=\"Show solution\"/></data>", texts: Texts);
+		Engine.Frame(5);
+		Assert.NotNull(Drawn("Four colours"));
+		Assert.NotNull(Drawn("Colour the map"));
+
+		// A palette button sets the logic's colour (the brush moves over it); a click on a region paints it.
+		var blue = Engine.Drawn.First(d => d.texture == "blue").rect;
+		Engine.Click(blue.center.x, blue.center.y);
+		Engine.Frame(2);
+		Assert.Equal(2, logic.colorId);
+		Assert.True(blue.Contains(Engine.Drawn.First(d => d.texture == "brush").rect.center));
+		ClickWorld(regions[0].transform.position);
+		Assert.Equal(Color.blue, regions[0].GetComponent<Renderer>().material.color);
+		Assert.Equal(Color.white, regions[1].GetComponent<Renderer>().material.color);
+
+		// The solution button paints the solution region by region and ends the play: the button goes.
+		ClickOn("Show solution");
+		Engine.Frame(30);
+		Assert.Equal(Color.yellow, regions[0].GetComponent<Renderer>().material.color);
+		Assert.Equal(Color.green, regions[1].GetComponent<Renderer>().material.color);
+		Assert.False(logic.playing);
+		Assert.Null(Drawn("Show solution"));
+		ClickWorld(regions[1].transform.position);
+		Assert.Equal(Color.green, regions[1].GetComponent<Renderer>().material.color);
+		NoErrors();
+	}
+
+	[Fact]
+	public void FecskefalvaButtonShowsAndHidesTheMapWindow()
+	{
+		var map = Component<WindowMapFecskefalva>("map");
+		map.map = Tex("village map", 100, 80);
+		map.enabled = false;
+		map.horizontalAlign = HorizontalAlign.Left;
+		map.gameObject.SetActive(true);
+		var window = Component<WindowQuizFecskefalva>("window");
+		window.Reset();
+		window.gameObject.SetActive(true);
+		Scene.Service(texts: Texts);
+		window.SetQuestion("Find the well");
+		window.SetButtonLabel("Map");
+		window.SetButtonVisibility(true);
+		window.Show();
+		Engine.Frame(10);
+		Assert.Null(Engine.Drawn.FirstOrDefault(d => d.texture == "village map"));
+		ClickOn("Map");
+		Engine.Frame(10);
+		Assert.True(map.enabled);
+		Assert.NotNull(Engine.Drawn.FirstOrDefault(d => d.texture == "village map"));
+		ClickOn("Map");
+		Engine.Frame(10);
+		Assert.False(map.enabled);
+		Assert.Null(Engine.Drawn.FirstOrDefault(d => d.texture == "village map"));
+
+		// Hiding the button closes an open map.
+		ClickOn("Map");
+		Engine.Frame(10);
+		window.SetButtonVisibility(false);
+		Engine.Frame(10);
+		Assert.False(map.enabled);
+		Assert.Null(Drawn("Map"));
 		NoErrors();
 	}
 }
