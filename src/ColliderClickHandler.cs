@@ -33,11 +33,12 @@ public class ColliderClickHandler : MonoBehaviour
 			&& hit.collider && hit.collider.gameObject == gameObject;
 	}
 
-	/// <summary>Sends data.functionName to data.@object with the object parameters as object[].</summary>
+	/// <summary>Sends data.functionName to data.@object with the object parameters, then the number parameters, as object[].</summary>
 	public virtual void DoSendMessage(ColliderClickHandlerMessageData data)
 	{
 		if (data == null || !data.@object || string.IsNullOrEmpty(data.functionName)) return;
-		object[] parameters = data.gameObjectParameters ?? new GameObject[0];
-		data.@object.SendMessage(data.functionName, parameters, SendMessageOptions.DontRequireReceiver);
+		System.Collections.Generic.List<object> parameters = new System.Collections.Generic.List<object>(data.gameObjectParameters ?? new GameObject[0]);
+		if (data.intParameters != null) foreach (int value in data.intParameters) parameters.Add(value);
+		data.@object.SendMessage(data.functionName, parameters.ToArray(), SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -272,7 +272,8 @@ public class kCustomWindow : kAsset
 	public virtual void Hide(bool _disableAfterHide, bool _closedWithButton)
 	{
 		disableAfterHide = _disableAfterHide;
-		if (!enabled) return;
+		// A window already fading out is not hidden (nor announced) again.
+		if (!enabled || fadingState == GUIFadingState.FadingOut) return;
 		hidden = true;
 		if (currentAlpha > 0f) fadingState = GUIFadingState.FadingOut;
 		else

@@ -2,16 +2,17 @@ using System.Linq;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static QuizScene;
 
-/// <summary>The quiz framework: the logic control's queue, the multiple-choice quiz and its window layouts.</summary>
-public class QuizTests : SceneTest
+/// <summary>What the quiz tests build and do: scenes of quizzes, cameras and click objects, clicks, and what was drawn.</summary>
+static class QuizScene
 {
-	const string Texts = "{\"windows\":{\"quiz\":{\"title\":\"Quiz\"},\"evaluate\":{\"evaluation_1\":\"Poor\",\"evaluation_2\":\"Weak\",\"evaluation_3\":\"Fair\",\"evaluation_4\":\"Good\",\"evaluation_5\":\"Great\",\"evaluation_6\":\"Perfect\",\"restartButton\":\"Again\"}}}";
+	public const string Texts = "{\"windows\":{\"quiz\":{\"title\":\"Quiz\"},\"evaluate\":{\"evaluation_1\":\"Poor\",\"evaluation_2\":\"Weak\",\"evaluation_3\":\"Fair\",\"evaluation_4\":\"Good\",\"evaluation_5\":\"Great\",\"evaluation_6\":\"Perfect\",\"restartButton\":\"Again\"}}}";
 
-	static DrawnItem Drawn(string text) { return Engine.Drawn.FirstOrDefault(d => d.text == text); }
+	public static DrawnItem Drawn(string text) { return Engine.Drawn.FirstOrDefault(d => d.text == text); }
 
 	/// <summary>Clicks the drawn text, or with no text the button of the given size (the quiz footer's state button).</summary>
-	static void ClickOn(string text, float size = 0)
+	public static void ClickOn(string text, float size = 0)
 	{
 		var item = text != null ? Drawn(text) : Engine.Drawn.LastOrDefault(d => d.kind == "Button" && d.rect.width == size && d.rect.height == size);
 		Assert.True(item != null, "not drawn: " + text);
@@ -19,12 +20,12 @@ public class QuizTests : SceneTest
 		Engine.Frame(2);
 	}
 
-	static T Component<T>(string name) where T : Component { return Scene.Inactive(name).AddComponent<T>(); }
+	public static T Component<T>(string name) where T : Component { return Scene.Inactive(name).AddComponent<T>(); }
 
-	static void NoErrors() { Assert.DoesNotContain(Engine.Log, l => l.type == LogType.Error || l.type == LogType.Exception); }
+	public static void NoErrors() { Assert.DoesNotContain(Engine.Log, l => l.type == LogType.Error || l.type == LogType.Exception); }
 
 	/// <summary>A scene's quiz: a control that starts the logic's queue on OnReady, the logic and its window.</summary>
-	static L Quiz<L>(WindowQuiz window, int maxQuestion, System.Action<L> set = null) where L : LogicQuiz
+	public static L Quiz<L>(WindowQuiz window, int maxQuestion, System.Action<L> set = null) where L : LogicQuiz
 	{
 		window.Reset();
 		var logic = Component<L>("logic");
@@ -38,9 +39,9 @@ public class QuizTests : SceneTest
 		return logic;
 	}
 
-	static kCameraControl Cam(string name, Vector3 position, Vector3 lookAt) { return Scene.Camera(name, position, lookAt).gameObject.AddComponent<kCameraControl>(); }
+	public static kCameraControl Cam(string name, Vector3 position, Vector3 lookAt) { return Scene.Camera(name, position, lookAt).gameObject.AddComponent<kCameraControl>(); }
 
-	static GameObject Cube(string name, Vector3 position)
+	public static GameObject Cube(string name, Vector3 position)
 	{
 		var go = GameObject.CreatePrimitive(PrimitiveType.Cube);
 		go.name = name;
@@ -49,28 +50,42 @@ public class QuizTests : SceneTest
 	}
 
 	/// <summary>A click on the point of the world, seen through the current camera.</summary>
-	static void ClickWorld(Vector3 point)
+	public static void ClickWorld(Vector3 point)
 	{
 		var screen = k.cameraManager.GetCurrentCamera().GetComponent<Camera>().WorldToScreenPoint(point);
 		Engine.Click(screen.x, Screen.height - screen.y);
 		Engine.Frame(2);
 	}
 
-	static Texture2D Tex(string name, int width = 40, int height = 20) { return new Texture2D(width, height) { name = name }; }
+	public static Texture2D Tex(string name, int width = 40, int height = 20) { return new Texture2D(width, height) { name = name }; }
 
-	static void Below(string upper, string lower)
+	public static void Below(string upper, string lower)
 	{
 		var a = Engine.Drawn.First(d => d.text == upper || d.texture == upper);
 		var b = Engine.Drawn.First(d => d.text == lower || d.texture == lower);
 		Assert.True(a.rect.y < b.rect.y, upper + " is not above " + lower);
 	}
 
-	class EventListener : MonoBehaviour
+	public class CountingEvent : TemplateEvent
+	{
+		public int started;
+		public override void StartEventSpecific(object[] @params) { started++; }
+	}
+
+	public static CountingEvent Event(string name) { return new GameObject(name).AddComponent<CountingEvent>(); }
+
+	public static int[] Started(params CountingEvent[] events) { return events.Select(e => e.started).ToArray(); }
+
+	public class EventListener : MonoBehaviour
 	{
 		public int scaleNext;
 		public void OnScaleQuizNextClicked(object[] @params) { scaleNext++; }
 	}
+}
 
+/// <summary>The quiz framework: the logic control's queue, the multiple-choice quiz and its window layouts.</summary>
+public class QuizTests : SceneTest
+{
 	[Fact]
 	public void MultipleChoiceQuizScoresAnswersMovesOnAndEvaluates()
 	{
@@ -308,6 +323,146 @@ public class QuizTests : SceneTest
 		Engine.Frame(10);
 		Assert.False(map.enabled);
 		Assert.Null(Drawn("Map"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void TemplateEventQuizStartsItsEventsOnEnterQuestionsAnswersAndExit()
+	{
+		var reset = Event("reset");
+		var start = new[] { Event("start 1"), Event("start 2") };
+		var right = new[] { Event("right 1"), Event("right 2") };
+		var wrong = new[] { Event("wrong 1"), Event("wrong 2") };
+		var commonRight = Event("common right");
+		var commonWrong = Event("common wrong");
+		var firstRight = Event("first right");
+		var secondRight = Event("second right");
+		var firstWrong = Event("first wrong");
+		var levels = new[] { Event("level 0"), Event("level 2"), Event("level 5") };
+		var quiz = Quiz<LogicQuizTemplateEvent>(Component<WindowQuiz>("window"), 2, l =>
+		{
+			l.resetEvents = new TemplateEvent[] { reset };
+			l.questionEvents = Enumerable.Range(0, 2).Select(i => new LogicQuizTemplateEventQuestionEvent { startEvents = new TemplateEvent[] { start[i] }, rightEvents = new TemplateEvent[] { right[i] }, wrongEvents = new TemplateEvent[] { wrong[i] } }).ToArray();
+			l.commonEvents = new LogicQuizTemplateEventQuestionEvent { rightEvents = new TemplateEvent[] { commonRight }, wrongEvents = new TemplateEvent[] { commonWrong } };
+			l.rightEvents = new TemplateEvent[] { firstRight, secondRight };
+			l.wrongEvents = new TemplateEvent[] { firstWrong };
+			l.evaluateLevelEvents = new[] { 0, 2, 5 }.Select((max, i) => new LogicQuizTemplateEventEvaluateLevelEvent { maximumEvaluateLevel = max, events = new TemplateEvent[] { levels[i] } }).ToArray();
+		});
+		Scene.Service(xml: "<data><quiz><q kerdes=\"One?\" valasz1=\"Yes\" valasz2=\"No\"/><q kerdes=\"Two?\" valasz1=\"Yes\" valasz2=\"No\"/></quiz></data>", texts: Texts);
+		Engine.Frame(5);
+		Assert.Equal(new[] { 1, 1, 0 }, Started(reset, start[0], start[1]));
+
+		ClickOn("Yes");
+		Assert.Equal(new[] { 1, 0, 1, 1, 0, 0, 0 }, Started(right[0], wrong[0], commonRight, firstRight, secondRight, commonWrong, firstWrong));
+		ClickOn(null, 28);
+		Assert.Equal(1, start[1].started);
+		ClickOn("No");
+		Assert.Equal(new[] { 0, 1, 1, 1, 0, 1, 1 }, Started(right[1], wrong[1], commonRight, firstRight, secondRight, commonWrong, firstWrong));
+
+		// The end: one right answer starts the events of the lowest level that covers it.
+		Assert.Equal(new[] { 0, 0, 0 }, Started(levels));
+		ClickOn(null, 28);
+		Assert.Equal(new[] { 0, 1, 0 }, Started(levels));
+		NoErrors();
+	}
+
+	[Fact]
+	public void InfoHotspotsBlinkAClickOpensTheirInfoAndClosingItRestoresThem()
+	{
+		Cam("cam", new Vector3(0, 0, -10), Vector3.zero);
+		var window = Component<WindowInfo>("info window");
+		window.xmlChildIndex = 0;
+		window.horizontalAlign = HorizontalAlign.Right;
+		window.enabled = false;
+		var info = Component<LogicInfo>("info");
+		var spots = new[] { Cube("tower", new Vector3(-2, 0, 0)), Cube("gate", new Vector3(2, 0, 0)) };
+		info.data = spots.Select((spot, i) =>
+		{
+			var handler = spot.AddComponent<ColliderClickHandler>();
+			handler.onClickEvents = new[] { new ColliderClickHandlerMessageData { @object = info.gameObject, functionName = "OnColliderClick", intParameters = new[] { i } } };
+			return new LogicInfoStruct { colliderClickHandler = handler };
+		}).ToArray();
+		info.windowData = window;
+		info.lerpSpeed = 30;
+		var control = Component<LogicControl>("control");
+		control.logics = new Logic[] { info };
+		control.startOnReady = true;
+		foreach (var c in new Component[] { window, info, control }) c.gameObject.SetActive(true);
+		Scene.Service(xml: "<data><info><content cim=\"Tower\"><row><label label=\"The old tower\"/></row></content><content cim=\"Gate\"><row><label label=\"The north gate\"/></row></content></info></data>", texts: Texts);
+		float Alpha(int i) { return spots[i].GetComponent<Renderer>().material.color.a; }
+
+		// Both hotspots blink.
+		Engine.Frame(5);
+		float before = Alpha(0);
+		Engine.Frame(10);
+		Assert.NotEqual(before, Alpha(0), 2);
+		Assert.Equal(Alpha(0), Alpha(1), 2);
+
+		// A click on the gate opens its info; the gate stays lit while the tower blinks on.
+		ClickWorld(spots[1].transform.position);
+		Engine.Frame(20);
+		Assert.True(window.enabled);
+		Assert.NotNull(Drawn("Gate"));
+		Assert.NotNull(Drawn("The north gate"));
+		Assert.True(info.data[1].selected);
+		Assert.Equal(1f, Alpha(1), 1);
+		before = Alpha(0);
+		Engine.Frame(5);
+		Assert.NotEqual(before, Alpha(0), 2);
+
+		// Closing the window sets every hotspot blinking again.
+		ClickOn(null, 22);
+		Engine.Frame(20);
+		Assert.False(window.enabled);
+		Assert.False(info.data[1].selected);
+		Assert.True(info.data.All(d => d.blinking));
+		NoErrors();
+	}
+
+	[Fact]
+	public void TextGamePlaysOnceItsCameraIsCurrentStepsOnTheCallbackAndStopsOnExit()
+	{
+		var overview = Cam("overview", new Vector3(0, 5, -10), Vector3.zero);
+		var room = Cam("room", new Vector3(0, 1, -3), Vector3.zero);
+		var game = Component<LogicTextGame>("text game");
+		game.mainCamera = room;
+		game.maxQuestion = 2;
+		var control = Component<LogicControl>("control");
+		control.logics = new Logic[] { game };
+		game.gameObject.SetActive(true);
+		control.gameObject.SetActive(true);
+		Scene.Service(xml: "<data><texts><q kerdes=\"Red?\" valasz1=\"Yes\" valasz2=\"No\"/><q kerdes=\"Blue?\" valasz1=\"Yes\" valasz2=\"No\"/><q kerdes=\"Green?\" valasz1=\"Yes\" valasz2=\"No\"/></texts></data>", texts: Texts);
+		k.cameraManager.Switch("overview");
+		Engine.Frame(30);
+		kGlobals.texts = false;
+
+		// Entered while another camera is current, the game waits for its camera.
+		control.DoStartQueue();
+		Engine.Frame(5);
+		Assert.False(k.textGame.playing);
+		k.cameraManager.Switch("room");
+		Engine.Frame(120);
+		Assert.Same(room, k.cameraManager.GetCurrentCamera());
+		Assert.True(k.textGame.playing);
+		Assert.True(kGlobals.texts);
+		Assert.Equal(2, k.textGame.questionCount);
+		Assert.Equal(10, k.textGame.maxQuestion);
+		string first = k.textGame.question;
+		Assert.NotNull(Drawn(first));
+
+		// The game's next button calls the logic back, which steps the game on.
+		ClickOn("No");
+		ClickOn("1 / 2  >>");
+		Assert.Equal(2, k.textGame.questionNumber);
+		Assert.NotEqual(first, k.textGame.question);
+		Assert.NotNull(Drawn(k.textGame.question));
+
+		// Leaving stops the game and hides it.
+		control.DoExitQueue(false);
+		Engine.Frame(3);
+		Assert.False(game.isActive);
+		Assert.False(k.textGame.playing);
+		Assert.Null(Drawn("Yes"));
 		NoErrors();
 	}
 }
