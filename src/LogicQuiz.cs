@@ -113,6 +113,8 @@ public class LogicQuiz : Logic
 		currentIndex = candidates[Random.Range(0, candidates.Count)];
 		currentNode = allNodes.children[currentIndex];
 		SetObjectIdToGiven(currentIndex + string.Empty);
+		// The window's button waits for the answer, also in logics that show the question themselves.
+		if (windowQuiz && !inspector) windowQuiz.SetButtonState(QuizButtonState.Waiting);
 	}
 
 	public override void DoStartCurrentQuestion()
