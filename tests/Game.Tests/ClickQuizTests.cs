@@ -7,6 +7,14 @@ using static QuizScene;
 /// <summary>The quizzes and games played by clicking 3D objects: clocks, maps, cubes and critters.</summary>
 public class ClickQuizTests : SceneTest
 {
+	static float Alpha(GameObject go) { return go.GetComponent<Renderer>().material.color.a; }
+
+	static Vector2 OnScreen(Vector3 point)
+	{
+		var screen = k.cameraManager.GetCurrentCamera().GetComponent<Camera>().WorldToScreenPoint(point);
+		return new Vector2(screen.x, Screen.height - screen.y);
+	}
+
 	static bool Shown(GameObject go) { return go.GetComponent<Renderer>().enabled; }
 
 	static GameObject Hand(string name, Transform clock)
@@ -97,6 +105,144 @@ public class ClickQuizTests : SceneTest
 		Assert.Equal(2f, quiz.logicControl.scores.scoreRight);
 		Assert.Equal(1f, quiz.logicControl.scores.scoreWrong);
 		Assert.NotNull(Drawn("Good"));
+		NoErrors();
+	}
+
+	[Fact]
+	public void MapClickQuizHighlightsOpensInfoScoresAndFliesToTheRightArea()
+	{
+		var names = new[] { "Bayern", "Hessen", "Sachsen" };
+		Cam("map", new Vector3(0, 0, -10), Vector3.zero);
+		var areas = names.Select((n, i) => Cube(n, new Vector3(3 * i - 3, 0, 0))).ToArray();
+		var cameras = areas.Select(a => Cam("cam " + a.name, a.transform.position + new Vector3(0, 0, -4), a.transform.position)).ToArray();
+		foreach (var c in cameras) { c.changeMethod = CameraChangeMethod.Fly; c.flyingSpeed = 2; }
+		var labels = Cube("labels", new Vector3(0, 3, 0));
+		var info = Component<WindowInfo>("info");
+		info.xmlChildIndex = 1;
+		info.horizontalAlign = HorizontalAlign.Right;
+		info.verticalAlign = VerticalAlign.Bottom;
+		info.enabled = false;
+		info.gameObject.SetActive(true);
+		var window = Component<WindowQuiz>("window");
+		window.horizontalAlign = HorizontalAlign.Left;
+		window.verticalAlign = VerticalAlign.Top;
+		var quiz = Quiz<LogicQuizClickTortTopoCsatakNemetorszagKozigazgatas>(window, 3, l =>
+		{
+			l.clickObjects = areas.Select((a, i) => new LogicQuizClickObjectData { @object = a, click = a.GetComponent<Collider>(), camera = cameras[i] }).ToArray();
+			l.excludedColliders = new[] { labels.GetComponent<Collider>() };
+			l.windowInfo = info;
+			l.type = LogicQuizClickTortTopoCsatakGameType.Info;
+		});
+		Scene.Service(xml: "<data><areas kerdes=\"Where is\">" + string.Concat(names.Select(n => "<q cim=\"" + n + "\" nolang_obj=\"" + n + "\" megoldas=\"Land " + n + "\"/>")) + "</areas>" +
+			"<info>" + string.Concat(names.Select(n => "<content cim=\"" + n + "\"><row><label label=\"About " + n + "\"/></row></content>")) + "</info></data>", texts: Texts);
+		k.cameraManager.Switch("map");
+		Engine.Frame(60);
+		Assert.False(labels.GetComponent<Collider>().enabled);
+
+		// Hovering raises the alpha of the area under the pointer; in info mode a click opens its info.
+		var hessen = OnScreen(areas[1].transform.position);
+		Engine.MouseMove(hessen.x, hessen.y);
+		Engine.Frame(2);
+		Assert.Equal(new[] { 0f, 0.5f, 0f }, areas.Select(Alpha));
+		ClickWorld(areas[2].transform.position);
+		Engine.Frame(10);
+		Assert.True(info.enabled);
+		Assert.NotNull(Drawn("About Sachsen"));
+
+		// Game mode: the first question is answered right, the second wrong, the third follows.
+		quiz.type = LogicQuizClickTortTopoCsatakGameType.Game;
+		quiz.logicControl.DoRestartQueue();
+		Engine.Frame(20);
+		Assert.False(info.enabled);
+		string Asked() { return quiz.currentNode.attributes["cim"]; }
+		int Index(string name) { return System.Array.IndexOf(names, name); }
+		string first = Asked();
+		Assert.NotNull(Drawn("Where is " + first));
+		ClickWorld(areas[Index(first)].transform.position);
+		Assert.Equal(1f, quiz.logicControl.scores.scoreRight);
+		Assert.NotNull(Drawn("Where is " + first + "\nLand " + first));
+		ClickOn(null, 28);
+		Engine.Frame(5);
+		string second = Asked();
+		Assert.NotEqual(first, second);
+		ClickWorld(areas[Index(first)].transform.position);
+		Assert.Equal(1f, quiz.logicControl.scores.scoreWrong);
+		Engine.Frame(40);
+		Assert.Same(cameras[Index(second)], k.cameraManager.GetCurrentCamera());
+		Assert.True(cameras[Index(second)].IsFlying());
+		Engine.Frame(40);
+		Assert.False(cameras[Index(second)].IsFlying());
+		Assert.Equal(areas[Index(second)].transform.position + new Vector3(0, 0, -4), cameras[Index(second)].transform.position);
+		ClickOn(null, 28);
+		Engine.Frame(5);
+		Assert.NotNull(Drawn("Where is " + Asked()));
+		Assert.DoesNotContain(Asked(), new[] { first, second });
+
+		// Leaving gives the excluded colliders back.
+		quiz.logicControl.DoExitQueue(false);
+		Assert.True(labels.GetComponent<Collider>().enabled);
+		NoErrors();
+	}
+
+	[Fact]
+	public void ColonialMapHighlightsCountriesAndAClickShowsTheirInfo()
+	{
+		Cam("map", new Vector3(0, 0, -10), Vector3.zero);
+		var parent = new GameObject("countries");
+		var countries = new[] { "France", "Britain", "Portugal" }.Select((n, i) =>
+		{
+			var c = Cube(n, new Vector3(3 * i - 3, 0, 0));
+			c.transform.parent = parent.transform;
+			var material = c.GetComponent<Renderer>().material;
+			material.color = new Color(1, 1, 1, 0.8f);
+			return c;
+		}).ToArray();
+		var info = Component<WindowInfo>("info");
+		info.horizontalAlign = HorizontalAlign.Right;
+		info.enabled = false;
+		var converter = info.gameObject.AddComponent<XMLDataConverter>();
+		info.gameObject.SetActive(true);
+		var logic = Component<LogicGyarmattartoOrszagok>("colonies");
+		logic.colliderParent = parent;
+		logic.windowInfo = info;
+		logic.xmlDataConverter = converter;
+		logic.lowAlpha = 0.8f;
+		var control = Component<LogicControl>("control");
+		control.logics = new Logic[] { logic };
+		control.startOnReady = true;
+		logic.gameObject.SetActive(true);
+		control.gameObject.SetActive(true);
+		// Portugal's object (Spain) is not in the scene.
+		Scene.Service(xml: "<data><colonies>" + string.Concat(new[] { "Britain", "France", "Portugal" }.Select(n => "<content cim=\"" + n + "\" nolang_obj=\"" + (n == "Portugal" ? "Spain" : n) + "\"><row><label label=\"Colonies of " + n + "\"/></row></content>")) + "</colonies></data>", texts: Texts);
+		Engine.Frame(30);
+
+		// Hovering lights a country up; leaving it puts its alpha back.
+		var france = OnScreen(countries[0].transform.position);
+		Engine.MouseMove(france.x, france.y);
+		Engine.Frame(2);
+		Assert.Equal(new[] { 1f, 0.8f, 0.8f }, countries.Select(Alpha));
+		Engine.MouseMove(10, 300);
+		Engine.Frame(2);
+		Assert.Equal(new[] { 0.8f, 0.8f, 0.8f }, countries.Select(Alpha));
+		Assert.False(info.enabled);
+
+		// A click shows that country's info and keeps it lit; a click on another switches the info over.
+		ClickWorld(countries[1].transform.position);
+		Engine.Frame(10);
+		Assert.True(info.enabled);
+		Assert.NotNull(Drawn("Colonies of Britain"));
+		Engine.MouseMove(10, 300);
+		Engine.Frame(2);
+		Assert.Equal(new[] { 0.8f, 1f, 0.8f }, countries.Select(Alpha));
+		ClickWorld(countries[0].transform.position);
+		Engine.Frame(30);
+		Assert.NotNull(Drawn("Colonies of France"));
+		Assert.Null(Drawn("Colonies of Britain"));
+
+		// A click on the object of no listed country does nothing.
+		ClickWorld(countries[2].transform.position);
+		Engine.Frame(30);
+		Assert.NotNull(Drawn("Colonies of France"));
 		NoErrors();
 	}
 }
