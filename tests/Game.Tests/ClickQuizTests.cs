@@ -245,4 +245,59 @@ public class ClickQuizTests : SceneTest
 		Assert.NotNull(Drawn("Colonies of France"));
 		NoErrors();
 	}
+
+	/// <summary>A cube of the cube quiz: a mesh without a collider (the quiz gives it one).</summary>
+	static GameObject Block(string name, Vector3 position, Transform parent = null)
+	{
+		var go = Cube(name, position);
+		Object.DestroyImmediate(go.GetComponent<Collider>());
+		go.transform.parent = parent;
+		return go;
+	}
+
+	[Fact]
+	public void CubeQuizBuildsAPatternAndAsksTheChangeWithTheRightAnswerAmongDistractors()
+	{
+		var cubes = new GameObject("cubes");
+		var blocks = Enumerable.Range(0, 6).Select(i => Block("cube " + i, new Vector3(4 * i, 0, 0), cubes.transform)).ToArray();
+		var window = Component<WindowQuiz>("window");
+		var quiz = Quiz<LogicQuizCube>(window, 2, l =>
+		{
+			l.cubesParent = cubes;
+			l.staticCubesParent = new GameObject("static cubes");
+			l.extraCubeReference = Block("extra", new Vector3(0, -10, 0));
+			l.referencePoints = new[] { new GameObject("reference point") };
+			l.referencePoints[0].transform.position = new Vector3(-1, 0, 0);
+			l.references = blocks;
+		});
+		Scene.Service(xml: "<data><cubes nolang_token=\"#\">" +
+			"<q kerdes=\"Cubes?\" megoldas=\"# cubes\" valasz_no=\"Same\" valasz_inc=\"# more\" valasz_dec=\"# fewer\"/>" +
+			"<q kerdes=\"Faces?\" megoldas=\"# faces\" valasz_no=\"Same\" valasz_inc=\"# more\" valasz_dec=\"# fewer\"/></cubes></data>", texts: Texts);
+		Engine.Frame(90);
+
+		// The first pattern is of the lowest difficulty: one back slot changed, hidden or grown by extra cubes.
+		var extras = Object.FindObjectsOfType<MeshRenderer>().Where(r => r.name == "extra(Clone)" && r.enabled).Select(r => r.gameObject).ToArray();
+		var hidden = blocks.Where(b => Alpha(b) < 0.5f).ToArray();
+		var grown = blocks.Where(b => extras.Any(e => Vector3.Distance(e.transform.position, b.transform.position) < 1.01f)).ToArray();
+		Assert.Equal(1, hidden.Length + grown.Length);
+		Assert.True(System.Array.IndexOf(blocks, hidden.Concat(grown).Single()) >= 3);
+		Assert.Equal(grown.Length * 6, extras.Length);
+
+		// The asked change, counted in the scene as the player sees it, against 125 cubes or 150 faces.
+		var visible = blocks.Except(hidden).Concat(extras).Select(g => g.transform.position).ToArray();
+		int faces = visible.Sum(p => 6 - visible.Count(q => Mathf.Abs(Vector3.Distance(p, q) - 1) < 0.01f));
+		bool askCubes = Drawn("Cubes?") != null;
+		Assert.True(askCubes || Drawn("Faces?") != null);
+		int change = askCubes ? visible.Length - 125 : faces - 150;
+		string right = change == 0 ? "Same" : Mathf.Abs(change) + (change > 0 ? " more" : " fewer");
+		var answers = window.GetRawAnswers();
+		Assert.Equal(4, answers.Length);
+		Assert.Equal(4, answers.Distinct().Count());
+		Assert.Contains(right, answers);
+		Assert.Contains("Same", answers);
+		foreach (string a in answers) Assert.NotNull(Drawn(a));
+		ClickOn(right);
+		Assert.Equal(1f, quiz.logicControl.scores.scoreRight);
+		NoErrors();
+	}
 }
