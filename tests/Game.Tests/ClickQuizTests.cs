@@ -15,6 +15,12 @@ public class ClickQuizTests : SceneTest
 		return new Vector2(screen.x, Screen.height - screen.y);
 	}
 
+	static void FrameUntil(System.Func<bool> condition, int max = 600)
+	{
+		for (int i = 0; i < max && !condition(); i++) Engine.Frame();
+		Assert.True(condition());
+	}
+
 	static bool Shown(GameObject go) { return go.GetComponent<Renderer>().enabled; }
 
 	static GameObject Hand(string name, Transform clock)
@@ -298,6 +304,75 @@ public class ClickQuizTests : SceneTest
 		foreach (string a in answers) Assert.NotNull(Drawn(a));
 		ClickOn(right);
 		Assert.Equal(1f, quiz.logicControl.scores.scoreRight);
+		NoErrors();
+	}
+
+	[Fact]
+	public void CritterGameCatchesClickedCrittersCountsDownAndEvaluates()
+	{
+		Cam("cam", new Vector3(0, 0, -10), Vector3.zero);
+		var objects = Enumerable.Range(0, 2).Select(i => Cube("critter " + i, new Vector3(4 * i - 2, 0, 0))).ToArray();
+		var critters = objects.Select(o =>
+		{
+			var animation = o.AddComponent<Animation>();
+			animation.clip = new AnimationClip { name = "pop", length = 2 };
+			return new CritterDataClass { colliders = new[] { o.GetComponent<Collider>() }, animation = animation };
+		}).ToArray();
+		var window = Component<WindowQuizUrgevar>("window");
+		window.Reset();
+		window.verticalAlign = VerticalAlign.Top;
+		var evaluate = Component<WindowEvaluate>("evaluate");
+		evaluate.enabled = false;
+		var game = Component<LogicUrgevar>("critters");
+		game.critters = critters;
+		game.critterObjects = objects;
+		game.windowQuiz = window;
+		game.windowEvaluate = evaluate;
+		game.settings.gameLength = 20;
+		var control = Component<LogicControl>("control");
+		control.logics = new Logic[] { game };
+		control.startOnReady = true;
+		foreach (var c in new Component[] { window, evaluate, game, control }) c.gameObject.SetActive(true);
+		Scene.Service(texts: Texts);
+		Engine.Frame();
+
+		// The countdown is the question; with nothing caught or missed the game runs at its hardest.
+		Assert.NotNull(Drawn("20"));
+		Assert.Equal(2, game.settings.currentDifficulty);
+
+		// A raised critter is caught by a click: it drops and counts as caught.
+		FrameUntil(() => critters.Any(c => c.animationIdle));
+		var raised = System.Array.FindIndex(critters, c => c.animationIdle);
+		ClickWorld(objects[raised].transform.position);
+		Engine.Frame();
+		Assert.True(critters[raised].catched);
+		Assert.True(critters[raised].animationDown);
+		FrameUntil(() => !critters[raised].animationDown);
+		Assert.NotNull(Drawn("1"));
+		Assert.NotNull(Drawn("0"));
+
+		// Critters left alone drop by themselves and count as missed; more misses than catches make it easy.
+		FrameUntil(() => window.GetQuestion() == "10");
+		var missed = typeof(LogicUrgevar).GetField("missedCritterCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		Assert.True((int)missed.GetValue(game) > 1);
+		Assert.Equal(0, game.settings.currentDifficulty);
+
+		// At the end the quiz window goes and the evaluation window shows the counts.
+		FrameUntil(() => !game.isActive);
+		Engine.Frame(15);
+		Assert.False(window.enabled);
+		Assert.True(evaluate.enabled);
+		Assert.True(Drawn("Poor") != null || Drawn("Weak") != null);
+
+		// By time, the difficulty steps up in thirds of the game.
+		game.settings.setDifficultyByTime = true;
+		control.DoRestartQueue();
+		Engine.Frame(30);
+		Assert.Equal(0, game.settings.currentDifficulty);
+		FrameUntil(() => game.settings.gameTime > 7);
+		Assert.Equal(1, game.settings.currentDifficulty);
+		FrameUntil(() => game.settings.gameTime > 14);
+		Assert.Equal(2, game.settings.currentDifficulty);
 		NoErrors();
 	}
 }

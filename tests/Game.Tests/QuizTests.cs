@@ -7,7 +7,7 @@ using static QuizScene;
 /// <summary>What the quiz tests build and do: scenes of quizzes, cameras and click objects, clicks, and what was drawn.</summary>
 static class QuizScene
 {
-	public const string Texts = "{\"windows\":{\"quiz\":{\"title\":\"Quiz\"},\"evaluate\":{\"evaluation_1\":\"Poor\",\"evaluation_2\":\"Weak\",\"evaluation_3\":\"Fair\",\"evaluation_4\":\"Good\",\"evaluation_5\":\"Great\",\"evaluation_6\":\"Perfect\",\"restartButton\":\"Again\"}}}";
+	public const string Texts = "{\"windows\":{\"quiz\":{\"title\":\"Quiz\"},\"evaluate\":{\"title\":\"Result\",\"evaluation_1\":\"Poor\",\"evaluation_2\":\"Weak\",\"evaluation_3\":\"Fair\",\"evaluation_4\":\"Good\",\"evaluation_5\":\"Great\",\"evaluation_6\":\"Perfect\",\"restartButton\":\"Again\"}}}";
 
 	public static DrawnItem Drawn(string text) { return Engine.Drawn.FirstOrDefault(d => d.text == text); }
 
