@@ -80,9 +80,7 @@ public class WindowQuizIdospiral : WindowQuiz
 		this.questionYearHeader = header;
 		this.rawQuestionYearHeader = header;
 		
-		// The comparison is made against the wrapped value, which always has newlines around it,
-		// so a bare "?" year still satisfies this test.
-		if (!kUtils.StringsEqual(this.rawQuestionYear, "?"))
+		if (!kUtils.StringsEqual(text, "?"))
 		{
 			k.textToSpeech.GetSpeechByType(this.rawQuestionYear, "WindowQuiz");
 		}
