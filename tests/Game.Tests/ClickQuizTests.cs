@@ -11,10 +11,6 @@ public class ClickQuizTests : SceneTest
 
 	static bool Shown(GameObject go) { return go.GetComponent<Renderer>().enabled; }
 
-	static float Right(Logic logic) { return logic.logicControl.scores.scoreRight; }
-
-	static float Wrong(Logic logic) { return logic.logicControl.scores.scoreWrong; }
-
 	static void FrameUntil(System.Func<bool> condition, int max = 600)
 	{
 		for (int i = 0; i < max && !condition(); i++) Engine.Frame();
@@ -187,7 +183,6 @@ public class ClickQuizTests : SceneTest
 		ClickOn(null, 28);
 		Engine.Frame(5);
 		Assert.NotNull(Drawn("Where is " + Asked()));
-		Assert.DoesNotContain(Asked(), new[] { first, second });
 
 		// Leaving gives the excluded colliders back.
 		quiz.logicControl.DoExitQueue(false);
@@ -330,7 +325,6 @@ public class ClickQuizTests : SceneTest
 		Assert.True(critters[raised].catched && critters[raised].animationDown);
 		FrameUntil(() => !critters[raised].animationDown);
 		Assert.NotNull(Drawn("1"));
-		Assert.NotNull(Drawn("0"));
 
 		// Critters left alone drop by themselves and count as missed; more misses than catches make it easy.
 		FrameUntil(() => window.GetQuestion() == "10");

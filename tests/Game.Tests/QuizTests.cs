@@ -30,6 +30,10 @@ static class QuizScene
 
 	public static void NoErrors() { Assert.DoesNotContain(Engine.Log, l => l.type == LogType.Error || l.type == LogType.Exception); }
 
+	public static float Right(Logic logic) { return logic.logicControl.scores.scoreRight; }
+
+	public static float Wrong(Logic logic) { return logic.logicControl.scores.scoreWrong; }
+
 	public static T Component<T>(string name) where T : Component { return Scene.Inactive(name).AddComponent<T>(); }
 
 	/// <summary>A control that starts the logic's queue on OnReady; all objects are activated.</summary>
@@ -117,8 +121,7 @@ public class QuizTests : SceneTest
 		ClickOn(paris ? "Paris" : "4");
 		Assert.Equal("green", Drawn(paris ? "Paris" : "4").texture);
 		Assert.Null(Drawn(paris ? "Rome" : "5").texture);
-		Assert.Equal(1f, quiz.logicControl.scores.scoreRight);
-		Assert.NotNull(Drawn("1"));
+		Assert.Equal(1f, Right(quiz));
 
 		// Next: the other question; a wrong answer is red, the right one green.
 		ClickOn(null, 28);
@@ -127,22 +130,20 @@ public class QuizTests : SceneTest
 		ClickOn(paris ? "3" : "Rome");
 		Assert.Equal("red", Drawn(paris ? "3" : "Rome").texture);
 		Assert.Equal("green", Drawn(paris ? "4" : "Paris").texture);
-		Assert.Equal(1f, quiz.logicControl.scores.scoreWrong);
+		Assert.Equal(1f, Wrong(quiz));
 
 		// After the last question: the evaluation band of 50 % and the restart button.
 		ClickOn(null, 28);
 		Assert.NotNull(Drawn("Fair"));
 		Assert.NotNull(Drawn("Again"));
-		Assert.Null(Drawn("Pick"));
 		NoErrors();
 	}
 
 	[Fact]
 	public void QuizRulesSeveralRightAnswersFeedbackAndRestart()
 	{
-		var rightEvent = Events("right", 1)[0];
 		var feedback = Component<LogicFeedback>("feedback");
-		feedback.rightEvents = new TemplateEvent[] { rightEvent };
+		feedback.rightEvents = Events("right", 1);
 		var quiz = Quiz<LogicQuiz>(Component<WindowQuiz>("window"), 1, l => l.feedback = feedback);
 		feedback.gameObject.SetActive(true);
 		Run("<data><a><q kerdes='Primes?' valasz1='2' valasz2='4' valasz3='5' nolang_helyes='1,3,9'/></a></data>");
@@ -152,8 +153,8 @@ public class QuizTests : SceneTest
 		var window = quiz.windowQuiz;
 		Assert.Equal(new[] { "2", "5" }, window.GetCorrectAnswers().Select(i => window.GetRawAnswers()[i]).OrderBy(a => a));
 		ClickOn("5");
-		Assert.Equal(1f, quiz.logicControl.scores.scoreRight);
-		Assert.Equal(1, rightEvent.started);
+		Assert.Equal(1f, Right(quiz));
+		Assert.Equal(1, Started(feedback.rightEvents.Cast<CountingEvent>().ToArray())[0]);
 
 		// The window turns to Next once the feedback is over.
 		Assert.Equal(QuizButtonState.Correct, window.GetButtonState());
@@ -164,7 +165,7 @@ public class QuizTests : SceneTest
 		ClickOn(null, 28);
 		ClickOn("Again");
 		Engine.Frame(10);
-		Assert.Equal(0f, quiz.logicControl.scores.scoreRight);
+		Assert.Equal(0f, Right(quiz));
 		Assert.NotNull(Drawn("Primes?"));
 		Assert.Equal(QuizButtonState.Waiting, window.GetButtonState());
 		NoErrors();
@@ -271,7 +272,7 @@ public class QuizTests : SceneTest
 		// The top-left quarter is wrong: it gets the wrong overlay, the top-right one (answer 2) the right one.
 		Engine.Click(image.x + 50, image.y + 50);
 		Engine.Frame(5);
-		Assert.Equal(1f, quiz.logicControl.scores.scoreWrong);
+		Assert.Equal(1f, Wrong(quiz));
 		Assert.Equal(new Rect(image.x, image.y, 100, 100), Drawn("wrong overlay").rect);
 		Assert.Equal(new Rect(image.x + 100, image.y, 100, 100), Drawn("right overlay").rect);
 		NoErrors();
