@@ -41,7 +41,7 @@ protected override void Content (bool isRTL, Event @event) {
 		// Works back from the current alpha to a fade time, e.g. alpha 0.25 with fadeLength 4
 		// gives 2 s.
 		currentFade = (0.5f - reconPhotos.photos[reconPhotos.activeIndex].image.color.a) * 2.0f * fadeLength;
-		if (state == PlayerState.Playing)
+		if (state == PlayerState.Playing && @event.type == EventType.Repaint)
 			currentFade += Time.deltaTime;
 		// The slider runs in reverse, so its right end is the start of the fade.
 		float slider = GUILayout.HorizontalSlider(fadeLength - currentFade, 0, fadeLength, "Player Slider", "Player Slider Thumb");

@@ -1,0 +1,149 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Photo versus reconstruction, the slideshow and the video player.</summary>
+public class MediaTests : SceneTest
+{
+	static GUITexture Texture(string name, Transform parent, int width, int height)
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent;
+		go.transform.localScale = Vector3.zero;
+		var guiTexture = go.AddComponent<GUITexture>();
+		guiTexture.texture = new Texture2D(width, height) { name = name };
+		return guiTexture;
+	}
+
+	/// <summary>A scene with two historic photos, each with its thumbnail and its reconstruction camera, and the fade bar.</summary>
+	static ReconPhotos Recon(GameObject root)
+	{
+		var photos = new PhotoData[2];
+		for (int i = 0; i < 2; i++)
+		{
+			var cam = new GameObject("recon" + i);
+			cam.transform.parent = root.transform;
+			photos[i] = new PhotoData { image = Texture("photo" + i, root.transform, 800, 400), thumbnail = Texture("thumb" + i, root.transform, 200, 100), camera = cam.AddComponent<Camera>() };
+			cam.AddComponent<kCameraFixed>();
+			photos[i].thumbnail.gameObject.AddComponent<ReconPhotosClickHandler>();
+		}
+		var recon = root.AddComponent<ReconPhotos>();
+		recon.photos = photos;
+		var bar = Scene.Inactive("bar", root.transform);
+		bar.AddComponent<ReconPhotosAlphaSlider>();
+		bar.SetActive(true);
+		return recon;
+	}
+
+	static void NoExceptions() { Assert.DoesNotContain(Engine.Log, l => l.type == LogType.Exception); }
+
+	static Rect Gui(Rect screen) { return new Rect(screen.x, Screen.height - screen.yMax, screen.width, screen.height); }
+
+	[Fact]
+	public void ThumbnailClickShowsThePhotoOnItsCameraAndTheBarFadesItOut()
+	{
+		Engine.ScreenSize = new Vector2(1000, 600);
+		var root = Scene.Inactive("GUI_fenykepek");
+		var recon = Recon(root);
+		root.SetActive(true);
+		Scene.Service();
+		Assert.Equal(10f, recon.photos[1].camera.depth);
+		recon.SendMessage("EnableReconPhotos");
+		Engine.Frame(20);
+
+		// Each photo covers the screen keeping its aspect, centred: 1000 x 500 would leave a gap, so 1200 x 600.
+		Assert.Equal(new Rect(-100, 0, 1200, 600), recon.photos[1].image.pixelInset);
+		Assert.Equal("recon0", k.cameraManager.GetCurrentCameraName());
+
+		Rect thumb = Gui(recon.photos[1].thumbnail.GetScreenRect());
+		Assert.True(thumb.x < 50 && thumb.y > Gui(recon.photos[0].thumbnail.GetScreenRect()).yMax);
+		Engine.Click(thumb.center.x, thumb.center.y);
+		Engine.Frame(2);
+		Assert.True(recon.photos[1].image.enabled);
+		Assert.False(recon.photos[0].image.enabled);
+		Assert.Equal(0.5f, recon.photos[1].image.color.a);
+		Engine.Frame(60);
+		Assert.Equal("recon1", k.cameraManager.GetCurrentCameraName());
+
+		// Play: over the 4 s fade the photo goes from half to no alpha, then the bar pauses.
+		var bar = Object.FindObjectOfType<ReconPhotosAlphaSlider>();
+		Rect button = Engine.Drawn.First(d => d.kind == "Button" && bar.windowRect.Contains(d.rect.center)).rect;
+		Engine.Click(button.center.x, button.center.y);
+		Engine.Frame(61);
+		Assert.True(bar.IsPlaying());
+		Assert.Equal(0.25f, recon.photos[1].image.color.a, 2);
+		Engine.Click(button.center.x, button.center.y);
+		Engine.Frame(30);
+		Assert.True(bar.IsPaused());
+		Assert.Equal(0.25f, recon.photos[1].image.color.a, 2);
+		Engine.Click(button.center.x, button.center.y);
+		Engine.Frame(90);
+		Assert.True(bar.IsPaused());
+		Assert.Equal(0f, recon.photos[1].image.color.a, 2);
+
+		// A new screen size lays the photos and thumbnails out again.
+		Engine.ScreenSize = new Vector2(600, 1000);
+		recon.SendMessage("OnScreenOrientationChanged", new object[0]);
+		Assert.Equal(new Rect(-700, 0, 2000, 1000), recon.photos[1].image.pixelInset);
+		Assert.Equal(114, recon.photos[1].thumbnail.pixelInset.height);
+		NoExceptions();
+	}
+
+	static SlideshowImageData Slide(string name, int width, int height, Transform captionParent)
+	{
+		var quad = new GameObject(name);
+		var material = new Material(Shader.Find("Transparent/Diffuse")) { name = name, mainTexture = new Texture2D(width, height) };
+		quad.AddComponent<MeshRenderer>().material = material;
+		return new SlideshowImageData { renderer = quad.GetComponent<Renderer>(), material = material, depth = 10, text2D = new GameObject(name + " caption") { transform = { parent = captionParent } }.AddComponent<kText2D>() };
+	}
+
+	[Fact]
+	public void SlidesFillTheViewPanZoomLeanAndCrossFadeWithTheirCaptions()
+	{
+		var root = Scene.Inactive("slideshow");
+		var cam = Scene.Camera("slides", Vector3.zero, Vector3.forward);
+		cam.fieldOfView = 60;
+		var control = cam.gameObject.AddComponent<kCameraFixed>();
+		var show = root.AddComponent<SlideshowManager>();
+		show.slideshowCamera = control;
+		show.imageData = new[] { Slide("castle", 1600, 800, root.transform), Slide("tower", 1000, 1000, root.transform) };
+		show.movementData = new[] { new SlideshowMovementData { index = 0, anchorFrom = TextAnchor.UpperLeft, anchorTo = TextAnchor.LowerRight, magnitude = 0.1f, zoom = 0.2f } };
+		show.slideDuration = 2;
+		show.transitionDuration = 1;
+		root.SetActive(true);
+		Scene.Service();
+		Engine.Frame(30 - Time.frameCount);
+
+		// A quarter of the way through its 4 s on screen: the castle's height fills the view at depth 10
+		// times its zoomed size (0.8 - 0.1 + 0.2 / 4), its width twice that; it has panned a quarter of the
+		// way from the upper left to the lower right anchor and leans halfway towards the camera.
+		Transform castle = show.imageData[0].renderer.transform;
+		float height = 2 * Mathf.Tan(30 * Mathf.Deg2Rad) * 10;
+		Assert.Equal(height * 0.75f, castle.localScale.y, 0.05f);
+		Assert.Equal(castle.localScale.y * 2, castle.localScale.x, 3);
+		float panX = kScreen.rect.width / (float)kScreen.rect.height * 2 * 0.1f;
+		Assert.Equal(-panX / 2, castle.localPosition.x, 2);
+		Assert.Equal(0.05f, castle.localPosition.y, 2);
+		Assert.Equal(10f, castle.localPosition.z, 3);
+		Vector3 leanPoint = Vector3.Lerp(Vector3.forward * 10, castle.position, 0.5f);
+		Assert.True(Vector3.Angle(castle.forward, leanPoint) < 0.5f && Vector3.Angle(castle.forward, Vector3.forward) > 0.1f);
+		Assert.False(show.imageData[1].renderer.gameObject.activeSelf);
+
+		// At 2 s the castle cross-fades into the tower over 1 s; the tower's caption rises in the second half.
+		Engine.Frame(42);
+		Assert.Equal(0.4f, show.imageData[1].material.color.a, 0.05f);
+		Assert.Equal(0.6f, show.imageData[0].material.color.a, 0.05f);
+		Assert.Equal(0f, show.imageData[1].text2D.textColor.a);
+		Assert.Equal((show.imageData[0].material.color.a - 0.5f) * 2, show.imageData[0].text2D.textColor.a, 0.001f);
+		Engine.Frame(11);
+		Assert.Equal(0f, show.imageData[0].text2D.textColor.a);
+		Assert.Equal(0.55f, show.imageData[1].text2D.textColor.a, 0.1f);
+		Engine.Frame(10);
+		Assert.Equal(1, show.currentIndex);
+		Assert.Equal(1f, show.imageData[1].text2D.textColor.a);
+		Assert.False(show.imageData[0].renderer.gameObject.activeSelf);
+		Assert.Equal(show.imageData[1].renderer.transform.localScale.y, show.imageData[1].renderer.transform.localScale.x, 3);
+		NoExceptions();
+	}
+}
