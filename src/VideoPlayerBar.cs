@@ -39,7 +39,7 @@ this.DrawPlayerBarGUI(rect, isRTL);
 // Past the end of a non-looping movie the button shows paused.
 if (this.moviePlayer.videoTime >= this.moviePlayer.movie.demux.videoStreamInfo.lengthSeconds && !this.moviePlayer.loop) this.SetState(PlayerState.Paused);
 this.SetPlayButtonState();
-this.currentTime += Time.deltaTime;
+if (@event.type == EventType.Repaint) this.currentTime += Time.deltaTime;
 }
 }
 public virtual void CheckPlayerBarVisibility(Rect windowRect, Rect headerRect) {

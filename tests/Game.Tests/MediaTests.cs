@@ -146,4 +146,61 @@ public class MediaTests : SceneTest
 		Assert.Equal(show.imageData[1].renderer.transform.localScale.y, show.imageData[1].renderer.transform.localScale.x, 3);
 		NoExceptions();
 	}
+
+	[Fact]
+	public void VideoWindowShowsTheMovieItsBarPlaysSeeksAndHidesAndADoubleClickMaximises()
+	{
+		Scene.Service();
+		var video = Scene.Inactive("video");
+		video.AddComponent<MeshRenderer>();
+		var movie = video.AddComponent<MoviePlayer>();
+		movie.movie.demux.videoStreamInfo.lengthSeconds = 70;
+		video.SetActive(true);
+		var go = Scene.Inactive("video window");
+		go.AddComponent<VideoPlayerWindow>().videoGameObject = video;
+		var bar = go.AddComponent<VideoPlayerBar>();
+		go.SetActive(true);
+		var window = go.GetComponent<VideoPlayerWindow>();
+		Engine.MouseMove(0, 0);
+		Engine.Frame(10);
+
+		// The 16:9 frame buffer at half the screen width; the bar under it: play, time, length, slider.
+		var picture = Engine.Drawn.Single(d => d.texture == "video framebuffer");
+		Assert.Equal(new Vector2(512, 288), picture.rect.size);
+		Assert.False(bar.enabled);
+		Assert.Contains(Engine.Drawn, d => d.kind == "Label" && d.text == "1:10");
+		Rect play = Engine.Drawn.First(d => d.kind == "Button" && picture.rect.Contains(d.rect.center)).rect;
+		Engine.Click(play.center.x, play.center.y);
+		Engine.Frame(47);
+		Assert.True(movie.play);
+		Assert.True(bar.IsPlaying());
+		Assert.Contains(Engine.Drawn, d => d.kind == "Label" && d.text == "0:01");
+
+		// The slider seeks: its far right is the movie's end.
+		Rect slider = Engine.Drawn.Single(d => d.kind == "HorizontalSlider").rect;
+		Engine.Click(slider.xMax - 1, slider.center.y);
+		Engine.Frame(2);
+		Assert.True(movie.videoTime > 69);
+
+		// Away from the window the bar hides after its 2 s uptime; hovering brings it back.
+		Engine.MouseMove(1000, 700);
+		Engine.Frame(55);
+		Assert.Contains(Engine.Drawn, d => d.kind == "HorizontalSlider");
+		Engine.Frame(10);
+		Assert.DoesNotContain(Engine.Drawn, d => d.kind == "HorizontalSlider");
+		Engine.MouseMove(picture.rect.center.x, picture.rect.center.y);
+		Engine.Frame();
+		Assert.Contains(Engine.Drawn, d => d.kind == "HorizontalSlider");
+
+		// A double click grows the window to the screen over about a second, without its bar meanwhile.
+		Engine.Click(picture.rect.center.x, picture.rect.center.y);
+		Engine.Click(picture.rect.center.x, picture.rect.center.y);
+		Engine.Frame(8);
+		Assert.DoesNotContain(Engine.Drawn, d => d.kind == "HorizontalSlider");
+		Assert.InRange(window.windowRect.width, 600, 1000);
+		Engine.Frame(40);
+		Assert.Equal(kScreen.rect.width, window.windowRect.width);
+		Assert.Contains(Engine.Drawn, d => d.kind == "HorizontalSlider");
+		NoExceptions();
+	}
 }
