@@ -66,7 +66,7 @@ public class ExternalAudio : MonoBehaviour
 			string path = url.StartsWith("file://") ? new System.Uri(url).LocalPath : url;
 			if (System.IO.File.Exists(path)) data = System.IO.File.ReadAllBytes(path);
 		}
-		AudioClip clip = data != null ? CreateClip(System.IO.Path.GetFileNameWithoutExtension(fileName), data) : null;
+		AudioClip clip = data != null ? CreateClip(System.IO.Path.GetFileNameWithoutExtension(fileName), data, sound3D) : null;
 		if (clip == null) {
 			Debug.LogWarning("ExternalAudio: " + url + " could not be loaded");
 			yield break;
@@ -79,7 +79,7 @@ public class ExternalAudio : MonoBehaviour
 	/// <summary>
 	/// A clip of the samples of a 16-bit PCM WAV file, or null when the data is no such file.
 	/// </summary>
-	public virtual AudioClip CreateClip(string clipName, byte[] data)
+	public static AudioClip CreateClip(string clipName, byte[] data, bool sound3D)
 	{
 		if (data.Length < 12 || System.Text.Encoding.ASCII.GetString(data, 0, 4) != "RIFF" || System.Text.Encoding.ASCII.GetString(data, 8, 4) != "WAVE") return null;
 		int channels = 0, frequency = 0, bits = 0, dataStart = -1, dataLength = 0;

@@ -49,12 +49,13 @@ public class ExternalAudioSwitcher : MonoBehaviour
 
 	public virtual AudioClip GetClipFromExternalPath(string path)
 	{
-		return null;
+		string file = System.IO.Path.Combine(Application.dataPath, languageId, path);
+		return System.IO.File.Exists(file) ? ExternalAudio.CreateClip(System.IO.Path.GetFileNameWithoutExtension(path), System.IO.File.ReadAllBytes(file), false) : null;
 	}
 
 	public virtual string GetExternalAudioFilename(AudioSource audioSource)
 	{
-		return null;
+		return audioSource.clip.name + ".wav";
 	}
 
 	/// <summary>

@@ -86,7 +86,7 @@ namespace UnityEngine
     public sealed class ParticleEmitter : Component
     {
         bool enabledFlag = true;
-        int emitted;
+        internal int emitted;
         internal float simulatedTime;
 
         public bool enabled { get { return enabledFlag; } set { enabledFlag = value; } }
