@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The gaze camera menu's root: it stays at the camera (an orbit camera's target) shifted by
-/// positionOffset and, with followY, turns after the camera's yaw. uiAlpha fades the menu's UI in
-/// while it is visible and out otherwise.
+/// positionOffset and, with followY, turns after the camera's yaw once it looks more than followAngle
+/// away. uiAlpha fades the menu's UI in while it is visible and out otherwise.
 /// </summary>
 [System.Serializable()]
 [ExecuteInEditMode]
@@ -14,6 +14,7 @@ public class VirtualCameraMenu : MonoBehaviour {
 	public kCameraControl cameraControl;
 	public Vector3 positionOffset;
 	public bool followY = true;
+	public float followAngle = 30.0f;
 	public float followSpeed = 2.0f;
 	public bool visible = true;
 	public float fadeSpeed = 2.0f;
@@ -42,8 +43,11 @@ public class VirtualCameraMenu : MonoBehaviour {
 		if (currentCamera == null) return;
 
 		transform.position = GetCenter(currentCamera);
-		if (followY) {
-			Quaternion yaw = Quaternion.Euler(0.0f, currentCamera.transform.eulerAngles.y, 0.0f);
+		// The menu turns only as far as keeps the camera's yaw within followAngle of it, so the buttons
+		// beside the view's centre stay where the gaze can rest on them.
+		float yawOffset = Mathf.DeltaAngle(currentCamera.transform.eulerAngles.y, transform.eulerAngles.y);
+		if (followY && Mathf.Abs(yawOffset) > followAngle) {
+			Quaternion yaw = Quaternion.Euler(0.0f, currentCamera.transform.eulerAngles.y + Mathf.Sign(yawOffset) * followAngle, 0.0f);
 			transform.rotation = Quaternion.Slerp(transform.rotation, yaw, Mathf.Clamp01(Time.deltaTime * followSpeed));
 		}
 	}

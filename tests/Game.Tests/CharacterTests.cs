@@ -113,4 +113,116 @@ public class CharacterTests : SceneTest
 		Assert.Equal(HorizontalAlign.Left, npc.interfaceSettings.windowData.horizontalAlign);
 		NoExceptions();
 	}
+
+	static T Part<T>(string name, Transform parent) where T : Component
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent;
+		go.transform.localPosition = Vector3.zero;
+		if (typeof(T) == typeof(UnityEngine.UI.Image)) go.AddComponent<RectTransform>();
+		return go.AddComponent<T>();
+	}
+
+	static VirtualCameraMenuButton Button(string id, Transform panel, Vector3 at, Material normal, Material lit)
+	{
+		var go = new GameObject(id);
+		go.transform.parent = panel;
+		go.transform.localPosition = at;
+		var button = go.AddComponent<VirtualCameraMenuButton>();
+		button.id = id;
+		button.absoluteRectTransform = Part<UnityEngine.UI.Image>("cross", go.transform).rectTransform;
+		button.leftRectTransform = Part<UnityEngine.UI.Image>("left eye", go.transform).rectTransform;
+		button.rightRectTransform = Part<UnityEngine.UI.Image>("right eye", go.transform).rectTransform;
+		button.buttonBaseMesh = Part<MeshRenderer>("base", go.transform);
+		button.buttonBaseMesh.material = normal;
+		button.buttonMaterialDefault = normal;
+		button.buttonMaterialHighlight = lit;
+		button.dialMesh = Part<MeshRenderer>("dial", go.transform);
+		button.dialMesh.material = new Material(Shader.Find("Transparent/Diffuse"));
+		return button;
+	}
+
+	static void Look(float yaw) { k.cameraSensorInterface.GetSensorTransform().rotation = Quaternion.Euler(0, yaw, 0); }
+
+	[Fact]
+	public void GazeDwellTriggersMenuButtonsAndTheMenuFollowsTheHead()
+	{
+		Scene.Camera("Hall", Vector3.zero, Vector3.forward).gameObject.AddComponent<kCameraFixed>();
+		var tower = Scene.Camera("Tower", new Vector3(10, 0, 0), new Vector3(10, 0, 1)).gameObject.AddComponent<kCameraFixed>();
+		tower.changeMethod = CameraChangeMethod.Switch;
+		var root = Scene.Inactive("menu");
+		var menu = root.AddComponent<VirtualCameraMenu>();
+		var panel = Part<VirtualCameraMenuPanel>("panel", root.transform);
+		panel.transform.localPosition = new Vector3(0, 0, 2);
+		panel.dialButtonDistance = 0.4f;
+		var normal = new Material(Shader.Find("Diffuse")) { name = "normal" };
+		var lit = new Material(Shader.Find("Diffuse")) { name = "lit" };
+		var texts = Button("Texts", panel.transform, Vector3.left, normal, lit);
+		var towerButton = Button("Tower", panel.transform, Vector3.right, normal, lit);
+		var target = Part<UnityEngine.UI.Image>("centre", panel.transform);
+		target.color = new Color(1, 1, 1, 0.25f);
+		var hud = Part<Transform>("hud", null);
+		var arrow = Part<VirtualCameraMenuArrowLookAt>("arrow", hud);
+		arrow.arrowImage = arrow.gameObject.AddComponent<UnityEngine.UI.Image>();
+		arrow.targetImage = target;
+		arrow.virtualCameraMenu = menu;
+		root.SetActive(true);
+		Scene.Service();
+		kGlobals.vr = true;
+		Engine.Frame(2);
+
+		// 3D: the meshes show, pushed out to the dial distance (0.4 x the panel's scale); texts are on, so
+		// the Texts button is lit.
+		float side = 0.4f * Mathf.Sqrt(3);
+		Assert.Equal(side, towerButton.transform.position.x, 3);
+		Assert.True(towerButton.buttonBaseMesh.gameObject.activeSelf && !towerButton.absoluteRectTransform.gameObject.activeSelf && !towerButton.leftRectTransform.gameObject.activeSelf);
+		Assert.Same(lit, texts.buttonBaseMesh.sharedMaterial);
+		Assert.Same(normal, towerButton.buttonBaseMesh.sharedMaterial);
+
+		// Gazing at the Texts button fills its dial over 2 s, then switches the texts off.
+		float yaw = Mathf.Atan2(side, 2) * Mathf.Rad2Deg;
+		Look(-yaw);
+		Engine.Frame(31);
+		Assert.Equal(0.25f, texts.dialMesh.material.mainTextureOffset.y, 0.02f);
+		Assert.True(kGlobals.texts);
+		Engine.Frame(32);
+		Assert.False(kGlobals.texts);
+		Engine.Frame();
+		Assert.Same(normal, texts.buttonBaseMesh.sharedMaterial);
+
+		// Then at the Tower button: the Texts dial empties, and after 2 s the camera switches.
+		Look(yaw);
+		Engine.Frame(2);
+		Assert.Equal(0f, texts.dialMesh.material.mainTextureOffset.y);
+		Assert.Equal("Hall", k.cameraManager.GetCurrentCameraName());
+		Engine.Frame(62);
+		Assert.Equal("Tower", k.cameraManager.GetCurrentCameraName());
+		Engine.Frame();
+		Assert.Equal(new Vector3(10, 0, 0), root.transform.position);
+
+		// Turning the head far right, the menu follows to within 30 degrees; the arrow stays hidden.
+		Look(90);
+		Engine.Frame(90);
+		Assert.Equal(60f, root.transform.eulerAngles.y, 1f);
+		Assert.Equal(0f, arrow.arrowImage.color.a);
+
+		// Not following, the menu stays when the head turns back, and the arrow points to it.
+		hud.parent = tower.transform;
+		hud.localPosition = Vector3.forward;
+		menu.followY = false;
+		Look(-60);
+		Engine.Frame(30);
+		Assert.Equal(60f, root.transform.eulerAngles.y, 1f);
+		Assert.Equal(0.75f, arrow.arrowImage.color.a, 3);
+		Assert.True(Vector3.Angle(arrow.transform.forward, target.transform.position - arrow.transform.position) < 0.1f);
+
+		// 2D: the flat images on the two eye halves, in a row centred on the left half.
+		panel.buttonLayoutMode = VirtualCameraMenuPanelButtonLayoutMode.Layout2D;
+		Engine.Frame();
+		Assert.True(towerButton.leftRectTransform.gameObject.activeSelf && towerButton.rightRectTransform.gameObject.activeSelf);
+		Assert.False(towerButton.buttonBaseMesh.gameObject.activeSelf || towerButton.dialMesh.gameObject.activeSelf);
+		Assert.Equal(new Vector2(-60 - Screen.width / 4f, 0), texts.leftRectTransform.anchoredPosition);
+		Assert.Equal(new Vector2(60 - Screen.width / 4f, 0), towerButton.rightRectTransform.anchoredPosition);
+		NoExceptions();
+	}
 }
