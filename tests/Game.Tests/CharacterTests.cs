@@ -114,6 +114,27 @@ public class CharacterTests : SceneTest
 		NoExceptions();
 	}
 
+	[Fact]
+	public void CharacterIgnoresThoseBehindItAndItsDialogueClosesWhenThePlayerWalksAway()
+	{
+		var npc = Character(new Vector3(0, 1, -1.5f), out Camera camera);
+		Scene.Service();
+		Engine.Frame();
+		Assert.Equal(NonPlayerCharacterControllerAttentionType.Ignore, npc.attentionSettings.attentionType);
+
+		npc.interfaceSettings.show = true;
+		Engine.Frame();
+		Assert.True(npc.interfaceSettings.windowData.enabled && npc.interfaceSettings.IsShown());
+		camera.transform.parent.position = new Vector3(0, 1, 8);
+		Engine.Frame(30);
+		Assert.True(npc.interfaceSettings.windowData.enabled);
+		camera.transform.parent.position = new Vector3(0, 1, 12);
+		Engine.Frame(30);
+		Assert.False(npc.interfaceSettings.IsShown());
+		Assert.False(npc.interfaceSettings.windowData.enabled || npc.interfaceSettings.soundPlayer.enabled);
+		NoExceptions();
+	}
+
 	static T Part<T>(string name, Transform parent) where T : Component
 	{
 		var go = new GameObject(name);
@@ -223,6 +244,36 @@ public class CharacterTests : SceneTest
 		Assert.False(towerButton.buttonBaseMesh.gameObject.activeSelf || towerButton.dialMesh.gameObject.activeSelf);
 		Assert.Equal(new Vector2(-60 - Screen.width / 4f, 0), texts.leftRectTransform.anchoredPosition);
 		Assert.Equal(new Vector2(60 - Screen.width / 4f, 0), towerButton.rightRectTransform.anchoredPosition);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void LookingAwayBeforeTheDwellEndsOrAtAnInactiveButtonTriggersNothing()
+	{
+		Scene.Camera("Hall", Vector3.zero, Vector3.forward).gameObject.AddComponent<kCameraFixed>();
+		Scene.Camera("Tower", Vector3.one, Vector3.forward).gameObject.AddComponent<kCameraFixed>();
+		var root = Scene.Inactive("menu");
+		root.AddComponent<VirtualCameraMenu>();
+		var panel = Part<VirtualCameraMenuPanel>("panel", root.transform);
+		panel.transform.localPosition = new Vector3(0, 0, 2);
+		var material = new Material(Shader.Find("Diffuse"));
+		var tower = Button("Tower", panel.transform, Vector3.zero, material, material);
+		root.SetActive(true);
+		Scene.Service();
+		kGlobals.vr = true;
+
+		Engine.Frame(45);
+		Assert.Equal(0.375f, tower.dialMesh.material.mainTextureOffset.y, 0.02f);
+		Look(30);
+		Engine.Frame(2);
+		Look(0);
+		Engine.Frame(45);
+		Assert.Equal("Hall", k.cameraManager.GetCurrentCameraName());
+
+		tower.activeButton = false;
+		Engine.Frame(90);
+		Assert.Equal("Hall", k.cameraManager.GetCurrentCameraName());
+		Assert.Equal(0.5f, tower.buttonBaseMesh.material.color.a);
 		NoExceptions();
 	}
 }

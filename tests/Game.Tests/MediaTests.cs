@@ -17,15 +17,16 @@ public class MediaTests : SceneTest
 	}
 
 	/// <summary>A scene with two historic photos, each with its thumbnail and its reconstruction camera, and the fade bar.</summary>
-	static ReconPhotos Recon(GameObject root)
+	static ReconPhotos Recon(GameObject root, int count = 2)
 	{
-		var photos = new PhotoData[2];
-		for (int i = 0; i < 2; i++)
+		var photos = new PhotoData[count];
+		for (int i = 0; i < count; i++)
 		{
 			var cam = new GameObject("recon" + i);
 			cam.transform.parent = root.transform;
 			photos[i] = new PhotoData { image = Texture("photo" + i, root.transform, 800, 400), thumbnail = Texture("thumb" + i, root.transform, 200, 100), camera = cam.AddComponent<Camera>() };
 			cam.AddComponent<kCameraFixed>();
+			photos[i].image.enabled = false;
 			photos[i].thumbnail.gameObject.AddComponent<ReconPhotosClickHandler>();
 		}
 		var recon = root.AddComponent<ReconPhotos>();
@@ -81,12 +82,49 @@ public class MediaTests : SceneTest
 		Engine.Frame(90);
 		Assert.True(bar.IsPaused());
 		Assert.Equal(0f, recon.photos[1].image.color.a, 2);
+		// Played again at its end, the fade starts over.
+		Engine.Click(button.center.x, button.center.y);
+		Engine.Frame(2);
+		Assert.True(bar.IsPlaying());
+		Assert.InRange(recon.photos[1].image.color.a, 0.48f, 0.5f);
 
 		// A new screen size lays the photos and thumbnails out again.
 		Engine.ScreenSize = new Vector2(600, 1000);
 		recon.SendMessage("OnScreenOrientationChanged", new object[0]);
 		Assert.Equal(new Rect(-700, 0, 2000, 1000), recon.photos[1].image.pixelInset);
 		Assert.Equal(114, recon.photos[1].thumbnail.pixelInset.height);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void ThumbnailsShrinkToFitTheFreeHeightAndHiddenOnesTakeNoClick()
+	{
+		Engine.ScreenSize = new Vector2(1000, 600);
+		var root = Scene.Inactive("GUI_fenykepek");
+		var recon = Recon(root, 8);
+		root.SetActive(true);
+		Scene.Service();
+		Engine.Frame();
+
+		// Eight thumbnails of 68 px and their gaps of 12 px overflow the free height: n thumbnails and n + 1 gaps fit.
+		int free = Mathf.FloorToInt(600 - k.controlBar.GetRect().height - k.toolBar.GetRect().height);
+		Assert.True(free < 8 * 80);
+		Assert.Equal(Mathf.FloorToInt(free / 8f - 12 - 12 / 8f), recon.thumbnailHeight);
+		Assert.Equal(recon.thumbnailHeight, recon.photos[7].thumbnail.pixelInset.height);
+
+		// Before the photos are enabled their thumbnails are hidden and a click there selects nothing.
+		Rect thumb = Gui(recon.photos[2].thumbnail.GetScreenRect());
+		Engine.Click(thumb.center.x, thumb.center.y);
+		Engine.Frame(2);
+		Assert.Equal(0, recon.activeIndex);
+		Assert.False(recon.photos[2].image.enabled);
+
+		recon.EnableReconPhotos();
+		Engine.Frame(10);
+		recon.DisableReconPhotos();
+		Engine.Frame(10);
+		Assert.DoesNotContain(recon.photos, p => p.image.enabled || p.thumbnail.enabled);
+		Assert.False(Object.FindObjectOfType<ReconPhotosAlphaSlider>().enabled);
 		NoExceptions();
 	}
 
@@ -201,6 +239,64 @@ public class MediaTests : SceneTest
 		Engine.Frame(40);
 		Assert.Equal(kScreen.rect.width, window.windowRect.width);
 		Assert.Contains(Engine.Drawn, d => d.kind == "HorizontalSlider");
+		NoExceptions();
+	}
+
+	[Fact]
+	public void WithoutLoopTheShowStopsOnItsLastSlideAndAFadeRunsToItsEnd()
+	{
+		var cam = Scene.Camera("slides", Vector3.zero, Vector3.forward).gameObject.AddComponent<kCameraFixed>();
+		var root = Scene.Inactive("slideshow");
+		var show = root.AddComponent<SlideshowManager>();
+		show.slideshowCamera = cam;
+		show.imageData = new[] { Slide("a", 100, 100, root.transform), Slide("b", 100, 100, root.transform) };
+		show.slideDuration = 1;
+		show.transitionDuration = 1;
+		show.loop = false;
+		root.SetActive(true);
+		Engine.Frame(45);
+		Assert.True(show.transitionData.active);
+		show.ShowSlide(0);
+		Assert.Equal(1, show.transitionData.indexTo);
+		Engine.Frame(30);
+		Assert.Equal(1, show.currentIndex);
+		Engine.Frame(150);
+		Assert.Equal(1, show.currentIndex);
+		Assert.False(show.transitionData.active);
+		Assert.Equal(1f, show.imageData[1].material.color.a);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void AtTheMoviesEndTheBarShowsPausedPlayStartsOverAndClosingStops()
+	{
+		Scene.Service();
+		var video = Scene.Inactive("video");
+		video.AddComponent<MeshRenderer>();
+		var movie = video.AddComponent<MoviePlayer>();
+		movie.movie.demux.videoStreamInfo.lengthSeconds = 1;
+		movie.play = true;
+		video.SetActive(true);
+		var go = Scene.Inactive("video window");
+		go.AddComponent<VideoPlayerWindow>().videoGameObject = video;
+		var bar = go.AddComponent<VideoPlayerBar>();
+		go.SetActive(true);
+		Engine.Frame(10);
+		Assert.True(bar.IsPlaying());
+		Engine.Frame(30);
+		Assert.True(bar.IsPaused());
+		Assert.Equal(1f, movie.videoTime);
+
+		Engine.MouseMove(512, 384);
+		Engine.Frame();
+		Rect picture = Engine.Drawn.Single(d => d.texture == "video framebuffer").rect;
+		Rect play = Engine.Drawn.First(d => d.kind == "Button" && picture.Contains(d.rect.center)).rect;
+		Engine.Click(play.center.x, play.center.y);
+		Engine.Frame(2);
+		Assert.True(movie.play);
+		Assert.InRange(movie.videoTime, 0f, 0.1f);
+		go.GetComponent<VideoPlayerWindow>().enabled = false;
+		Assert.False(movie.play);
 		NoExceptions();
 	}
 }

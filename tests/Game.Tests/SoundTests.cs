@@ -197,4 +197,64 @@ public class SoundTests : SceneTest
 		Assert.Contains(Engine.Log, l => l.message == "music.clip == NULL!");
 		NoExceptions();
 	}
+
+	[Fact]
+	public void TimelinePlaysOnlyWhileThePlayerShowsItsAnimation()
+	{
+		var go = Scene.Inactive("timeline");
+		var anim = Clip(go, "story", 10);
+		var timeline = go.AddComponent<AudioTimeManager>();
+		timeline.length = 10;
+		timeline.referenceAnimation = anim;
+		var voice = Sound("voice", 4);
+		timeline.data = new[] { new AudioTimeManagerData { audio = voice, length = 8 } };
+		var bar = Scene.Inactive("bar");
+		var player = bar.AddComponent<kAnimationPlayer>();
+		player.animations = new[] { new GameObject("other").AddComponent<Animation>(), anim };
+		go.SetActive(true);
+		bar.SetActive(true);
+		go.GetComponent<AudioSource>().Play();
+		timeline.player = player;
+		timeline.animationIndex = 1;
+
+		Engine.Frame(10);
+		Assert.False(voice.isPlaying);
+		player.animationIndex = 1;
+		Engine.Frame(10);
+		Assert.True(voice.isPlaying);
+		Assert.Equal(0.5f, voice.pitch);
+		Assert.Equal(8f, timeline.data[0].endTime);
+	}
+
+	[Fact]
+	public void ExternalAudioLoadsItsLanguagesFileOnceTheBundleIsIn()
+	{
+		Scene.Service();
+		string folder = Path.Combine(Application.persistentDataPath, "narrations");
+		Directory.CreateDirectory(Path.Combine(folder, "en"));
+		File.WriteAllBytes(Path.Combine(folder, "en", "welcome.wav"), Wav(4000));
+		k.dataSource.SetBaseUrl("file://" + folder);
+		var go = Scene.Inactive("guide");
+		var external = go.AddComponent<ExternalAudio>();
+		external.fileName = "welcome.wav";
+		external.loadOnAwake = false;
+		go.SetActive(true);
+
+		external.SetWaitBundleLoad(true);
+		external.Load(true);
+		Engine.Frame();
+		Assert.Null(go.GetComponent<AudioSource>());
+		external.SetWasBundleLoad(true);
+		external.Load(true);
+		Engine.Frame();
+		var source = go.GetComponent<AudioSource>();
+		Assert.Equal(0.5f, source.clip.length);
+		Assert.True(source.isPlaying);
+
+		external.fileName = "missing.wav";
+		external.Load(false);
+		Engine.Frame();
+		Assert.Contains(Engine.Log, l => l.type == LogType.Warning && l.message.Contains("en/missing.wav"));
+		Assert.Equal("welcome", source.clip.name);
+	}
 }
