@@ -1,17 +1,13 @@
 // Stand-in for Unity's AssetBundle (the engine is not available here). A stand-in bundle is a zip (WWW
 // reads a folder as one): its .txt/.xml/.json/.bytes/.csv entries are TextAssets, .png entries Texture2Ds
-// and .prefab entries placeholder GameObjects. A prefab lists, one a line, the components that the code
-// looks up on it (the format of Resources' prefabs); a line "[a/b]" starts the child object of that path;
-// a line "field.path = value" sets a field of the component listed last: a TextAsset, Texture or
-// GameObject field takes the bundle's asset of that name (or file name), an array takes a comma list.
-// '#' starts a comment line. The main asset is the asset named like the bundle, else its first prefab.
+// and .prefab entries placeholder GameObjects in the format of Resources' prefabs, whose asset fields
+// take the bundle's asset of that name (or file name). The main asset is the asset named like the
+// bundle, else its first prefab.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -118,88 +114,13 @@ namespace UnityEngine
             {
                 var go = new GameObject(stem, false) { isAsset = true };
                 assets[file] = go;
-                Prefab(go, System.Text.Encoding.UTF8.GetString(entries[file]).TrimStart('\uFEFF').Split('\n'));
+                Resources.Prefab(go, System.Text.Encoding.UTF8.GetString(entries[file]).TrimStart('\uFEFF').Split('\n'), Load);
                 return go;
             }
             asset.name = stem;
             asset.isAsset = true;
             assets[file] = asset;
             return asset;
-        }
-
-        void Prefab(GameObject root, string[] lines)
-        {
-            GameObject current = root;
-            Component last = null;
-            foreach (var raw in lines)
-            {
-                string line = raw.Trim();
-                if (line.Length == 0 || line.StartsWith("#")) continue;
-                if (line.StartsWith("[") && line.EndsWith("]"))
-                {
-                    current = root;
-                    foreach (var part in line.Substring(1, line.Length - 2).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
-                    {
-                        Transform child = current.transform.children.FirstOrDefault(c => c.gameObject.name == part);
-                        if (child == null)
-                        {
-                            var go = new GameObject(part, false) { isAsset = true };
-                            go.transform.SetParentRaw(current.transform);
-                            child = go.transform;
-                        }
-                        current = child.gameObject;
-                    }
-                    last = null;
-                }
-                else if (line.Contains("="))
-                {
-                    int eq = line.IndexOf('=');
-                    if (last == null) Debug.LogError("Prefab '" + root.name + "': '" + line + "' sets a field before any component");
-                    else SetField(last, line.Substring(0, eq).Trim(), line.Substring(eq + 1).Trim());
-                }
-                else
-                {
-                    var type = StandIn.World.FindType(line);
-                    if (type == null) Debug.LogError("Prefab '" + root.name + "': no component type '" + line + "'");
-                    else last = current.GetComponent(type) ?? current.AddComponent(type);
-                }
-            }
-        }
-
-        void SetField(Component target, string path, string value)
-        {
-            try { SetPath(target, path.Split('.'), 0, value); }
-            catch (Exception e) { Debug.LogError("Prefab field '" + path + "' of " + target.GetType().Name + ": " + e.Message); }
-        }
-
-        /// <summary>Sets the field at the path; a struct on the way is written back into its owner.</summary>
-        object SetPath(object target, string[] names, int i, string value)
-        {
-            var field = target.GetType().GetField(names[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (field == null) throw new MissingFieldException(target.GetType().Name, names[i]);
-            if (i == names.Length - 1) field.SetValue(target, Value(field.FieldType, value));
-            else field.SetValue(target, SetPath(field.GetValue(target) ?? Activator.CreateInstance(field.FieldType), names, i + 1, value));
-            return target;
-        }
-
-        object Value(Type type, string value)
-        {
-            if (type.IsArray)
-            {
-                var items = value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(v => Value(type.GetElementType(), v.Trim())).ToArray();
-                var array = Array.CreateInstance(type.GetElementType(), items.Length);
-                for (int i = 0; i < items.Length; i++) array.SetValue(items[i], i);
-                return array;
-            }
-            if (typeof(Object).IsAssignableFrom(type))
-            {
-                Object asset = Load(value, type);
-                if (asset == null) Debug.LogError("Prefab: bundle '" + name + "' has no " + type.Name + " '" + value + "'");
-                return asset;
-            }
-            if (type == typeof(string)) return value;
-            if (type.IsEnum) return Enum.Parse(type, value);
-            return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }
     }
 

@@ -2,8 +2,10 @@
 // scripts ask for from the Resources folder copied beside the program (src/Resources in the source).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 
 namespace UnityEngine
@@ -63,7 +65,12 @@ namespace UnityEngine
                     tex.LoadImage(File.ReadAllBytes(file));
                     asset = tex;
                 }
-                else if (ext == ".prefab") asset = Prefab(stem, File.ReadAllLines(file));
+                else if (ext == ".prefab")
+                {
+                    var go = new GameObject(stem, false) { isAsset = true };
+                    Prefab(go, File.ReadAllLines(file), Load);
+                    asset = go;
+                }
                 if (asset == null || !type.IsInstanceOfType(asset)) continue;
                 asset.name = stem;
                 return asset;
@@ -72,20 +79,84 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// A placeholder prefab: a GameObject asset (not in the scene) whose file lists, one a line, the
-        /// components that the code looks up on it; lines starting with '#' are comments.
+        /// A placeholder prefab (of Resources or of an AssetBundle): a GameObject asset (not in the scene)
+        /// whose text lists, one a line, the components that the code looks up on it; a line "[a/b]" starts
+        /// the child object of that path; a line "field.path = value" sets a field of the component listed
+        /// last: a field of an asset type (TextAsset, Texture, GameObject...) takes what load gives for the
+        /// value, an array a comma list. Lines starting with '#' are comments.
         /// </summary>
-        static GameObject Prefab(string name, string[] lines)
+        internal static void Prefab(GameObject root, string[] lines, Func<string, Type, Object> load)
         {
-            var go = new GameObject(name, false) { isAsset = true };
+            GameObject current = root;
+            Component last = null;
             foreach (var raw in lines)
             {
-                var line = raw.Trim();
+                string line = raw.Trim();
                 if (line.Length == 0 || line.StartsWith("#")) continue;
-                var type = StandIn.World.FindType(line);
-                if (type != null) go.AddComponent(type);
+                if (line.StartsWith("[") && line.EndsWith("]"))
+                {
+                    current = root;
+                    foreach (var part in line.Substring(1, line.Length - 2).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+                    {
+                        Transform child = current.transform.children.FirstOrDefault(c => c.gameObject.name == part);
+                        if (child == null)
+                        {
+                            var go = new GameObject(part, false) { isAsset = true };
+                            go.transform.SetParentRaw(current.transform);
+                            child = go.transform;
+                        }
+                        current = child.gameObject;
+                    }
+                    last = null;
+                }
+                else if (line.Contains("="))
+                {
+                    int eq = line.IndexOf('=');
+                    string path = line.Substring(0, eq).Trim();
+                    if (last == null) Debug.LogError("Prefab '" + root.name + "': '" + line + "' sets a field before any component");
+                    else
+                    {
+                        try { SetPath(last, path.Split('.'), 0, line.Substring(eq + 1).Trim(), root.name, load); }
+                        catch (Exception e) { Debug.LogError("Prefab field '" + path + "' of " + last.GetType().Name + ": " + e.Message); }
+                    }
+                }
+                else
+                {
+                    var type = StandIn.World.FindType(line);
+                    if (type == null) Debug.LogError("Prefab '" + root.name + "': no component type '" + line + "'");
+                    else last = current.GetComponent(type) ?? current.AddComponent(type);
+                }
             }
-            return go;
+        }
+
+        /// <summary>Sets the field at the path; a struct on the way is written back into its owner.</summary>
+        static object SetPath(object target, string[] names, int i, string value, string prefab, Func<string, Type, Object> load)
+        {
+            var field = target.GetType().GetField(names[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (field == null) throw new MissingFieldException(target.GetType().Name, names[i]);
+            if (i == names.Length - 1) field.SetValue(target, Value(field.FieldType, value, prefab, load));
+            else field.SetValue(target, SetPath(field.GetValue(target) ?? Activator.CreateInstance(field.FieldType), names, i + 1, value, prefab, load));
+            return target;
+        }
+
+        static object Value(Type type, string value, string prefab, Func<string, Type, Object> load)
+        {
+            if (type.IsArray)
+            {
+                var items = value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(v => Value(type.GetElementType(), v.Trim(), prefab, load)).ToArray();
+                var array = Array.CreateInstance(type.GetElementType(), items.Length);
+                for (int i = 0; i < items.Length; i++) array.SetValue(items[i], i);
+                return array;
+            }
+            if (typeof(Object).IsAssignableFrom(type))
+            {
+                Object asset = load(value, type);
+                if (asset == null) Debug.LogError("Prefab '" + prefab + "': no " + type.Name + " '" + value + "'");
+                return asset;
+            }
+            if (type == typeof(string)) return value;
+            if (type.IsEnum) return Enum.Parse(type, value);
+            return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }
 
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
