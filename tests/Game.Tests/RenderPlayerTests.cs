@@ -14,6 +14,9 @@ public class RenderPlayerTests : SceneTest, IDisposable
 {
 	const string ServicePrefab = "kService\nkEvents\nkDataSource\nDbInitData\nkData\nJsonDataConverter\nTelriLiaJsonInspector\nkSiteLock\n";
 
+	/// <summary>A scene that opens others: its cameras with the loader camera, the loader, and the managers that the move between scenes reads.</summary>
+	const string NavigationPrefab = ServicePrefab + "kSkinManager\nkCameraManager\nkAnaglyph\nkControlButtons\nGalvoDexSceneAccessManager\n[Main Camera]\nCamera\nkCameraFixed\n[LoaderCamera]\nCamera\nkCameraFixed\n[Loader]\nLoaderObjectManager\n";
+
 	readonly string root = Path.Combine(Path.GetTempPath(), "rp-test-" + Guid.NewGuid().ToString("N"));
 	readonly List<IDisposable> cleanup = new List<IDisposable>();
 	RenderPlayerBundleLoadFailed errorScreen;
@@ -29,6 +32,67 @@ public class RenderPlayerTests : SceneTest, IDisposable
 		foreach (var item in cleanup) item.Dispose();
 		new GameObject("proxy reset").AddComponent<kDownloadManager>().SetProxySettings("", "", "");
 		if (Directory.Exists(root)) Directory.Delete(root, true);
+	}
+
+	/// <summary>
+	/// An HTTP server of this machine (http://localhost:port) serving the test's folder (a folder as the zip
+	/// of a bundle); answer(target) may answer first with a status: the target is the path, or the whole URL
+	/// of a request sent to the server as a proxy.
+	/// </summary>
+	sealed class Server : IDisposable
+	{
+		readonly TcpListener listener = TcpListener.Create(0);
+		readonly string folder;
+		public Func<string, int> answer = target => 0;
+		public readonly List<string> targets = new List<string>();
+
+		public Server(string folder)
+		{
+			this.folder = folder;
+			listener.Start();
+			new Thread(Accept) { IsBackground = true }.Start();
+		}
+
+		public int Port { get { return ((System.Net.IPEndPoint)listener.LocalEndpoint).Port; } }
+		public string Url(string path = "") { return ("http://localhost:" + Port + "/" + path).TrimEnd('/'); }
+		public void Dispose() { listener.Stop(); }
+
+		void Accept()
+		{
+			try { while (true) { var client = listener.AcceptTcpClient(); new Thread(() => Serve(client)) { IsBackground = true }.Start(); } }
+			catch (SocketException) { }
+		}
+
+		void Serve(TcpClient client)
+		{
+			using (client)
+			using (var stream = client.GetStream())
+			{
+				var head = new StringBuilder();
+				while (!head.ToString().EndsWith("\r\n\r\n")) { int b = stream.ReadByte(); if (b < 0) return; head.Append((char)b); }
+				string target = head.ToString().Split(' ')[1];
+				lock (targets) targets.Add(target);
+				int status = answer(target);
+				string path = Path.Combine(folder, Uri.UnescapeDataString(new Uri(new Uri("http://localhost/"), target).AbsolutePath.TrimStart('/')));
+				byte[] body = new byte[0];
+				if (status == 0 && File.Exists(path)) body = File.ReadAllBytes(path);
+				else if (status == 0 && Directory.Exists(path))
+					using (var zip = new MemoryStream()) { System.IO.Compression.ZipFile.CreateFromDirectory(path, zip); body = zip.ToArray(); }
+				else if (status == 0) status = 404;
+				if (status == 0) status = 200;
+				string reason = new Dictionary<int, string> { { 200, "OK" }, { 403, "Forbidden" }, { 404, "Not Found" }, { 407, "Proxy Authentication Required" } }[status];
+				byte[] header = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + " " + reason + "\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+				stream.Write(header, 0, header.Length);
+				stream.Write(body, 0, body.Length);
+			}
+		}
+	}
+
+	Server Serve()
+	{
+		var server = new Server(root);
+		cleanup.Add(server);
+		return server;
 	}
 
 	string Url(string path = "") { return "file://" + Path.Combine(root, path).Replace('\\', '/').TrimEnd('/'); }
@@ -59,6 +123,15 @@ public class RenderPlayerTests : SceneTest, IDisposable
 			Write(scene + "/lang/" + language + ".json", "{}");
 		}
 		Bundle(scene, "Main", id, prefab);
+	}
+
+	/// <summary>A scene without dbinit on the server: its language texts and its data come in bundles (LangText, Main).</summary>
+	void InternalScene(string scene, string id, string service)
+	{
+		Bundle(scene, "LangText", id + "_langtext", "InternalData\ninternalFiles.languageData = en.xml, hu.xml\ninternalFiles.languageTexts = en.json, hu.json",
+			"en.xml", "<data><intro cim=\"Hello\"/></data>", "en.json", "{}", "hu.xml", "<data><intro cim=\"Szia\"/></data>", "hu.json", "{}");
+		Bundle(scene, "Main", id, ServicePrefab + "InternalData\ninternalFiles.dbinit = dbinit\ninternalFiles.service = service",
+			"dbinit.json", "{\"id\":\"" + id + "\"}", "service.json", service);
 	}
 
 	/// <summary>The first scene: the RenderPlayer object with its helpers, and the error screen.</summary>
@@ -112,23 +185,131 @@ public class RenderPlayerTests : SceneTest, IDisposable
 	public void OpensTheSceneOfTheStartUpJsonAndStartsItsService()
 	{
 		ExternalScene("demo/plain/castle", "castle", languages: "en,de");
+		Write("demo/plain/castle/Bundles/Android/Main/castle.unity3d.txt", "version: 3\ncrc: 0\nmainAssetVersion: 1.2");
+		var server = Serve();
 		var player = Player();
-		Open(player, StartJson(Url("demo/plain/castle/index.html"), ",\"sceneState\":\"\",\"globals\":{\"language\":\"de\",\"baseUrl\":\"" + Url() + "\"}"));
+		Open(player, StartJson(server.Url("demo/plain/castle/index.html"), ",\"ns\":true,\"sceneState\":\"\",\"globals\":{\"language\":\"de\",\"baseUrl\":\"" + server.Url() + "\"}"));
 
 		Assert.True(kGlobals.sceneStarted);
 		Assert.True(player.IsProjectRun());
 		Assert.NotNull(GameObject.Find("castle(Clone)"));
 		Assert.Equal("castle", k.data.GetSceneId());
 		Assert.Equal(DataAccessMode.External, k.dataSource.accessMode);
-		Assert.Equal(Url(), k.dataSource.GetBaseUrl());
+		Assert.Equal(server.Url(), k.dataSource.GetBaseUrl());
 		Assert.Equal("castle de", kData.language.dataXML.children[0].attributes["cim"]);
 		Assert.Equal("plain", player.GetCurrent3DSubCategory());
-		Assert.Equal(new[] { Url("demo/plain/castle") }, player.bundleUrlHistory);
+		Assert.Equal(new[] { server.Url("demo/plain/castle") }, player.bundleUrlHistory);
+		// The main bundle came with its version file, and is kept for offline use under that version.
+		Assert.Equal("1.2", player.GetBundleMainAssetVersion("castle"));
+		Assert.Equal(3, RenderPlayer.offlineBundleManager.GetOfflineBundleStruct("castle").bundleInfo.version);
 		// The site lock was consulted: a scene from no host of the product marks the player hijacked.
 		Assert.True(k.siteLock.hijacked);
 		Assert.Contains("OnUnityMessage({\"OnBundleRun\":{\"run\":\"true\"}})", Engine.ExternalCalls);
 		Assert.DoesNotContain(Engine.ExternalCalls, c => c.Contains("GetSavedState"));
 		Assert.False(RenderPlayer.loadingProgress.visible);
 		Assert.DoesNotContain(Engine.Log, l => l.type == LogType.Error || l.type == LogType.Exception);
+	}
+
+	[Fact]
+	public void RelatedScenesOpenAfterTheLoaderFadesAndTheHistoryMoves()
+	{
+		ExternalScene("demo/plain/castle", "castle", NavigationPrefab);
+		ExternalScene("demo/plain/tower", "tower", NavigationPrefab);
+		var player = Player(RenderPlayerMode.TelriLia_Windows);
+		Open(player, StartJson(Url("demo/plain/castle"), ",\"globals\":{\"baseUrl\":\"" + Url() + "\"}"));
+		Assert.Equal("castle", k.data.GetSceneId());
+
+		// A related entry: the loader of the scene fades out first, then the other scene opens.
+		kGlobals.sceneStarted = false;
+		k.events.SendEvent("OnExecuteRelated", new object[] { new RelatedStruct { category = "demo/plain", id = "tower" } });
+		var loader = UnityEngine.Object.FindObjectOfType<LoaderObjectManager>();
+		Assert.True(loader.fadingOut);
+		Assert.Equal("tower", loader.projectId);
+		RunUntil(() => kGlobals.sceneStarted && !player.loadingInProgress);
+		Assert.Equal("tower", k.data.GetSceneId());
+		Assert.Null(GameObject.Find("castle(Clone)"));
+		Assert.Equal(new[] { Url("demo/plain/castle"), Url("demo/plain/tower") }, player.bundleUrlHistory);
+
+		kGlobals.sceneStarted = false;
+		player.LoadPreviousBundle();
+		RunUntil(() => kGlobals.sceneStarted && !player.loadingInProgress);
+		Assert.Equal("castle", k.data.GetSceneId());
+		Assert.Equal(2, player.bundleUrlHistory.Length);
+
+		kGlobals.sceneStarted = false;
+		player.LoadNextBundle();
+		RunUntil(() => kGlobals.sceneStarted && !player.loadingInProgress);
+		Assert.Equal("tower", k.data.GetSceneId());
+
+		// LoadBundle names the scene by its URL; its category comes from the URL.
+		kGlobals.sceneStarted = false;
+		player.LoadBundle(new object[] { Url("demo/plain/castle"), "castle", "" });
+		RunUntil(() => kGlobals.sceneStarted && !player.loadingInProgress);
+		Assert.Equal("castle", k.data.GetSceneId());
+		Assert.Equal(3, player.bundleUrlHistory.Length);
+		Assert.DoesNotContain(Engine.Log, l => l.type == LogType.Error || l.type == LogType.Exception);
+	}
+
+	[Fact]
+	public void WithoutDbinitTheBundlesCarryTheDataAndALanguageChangeLoadsItsNarration()
+	{
+		InternalScene("demo/plain/castle", "castle", "{\"languages\":[{\"id\":\"en\"},{\"id\":\"hu\"}],\"alternateNarrationLanguages\":{\"hu\":[\"de\"]}}");
+		foreach (string language in new[] { "en", "de" })
+			Bundle("demo/plain/castle", "LangNarr", "castle_langnarr_" + language, "InternalData\ninternalFiles.languageTexts = narration_" + language, "narration_" + language + ".json", "{}");
+		var player = Player();
+		Open(player, StartJson(Url("demo/plain/castle")));
+
+		// The internal data mode: dbinit, the service and the language texts come from the bundles.
+		Assert.Equal(DataAccessMode.Internal, k.dataSource.accessMode);
+		Assert.Equal("castle", k.data.GetSceneId());
+		Assert.Equal("Hello", kData.language.dataXML.children[0].attributes["cim"]);
+		Func<string[]> narrations = () => k.dataSource.internalFiles.languageTexts.Select(t => t.name).Where(n => n.StartsWith("narration")).ToArray();
+		RunUntil(() => narrations().Length == 1);
+		Assert.Equal(new[] { "narration_en" }, narrations());
+
+		// Hungarian has no narration of its own: the alternate language's is loaded.
+		kGlobals.languageId = "hu";
+		RunUntil(() => narrations().Length == 2);
+		Assert.Equal(new[] { "narration_en", "narration_de" }, narrations());
+		Assert.DoesNotContain(Engine.Log, l => l.type == LogType.Error || l.type == LogType.Exception);
+	}
+
+	[Fact]
+	public void RefusedAndMissingScenesShowTheirErrorAndAProxyFromThePreferencesReloads()
+	{
+		ExternalScene("demo/plain/castle", "castle");
+		var server = Serve();
+		int status = 404;
+		server.answer = target => target.StartsWith("/") ? status : 0;
+		var player = Player(RenderPlayerMode.TelriLia_Windows);
+		Open(player, StartJson(server.Url("demo/plain/castle"), ",\"ns\":true"));
+		Assert.Equal("errorNotFound", errorScreen.errorId);
+		Assert.Contains(Engine.Drawn, d => d.text == "The scene was not found.");
+		Assert.False(player.IsProjectRun());
+
+		// The Retry button of the error screen loads the scene again.
+		Func<string, bool> retry = expected =>
+		{
+			Engine.Click(512, 427);
+			RunUntil(() => errorScreen.gameObject.activeSelf == false);
+			RunUntil(() => errorScreen.gameObject.activeSelf);
+			Engine.Frame();
+			return errorScreen.errorId == expected && Engine.Drawn.Any(d => d.text == errorScreen.GetText(expected));
+		};
+		status = 403;
+		Assert.True(retry("errorForbidden"));
+		Assert.Contains(Engine.Drawn, d => d.text == "You have no access to this scene.");
+		status = 407;
+		Assert.True(retry("errorProxyAuthenticationRequired"));
+
+		// With a proxy in the preferences, a proxy demand loads the scene again through that proxy.
+		PlayerPrefs.SetString(kConstants.PLAYERPREFS_PROXY_SERVER, kConverter.EncodeBase64("localhost:" + server.Port));
+		PlayerPrefs.SetString(kConstants.PLAYERPREFS_PROXY_USERNAME, kConverter.EncodeBase64("reader"));
+		PlayerPrefs.SetString(kConstants.PLAYERPREFS_PROXY_PASSWORD, kConverter.EncodeBase64("secret"));
+		Engine.Click(512, 427);
+		RunUntil(() => kGlobals.sceneStarted);
+		Assert.True(player.IsProjectRun());
+		Assert.Equal("castle", k.data.GetSceneId());
+		Assert.Contains(server.targets, t => t == server.Url("demo/plain/castle/dbinit"));
 	}
 }
