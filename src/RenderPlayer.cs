@@ -2481,7 +2481,7 @@ public class RenderPlayer : MonoBehaviour
 		//Fedő nevek hozzáadása
 		if (container.type != AssetBundleType.CustomSetup) {
 			container.bundleId = container.id + AssetBundleTypeSubNames.GetFilePostFix(container.type);
-			if (container.type == AssetBundleType.ProjectBundleNarr) container.bundleUrl += currentLang;
+			if (container.type == AssetBundleType.ProjectBundleNarr) container.bundleId += currentLang;
 			container.bundleUrl = bundleUrl + kConstants.BUNDLE_SUB_DIR + platformDir + AssetBundleTypeSubNames.GetSubDir(container.type) + "/" + container.bundleId;
 			container.bundleUrl += platformSpecificBundleExtension;
 		}

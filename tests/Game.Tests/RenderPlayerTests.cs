@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using StandIn;
@@ -12,10 +13,12 @@ using Xunit;
 /// <summary>The render player: it opens scene bundles from the start-up JSON, moves between scenes, loads narration, shows errors and quits.</summary>
 public class RenderPlayerTests : SceneTest, IDisposable
 {
-	const string ServicePrefab = "kService\nkEvents\nkDataSource\nDbInitData\nkData\nJsonDataConverter\nTelriLiaJsonInspector\nkSiteLock\n";
+	/// <summary>A scene's service object as its prefab lists it: every manager named in k, the service last.</summary>
+	static readonly string ServicePrefab = string.Join("\n", typeof(k).GetFields(BindingFlags.Public | BindingFlags.Static).Select(f => f.FieldType).Distinct()
+		.Where(t => typeof(Component).IsAssignableFrom(t) && t != typeof(kGlobals)).OrderBy(t => t == typeof(kService)).Select(t => t.Name)) + "\n";
 
 	/// <summary>A scene that opens others: its cameras with the loader camera, the loader, and the managers that the move between scenes reads.</summary>
-	const string NavigationPrefab = ServicePrefab + "kSkinManager\nkCameraManager\nkAnaglyph\nkControlButtons\nGalvoDexSceneAccessManager\n[Main Camera]\nCamera\nkCameraFixed\n[LoaderCamera]\nCamera\nkCameraFixed\n[Loader]\nLoaderObjectManager\n";
+	static readonly string NavigationPrefab = ServicePrefab + "[Main Camera]\nCamera\nkCameraFixed\n[LoaderCamera]\nCamera\nkCameraFixed\n[Loader]\nLoaderObjectManager\n";
 
 	readonly string root = Path.Combine(Path.GetTempPath(), "rp-test-" + Guid.NewGuid().ToString("N"));
 	readonly List<IDisposable> cleanup = new List<IDisposable>();
@@ -36,14 +39,14 @@ public class RenderPlayerTests : SceneTest, IDisposable
 
 	/// <summary>
 	/// An HTTP server of this machine (http://localhost:port) serving the test's folder (a folder as the zip
-	/// of a bundle); answer(target) may answer first with a status: the target is the path, or the whole URL
-	/// of a request sent to the server as a proxy.
+	/// of a bundle), unless answer(target) gives a status or a text to answer with: the target is the path,
+	/// or the whole URL of a request sent to the server as a proxy.
 	/// </summary>
 	sealed class Server : IDisposable
 	{
 		readonly TcpListener listener = TcpListener.Create(0);
 		readonly string folder;
-		public Func<string, int> answer = target => 0;
+		public Func<string, object> answer = target => null;
 		public readonly List<string> targets = new List<string>();
 
 		public Server(string folder)
@@ -59,7 +62,7 @@ public class RenderPlayerTests : SceneTest, IDisposable
 
 		void Accept()
 		{
-			try { while (true) { var client = listener.AcceptTcpClient(); new Thread(() => Serve(client)) { IsBackground = true }.Start(); } }
+			try { while (true) { var client = listener.AcceptTcpClient(); new Thread(() => { try { Serve(client); } catch (IOException) { } }) { IsBackground = true }.Start(); } }
 			catch (SocketException) { }
 		}
 
@@ -72,10 +75,12 @@ public class RenderPlayerTests : SceneTest, IDisposable
 				while (!head.ToString().EndsWith("\r\n\r\n")) { int b = stream.ReadByte(); if (b < 0) return; head.Append((char)b); }
 				string target = head.ToString().Split(' ')[1];
 				lock (targets) targets.Add(target);
-				int status = answer(target);
+				object answered = answer(target);
+				int status = answered as int? ?? 0;
 				string path = Path.Combine(folder, Uri.UnescapeDataString(new Uri(new Uri("http://localhost/"), target).AbsolutePath.TrimStart('/')));
 				byte[] body = new byte[0];
-				if (status == 0 && File.Exists(path)) body = File.ReadAllBytes(path);
+				if (answered is string text) body = Encoding.UTF8.GetBytes(text);
+				else if (status == 0 && File.Exists(path)) body = File.ReadAllBytes(path);
 				else if (status == 0 && Directory.Exists(path))
 					using (var zip = new MemoryStream()) { System.IO.Compression.ZipFile.CreateFromDirectory(path, zip); body = zip.ToArray(); }
 				else if (status == 0) status = 404;
@@ -113,16 +118,16 @@ public class RenderPlayerTests : SceneTest, IDisposable
 	}
 
 	/// <summary>A scene served as files: dbinit, the service and the language files, and its main bundle of that prefab.</summary>
-	void ExternalScene(string scene, string id, string prefab = ServicePrefab, string languages = "en")
+	void ExternalScene(string scene, string id, string prefab = null, string languages = "en")
 	{
 		Write(scene + "/dbinit", "{\"id\":\"" + id + "\"}");
-		Write(scene + "/service", "{\"languages\":[" + string.Join(",", languages.Split(',').Select(l => "{\"id\":\"" + l + "\"}")) + "]}");
+		Write(scene + "/service", "{\"settings\":{},\"languages\":[" + string.Join(",", languages.Split(',').Select(l => "{\"id\":\"" + l + "\"}")) + "]}");
 		foreach (string language in languages.Split(','))
 		{
 			Write(scene + "/lang/" + language + ".xml", "<data><intro cim=\"" + id + " " + language + "\"/></data>");
 			Write(scene + "/lang/" + language + ".json", "{}");
 		}
-		Bundle(scene, "Main", id, prefab);
+		Bundle(scene, "Main", id, prefab ?? ServicePrefab);
 	}
 
 	/// <summary>A scene without dbinit on the server: its language texts and its data come in bundles (LangText, Main).</summary>
@@ -151,7 +156,7 @@ public class RenderPlayerTests : SceneTest, IDisposable
 		player.playerMode = mode;
 		player.externalCommunication = go.AddComponent<RenderPlayerExternalCommunication>();
 		player.internalDataService = go.AddComponent<InternalData>();
-		player.internalDataService.internalFiles.service = new TextAsset("{\"settings\":{\"skin\":\"Default\",\"fontSizes\":[100,125]}}");
+		player.internalDataService.internalFiles.service = new TextAsset("{\"settings\":{\"skin\":\"Default\",\"fontSizes\":[100,125]},\"skins\":{\"Default\":{},\"Flat\":{}}}");
 		player.serviceJson = player.internalDataService.internalFiles.service;
 		player.bundleLoadFailedDisplay = errorScreen;
 		player.keepTheseObjects = new[] { go, screen };
@@ -215,6 +220,7 @@ public class RenderPlayerTests : SceneTest, IDisposable
 	{
 		ExternalScene("demo/plain/castle", "castle", NavigationPrefab);
 		ExternalScene("demo/plain/tower", "tower", NavigationPrefab);
+		ExternalScene("demo/plain/hall", "hall", NavigationPrefab);
 		var player = Player(RenderPlayerMode.TelriLia_Windows);
 		Open(player, StartJson(Url("demo/plain/castle"), ",\"globals\":{\"baseUrl\":\"" + Url() + "\"}"));
 		Assert.Equal("castle", k.data.GetSceneId());
@@ -241,12 +247,15 @@ public class RenderPlayerTests : SceneTest, IDisposable
 		RunUntil(() => kGlobals.sceneStarted && !player.loadingInProgress);
 		Assert.Equal("tower", k.data.GetSceneId());
 
-		// LoadBundle names the scene by its URL; its category comes from the URL.
+		// Another scene opened after going back replaces the scenes ahead in the history.
 		kGlobals.sceneStarted = false;
-		player.LoadBundle(new object[] { Url("demo/plain/castle"), "castle", "" });
+		player.LoadPreviousBundle();
 		RunUntil(() => kGlobals.sceneStarted && !player.loadingInProgress);
-		Assert.Equal("castle", k.data.GetSceneId());
-		Assert.Equal(3, player.bundleUrlHistory.Length);
+		kGlobals.sceneStarted = false;
+		player.LoadBundle(new object[] { Url("demo/plain/hall"), "hall", "" });
+		RunUntil(() => kGlobals.sceneStarted && !player.loadingInProgress);
+		Assert.Equal("hall", k.data.GetSceneId());
+		Assert.Equal(new[] { Url("demo/plain/castle"), Url("demo/plain/hall") }, player.bundleUrlHistory);
 		Assert.DoesNotContain(Engine.Log, l => l.type == LogType.Error || l.type == LogType.Exception);
 	}
 
@@ -280,7 +289,7 @@ public class RenderPlayerTests : SceneTest, IDisposable
 		ExternalScene("demo/plain/castle", "castle");
 		var server = Serve();
 		int status = 404;
-		server.answer = target => target.StartsWith("/") ? status : 0;
+		server.answer = target => target.StartsWith("/") ? status : (object)null;
 		var player = Player(RenderPlayerMode.TelriLia_Windows);
 		Open(player, StartJson(server.Url("demo/plain/castle"), ",\"ns\":true"));
 		Assert.Equal("errorNotFound", errorScreen.errorId);
@@ -311,5 +320,222 @@ public class RenderPlayerTests : SceneTest, IDisposable
 		Assert.True(player.IsProjectRun());
 		Assert.Equal("castle", k.data.GetSceneId());
 		Assert.Contains(server.targets, t => t == server.Url("demo/plain/castle/dbinit"));
+	}
+
+	[Fact]
+	public void EscapeCancelsTheLoadingAndQuittingTellsThePage()
+	{
+		ExternalScene("demo/plain/castle", "castle");
+		var server = Serve();
+		var slowBundle = new ManualResetEventSlim();
+		server.answer = target => { if (target.Contains("/Main/")) slowBundle.Wait(5000); return null; };
+		var player = Player();
+		player.gameObject.SendMessage("RunAsValdatroApp", StartJson(server.Url("demo/plain/castle"), ",\"ns\":true"));
+		RunUntil(() => server.targets.Any(t => t.Contains("/Main/")));
+		Assert.True(player.loadingInProgress);
+
+		Engine.Key(KeyCode.Escape);
+		Engine.Frame(2);
+		slowBundle.Set();
+		Assert.False(player.loadingInProgress);
+		Assert.Equal("OnUnityMessage({\"OnBundleLoading\":{\"loading\":\"false\"}})", Engine.ExternalCalls.Last());
+		Assert.True(Engine.QuitRequested);
+
+		// The engine's quit: the page is told that the player exits.
+		player.gameObject.SendMessage("OnApplicationQuit");
+		Assert.Contains("OnUnityMessage({\"OnUnityExit\":{}})", Engine.ExternalCalls);
+	}
+
+	[Fact]
+	public void OnThePhoneAppQuittingAScenePageOpenedQuitsAndOneOpenedFromTheAppGoesBackToIt()
+	{
+		ExternalScene("demo/plain/castle", "castle");
+		var canvas = Scene.Inactive("galvoDexFreeViewCanvas");
+		var app = canvas.AddComponent<GalvoDexFreeViewManager>();
+		var player = Player(RenderPlayerMode.GalvoDex_Android, p => { p.galvoDexFreeViewCanvas = app; p.keepTheseObjects = p.keepTheseObjects.Concat(new[] { canvas }).ToArray(); });
+		canvas.SetActive(true);
+		string json = StartJson(Url("demo/plain/castle"));
+		Func<ApplicationQuitEvent, bool> quit = @event =>
+		{
+			k.events.SendEvent("OnExternalApplicationQuit", new object[] { @event });
+			Engine.Frame(2);
+			return GameObject.Find("castle(Clone)") == null;
+		};
+
+		// Opened from the app: the exit button leaves the scene for the app.
+		player.RunAsValdatroApp(json);
+		RunUntil(() => kGlobals.sceneStarted);
+		Assert.False(canvas.activeSelf);
+		Assert.True(quit(ApplicationQuitEvent.ToolBarExitButton));
+		Assert.True(canvas.activeSelf);
+		Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);
+		Assert.False(Engine.QuitRequested);
+
+		// Opened by the page: the page hears when the player loses focus; the exit button leaves it to the
+		// quit dialog, Escape quits.
+		Open(player, json);
+		Assert.NotNull(GameObject.Find("castle(Clone)"));
+		kGlobals.telrilia = true;
+		player.gameObject.SendMessage("OnApplicationFocus", false);
+		Assert.Equal("OnUnityMessage({\"OnActivate\":{\"activate\":\"false\"}})", Engine.ExternalCalls.Last());
+		Assert.False(quit(ApplicationQuitEvent.ToolBarExitButton));
+		Assert.False(quit(ApplicationQuitEvent.EscapeKeyCode));
+		Assert.True(Engine.QuitRequested);
+
+		// Back to the app from the scene: the app's language is set up first.
+		player.StartCoroutine(player.OnQuitToApp(new object[0]));
+		Engine.Frame(3);
+		Assert.Null(GameObject.Find("castle(Clone)"));
+		Assert.True(canvas.activeSelf && app.initialized);
+	}
+
+	[Fact]
+	public void AContainerBundleOfTheSceneIsLoadedAndInstantiated()
+	{
+		InternalScene("demo/plain/castle", "castle", "{\"languages\":[{\"id\":\"en\"}]}");
+		Bundle("demo/plain/castle", "Assets", "castle_asset", "[Flag]\nBoxCollider\n");
+		Bundle("demo/plain/castle", "LangNarr", "castle_langnarr_en", "InternalData\n");
+		var player = Player();
+		Open(player, StartJson(Url("demo/plain/castle")));
+		Func<AssetBundleType, AssetBundleContainer> load = type =>
+		{
+			var container = new AssetBundleContainer("castle", type, true, true, false);
+			RenderPlayer.assetBundleLoader.StartCoroutine(RenderPlayer.assetBundleLoader.LoadRenderPlayerBundle(container));
+			RunUntil(() => container.isDone);
+			return container;
+		};
+
+		var asset = load(AssetBundleType.ProjectAsset);
+		Assert.False(asset.loadFailed);
+		Assert.Equal(Url("demo/plain/castle/Bundles/Android/Assets/castle_asset.unity3d"), asset.bundleUrl);
+		Assert.Equal("castle_asset(Clone)", asset.bundleInstance.name);
+		Assert.NotNull(asset.bundleInstance.transform.Find("Flag").GetComponent<BoxCollider>());
+		// A narration container takes the bundle of the scene's language.
+		var narration = load(AssetBundleType.ProjectBundleNarr);
+		Assert.False(narration.loadFailed);
+		Assert.Equal("castle_langnarr_en(Clone)", narration.bundleInstance.name);
+	}
+
+	class VisibilityListener : MonoBehaviour
+	{
+		public int updates;
+		public void OnVisibilityUpdate() { updates++; }
+	}
+
+	[Fact]
+	public void MenuVisibilityListsUpdateTheMenuDataAndAreAnnounced()
+	{
+		Scene.Service();
+		var server = Serve();
+		var lists = new Dictionary<string, string> { { "main=&sub=", "MOZ\nBIO\n" }, { "main=MOZ&sub=", "tool\r\n" }, { "main=MOZ&sub=tool", "castle\n" } };
+		server.answer = target => target.StartsWith("http://menu-lists.example/list.php?") && lists.ContainsKey(target.Split('?')[1]) ? lists[target.Split('?')[1]] : (object)404;
+		// The lists' server is reached through a proxy of this machine, which answers for it.
+		k.downloadManager.SetProxySettings("localhost:" + server.Port, "", "");
+
+		var menu = Scene.Inactive("menu");
+		var data = menu.AddComponent<RenderPlayerMenuDataManager>();
+		var access = menu.AddComponent<RenderPlayerMenuAccessManager>();
+		var listener = menu.AddComponent<VisibilityListener>();
+		menu.SetActive(true);
+		access.UpdateVisibility("MOZ");
+		access.UpdateVisibility("MOZ", "tool");
+		RunUntil(() => listener.updates > 0);
+		Assert.Equal(1, listener.updates);
+		Assert.True(data.IsMainCategoryVisible("BIO"));
+		Assert.False(data.IsMainCategoryVisible("CHEM"));
+		Assert.True(data.IsSubCategoryVisible("MOZ", "tool"));
+		Assert.False(data.IsSubCategoryVisible("MOZ", "lab"));
+		Assert.True(data.IsProjectVisible("MOZ", "tool", "castle"));
+		Assert.False(data.IsProjectVisible("MOZ", "tool", "tower"));
+	}
+
+	[Fact]
+	public void SceneSettingsAreWrittenToJsonAndAppliedInTheNextScene()
+	{
+		ExternalScene("demo/plain/castle", "castle");
+		ExternalScene("demo/plain/tower", "tower", ServicePrefab + "[Door]\n[States]\nSceneStateContainer\nserializedData.states = opened\n");
+		Write("demo/plain/tower/Bundles/Android/Main/tower.unity3d/opened.json", "{\"objects\":{\"tower(Clone)/Door\":{\"position\":[0,2,0]}}}");
+		var player = Player();
+		Open(player, StartJson(Url("demo/plain/castle"), ",\"globals\":{\"volume\":4,\"fontSize\":125,\"navigatorAlign\":0,\"skin\":\"Flat\"}"));
+		Assert.Equal(0.4f, kGlobals.volume, 3);
+		Assert.Equal(125f, kGlobals.fontSize);
+		Assert.Equal(JoystickHorizontalAlign.Left, kGlobals.joystickAlign);
+
+		k.control.SetVolume(0.8f);
+		var json = k.jsonDataConverter.ParseServiceStateIntoTelriLiaJson(kData.service, kData.dbinit, false, false);
+		Assert.Equal(8, (int)json["globals"]["volume"]);
+		Assert.Equal(125, (int)json["globals"]["fontSize"]);
+		Assert.Equal(0, (int)json["globals"]["navigatorAlign"]);
+		Assert.Equal("Flat", (string)json["globals"]["skin"]);
+		Assert.Equal("en", (string)json["globals"]["language"]);
+
+		// The next scene starts with these settings, and its start button's named state is applied.
+		kGlobals.volume = 1f;
+		kGlobals.fontSize = 100f;
+		kGlobals.joystickAlign = JoystickHorizontalAlign.Right;
+		json["locals"]["initButton"] = "intro;opened";
+		string text = json.ToJson();
+		Open(player, StartJson(Url("demo/plain/tower"), "," + text.Substring(1, text.Length - 2)));
+		Assert.Equal("tower", k.data.GetSceneId());
+		Assert.Equal(0.8f, kGlobals.volume, 3);
+		Assert.Equal(125f, kGlobals.fontSize);
+		Assert.Equal(JoystickHorizontalAlign.Left, kGlobals.joystickAlign);
+		Assert.Equal("intro", (string)kData.dbinit["settings"]["startButton"]);
+		Assert.Equal(new Vector3(0, 2, 0), GameObject.Find("tower(Clone)/Door").transform.localPosition);
+	}
+
+	[Fact]
+	public void AContainerBundleLoadsOnlyWhenItsVersionFileNamesItsCrc()
+	{
+		ExternalScene("demo/plain/castle", "castle");
+		string bundle = "demo/plain/castle/Bundles/Android/Assets/castle_asset.unity3d";
+		// A CRC above 2^31 must pass as well: the prefab gets comment lines until the bundle's CRC is one.
+		uint crc = 0;
+		for (int i = 0; crc < 0x80000000u; i++)
+		{
+			Bundle("demo/plain/castle", "Assets", "castle_asset", "# " + i + "\nBoxCollider\n");
+			crc = Caching.Crc32(new WWW(Url(bundle)).bytes);
+		}
+		var player = Player();
+		Open(player, StartJson(Url("demo/plain/castle")));
+		Func<uint, AssetBundleContainer> load = versionCrc =>
+		{
+			Write(bundle + ".txt", "version: 2\ncrc: " + versionCrc);
+			var container = new AssetBundleContainer("castle", AssetBundleType.ProjectAsset, false, true, false);
+			RenderPlayer.assetBundleLoader.StartCoroutine(RenderPlayer.assetBundleLoader.LoadRenderPlayerBundle(container));
+			RunUntil(() => container.isDone);
+			return container;
+		};
+
+		var refused = load(crc ^ 1);
+		Assert.True(refused.loadFailed);
+		Assert.Null(refused.bundleInstance);
+		var loaded = load(crc);
+		Assert.False(loaded.loadFailed);
+		Assert.Equal(2, loaded.bundleInfo.version);
+		Assert.NotNull(loaded.bundleInstance.GetComponent<BoxCollider>());
+	}
+
+	[Fact]
+	public void AStartUpJsonThatCannotBeReadShowsTheUnknownErrorAndASecondOneWaitsForNoLoad()
+	{
+		ExternalScene("demo/plain/castle", "castle");
+		var player = Player(RenderPlayerMode.TelriLia_Windows);
+		Open(player, "{\"bundleUrl\":");
+		Assert.Equal("errorUnknown", errorScreen.errorId);
+		Assert.Contains(Engine.Drawn, d => d.text == "The scene could not be opened.");
+
+		// While a scene loads, another start-up JSON is ignored.
+		var server = Serve();
+		var slowDbinit = new ManualResetEventSlim();
+		server.answer = target => { if (target.EndsWith("/dbinit")) slowDbinit.Wait(5000); return null; };
+		player.RunAsValdatroApp(StartJson(server.Url("demo/plain/castle"), ",\"ns\":true"));
+		RunUntil(() => server.targets.Count > 0);
+		player.RunAsValdatroApp(StartJson(Url("demo/plain/castle")));
+		Engine.Frame(5);
+		Assert.Null(GameObject.Find("castle(Clone)"));
+		slowDbinit.Set();
+		RunUntil(() => kGlobals.sceneStarted);
+		Assert.Equal(new[] { server.Url("demo/plain/castle") }, player.bundleUrlHistory);
 	}
 }
