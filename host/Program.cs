@@ -4,7 +4,7 @@
 // this machine that holds the scenes; by default the folder shipped beside the program.
 using System;
 using System.IO;
-using System.Linq;
+using System.Threading;
 using StandIn;
 using UnityEngine;
 
@@ -24,7 +24,9 @@ static class Program
 		go.SetActive(false);
 		go.AddComponent<Camera>();
 		go.AddComponent<kDownloadManager>();
-		go.AddComponent<RenderPlayerDevGUI>();
+		var devGUI = go.AddComponent<RenderPlayerDevGUI>();
+		devGUI.developmentBundleBaseUrlReleaseMode = baseUrl;
+		devGUI.localServerBundleBaseUrl = baseUrl + "/";
 		go.AddComponent<RenderPlayerOfflineBundleManager>();
 		go.AddComponent<RenderPlayerLoadingProgress>();
 		go.AddComponent<RenderPlayerProjectFilter>();
@@ -39,8 +41,12 @@ static class Program
 		go.SetActive(true);
 		Engine.Frame();
 
-		player.RunAsValdatroApp("{\"bundleUrl\":\"" + baseUrl + "/demo/castle\",\"globals\":{\"language\":\"en\",\"baseUrl\":\"" + baseUrl + "\"}}");
-		for (int i = 0; i < 300 && !kGlobals.sceneStarted && !error.shown; i++) Engine.Frame();
+		player.RunAsValdatroApp("{\"bundleUrl\":\"" + baseUrl + "/demo/castle\",\"ns\":true,\"globals\":{\"language\":\"en\",\"baseUrl\":\"" + baseUrl + "\"}}");
+		for (int i = 0; i < 300 && !kGlobals.sceneStarted && !error.shown; i++)
+		{
+			Engine.Frame();
+			Thread.Sleep(10);
+		}
 		Engine.Frame();
 
 		Console.WriteLine(kGlobals.sceneStarted ? "Scene '" + k.data.GetSceneId() + "' is ready." : "The scene did not start.");
