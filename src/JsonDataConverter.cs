@@ -210,7 +210,7 @@ public class JsonDataConverter : MonoBehaviour {
             // sceneState arrives Base64-encoded and is wrapped as a "sceneState" member before it
             // is applied. It is applied after any initButton state, so it takes precedence.
             if (sceneStateManager == null) sceneStateManager = (SceneStateManager) FindObjectOfType(typeof(SceneStateManager));
-            if (sceneStateManager != null && sceneStateContainer != null) {
+            if (sceneStateManager != null) {
                 sceneStateManager.SetJson( "\"sceneState\":{"+ kConverter.DecodeBase64(kJson.JsonToString(localsDictionary["sceneState"] as LitJson.JsonData)) + "}");
                 sceneStateManager.ApplyState();
             }

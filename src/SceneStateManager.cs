@@ -24,9 +24,11 @@ public class SceneStateManager : MonoBehaviour
 		state = parsed != null && parsed.IsObject ? parsed : NewObject();
 	}
 
+	/// <summary>The state's members without the braces around them: the page gets it Base64-encoded and sends it back as locals.sceneState.</summary>
 	public virtual string GetJsonContent()
 	{
-		return state.ToJson();
+		string json = state.ToJson();
+		return json.Substring(1, json.Length - 2);
 	}
 
 	/// <summary>Takes the active flag, local position and rotation of every object of the scene.</summary>

@@ -22,6 +22,7 @@ public class RenderPlayerTests : SceneTest, IDisposable
 
 	readonly string root = Path.Combine(Path.GetTempPath(), "rp-test-" + Guid.NewGuid().ToString("N"));
 	readonly List<IDisposable> cleanup = new List<IDisposable>();
+	readonly System.Net.IWebProxy proxy = System.Net.Http.HttpClient.DefaultProxy;
 	RenderPlayerBundleLoadFailed errorScreen;
 
 	public RenderPlayerTests()
@@ -33,7 +34,7 @@ public class RenderPlayerTests : SceneTest, IDisposable
 	public void Dispose()
 	{
 		foreach (var item in cleanup) item.Dispose();
-		new GameObject("proxy reset").AddComponent<kDownloadManager>().SetProxySettings("", "", "");
+		System.Net.Http.HttpClient.DefaultProxy = proxy;
 		if (Directory.Exists(root)) Directory.Delete(root, true);
 	}
 
@@ -537,5 +538,19 @@ public class RenderPlayerTests : SceneTest, IDisposable
 		slowDbinit.Set();
 		RunUntil(() => kGlobals.sceneStarted);
 		Assert.Equal(new[] { server.Url("demo/plain/castle") }, player.bundleUrlHistory);
+	}
+
+	[Fact]
+	public void ASceneStateSavedForThePageIsRestoredWhenThePageSendsItBack()
+	{
+		ExternalScene("demo/plain/tower", "tower", ServicePrefab + "[Door]\n");
+		var player = Player();
+		Open(player, StartJson(Url("demo/plain/tower")));
+		GameObject.Find("tower(Clone)/Door").transform.localPosition = new Vector3(3, 0, 0);
+		player.sceneStateManager.SetState();
+		string saved = kConverter.EncodeBase64(player.sceneStateManager.GetJsonContent());
+
+		Open(player, StartJson(Url("demo/plain/tower"), ",\"locals\":{\"sceneState\":\"" + saved + "\"}"));
+		Assert.Equal(new Vector3(3, 0, 0), GameObject.Find("tower(Clone)/Door").transform.localPosition);
 	}
 }
