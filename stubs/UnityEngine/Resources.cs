@@ -80,10 +80,11 @@ namespace UnityEngine
 
         /// <summary>
         /// A placeholder prefab (of Resources or of an AssetBundle): a GameObject asset (not in the scene)
-        /// whose text lists, one a line, the components that the code looks up on it; a line "[a/b]" starts
-        /// the child object of that path; a line "field.path = value" sets a field of the component listed
-        /// last: a field of an asset type (TextAsset, Texture, GameObject...) takes what load gives for the
-        /// value, an array a comma list. Lines starting with '#' are comments.
+        /// whose text lists, one a line, the components that the code looks up on it ("a/b/Type" puts one on
+        /// the child object of that path); a line "[a/b]" starts the child object of that path; a line
+        /// "field.path = value" sets a field of the component listed last: a field of an asset type
+        /// (TextAsset, Texture, GameObject...) takes what load gives for the value, an array a comma list.
+        /// Lines starting with '#' are comments.
         /// </summary>
         internal static void Prefab(GameObject root, string[] lines, Func<string, Type, Object> load)
         {
@@ -95,18 +96,7 @@ namespace UnityEngine
                 if (line.Length == 0 || line.StartsWith("#")) continue;
                 if (line.StartsWith("[") && line.EndsWith("]"))
                 {
-                    current = root;
-                    foreach (var part in line.Substring(1, line.Length - 2).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
-                    {
-                        Transform child = current.transform.children.FirstOrDefault(c => c.gameObject.name == part);
-                        if (child == null)
-                        {
-                            var go = new GameObject(part, false) { isAsset = true };
-                            go.transform.SetParentRaw(current.transform);
-                            child = go.transform;
-                        }
-                        current = child.gameObject;
-                    }
+                    current = Child(root, line.Substring(1, line.Length - 2));
                     last = null;
                 }
                 else if (line.Contains("="))
@@ -122,11 +112,31 @@ namespace UnityEngine
                 }
                 else
                 {
-                    var type = StandIn.World.FindType(line);
+                    int slash = line.LastIndexOf('/');
+                    var owner = slash > 0 ? Child(root, line.Substring(0, slash)) : current;
+                    var type = StandIn.World.FindType(line.Substring(slash + 1));
                     if (type == null) Debug.LogError("Prefab '" + root.name + "': no component type '" + line + "'");
-                    else last = current.GetComponent(type) ?? current.AddComponent(type);
+                    else last = owner.GetComponent(type) ?? owner.AddComponent(type);
                 }
             }
+        }
+
+        /// <summary>The child object of the path under the prefab's root, made when it is not there yet.</summary>
+        static GameObject Child(GameObject root, string path)
+        {
+            GameObject current = root;
+            foreach (var part in path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                Transform child = current.transform.children.FirstOrDefault(c => c.gameObject.name == part);
+                if (child == null)
+                {
+                    var go = new GameObject(part, false) { isAsset = true };
+                    go.transform.SetParentRaw(current.transform);
+                    child = go.transform;
+                }
+                current = child.gameObject;
+            }
+            return current;
         }
 
         /// <summary>Sets the field at the path; a struct on the way is written back into its owner.</summary>

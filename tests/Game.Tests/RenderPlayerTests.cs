@@ -394,7 +394,7 @@ public class RenderPlayerTests : SceneTest, IDisposable
 	public void AContainerBundleOfTheSceneIsLoadedAndInstantiated()
 	{
 		InternalScene("demo/plain/castle", "castle", "{\"languages\":[{\"id\":\"en\"}]}");
-		Bundle("demo/plain/castle", "Assets", "castle_asset", "[Flag]\nBoxCollider\n");
+		Bundle("demo/plain/castle", "Assets", "castle_asset", "Flag/BoxCollider\n");
 		Bundle("demo/plain/castle", "LangNarr", "castle_langnarr_en", "InternalData\n");
 		var player = Player();
 		Open(player, StartJson(Url("demo/plain/castle")));
