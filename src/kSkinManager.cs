@@ -230,6 +230,12 @@ public class kSkinManager : kAsset
 			if (style.name.Contains("Bold") || style.name == "Window Title Label") style.fontStyle = FontStyle.Bold;
 			if (style.name.Contains("Red") || style.name.EndsWith("Wrong")) style.normal.textColor = Color.red;
 			if (style.name.Contains("Green") || style.name.EndsWith("Correct")) style.normal.textColor = Color.green;
+			// icon buttons show their art: the skin's texture of that name, else a blank one
+			if ((style.name.Contains("Icon") || style.name.Contains("Button")) && style.fixedWidth > 0 && style.fixedHeight > 0)
+			{
+				style.normal.background = LoadTextureFromSkin(style.name);
+				if (!style.normal.background) style.normal.background = new Texture2D(Mathf.RoundToInt(style.fixedWidth), Mathf.RoundToInt(style.fixedHeight)) { name = style.name };
+			}
 		}
 		guiSkin.customStyles = styles.ToArray();
 		return guiSkin;
