@@ -48,6 +48,7 @@ public class kData : kAsset
 		if (string.IsNullOrEmpty(id) && dbinit != null && kJson.JsonContainsKey(dbinit, "settings/language")) id = kJson.JsonToString(dbinit["settings"]["language"]);
 		if (GetLanguage(id) == null && languages.Length > 0) id = languages[0].id;
 		yield return StartCoroutine(LoadLanguage(id));
+		if (k.events) k.events.SendEvent("OnDataLoaded", new object[0]);
 		EndInitialization();
 	}
 
