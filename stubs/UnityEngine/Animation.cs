@@ -167,9 +167,10 @@ namespace UnityEngine
             }
             else if (mode == WrapMode.ClampForever)
             {
-                float clamped = Mathf.Clamp(to, 0f, len);
-                if (clamped != from) Fire(s, from, clamped, true, clamped == len || clamped == 0f);
-                s.time = clamped;
+                // The pose stays at the end, but time goes on past the length (Unity: "from 0 to infinity").
+                float clamped = Mathf.Clamp(to, 0f, len), fromClamped = Mathf.Clamp(from, 0f, len);
+                if (clamped != fromClamped) Fire(s, fromClamped, clamped, true, clamped == len || clamped == 0f);
+                s.time = Mathf.Max(0f, to);
             }
             else if ((delta > 0f && to >= len) || (delta < 0f && to <= 0f))
             {

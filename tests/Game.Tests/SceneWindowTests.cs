@@ -136,4 +136,100 @@ public class SceneWindowTests : SceneTest
 		Engine.Frame(20);
 		Assert.False(Seen(Texture("banner")));
 	}
+
+	[Fact]
+	public void PictureMenuDrawsItsGridFadesWithItsCameraAndStartsTheEventOfTheClickedCell()
+	{
+		Cam("overview");
+		var menuCamera = Cam("menu");
+		Scene.Service(xml: "<data><menu><a nev=\"Alanine\"/><a nev=\"Glycine\"/><a nev=\"Serine\"/></menu></data>");
+		var events = new[] { Event("alanine"), Event("glycine"), Event("serine") };
+		var go = Scene.Inactive("amino menu");
+		var menu = go.AddComponent<MainMenuAminosavak>();
+		menu.menuCamera = menuCamera;
+		menu.cols = 2;
+		menu.rows = 2;
+		menu.textureEmpty = new Texture2D(8, 8) { name = "empty" };
+		menu.aminoMenuItems = new[] { new AminoMenuItem(new Texture2D(64, 64) { name = "alanine" }, events[0]), new AminoMenuItem(null, events[1]), new AminoMenuItem(new Texture2D(64, 64) { name = "serine" }, events[2]) };
+		go.SetActive(true);
+		Engine.Frame(5);
+		Assert.Null(Texture("alanine"));
+
+		k.cameraManager.Switch("menu");
+		Engine.Frame(40);
+		var pictures = new[] { "alanine", "empty", "serine" }.Select(Texture).ToList();
+		Assert.True(pictures.All(Seen));
+		Assert.True(pictures[0].rect.y == pictures[1].rect.y && pictures[0].rect.x < pictures[1].rect.x && pictures[2].rect.x == pictures[0].rect.x && pictures[2].rect.y > pictures[0].rect.yMax);
+		var name = Engine.Drawn.Single(d => d.text == "Glycine");
+		Assert.True(name.rect.y >= pictures[1].rect.yMax - 1 && name.rect.Contains(new Vector2(pictures[1].rect.center.x, name.rect.center.y)));
+
+		Engine.Click(pictures[2].rect.center.x, pictures[2].rect.center.y);
+		Engine.Frame(2);
+		Assert.Equal(new[] { 0, 0, 1 }, events.Select(e => e.started));
+
+		k.cameraManager.Switch("overview");
+		Engine.Frame(120);
+		Assert.Null(Texture("alanine"));
+	}
+
+	[Fact]
+	public void HeartWindowCyclesItsClipsUntilAButtonPlaysItsOwnAfterTheCurrentOneAndAsksForSpeech()
+	{
+		var clips = new[] { "beat", "run", "sleep" }.Select(n => new AnimationClip { name = n, length = 1f, wrapMode = WrapMode.ClampForever }).ToArray();
+		var go = Scene.Inactive("heart");
+		var anim = go.AddComponent<Animation>();
+		anim.clip = clips[0];
+		var heart = go.AddComponent<HearthGUI>();
+		heart.anim = anim;
+		heart.clips = clips;
+		go.SetActive(true);
+		Scene.Service(xml: "<data><heart title=\"The heart\"><b button=\"Resting\"/><b button=\"Running\"/><b button=\"Sleeping\"/></heart></data>", dbinit: "{\"settings\":{\"textToSpeech\":true}}");
+		Engine.Frame(2);
+		Assert.Contains(Engine.Drawn, d => d.text == "The heart");
+		Assert.Equal(new[] { "Resting", "Running", "Sleeping" }, Engine.Drawn.Where(d => d.kind == "Button" && d.text != null && d.text.EndsWith("ing")).OrderBy(d => d.rect.y).Select(d => d.text));
+
+		// Two seconds after a clip ends, the next one plays by itself.
+		Engine.Frame(90);
+		Assert.Same(clips[1], anim.clip);
+		Engine.Frame(95);
+		Assert.Same(clips[0], anim.clip);
+
+		// A click while the clip plays is dropped; one after its end plays the button's clip, and the cycle stops.
+		var sleeping = Engine.Drawn.Single(d => d.text == "Sleeping");
+		Engine.Click(sleeping.rect.center.x, sleeping.rect.center.y);
+		Engine.Frame(2);
+		Assert.Same(clips[0], anim.clip);
+		Engine.Frame(30);
+		Engine.Click(sleeping.rect.center.x, sleeping.rect.center.y);
+		Engine.Frame(3);
+		Assert.Same(clips[2], anim.clip);
+		Assert.Equal(new[] { "Sleeping", "Sleeping" }, SpeechEngine.Spoken.Select(u => u.text));
+		Engine.Frame(150);
+		Assert.Same(clips[2], anim.clip);
+		Assert.Equal(1f, Engine.Drawn.Single(d => d.text == "Sleeping").color.a);
+		Assert.True(Engine.Drawn.Single(d => d.text == "Resting").color.a < 1f);
+	}
+
+	[Fact]
+	public void RaceWindowShowsItsTextAndADifficultyClickSetsTheSpeedBoostAndMarksOnlyThatDifficulty()
+	{
+		var logic = new GameObject("race").AddComponent<RaceLogicCircusMaximus>();
+		logic.difficultyBoostSpeeds = new[] { 1f, 1.2f, 1.6f };
+		Scene.Service(xml: "<data><race cim=\"Chariot race\" kezdo=\"Choose how fast your rivals drive.\" difficulty_0=\"Easy\" difficulty_1=\"Medium\" difficulty_2=\"Hard\"/></data>");
+		new GameObject("race window").AddComponent<RaceInfoWindowCircusMaximus>();
+		Engine.Frame(3);
+		Assert.Contains(Engine.Drawn, d => d.text == "Chariot race");
+		Assert.Contains(Engine.Drawn, d => d.text == "Choose how fast your rivals drive.");
+		var buttons = Engine.Drawn.Where(d => d.kind == "Button" && new[] { "Easy", "Medium", "Hard" }.Contains(d.text)).OrderBy(d => d.rect.x).ToList();
+		Assert.Equal(new[] { "Easy", "Medium", "Hard" }, buttons.Select(b => b.text));
+
+		Engine.Click(buttons[2].rect.center.x, buttons[2].rect.center.y);
+		Engine.Frame(2);
+		Assert.Equal(1.6f, logic.speedBoost);
+		Assert.Equal(new[] { false, false, true }, logic.difficulty);
+		Engine.Click(buttons[1].rect.center.x, buttons[1].rect.center.y);
+		Engine.Frame(2);
+		Assert.Equal(1.2f, logic.speedBoost);
+		Assert.Equal(new[] { false, true, false }, logic.difficulty);
+	}
 }
