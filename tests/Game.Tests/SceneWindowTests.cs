@@ -232,4 +232,120 @@ public class SceneWindowTests : SceneTest
 		Assert.Equal(1.2f, logic.speedBoost);
 		Assert.Equal(new[] { false, true, false }, logic.difficulty);
 	}
+
+	const string ColourXml = "<data><colors cim=\"Mix the colours\">"
+		+ "<g nolang_preserved=\"1\" nolang_deselectable=\"1\"><i nolang_id=\"red\" button=\"Red\"/><i nolang_id=\"blue\" button=\"Blue\"/><i/></g>"
+		+ "<g><i nolang_id=\"warm\" button=\"Warm\"/><i nolang_id=\"cold\" button=\"Cold\"/></g>"
+		+ "</colors></data>";
+
+	static WindowLogicColorEventData When(CountedEvent started, string[] ids, bool[] states)
+	{
+		return new WindowLogicColorEventData { buttonIds = ids, buttonStates = states, @event = started };
+	}
+
+	void ClickText(string text)
+	{
+		var item = Engine.Drawn.Single(d => d.text == text);
+		Engine.Click(item.rect.center.x, item.rect.center.y);
+		Engine.Frame(2);
+	}
+
+	[Fact]
+	public void ColourLogicWindowDrawsItsItemsSelectsByTheGroupRulesAndStartsTheMatchingEvent()
+	{
+		Scene.Service(xml: ColourXml);
+		var purple = Event("purple");
+		var cold = Event("cold");
+		var go = Scene.Inactive("colour window");
+		var window = go.AddComponent<WindowLogicColorWindow>();
+		window.image = new Texture2D(64, 64) { name = "palette" };
+		window.eventData = new[] { When(purple, new[] { "red", "blue" }, new[] { true, true }), When(cold, new[] { "cold" }, new[] { true }) };
+		go.SetActive(true);
+		Engine.Frame(3);
+		Assert.Contains(Engine.Drawn, d => d.text == "Mix the colours");
+		Assert.NotNull(Texture("palette"));
+		var red = Engine.Drawn.Single(d => d.text == "Red");
+		Assert.Equal(0.5f, red.color.a);
+		Assert.True(Engine.Drawn.Single(d => d.text == "Blue").rect.x > red.rect.xMax - 1 && Engine.Drawn.Single(d => d.text == "Warm").rect.y > red.rect.yMax - 1);
+
+		// A preserved group keeps the others selected: red and blue together start the purple event.
+		ClickText("Red");
+		Assert.Equal(1f, Engine.Drawn.Single(d => d.text == "Red").color.a);
+		Assert.Equal(0, purple.started);
+		ClickText("Blue");
+		Assert.Equal(1, purple.started);
+		// A deselectable group lets a selected item go.
+		ClickText("Red");
+		Assert.Equal(0.5f, Engine.Drawn.Single(d => d.text == "Red").color.a);
+		Assert.Equal(1, purple.started);
+
+		// Any other group keeps one item selected, and a selected item stays so.
+		ClickText("Warm");
+		ClickText("Cold");
+		Assert.Equal(0.5f, Engine.Drawn.Single(d => d.text == "Warm").color.a);
+		Assert.Equal(1, cold.started);
+		ClickText("Cold");
+		Assert.Equal(1f, Engine.Drawn.Single(d => d.text == "Cold").color.a);
+		Assert.Equal(1, cold.started);
+	}
+
+	[Fact]
+	public void FlatGalleryTakesTheGroupTitleAndStaysHiddenOnAnImageThatCannotBeFound()
+	{
+		var gallery = Gallery<WindowImages>(HorizontalAlign.Center);
+		Scene.Service(xml: "<data><gallery cim=\"Castle\"><image nolang_file=\"north.png\"/><image nolang_file=\"lost.png\" cim=\"Lost\"/></gallery></data>");
+		Engine.Frame(10);
+		Assert.True(Seen(Texture("north")));
+		Assert.Contains(Engine.Drawn, d => d.text == "Castle");
+		Assert.Contains(Engine.Drawn, d => d.text == "»");
+
+		gallery.gameObject.SendMessage("SetImageIndex", new object[] { 1 });
+		Engine.Frame(3);
+		Assert.DoesNotContain(Engine.Drawn, d => d.kind == "Window" && d.color.a > 0f);
+		Assert.Contains(Engine.Log, l => l.type == LogType.Warning && l.message.Contains("lost.png"));
+	}
+
+	[Fact]
+	public void BannerShowsAQuestionMarkForAMissingTextAndStaysHiddenWhileTextsAreOff()
+	{
+		new GameObject("globals").AddComponent<kGlobals>();
+		var battle = Cam("battle");
+		kGlobals.texts = false;
+		var go = Scene.Inactive("banner");
+		var banner = go.AddComponent<BattleTitle>();
+		banner.cameras = new kCameraControl[] { battle };
+		banner.titleTexture = new Texture2D(970, 200) { name = "banner" };
+		banner.titleLeft = new Title();
+		banner.titleCenter = new Title { XMLChildren2 = 1 };
+		banner.titleRight = new Title { XMLChildren2 = 5 };
+		go.SetActive(true);
+		Scene.Service(xml: "<data><banner><t text=\"Normans\"/><t text=\"Hastings\"/></banner></data>");
+		Engine.Frame(30);
+		Assert.False(Seen(Texture("banner")));
+		kGlobals.texts = true;
+		Engine.Frame(30);
+		Assert.True(Seen(Texture("banner")));
+		Assert.Equal(new[] { "Normans", "Hastings", "?" }, Engine.Drawn.Where(d => d.kind == "Label").OrderBy(d => d.rect.x).Select(d => d.text));
+	}
+
+	[Fact]
+	public void ColourLogicIgnoresClicksWhileFadingAndKeepsItsSelectionsOverALanguageReload()
+	{
+		Scene.Service(xml: ColourXml);
+		var window = new GameObject("colour window").AddComponent<WindowLogicColorWindow>();
+		Engine.Frame(3);
+		ClickText("Warm");
+		k.events.SendEvent("OnLanguageChanged", new object[] { "en", "en", null });
+		Engine.Frame(2);
+		Assert.Equal(1f, Engine.Drawn.Single(d => d.text == "Warm").color.a);
+
+		window.Hide(false, false);
+		Engine.Frame(1);
+		ClickText("Cold");
+		window.Show();
+		Engine.Frame(20);
+		Assert.Equal(0.5f, Engine.Drawn.Single(d => d.text == "Cold").color.a);
+		ClickText("Cold");
+		Assert.Equal(1f, Engine.Drawn.Single(d => d.text == "Cold").color.a);
+	}
 }

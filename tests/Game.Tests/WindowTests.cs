@@ -61,6 +61,8 @@ public class WindowTests : SceneTest
 		public System.Collections.Generic.List<string> heard = new System.Collections.Generic.List<string>();
 		public void OnWindowDialogAnswer(object[] p) { heard.Add("answer " + p[0] + " " + p[1]); }
 		public void OnWindowDialogClosed(object[] p) { heard.Add("closed " + p[0]); }
+		public void OnExternalApplicationQuit(object[] p) { heard.Add("quit " + p[0]); }
+		public void OnExecuteRelated(object[] p) { heard.Add("open " + ((RelatedStruct)p[0]).title + " " + p[1]); }
 	}
 
 	[Fact]
@@ -89,7 +91,7 @@ public class WindowTests : SceneTest
 
 	const string PanelXml = "<data><panel>"
 		+ "<content cim=\"The keep\"><row><label label=\"Built in 1320\" nolang_style=\"width:150px\"/></row><row><image nolang_image=\"keep.png\"/></row>"
-		+ "<row><label label=\"Its walls are three metres thick.\"/></row></content>"
+		+ "<row><label label=\"Its walls are three metres thick\"/></row></content>"
 		+ "<content cim=\"The wall\"><row><label label=\"Rebuilt in 1602\"/></row></content>"
 		+ "</panel></data>";
 
@@ -102,6 +104,8 @@ public class WindowTests : SceneTest
 		return panel;
 	}
 
+	static DrawnItem Texture(string name) { return Engine.Drawn.Single(d => d.texture == name); }
+
 	static Rect WindowRect { get { return Engine.Drawn.Single(d => d.kind == "Window").rect; } }
 
 	[Fact]
@@ -113,7 +117,7 @@ public class WindowTests : SceneTest
 		Assert.Contains(Engine.Drawn, d => d.text == "The keep");
 		var label = Engine.Drawn.Single(d => d.text == "Built in 1320");
 		var image = Engine.Drawn.Single(d => d.texture == "keep");
-		var second = Engine.Drawn.Single(d => d.text == "Its walls are three metres thick.");
+		var second = Engine.Drawn.Single(d => d.text == "Its walls are three metres thick");
 		Assert.Equal(150f, label.rect.width);
 		Assert.Equal(new Vector2(360, 60), image.rect.size);
 		Assert.True(image.rect.y >= label.rect.yMax && second.rect.y >= image.rect.yMax);
@@ -176,5 +180,133 @@ public class WindowTests : SceneTest
 		Engine.Frame(75);
 		Assert.Equal(0f, bar.currentAlpha);
 		Assert.True(bar.enabled && source.isPlaying);
+	}
+
+	[Fact]
+	public void DialogReversesItsButtonsForRightToLeftLeavesOutEmptyOnesAndReportsOnlyAButtonClose()
+	{
+		Scene.Service(texts: "{\"dialogs\":{\"quit\":{\"title\":\"Quit?\"},\"buttons\":{\"yes\":\"Yes\",\"no\":\"No\"}}}", dbinit: "{\"settings\":{\"language\":\"he\"}}", language: "he");
+		var listener = new GameObject("listener").AddComponent<DialogListener>();
+		k.windowDialogManager.ShowQuitWindowDialog();
+		Engine.Frame(20);
+		Assert.Contains(Engine.Drawn, d => d.text == "Quit?");
+		Assert.Contains(Engine.Drawn, d => d.text == kConstants.STRING_TRIPLE_DOTS);
+		var buttons = Engine.Drawn.Where(d => d.kind == "Button" && WindowRect.Contains(d.rect.center)).OrderBy(d => d.rect.x).ToList();
+		Assert.Equal(new[] { "No", "Yes" }, buttons.Select(b => b.text));
+
+		// Hidden from code, the dialog reports no close; its yes quits.
+		k.windowDialogManager.dialog.Hide(true, false);
+		Engine.Frame(20);
+		Assert.Empty(listener.heard);
+		k.windowDialogManager.ShowQuitWindowDialog();
+		Engine.Frame(20);
+		Engine.Click(buttons[1].rect.center.x, buttons[1].rect.center.y);
+		Engine.Frame(2);
+		Assert.Equal(new[] { "closed quit", "quit QuitDialogWindowYes", "answer quit 0" }, listener.heard);
+
+		// The related-scene dialog names the scene, and its yes opens it with its start button.
+		listener.heard.Clear();
+		k.windowDialogManager.ShowOpenRelatedDialog(new RelatedStruct { title = "Dover" }, "tour");
+		Engine.Frame(20);
+		Assert.Contains(Engine.Drawn, d => d.text == "...\nDover");
+		ClickText("Yes");
+		Assert.Equal(new[] { "closed related", "open Dover tour", "answer related 0" }, listener.heard);
+	}
+
+	[Fact]
+	public void WindowStaysOnTheScreenHidesWithoutDisablingAndCountsForThePointerOnlyWhenSeen()
+	{
+		Scene.Service();
+		var window = new GameObject("window").AddComponent<TitledWindow>();
+		Engine.Frame(2);
+		var frame = WindowRect;
+		Engine.MouseDown(frame.x + 100, frame.y + 10);
+		Engine.MouseMove(2000, frame.y + 10);
+		Engine.MouseUp(2000, frame.y + 10);
+		Engine.MouseMove(1000, frame.y + 50);
+		Engine.Frame(2);
+		Assert.Equal((float)kScreen.rect.right, WindowRect.xMax);
+		Assert.True(k.windowManager.IsMouseOverAnyWindow());
+
+		window.Hide(false, false);
+		Engine.Frame(10);
+		Assert.True(window.enabled && window.currentAlpha == 0f);
+		Assert.False(k.windowManager.IsMouseOverAnyWindow());
+		window.Show();
+		Engine.Frame(1);
+		Assert.True(window.currentScale < 1f && window.currentAlpha < 1f);
+		Engine.Frame(10);
+		Assert.Equal(1f, window.currentScale);
+		Assert.True(k.windowManager.IsMouseOverAnyWindow());
+	}
+
+	void ClickText(string text)
+	{
+		var item = Engine.Drawn.Single(d => d.text == text);
+		Engine.Click(item.rect.center.x, item.rect.center.y);
+		Engine.Frame(2);
+	}
+
+	[Fact]
+	public void SpeechReadsThePanelsLabelsWithoutMarkupWhenOnAndNotForSwitchedOffKinds()
+	{
+		Scene.Service(xml: PanelXml.Replace("Built in 1320", "Built in [b]1320[/b]"), dbinit: "{\"settings\":{\"textToSpeech\":true}}");
+		Panel();
+		Engine.Frame(5);
+		ClickText("Built in <b>1320</b>");
+		Assert.Equal("Built in 1320. Its walls are three metres thick.", Speech);
+
+		k.textToSpeech.disabledTypes = new[] { "WindowLayout" };
+		ClickText("Its walls are three metres thick");
+		ClickText("The keep");
+		Assert.Equal(2, SpeechEngine.Spoken.Count);
+		Assert.Equal("The keep", SpeechEngine.Spoken[1].text);
+		k.textToSpeech.speechEnabled = false;
+		ClickText("The keep");
+		Assert.Equal(2, SpeechEngine.Spoken.Count);
+	}
+
+	[Fact]
+	public void LayoutRowsRunRightToLeftScaleImagesIgnorePercentWidthsAndADisabledPanelChangesAtOnce()
+	{
+		Scene.Service(xml: "<data><panel><content cim=\"Keep\"><row><label label=\"Moat\" nolang_style=\"width:50%\"/><image nolang_image=\"keep.png\" nolang_imagescale=\"0.5\"/></row></content>"
+			+ "<content cim=\"Wall\"><row><label label=\"Rampart\" nolang_style=\"width:120px\"/><image nolang_image=\"keep.png\" nolang_imagescale=\"-2\"/></row></content></panel></data>",
+			dbinit: "{\"settings\":{\"language\":\"he\"}}", language: "he");
+		var panel = Panel();
+		Engine.Frame(5);
+		var image = Texture("keep");
+		var label = Engine.Drawn.Single(d => d.text == "Moat");
+		Assert.Equal(new Vector2(180, 30), image.rect.size);
+		Assert.True(image.rect.xMax <= label.rect.x);
+		Assert.Equal(WindowRect.width - 16 - 180, label.rect.width);
+
+		panel.enabled = false;
+		panel.gameObject.SendMessage("SetContentIndex", new object[] { 1 });
+		panel.enabled = true;
+		Engine.Frame(2);
+		Assert.Equal(120f, Engine.Drawn.Single(d => d.text == "Rampart").rect.width);
+		Assert.Equal(new Vector2(360, 60), Texture("keep").rect.size);
+	}
+
+	[Fact]
+	public void PlayerBarStaysWhileDownloadingOrPausedHidesWhenPausedIfAskedAndATouchBringsItBack()
+	{
+		Scene.Service();
+		var go = Scene.Inactive("speech");
+		var source = go.AddComponent<AudioSource>();
+		var bar = go.AddComponent<kSoundPlayer>();
+		go.SetActive(true);
+		Engine.Frame(150);
+		Assert.Equal(1f, bar.currentAlpha);
+		source.clip = AudioClip.Create("story", 44100 * 10, 1, 44100, false, false, null, null);
+		Engine.Frame(150);
+		Assert.True(bar.IsPaused() && bar.currentAlpha == 1f);
+
+		bar.hideWhenPaused = true;
+		Engine.Frame(75);
+		Assert.Equal(0f, bar.currentAlpha);
+		Engine.Touch(0, TouchPhase.Began, 10, 10);
+		Engine.Frame(10);
+		Assert.Equal(1f, bar.currentAlpha);
 	}
 }
