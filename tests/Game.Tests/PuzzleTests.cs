@@ -11,6 +11,7 @@ public class PuzzleTests : SceneTest
 	internal static Camera SceneCamera(Vector3 position, Vector3 lookAt)
 	{
 		var cam = Scene.Camera("Main Camera", position, lookAt);
+		cam.gameObject.tag = "MainCamera";
 		cam.gameObject.AddComponent<kCameraControl>().freezed = true;
 		return cam;
 	}
@@ -208,5 +209,150 @@ public class PuzzleTests : SceneTest
 		Assert.Equal(1, editor.combinationIndex);
 		Assert.Equal(editor.combinationStrings[1], string.Concat(cells.Select(c => c.GetCombinationNumber())));
 		Assert.Contains(Engine.Log, l => l.message.Contains("<kerdes nolang_id=\"520000000\" nolang_difficulty=\"0\" />"));
+	}
+
+	const string CubeXml = "<data><alakzatok><cim/><szoveg feladat=\"Build the shape\" elolnezet=\"Front\" oldalnezet=\"Side\" felulnezet=\"Top\" kesz=\"Well done\" vege=\"All done\"/></alakzatok></data>";
+
+	static T Part<T>(string name, Transform parent, Vector3 position, Vector3 size) where T : Component
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent;
+		go.transform.position = position;
+		go.AddComponent<BoxCollider>().size = size;
+		go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Diffuse")) { color = Color.blue };
+		return go.AddComponent<T>();
+	}
+
+	/// <summary>The cube puzzle's scene: 27 cubes at home, 9 floor positions a unit apart, the floor to return cubes to, the task window; the camera looks down on it, left of the window.</summary>
+	static LogicAlakzatokKirakasa2 CubePuzzle(out Camera cam, out CubeHandlerAlakzatokKirakasa[] cubes, out PositionHandlerAlakzatokKirakasa[] positions, out GameObject floor)
+	{
+		cam = SceneCamera(new Vector3(8, 12, 1), new Vector3(8, 0, 1));
+		Scene.Service(xml: CubeXml);
+		var root = Scene.Inactive("alakzatok_kirakasa_egyszinu_ROOT");
+		var cubeParent = new GameObject("kockak").transform;
+		var positionParent = new GameObject("positions").transform;
+		cubeParent.parent = positionParent.parent = root.transform;
+		cubes = new CubeHandlerAlakzatokKirakasa[27];
+		for (int i = 0; i < 27; i++) cubes[i] = Part<CubeHandlerAlakzatokKirakasa>("kocka_" + (i + 1), cubeParent, new Vector3((i % 9) * 0.6f, 0, -1.5f - (i / 9) * 0.6f), new Vector3(0.4f, 0.1f, 0.4f));
+		positions = new PositionHandlerAlakzatokKirakasa[9];
+		for (int i = 0; i < 9; i++) positions[i] = Part<PositionHandlerAlakzatokKirakasa>("p_" + i, positionParent, new Vector3(i % 3, -0.06f, i / 3), new Vector3(0.8f, 0.02f, 0.8f));
+		floor = Part<FloorHandlerAlakzatokKirakasa>("vissza", root.transform, new Vector3(1, -0.06f, 4), new Vector3(2, 0.02f, 0.8f)).gameObject;
+		var window = Scene.Inactive("Task").AddComponent<WindowQuizAlakzatokKirakasa>();
+		window.imageHeightOffsets = new[] { 0, 0, 0 };
+		window.gameObject.SetActive(true);
+		var logicObject = Scene.Inactive("Puzzle");
+		var logic = logicObject.AddComponent<LogicAlakzatokKirakasa2>();
+		logic.windowFeladat = window;
+		logic.clickSound = logicObject.AddComponent<AudioSource>();
+		logic.putSound = logicObject.AddComponent<AudioSource>();
+		logic.cheerSound = logicObject.AddComponent<AudioSource>();
+		logic.images = Enumerable.Range(1, 21).Select(n => new Texture2D(40, 30) { name = "image_" + n }).ToArray();
+		logic.rightSymbol = new GameObject("right");
+		logic.rightSymbol.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Diffuse"));
+		logic.doStartGame = true;
+		root.SetActive(true);
+		logicObject.SetActive(true);
+		Engine.Frame();
+		return logic;
+	}
+
+	static string[,,] Target(LogicAlakzatokKirakasa2 logic) => (string[,,])typeof(LogicAlakzatokKirakasa2).GetField("tempArray", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(logic);
+
+	[Fact]
+	public void CubePuzzleIsDoneWhenTheBuildMatchesTheTargetTurned()
+	{
+		var logic = CubePuzzle(out var cam, out var cubes, out var positions, out var floor);
+		var window = logic.windowFeladat;
+		// The task card: the text, the picture of the target and its three view labels.
+		Assert.True(window.enabled);
+		Assert.StartsWith("image_", window.image.name);
+		Assert.Equal(new[] { "Front", "Side", "Top" }, window.labels);
+		Engine.Frame();
+		Assert.Contains(Engine.Drawn, d => d.text == "Build the shape");
+		var target = Target(logic);
+		Assert.Same(target, logic.GetType().GetField("CUBE_" + window.image.name.Substring(6), System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(logic));
+		// A cube put where the target has none is taken back home with a click on the floor.
+		int home = 0;
+		var stray = cubes[home++];
+		ClickAt(cam, stray.transform.position);
+		Assert.NotEqual(Color.blue, stray.GetComponent<Renderer>().material.color);
+		int emptyColumn = Enumerable.Range(0, 9).First(c => target[c / 3, 2 - c % 3, 0] != "kocka");
+		ClickAt(cam, positions[emptyColumn].transform.position);
+		Assert.Equal(positions[emptyColumn].transform.position, stray.transform.position);
+		ClickAt(cam, stray.transform.position);
+		ClickAt(cam, floor.transform.position);
+		Assert.Equal(new Vector3(0, 0, -1.5f), stray.transform.position);
+		Assert.Equal(Color.blue, stray.GetComponent<Renderer>().material.color);
+		// The target built turned a quarter: column (x, y) of the build holds column (y, 2 - x) of the target.
+		for (int c = 0; c < 9; c++)
+		{
+			int x = c % 3, y = c / 3;
+			for (int z = 0; z < 3 && target[y, 2 - x, z] == "kocka"; z++)
+			{
+				Assert.NotEqual("Well done", window.GetQuestion());
+				var cube = cubes[home++];
+				ClickAt(cam, cube.transform.position);
+				ClickAt(cam, positions[c].transform.position + new Vector3(0, 0.06f + 0.1f * (z - 1), 0));
+				Assert.Equal(positions[c].transform.position.x, cube.transform.position.x, 3);
+			}
+		}
+		Assert.Equal("Well done", window.GetQuestion());
+		Engine.Frame();
+		Assert.Contains(Engine.Drawn, d => d.kind == "Button" && d.text == ">>>");
+		Assert.All(cubes, c => Assert.False(c.occlusion));
+		// Two seconds later the next task is set.
+		string first = window.image.name;
+		Engine.Frame(61);
+		Assert.NotEqual(first, window.image.name);
+		Assert.Equal(new Vector3(0.6f, 0, -1.5f), cubes[1].transform.position);
+		Assert.All(cubes, c => Assert.True(c.occlusion));
+	}
+
+	[Fact]
+	public void CubePuzzleStacksThreeHighPicksOnlyTopCubesAndTurnsButNeverMirrors()
+	{
+		var logic = CubePuzzle(out var cam, out var cubes, out var positions, out var floor);
+		Color Tint(Component c) => c.GetComponent<Renderer>().material.color;
+		var homes = cubes.Select(c => c.transform.position).ToArray();
+		ClickAt(cam, cubes[0].transform.position);
+		ClickAt(cam, cubes[0].transform.position);
+		Assert.Equal(Color.blue, Tint(cubes[0]));
+		ClickAt(cam, floor.transform.position);
+		Assert.Equal(new Vector3(0, 0, -1.5f), cubes[0].transform.position);
+		// Three cubes stack on a position; a fourth is not taken: the click picks the top cube instead.
+		ClickAt(cam, cubes[0].transform.position);
+		ClickAt(cam, positions[4].transform.position);
+		for (int i = 1; i < 4; i++)
+		{
+			ClickAt(cam, cubes[i].transform.position);
+			ClickAt(cam, cubes[i - 1].transform.position + new Vector3(0, 0.06f, 0));
+		}
+		Assert.Equal(positions[4].transform.position + new Vector3(0, 0.2f, 0), cubes[2].transform.position);
+		Assert.Equal(homes[3], cubes[3].transform.position);
+		Assert.Equal(Color.blue, Tint(cubes[3]));
+		Assert.NotEqual(Color.blue, Tint(cubes[2]));
+		// A cube under another is not picked; the top one goes home from the floor click.
+		ClickAt(cam, floor.transform.position);
+		Assert.Equal(homes[2], cubes[2].transform.position);
+		Assert.Equal(Color.blue, Tint(cubes[0]));
+		// The comparison: the target or any quarter turn of it about the vertical, never its mirror image.
+		string[,,] Grid(params (int x, int y, int z)[] cells)
+		{
+			var grid = new string[3, 3, 3];
+			for (int i = 0; i < 27; i++) grid[i / 9, i / 3 % 3, i % 3] = "";
+			foreach (var c in cells) grid[c.x, c.y, c.z] = "kocka";
+			return grid;
+		}
+		var l = Grid((0, 0, 0), (1, 0, 0), (2, 0, 0), (0, 1, 0), (0, 1, 1));
+		Assert.True(logic.ArrayEqualsWithRotate(Grid((2, 0, 0), (2, 1, 0), (2, 2, 0), (1, 0, 0), (1, 0, 1)), l));
+		Assert.True(logic.ArrayEqualsWithRotate(Grid((0, 2, 0), (0, 1, 0), (0, 0, 0), (1, 2, 0), (1, 2, 1)), l));
+		Assert.False(logic.ArrayEqualsWithRotate(Grid((0, 0, 0), (1, 0, 0), (2, 0, 0), (2, 1, 0), (2, 1, 1)), l));
+		Assert.False(logic.ArrayEqualsWithRotate(Grid((0, 0, 0), (1, 0, 0), (2, 0, 0), (0, 1, 0), (0, 1, 2)), l));
+		// The last task done ends the game: the closing text and no Next button.
+		for (int i = 0; i < 20; i++) logic.DoNextQuestion();
+		logic.DoCurrentQuestionDone();
+		Engine.Frame(70);
+		Assert.Equal("All done", logic.windowFeladat.GetQuestion());
+		Assert.DoesNotContain(Engine.Drawn, d => d.text == ">>>");
 	}
 }
