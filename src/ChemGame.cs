@@ -458,7 +458,7 @@ public class ChemGame : MonoBehaviour
 						Vector3 vector = Quaternion.LookRotation(((Component) gameCamera).transform.position - hitInfo.point) * new Vector3(0f, 0f, cursorDistance) + hitInfo.point;
 						// Smooth following is only used while the cursor is visible and on screen;
 						// otherwise it jumps, so it never slides in from an old spot.
-						if (!(((Renderer)cursorObj.GetComponentsInChildren(typeof(Renderer))[0]).material.color.a < 0.5f) && CursorObjOnScreen())
+						if (!(((Renderer)cursorObj.GetComponentsInChildren(typeof(Renderer), true)[0]).material.color.a < 0.5f) && CursorObjOnScreen())
 						{
 							cursorObj.transform.position = Vector3.Lerp(cursorObj.transform.position, vector, Time.deltaTime * 20f);
 						}
