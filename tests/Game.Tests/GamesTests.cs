@@ -1,4 +1,8 @@
+using System;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Text;
 using StandIn;
 using UnityEngine;
 using Xunit;
@@ -113,5 +117,134 @@ public class GamesTests : SceneTest
 		Assert.True(game.isPlaying);
 		Assert.Equal(0, game.revealedCount);
 		Assert.False(evaluate.enabled && evaluate.GetFadingState() != GUIFadingState.FadingOut);
+	}
+
+	[Fact]
+	public void MemoryCardsRemoveMatchingPairsTurnBackOthersAndScoreTheLast()
+	{
+		var cam = PuzzleTests.SceneCamera(new Vector3(-3, 0, -10), new Vector3(-3, 0, 0));
+		Scene.Service();
+		var board = Scene.Inactive("Cards");
+		for (int i = 0; i < 4; i++)
+		{
+			var card = GameObject.CreatePrimitive(PrimitiveType.Cube);
+			card.transform.parent = board.transform;
+			card.transform.position = new Vector3(-6 + i * 1.5f, 0, 0);
+			card.transform.localScale = new Vector3(1, 1.4f, 0.05f);
+		}
+		var memory = board.AddComponent<MemGameLogic>();
+		memory.pics = new Texture[] { new Texture2D(4, 4) { name = "apple" }, new Texture2D(4, 4) { name = "pear" } };
+		board.AddComponent<LogicControl>().logics = new Logic[] { memory };
+		board.SetActive(true);
+		memory.logicControl.DoStartQueue();
+		Engine.Frame();
+		var cards = board.GetComponentsInChildren<Renderer>();
+		string Pic(Renderer r) => r.material.mainTexture.name;
+		Assert.Equal(new[] { "apple", "apple", "pear", "pear" }, cards.Select(Pic).OrderBy(n => n));
+		Renderer first = cards[0], match = cards.Skip(1).First(c => Pic(c) == Pic(first)), other = cards.First(c => Pic(c) != Pic(first));
+		void Turn(Renderer card) => ClickScreen(cam.WorldToScreenPoint(card.transform.position));
+		// Two different cards turn face up, then back after a second.
+		Turn(first);
+		Turn(other);
+		Engine.Frame(15);
+		Assert.True(first.transform.localEulerAngles.y > 170 && other.transform.localEulerAngles.y > 170);
+		Engine.Frame(40);
+		Assert.True(first.transform.localEulerAngles.y < 10 && other.transform.localEulerAngles.y < 10);
+		Assert.True(first.enabled && other.enabled);
+		// A pair: both are taken off the table.
+		Turn(first);
+		Turn(match);
+		Engine.Frame(40);
+		Assert.False(first.enabled || match.enabled);
+		Assert.Equal(0f, memory.logicControl.scores.scoreRight);
+		// The last pair scores the game right.
+		var rest = cards.Where(c => c.enabled).ToArray();
+		Turn(rest[0]);
+		Turn(rest[1]);
+		Engine.Frame(40);
+		Assert.Equal(1f, memory.logicControl.scores.scoreRight);
+	}
+
+	/// <summary>A black PNG of the given size, as an image file holds it.</summary>
+	static byte[] Png(int width, int height)
+	{
+		var idat = new MemoryStream();
+		using (var zlib = new ZLibStream(idat, CompressionLevel.Fastest, true)) zlib.Write(new byte[(width * 3 + 1) * height]);
+		var png = new MemoryStream();
+		png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+		void Chunk(string type, byte[] data)
+		{
+			byte[] body = Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
+			uint crc = 0xFFFFFFFF;
+			foreach (byte b in body) { crc ^= b; for (int i = 0; i < 8; i++) crc = (crc >> 1) ^ (0xEDB88320u & (uint)-(int)(crc & 1)); }
+			png.Write(System.BitConverter.GetBytes(System.Buffers.Binary.BinaryPrimitives.ReverseEndianness(data.Length)));
+			png.Write(body);
+			png.Write(System.BitConverter.GetBytes(System.Buffers.Binary.BinaryPrimitives.ReverseEndianness(~crc)));
+		}
+		var header = new byte[13];
+		System.Buffers.Binary.BinaryPrimitives.WriteInt32BigEndian(header, width);
+		System.Buffers.Binary.BinaryPrimitives.WriteInt32BigEndian(header.AsSpan(4), height);
+		header[8] = 8;
+		header[9] = 2;
+		Chunk("IHDR", header);
+		Chunk("IDAT", idat.ToArray());
+		Chunk("IEND", new byte[0]);
+		return png.ToArray();
+	}
+
+	static LogicSingleImageQuiz ImageQuiz(Camera cam)
+	{
+		GameObject Plane(string name, Vector3 scale)
+		{
+			var plane = GameObject.CreatePrimitive(PrimitiveType.Quad);
+			plane.name = name;
+			plane.transform.localScale = scale;
+			return plane;
+		}
+		var go = Scene.Inactive("Image quiz");
+		var quiz = go.AddComponent<LogicSingleImageQuiz>();
+		var settings = quiz.imageSettings;
+		settings.imagePlane = Plane("image", Vector3.one);
+		settings.imagePlaneBg = Plane("frame", Vector3.one);
+		settings.imagePlaneMax = Plane("max", new Vector3(4, 3, 1));
+		settings.imageTitle = new GameObject("title").AddComponent<kText3D>();
+		settings.imagePlaneMove = settings.imagePlane.AddComponent<Animation>();
+		settings.imagePlaneMoveReset = new AnimationClip { name = "reset", length = 0.5f };
+		settings.imagePlaneMoveUp = new AnimationClip { name = "up", length = 0.5f };
+		settings.imagePlaneMoveDown = new AnimationClip { name = "down", length = 0.5f };
+		settings.imagePlaneMove.clip = settings.imagePlaneMoveReset;
+		quiz.windowQuiz = Scene.Inactive("Window").AddComponent<WindowQuiz>();
+		go.AddComponent<LogicControl>().logics = new Logic[] { quiz };
+		quiz.windowQuiz.gameObject.SetActive(true);
+		go.SetActive(true);
+		return quiz;
+	}
+
+	const string ImageXml = "<data><kepek><kep cim=\"The castle\" nolang_kep=\"castle.png\" kerdes=\"What is it?\" valasz1=\"A castle\" valasz2=\"A church\"/></kepek></data>";
+
+	[Fact]
+	public void SingleImageQuizFitsTheDownloadedImageAndShowsItsTitleAfterTheAnswer()
+	{
+		var cam = PuzzleTests.SceneCamera(new Vector3(0, 0, -10), Vector3.zero);
+		Scene.Service(xml: ImageXml);
+		string folder = Path.Combine(Engine.DataFolder, "site", "images", "quiz");
+		Directory.CreateDirectory(folder);
+		File.WriteAllBytes(Path.Combine(folder, "castle.png"), Png(80, 40));
+		k.dataSource.accessMode = DataAccessMode.External;
+		k.dataSource.SetBaseUrl(new System.Uri(Path.Combine(Engine.DataFolder, "site")).AbsoluteUri);
+		var quiz = ImageQuiz(cam);
+		var settings = quiz.imageSettings;
+		quiz.logicControl.DoStartQueue();
+		Engine.Frame(30);
+		// The image came down, is on the plane and fills the 4×3 frame's width at its 2:1 aspect.
+		Assert.Equal(80, settings.imagePlane.GetComponent<Renderer>().material.mainTexture.width);
+		Assert.Equal(new Vector3(4, 2, 1), settings.imagePlane.transform.localScale);
+		Assert.True(settings.imagePlane.GetComponent<Renderer>().enabled);
+		Assert.Equal("The castle", settings.imageTitle.text);
+		Assert.False(settings.imageTitle.visible);
+		var answer = Engine.Drawn.Last(d => d.text == "A castle");
+		ClickScreen(new Vector2(answer.rect.center.x, Screen.height - answer.rect.center.y));
+		Assert.Equal(1f, quiz.logicControl.scores.scoreRight);
+		Assert.True(settings.imageTitle.visible);
 	}
 }
