@@ -152,7 +152,7 @@ public class LogicSingleImageQuiz:LogicQuiz{
 					yield return StartCoroutine(www.WaitForDownload());
 				
 					if(www.error!=null) Debug.Log(www.error);
-					if(www.isDone){
+					if(www.isDone && www.error==null){
 						imageSettings.image = www.texture;
 						// Width 8 is treated as a failed decode, and the texture is read again.
 						if(imageSettings.image.width==8){ // invalid image test

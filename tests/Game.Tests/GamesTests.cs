@@ -247,4 +247,98 @@ public class GamesTests : SceneTest
 		Assert.Equal(1f, quiz.logicControl.scores.scoreRight);
 		Assert.True(settings.imageTitle.visible);
 	}
+
+	[Fact]
+	public void SingleImageQuizTakesInternalImagesAndKeepsThePlaneHiddenWhenTheDownloadFails()
+	{
+		var cam = PuzzleTests.SceneCamera(new Vector3(0, 0, -10), Vector3.zero);
+		Scene.Service(xml: ImageXml);
+		k.dataSource.internalFiles.images = new[] { new Texture2D(30, 60) { name = "castle" } };
+		var quiz = ImageQuiz(cam);
+		quiz.logicControl.DoStartQueue();
+		Engine.Frame(30);
+		Assert.Equal("castle", quiz.imageSettings.imagePlane.GetComponent<Renderer>().material.mainTexture.name);
+		Assert.Equal(new Vector3(1.5f, 3, 1), quiz.imageSettings.imagePlane.transform.localScale);
+		// Downloaded from where there is no such file: a warning, and the plane stays hidden.
+		var other = ImageQuiz(cam);
+		k.dataSource.accessMode = DataAccessMode.External;
+		k.dataSource.SetBaseUrl(new Uri(Path.Combine(Engine.DataFolder, "nowhere")).AbsoluteUri);
+		other.logicControl.DoStartQueue();
+		Engine.Frame(30);
+		Assert.Contains(Engine.Log, l => l.type == LogType.Warning && l.message.Contains("Image load error"));
+		Assert.False(other.imageSettings.imagePlane.GetComponent<Renderer>().enabled);
+	}
+
+	static AudioSource Sound(GameObject go)
+	{
+		var source = go.AddComponent<AudioSource>();
+		source.clip = AudioClip.Create("beep", 4410, 1, 44100, false, false, null, null);
+		return source;
+	}
+
+	[Fact]
+	public void HanoiArmMovesALegalPushAndBeepsAtAnIllegalOneWhileTheCountersFollow()
+	{
+		var go = Scene.Inactive("Hanoi");
+		var handler = go.AddComponent<HanoiRobotArmHandler>();
+		var rods = new HanoiRobotArmHandlerRod[3];
+		for (int i = 0; i < 3; i++)
+		{
+			rods[i] = new GameObject("rod" + i).AddComponent<HanoiRobotArmHandlerRod>();
+			rods[i].transform.position = new Vector3(i * 2, 0, 0);
+		}
+		handler.rodFrom = rods[0];
+		handler.rodTemp = rods[1];
+		handler.rodTo = rods[2];
+		handler.disks = Enumerable.Range(0, 4).Select(i => new GameObject("disk" + i).transform).ToArray();
+		Renderer Button(string name) => new GameObject(name).AddComponent<MeshRenderer>();
+		var start = go.AddComponent<HanoiRobotArmStartPanelHandler>();
+		start.handler = handler;
+		start.minusButton = Button("minus");
+		start.manualButton = Button("manual");
+		var panel = go.AddComponent<HanoiRobotArmControlPanelHandler>();
+		panel.handler = handler;
+		panel.beepSound = Sound(go);
+		Material active = new Material(Shader.Find("Diffuse")) { name = "active" }, right = new Material(Shader.Find("Diffuse")) { name = "right" }, wrong = new Material(Shader.Find("Diffuse")) { name = "wrong" };
+		HanoiRobotArmControlPanelHandlerFunctionStruct Function(string name, int from, int to) => new HanoiRobotArmControlPanelHandlerFunctionStruct { button = Button(name), rodFrom = rods[from], rodTo = rods[to], activeButton = active, inactiveButton = active, rightButton = right, wrongButton = wrong };
+		panel.functions = new[] { Function("from-to", 0, 2), Function("from-temp", 0, 1) };
+		HanoiRobotArmCounterPanelHandler Counter(string name) => new GameObject(name).AddComponent<HanoiRobotArmCounterPanelHandler>();
+		var hub = go.AddComponent<HanoiRobotArmCounterPanelHub>();
+		hub.counter = Counter("steps");
+		hub.max = Counter("solution");
+		hub.counter.hanoiRobotArmHandler = hub.max.hanoiRobotArmHandler = handler;
+		hub.max.hanoiRobotArmStartPanelHandler = start;
+		start.counterHubs = new[] { hub };
+		go.SetActive(true);
+		Engine.Frame();
+		// Three disks chosen: 7 moves solve them; a minus push makes it two disks and 3 moves.
+		Assert.Equal(7, hub.max.displayedNumber);
+		start.SendMessage("ButtonPush", new object[] { start.minusButton.gameObject });
+		Engine.Frame();
+		Assert.Equal(new[] { 0, 0, 0, 3 }, hub.max.digits);
+		Assert.Equal(new[] { 1, 0 }, rods[0].disks);
+		start.SendMessage("ButtonPush", new object[] { start.manualButton.gameObject });
+		Engine.Frame(31);
+		// A legal push: the button flashes right, and after a quarter second the arm takes the small disk over.
+		var fromTo = panel.functions[0].button;
+		panel.SendMessage("ButtonPush", new object[] { fromTo.gameObject });
+		Engine.Frame();
+		Assert.Equal("right", fromTo.sharedMaterial.name);
+		Assert.Equal(0, handler.stepCount);
+		Engine.Frame(8);
+		Assert.Equal(1, handler.stepCount);
+		Assert.Equal("active", fromTo.sharedMaterial.name);
+		for (int i = 0; i < 300 && handler.animationControl.GetArmReady() == 0; i++) Engine.Frame();
+		Assert.Equal(new[] { 0 }, rods[2].disks);
+		Assert.Equal(rods[2].GetDiskPosition(0), handler.disks[0].position);
+		Assert.Equal(1, hub.counter.displayedNumber);
+		// An illegal push (the big disk onto the small one): a beep and a wrong flash, no move.
+		panel.SendMessage("ButtonPush", new object[] { fromTo.gameObject });
+		Engine.Frame();
+		Assert.True(panel.beepSound.isPlaying);
+		Assert.Equal("wrong", fromTo.sharedMaterial.name);
+		Engine.Frame(10);
+		Assert.Equal(new[] { 1 }, rods[0].disks);
+		Assert.Equal(1, handler.stepCount);
+	}
 }
