@@ -1,0 +1,151 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The alphabet game: the level and language menu, the word drag-and-drop, the editor-side data.</summary>
+public class AlphabetTests : SceneTest
+{
+	class LanguageEvent : TemplateEvent
+	{
+		public int started;
+		public override void StartEventSpecific(object[] @params) { started++; }
+	}
+
+	const string Letters = "abcdefghij";
+	const int HitPlaneLayer = 8;
+
+	static AudioSource Sound(string name, Transform parent)
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent;
+		var source = go.AddComponent<AudioSource>();
+		source.clip = AudioClip.Create(name, 44100, 1, 44100, false, false, null, null);
+		return source;
+	}
+
+	static Vector2 Gui(Camera cam, Vector3 world)
+	{
+		Vector3 p = cam.WorldToScreenPoint(world);
+		return new Vector2(p.x, Screen.height - p.y);
+	}
+
+	static GameDataAlphabetWordClass Word(string name, GameObject[] letters) => new GameDataAlphabetWordClass { name = name, letterObjects = name.Select(c => letters[Letters.IndexOf(c)]).ToArray() };
+
+	/// <summary>
+	/// The alphabet scene for one language ("hu"; "en" has data of its own): the 3D letters of the level menu in a row,
+	/// the letter cube pool, the letter and word sounds, two drop areas, the tray and the hit plane; the camera looks down.
+	/// </summary>
+	static GameDataManagerAlphabet Scene(out Camera cam, out LogicControlDragAndDropAlphabet dragDrop)
+	{
+		cam = PuzzleTests.SceneCamera(new Vector3(0, 20, 0), new Vector3(0, 0, 0.01f));
+		cam.cullingMask = ~(1 << HitPlaneLayer);
+		global::Scene.Service(xml: "<data><betuk kerdes=\"Find the letter\"/></data>");
+		var root = global::Scene.Inactive("Alphabet");
+		var letters = Letters.Select((c, i) =>
+		{
+			var letter = GameObject.CreatePrimitive(PrimitiveType.Cube);
+			letter.name = c.ToString();
+			letter.transform.position = new Vector3(i - 4.5f, 0, 4);
+			letter.transform.localScale = Vector3.one * 0.85f;
+			return letter;
+		}).ToArray();
+		var data = root.AddComponent<GameDataAlphabet>();
+		data.id = "hu";
+		data.order = letters;
+		data.orderScale = Enumerable.Repeat(0.85f, letters.Length).ToArray();
+		string[][] levels = { new[] { "cab", "bad" }, new[] { "cab", "bad", "fig" }, new[] { "cab", "bad", "fig", "hid" }, new[] { "cab", "bad", "fig", "hid", "jab" } };
+		for (int i = 0; i < levels.Length; i++) data.restrictionList[6 + i] = new GameDataAlphabetLetterRestrictionClass { letters = letters.Take(7 + i).ToArray(), words = levels[i].Select(w => Word(w, letters)).ToArray() };
+		var english = new GameObject("English data").AddComponent<GameDataAlphabet>();
+		english.id = "en";
+		english.transform.parent = root.transform;
+		var pool = new GameObject("cubes_hu");
+		pool.SetActive(false);
+		var sounds = new GameObject("letter sounds").transform;
+		var wordSounds = new GameObject("word sounds").transform;
+		foreach (char c in Letters)
+		{
+			var cube = new GameObject(c.ToString());
+			cube.transform.parent = pool.transform;
+			var mesh = GameObject.CreatePrimitive(PrimitiveType.Cube);
+			mesh.transform.parent = cube.transform;
+			mesh.transform.localScale = Vector3.one * 0.8f;
+			mesh.AddComponent<DragAndDropClick>();
+			Sound(c.ToString(), sounds);
+		}
+		foreach (string word in levels[3]) Sound(word, wordSounds);
+		var words = root.AddComponent<LogicDragAndDropAlphabet>();
+		words.cubePoolParents = new[] { pool, pool };
+		words.trayCenter = new GameObject("tray").transform;
+		words.trayCenter.position = new Vector3(0, 0, -2);
+		words.cubeSize = 1;
+		words.cubeGap = 0.2f;
+		dragDrop = root.AddComponent<LogicControlDragAndDropAlphabet>();
+		dragDrop.logicDragAndDropAlphabet = words;
+		dragDrop.soundObjectsParent = new[] { sounds.gameObject, sounds.gameObject };
+		dragDrop.szavakAllExternal = new[] { wordSounds.gameObject, wordSounds.gameObject };
+		dragDrop.settings.bounds = new[] { -5f, 5f }.Select(x =>
+		{
+			var area = new GameObject("drop area").AddComponent<DragAndDropBoundsAlphabet>();
+			area.transform.position = new Vector3(x, 0, -7);
+			area.transform.localScale = new Vector3(4, 1, 3);
+			return (DragAndDropBounds)area;
+		}).ToArray();
+		var plane = new GameObject("hit plane");
+		plane.layer = HitPlaneLayer;
+		plane.AddComponent<BoxCollider>().size = new Vector3(40, 0.001f, 40);
+		dragDrop.settings.hitPlane = plane.GetComponent<Collider>();
+		dragDrop.settings.itemCorrectDistance = 0.2f;
+		var manager = root.AddComponent<GameDataManagerAlphabet>();
+		manager.gameData = new[] { data, english };
+		manager.langId = "hu";
+		manager.menuText = new GameObject("menu text").AddComponent<kText2D>();
+		manager.menus = new[] { new GameObject("menu_hu"), new GameObject("menu_en") };
+		manager.langChangeEvents = new TemplateEvent[] { new GameObject("hu event").AddComponent<LanguageEvent>(), new GameObject("en event").AddComponent<LanguageEvent>() };
+		manager.logicDragAndDropAlphabet = data.logicDragAndDropAlphabet = words;
+		manager.logicBetuKeresoAlphabet = root.AddComponent<LogicBetuKeresoAlphabet>();
+		manager.logicKezdoBetukAlphabet = root.AddComponent<LogicKezdoBetukAlphabet>();
+		manager.logicDragAndDropAlphabet.gameDataManager = dragDrop.gameDataManager = manager;
+		words.logicDragAndDrop = dragDrop;
+		root.SetActive(true);
+		Engine.Frame();
+		return manager;
+	}
+
+	[Fact]
+	public void LevelMenuShowsTheWordCountStartsTheLevelAndSwitchesLanguage()
+	{
+		var manager = Scene(out var cam, out _);
+		var data = manager.gameData[0];
+		// Hovering the ninth letter enlarges the first nine and names the level's word count.
+		var hover = Gui(cam, data.order[8].transform.position);
+		Engine.MouseMove(hover.x, hover.y);
+		Engine.Frame(30);
+		Assert.All(data.order.Take(9), l => Assert.True(l.transform.localScale.x > 1.1f));
+		Assert.True(data.order[9].transform.localScale.x < 0.9f);
+		Assert.Equal("(4)", manager.menuText.text);
+		// A low letter stands for the smallest level, the first seven letters.
+		hover = Gui(cam, data.order[1].transform.position);
+		Engine.MouseMove(hover.x, hover.y);
+		Engine.Frame();
+		Assert.Equal("(2)", manager.menuText.text);
+		// A click starts the drag-and-drop game with that level's words.
+		hover = Gui(cam, data.order[8].transform.position);
+		Engine.Click(hover.x, hover.y);
+		Engine.Frame(2);
+		var words = manager.logicDragAndDropAlphabet;
+		Assert.Same(data.restrictionList[8], data.restriction);
+		Assert.Equal(new[] { "bad", "cab", "fig", "hid" }, words.randomQuestionWords.Select(w => w.name).OrderBy(w => w));
+		Assert.Equal(3, words.currentQuestionCubes.Length);
+		// The language switch: the other data's menu, its event, and the game stops for the new words.
+		manager.logicBetuKeresoAlphabet.gotNodes = true;
+		manager.SendMessage("SetLangId", new object[] { "en" });
+		Assert.Equal(1, manager.gameDataIndex);
+		Assert.False(manager.menus[0].activeSelf);
+		Assert.True(manager.menus[1].activeSelf);
+		Assert.Equal(1, ((LanguageEvent)manager.langChangeEvents[1]).started);
+		Assert.Equal(0, ((LanguageEvent)manager.langChangeEvents[0]).started);
+		Assert.Empty(words.currentQuestionCubes);
+		Assert.Equal("Find the letter", manager.logicBetuKeresoAlphabet.allNodes.attributes["kerdes"]);
+	}
+}
