@@ -148,4 +148,66 @@ public class AlphabetTests : SceneTest
 		Assert.Empty(words.currentQuestionCubes);
 		Assert.Equal("Find the letter", manager.logicBetuKeresoAlphabet.allNodes.attributes["kerdes"]);
 	}
+
+	static void Drag(Camera cam, Vector3 from, Vector3 to)
+	{
+		Vector2 a = Gui(cam, from), b = Gui(cam, to);
+		Engine.MouseDown(a.x, a.y);
+		Engine.Frame();
+		for (int step = 1; step <= 5; step++)
+		{
+			Vector2 p = Vector2.Lerp(a, b, step / 5f);
+			Engine.MouseMove(p.x, p.y);
+			Engine.Frame();
+		}
+		Engine.Frame(10);
+		Engine.MouseUp(b.x, b.y);
+		Engine.Frame();
+	}
+
+	[Fact]
+	public void WordCubesAreDealtTurnedAndSnapIntoTheirSlotsThenTheNextWordComes()
+	{
+		var manager = Scene(out var cam, out var dragDrop);
+		var words = manager.logicDragAndDropAlphabet;
+		var level = manager.gameData[0].restrictionList[6];
+		manager.gameData[0].restriction = level;
+		words.StartGame();
+		Engine.Frame();
+		string word = words.randomQuestionWords[0].name;
+		var items = dragDrop.items;
+		Assert.Equal(word.Length, items.Length);
+		// Each cube lies turned in one of the drop areas.
+		foreach (var item in items)
+		{
+			var cube = item.GetMovedTransform();
+			Assert.Contains(dragDrop.settings.bounds, area => Mathf.Abs(cube.position.x - area.transform.position.x) <= 2 && Mathf.Abs(cube.position.z - area.transform.position.z) <= 1.5f);
+			Assert.True(Quaternion.Angle(cube.rotation, Quaternion.identity) > 5);
+		}
+		var letterSounds = dragDrop.soundObjectsParent[0].GetComponentsInChildren<AudioSource>();
+		for (int i = 0; i < items.Length; i++)
+		{
+			var cube = items[i].GetMovedTransform();
+			Vector3 slot = items[i].GetOriginalPosition(0);
+			// Let go far from its slot, the cube stays where it was dropped.
+			if (i == 0)
+			{
+				Drag(cam, cube.position, slot + new Vector3(1.5f, 0, 1.5f));
+				Assert.Equal(DragAndDropClickPositionState.Wrong, items[0].GetPositionState());
+				Assert.True(Vector3.Distance(cube.position, slot + new Vector3(1.5f, 0, 1.5f)) < 0.1f);
+				Engine.Frame(10);
+			}
+			Drag(cam, cube.position, slot);
+			Assert.True(letterSounds.First(s => s.name == word[i].ToString()).isPlaying);
+			Assert.Equal(DragAndDropClickPositionState.Correct, items[i].GetPositionState());
+			Assert.Equal(slot, cube.position);
+			Assert.Equal(Quaternion.identity, cube.rotation);
+		}
+		// The word done: its sound, and two seconds later the next word is dealt.
+		Assert.True(dragDrop.szavakAllExternal[0].GetComponentsInChildren<AudioSource>().First(s => s.name == word).isPlaying);
+		Engine.Frame(65);
+		Assert.Equal(2, words.questionIndex);
+		Assert.Equal(words.randomQuestionWords[1].name.Length, dragDrop.items.Length);
+		Assert.All(dragDrop.items, item => Assert.Equal(DragAndDropClickPositionState.Wrong, item.GetPositionState()));
+	}
 }
