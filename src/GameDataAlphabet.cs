@@ -193,17 +193,21 @@ public class GameDataAlphabet : MonoBehaviour
         }
         else
         {
-            // Rebuilds every level from selectedIndex down to 0; each pass marks the restriction
-            // as dirty, then computes its words right away.
+            // Rebuilds every level from selectedIndex down to 0; each pass takes that level's
+            // letters, marks the restriction as dirty, then computes its words right away.
             if (createRestrictionDatabase && !Application.isPlaying)
             {
+                SetRestriction();
+                GameObject[] allLetters = restriction.letters;
                 int i = selectedIndex;
                 for (; i >= 0; i--)
                 {
-                    SetRestriction();
+                    restriction.letters = restrictionList[i].letters;
+                    restriction.update = true;
                     selectedIndex--;
                     UpdateGame();
                 }
+                restriction.letters = allLetters;
                 createRestrictionDatabase = false;
             }
             if (setAllWordsToMaxRestrictionEnabled)

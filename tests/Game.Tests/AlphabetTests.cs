@@ -210,4 +210,42 @@ public class AlphabetTests : SceneTest
 		Assert.Equal(words.randomQuestionWords[1].name.Length, dragDrop.items.Length);
 		Assert.All(dragDrop.items, item => Assert.Equal(DragAndDropClickPositionState.Wrong, item.GetPositionState()));
 	}
+
+	[Fact]
+	public void EditorSwitchesBuildTheWordListsAndTheRestrictionLevels()
+	{
+		Engine.EditMode = true;
+		var letters = "atbc".Select(c => new GameObject(c.ToString())).ToArray();
+		var language = new GameObject("szavak_hu");
+		language.AddComponent<MultiLanguageLoaderAlphabet>().wordTranslates = new[] { "s1;at", "s2;t\u00e1", "s3;ab", "s4;ba", "s5;ac", "s6;ca", "s7;" };
+		new GameObject("window").AddComponent<WindowQuizAlphabet>().externalSzavak = new[] { null, language };
+		var go = global::Scene.Inactive("data");
+		var data = go.AddComponent<GameDataAlphabet>();
+		data.order = data.objects = letters;
+		data.letterMatchXML = new TextAsset("<data><betu nolang_original=\"\u00e1\" nolang_gameobject=\"a\"/></data>");
+		data.logicDragAndDropAlphabet = go.AddComponent<LogicDragAndDropAlphabet>();
+		go.SetActive(true);
+		data.selectedIndex = 1;
+		data.setWordsEnabled = true;
+		Engine.Frame();
+		data.setLettersEnabled = true;
+		Engine.Frame();
+		Assert.Equal(new[] { "at", "t\u00e1", "ab", "ba", "ac", "ca" }, data.words.Select(w => w.name));
+		Assert.Equal(new[] { letters[1], letters[0] }, data.words[1].letterObjects);
+		// Letter "b" stands first in "ba" and second in "ab".
+		Assert.Equal(new[] { "ba" }, data.letters[2].wordList[0].words.Select(w => w.name));
+		Assert.Equal(new[] { "ab" }, data.letters[2].wordList[1].words.Select(w => w.name));
+		// The levels: the first one, two, three and four letters of the restriction, each with the words they spell.
+		data.restriction.letters = letters;
+		data.selectedIndex = 3;
+		data.createRestrictionDatabase = true;
+		Engine.Frame();
+		string[] Level(int i) => data.restrictionList[i].words.Select(w => w.name).OrderBy(w => w).ToArray();
+		Assert.Empty(Level(0));
+		Assert.Equal(new[] { "at", "t\u00e1" }, Level(1));
+		Assert.Equal(new[] { "ab", "at", "ba", "t\u00e1" }, Level(2));
+		Assert.Equal(6, Level(3).Length);
+		Assert.Equal(letters.Take(2), data.restrictionList[1].letters);
+		Assert.Equal(letters, data.restriction.letters);
+	}
 }
