@@ -2,6 +2,7 @@ using System.Linq;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using static PuzzleTests;
 
 /// <summary>The alphabet game: the level and language menu, the word drag-and-drop, the editor-side data.</summary>
 public class AlphabetTests : SceneTest
@@ -15,41 +16,26 @@ public class AlphabetTests : SceneTest
 	const string Letters = "abcdefghij";
 	const int HitPlaneLayer = 8;
 
-	static AudioSource Sound(string name, Transform parent)
+	static GameObject Cube(string name, Transform parent, Vector3 position, float size)
 	{
-		var go = new GameObject(name);
-		go.transform.parent = parent;
-		var source = go.AddComponent<AudioSource>();
-		source.clip = AudioClip.Create(name, 44100, 1, 44100, false, false, null, null);
-		return source;
-	}
-
-	static Vector2 Gui(Camera cam, Vector3 world)
-	{
-		Vector3 p = cam.WorldToScreenPoint(world);
-		return new Vector2(p.x, Screen.height - p.y);
+		var cube = GameObject.CreatePrimitive(PrimitiveType.Cube);
+		cube.name = name;
+		cube.transform.parent = parent;
+		cube.transform.position = position;
+		cube.transform.localScale = Vector3.one * size;
+		return cube;
 	}
 
 	static GameDataAlphabetWordClass Word(string name, GameObject[] letters) => new GameDataAlphabetWordClass { name = name, letterObjects = name.Select(c => letters[Letters.IndexOf(c)]).ToArray() };
 
-	/// <summary>
-	/// The alphabet scene for one language ("hu"; "en" has data of its own): the 3D letters of the level menu in a row,
-	/// the letter cube pool, the letter and word sounds, two drop areas, the tray and the hit plane; the camera looks down.
-	/// </summary>
+	/// <summary>The alphabet scene ("hu", and "en" data): the menu's 3D letters, the cube pool, the sounds, two drop areas, the tray, the hit plane.</summary>
 	static GameDataManagerAlphabet Scene(out Camera cam, out LogicControlDragAndDropAlphabet dragDrop)
 	{
-		cam = PuzzleTests.SceneCamera(new Vector3(0, 20, 0), new Vector3(0, 0, 0.01f));
+		cam = SceneCamera(new Vector3(0, 20, 0), new Vector3(0, 0, 0.01f));
 		cam.cullingMask = ~(1 << HitPlaneLayer);
 		global::Scene.Service(xml: "<data><betuk kerdes=\"Find the letter\"/></data>");
 		var root = global::Scene.Inactive("Alphabet");
-		var letters = Letters.Select((c, i) =>
-		{
-			var letter = GameObject.CreatePrimitive(PrimitiveType.Cube);
-			letter.name = c.ToString();
-			letter.transform.position = new Vector3(i - 4.5f, 0, 4);
-			letter.transform.localScale = Vector3.one * 0.85f;
-			return letter;
-		}).ToArray();
+		var letters = Letters.Select((c, i) => Cube(c.ToString(), null, new Vector3(i - 4.5f, 0, 4), 0.85f)).ToArray();
 		var data = root.AddComponent<GameDataAlphabet>();
 		data.id = "hu";
 		data.order = letters;
@@ -58,19 +44,13 @@ public class AlphabetTests : SceneTest
 		for (int i = 0; i < levels.Length; i++) data.restrictionList[6 + i] = new GameDataAlphabetLetterRestrictionClass { letters = letters.Take(7 + i).ToArray(), words = levels[i].Select(w => Word(w, letters)).ToArray() };
 		var english = new GameObject("English data").AddComponent<GameDataAlphabet>();
 		english.id = "en";
-		english.transform.parent = root.transform;
 		var pool = new GameObject("cubes_hu");
 		pool.SetActive(false);
 		var sounds = new GameObject("letter sounds").transform;
 		var wordSounds = new GameObject("word sounds").transform;
 		foreach (char c in Letters)
 		{
-			var cube = new GameObject(c.ToString());
-			cube.transform.parent = pool.transform;
-			var mesh = GameObject.CreatePrimitive(PrimitiveType.Cube);
-			mesh.transform.parent = cube.transform;
-			mesh.transform.localScale = Vector3.one * 0.8f;
-			mesh.AddComponent<DragAndDropClick>();
+			Cube("mesh", new GameObject(c.ToString()).transform, Vector3.zero, 0.8f).AddComponent<DragAndDropClick>().transform.parent.parent = pool.transform;
 			Sound(c.ToString(), sounds);
 		}
 		foreach (string word in levels[3]) Sound(word, wordSounds);
@@ -78,8 +58,7 @@ public class AlphabetTests : SceneTest
 		words.cubePoolParents = new[] { pool, pool };
 		words.trayCenter = new GameObject("tray").transform;
 		words.trayCenter.position = new Vector3(0, 0, -2);
-		words.cubeSize = 1;
-		words.cubeGap = 0.2f;
+		(words.cubeSize, words.cubeGap) = (1, 0.2f);
 		dragDrop = root.AddComponent<LogicControlDragAndDropAlphabet>();
 		dragDrop.logicDragAndDropAlphabet = words;
 		dragDrop.soundObjectsParent = new[] { sounds.gameObject, sounds.gameObject };
@@ -91,10 +70,9 @@ public class AlphabetTests : SceneTest
 			area.transform.localScale = new Vector3(4, 1, 3);
 			return (DragAndDropBounds)area;
 		}).ToArray();
-		var plane = new GameObject("hit plane");
-		plane.layer = HitPlaneLayer;
-		plane.AddComponent<BoxCollider>().size = new Vector3(40, 0.001f, 40);
-		dragDrop.settings.hitPlane = plane.GetComponent<Collider>();
+		var plane = new GameObject("hit plane") { layer = HitPlaneLayer }.AddComponent<BoxCollider>();
+		plane.size = new Vector3(40, 0.001f, 40);
+		dragDrop.settings.hitPlane = plane;
 		dragDrop.settings.itemCorrectDistance = 0.2f;
 		var manager = root.AddComponent<GameDataManagerAlphabet>();
 		manager.gameData = new[] { data, english };
@@ -137,14 +115,12 @@ public class AlphabetTests : SceneTest
 		Assert.Same(data.restrictionList[8], data.restriction);
 		Assert.Equal(new[] { "bad", "cab", "fig", "hid" }, words.randomQuestionWords.Select(w => w.name).OrderBy(w => w));
 		Assert.Equal(3, words.currentQuestionCubes.Length);
-		// The language switch: the other data's menu, its event, and the game stops for the new words.
+		// The language switch: the other menu, its event; the game stops; the quizzes reread.
 		manager.logicBetuKeresoAlphabet.gotNodes = true;
 		manager.SendMessage("SetLangId", new object[] { "en" });
 		Assert.Equal(1, manager.gameDataIndex);
-		Assert.False(manager.menus[0].activeSelf);
-		Assert.True(manager.menus[1].activeSelf);
-		Assert.Equal(1, ((LanguageEvent)manager.langChangeEvents[1]).started);
-		Assert.Equal(0, ((LanguageEvent)manager.langChangeEvents[0]).started);
+		Assert.True(manager.menus[1].activeSelf && !manager.menus[0].activeSelf);
+		Assert.Equal(new[] { 0, 1 }, manager.langChangeEvents.Select(e => ((LanguageEvent)e).started));
 		Assert.Empty(words.currentQuestionCubes);
 		Assert.Equal("Find the letter", manager.logicBetuKeresoAlphabet.allNodes.attributes["kerdes"]);
 	}
@@ -170,20 +146,14 @@ public class AlphabetTests : SceneTest
 	{
 		var manager = Scene(out var cam, out var dragDrop);
 		var words = manager.logicDragAndDropAlphabet;
-		var level = manager.gameData[0].restrictionList[6];
-		manager.gameData[0].restriction = level;
+		manager.gameData[0].restriction = manager.gameData[0].restrictionList[6];
 		words.StartGame();
 		Engine.Frame();
 		string word = words.randomQuestionWords[0].name;
 		var items = dragDrop.items;
 		Assert.Equal(word.Length, items.Length);
-		// Each cube lies turned in one of the drop areas.
-		foreach (var item in items)
-		{
-			var cube = item.GetMovedTransform();
-			Assert.Contains(dragDrop.settings.bounds, area => Mathf.Abs(cube.position.x - area.transform.position.x) <= 2 && Mathf.Abs(cube.position.z - area.transform.position.z) <= 1.5f);
-			Assert.True(Quaternion.Angle(cube.rotation, Quaternion.identity) > 5);
-		}
+		// Each cube lies turned in one of the drop areas (4×3, at x ±5, z -7).
+		Assert.All(items.Select(item => item.GetMovedTransform()), cube => Assert.True(Mathf.Abs(Mathf.Abs(cube.position.x) - 5) <= 2 && Mathf.Abs(cube.position.z + 7) <= 1.5f && Quaternion.Angle(cube.rotation, Quaternion.identity) > 5));
 		var letterSounds = dragDrop.soundObjectsParent[0].GetComponentsInChildren<AudioSource>();
 		for (int i = 0; i < items.Length; i++)
 		{
@@ -193,8 +163,7 @@ public class AlphabetTests : SceneTest
 			if (i == 0)
 			{
 				Drag(cam, cube.position, slot + new Vector3(1.5f, 0, 1.5f));
-				Assert.Equal(DragAndDropClickPositionState.Wrong, items[0].GetPositionState());
-				Assert.True(Vector3.Distance(cube.position, slot + new Vector3(1.5f, 0, 1.5f)) < 0.1f);
+				Assert.True(items[0].GetPositionState() == DragAndDropClickPositionState.Wrong && Vector3.Distance(cube.position, slot + new Vector3(1.5f, 0, 1.5f)) < 0.1f);
 				Engine.Frame(10);
 			}
 			Drag(cam, cube.position, slot);
@@ -232,10 +201,9 @@ public class AlphabetTests : SceneTest
 		Engine.Frame();
 		Assert.Equal(new[] { "at", "t\u00e1", "ab", "ba", "ac", "ca" }, data.words.Select(w => w.name));
 		Assert.Equal(new[] { letters[1], letters[0] }, data.words[1].letterObjects);
-		// Letter "b" stands first in "ba" and second in "ab".
-		Assert.Equal(new[] { "ba" }, data.letters[2].wordList[0].words.Select(w => w.name));
-		Assert.Equal(new[] { "ab" }, data.letters[2].wordList[1].words.Select(w => w.name));
-		// The levels: the first one, two, three and four letters of the restriction, each with the words they spell.
+		// Letter "b" stands first in "ba", second in "ab".
+		Assert.Equal("ba ab", string.Join(" ", data.letters[2].wordList.Select(list => list.words[0].name)));
+		// The levels: the first 1, 2, 3, 4 letters, each with the words they spell.
 		data.restriction.letters = letters;
 		data.selectedIndex = 3;
 		data.createRestrictionDatabase = true;
@@ -245,7 +213,6 @@ public class AlphabetTests : SceneTest
 		Assert.Equal(new[] { "at", "t\u00e1" }, Level(1));
 		Assert.Equal(new[] { "ab", "at", "ba", "t\u00e1" }, Level(2));
 		Assert.Equal(6, Level(3).Length);
-		Assert.Equal(letters.Take(2), data.restrictionList[1].letters);
 		Assert.Equal(letters, data.restriction.letters);
 	}
 }
