@@ -28,7 +28,6 @@ public class AlphabetTests : SceneTest
 
 	static GameDataAlphabetWordClass Word(string name, GameObject[] letters) => new GameDataAlphabetWordClass { name = name, letterObjects = name.Select(c => letters[Letters.IndexOf(c)]).ToArray() };
 
-	/// <summary>The alphabet scene ("hu", and "en" data): the menu's 3D letters, the cube pool, the sounds, two drop areas, the tray, the hit plane.</summary>
 	static GameDataManagerAlphabet Scene(out Camera cam, out LogicControlDragAndDropAlphabet dragDrop)
 	{
 		cam = SceneCamera(new Vector3(0, 20, 0), new Vector3(0, 0, 0.01f));
@@ -40,20 +39,19 @@ public class AlphabetTests : SceneTest
 		data.id = "hu";
 		data.order = letters;
 		data.orderScale = Enumerable.Repeat(0.85f, letters.Length).ToArray();
-		string[][] levels = { new[] { "cab", "bad" }, new[] { "cab", "bad", "fig" }, new[] { "cab", "bad", "fig", "hid" }, new[] { "cab", "bad", "fig", "hid", "jab" } };
-		for (int i = 0; i < levels.Length; i++) data.restrictionList[6 + i] = new GameDataAlphabetLetterRestrictionClass { letters = letters.Take(7 + i).ToArray(), words = levels[i].Select(w => Word(w, letters)).ToArray() };
+		// Levels 6 to 9 (the first 7 to 10 letters) spell the first 2 to 5 words.
+		var all = new[] { "cab", "bad", "fig", "hid", "jab" };
+		for (int i = 0; i < 4; i++) data.restrictionList[6 + i] = new GameDataAlphabetLetterRestrictionClass { letters = letters.Take(7 + i).ToArray(), words = all.Take(2 + i).Select(w => Word(w, letters)).ToArray() };
 		var english = new GameObject("English data").AddComponent<GameDataAlphabet>();
 		english.id = "en";
-		var pool = new GameObject("cubes_hu");
-		pool.SetActive(false);
-		var sounds = new GameObject("letter sounds").transform;
-		var wordSounds = new GameObject("word sounds").transform;
+		var pool = global::Scene.Inactive("cubes_hu");
+		Transform sounds = new GameObject().transform, wordSounds = new GameObject().transform;
 		foreach (char c in Letters)
 		{
 			Cube("mesh", new GameObject(c.ToString()).transform, Vector3.zero, 0.8f).AddComponent<DragAndDropClick>().transform.parent.parent = pool.transform;
 			Sound(c.ToString(), sounds);
 		}
-		foreach (string word in levels[3]) Sound(word, wordSounds);
+		foreach (string word in all) Sound(word, wordSounds);
 		var words = root.AddComponent<LogicDragAndDropAlphabet>();
 		words.cubePoolParents = new[] { pool, pool };
 		words.trayCenter = new GameObject("tray").transform;
@@ -79,7 +77,7 @@ public class AlphabetTests : SceneTest
 		manager.langId = "hu";
 		manager.menuText = new GameObject("menu text").AddComponent<kText2D>();
 		manager.menus = new[] { new GameObject("menu_hu"), new GameObject("menu_en") };
-		manager.langChangeEvents = new TemplateEvent[] { new GameObject("hu event").AddComponent<LanguageEvent>(), new GameObject("en event").AddComponent<LanguageEvent>() };
+		manager.langChangeEvents = new TemplateEvent[] { new GameObject().AddComponent<LanguageEvent>(), new GameObject().AddComponent<LanguageEvent>() };
 		manager.logicDragAndDropAlphabet = data.logicDragAndDropAlphabet = words;
 		manager.logicBetuKeresoAlphabet = root.AddComponent<LogicBetuKeresoAlphabet>();
 		manager.logicKezdoBetukAlphabet = root.AddComponent<LogicKezdoBetukAlphabet>();

@@ -139,7 +139,6 @@ public class GamesTests : SceneTest
 		Assert.Equal(1f, memory.logicControl.scores.scoreRight);
 	}
 
-	/// <summary>A black RGB PNG file of the given size (the CRCs left 0).</summary>
 	static byte[] Png(int width, int height)
 	{
 		var idat = new MemoryStream();

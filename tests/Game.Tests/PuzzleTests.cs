@@ -8,7 +8,6 @@ using Xunit;
 /// <summary>The tangram puzzle, its view effects and authoring, and the cube-building puzzle.</summary>
 public class PuzzleTests : SceneTest
 {
-	/// <summary>The main camera: the camera manager's current one, held still.</summary>
 	internal static Camera SceneCamera(Vector3 position, Vector3 lookAt)
 	{
 		var cam = Scene.Camera("Main Camera", position, lookAt);
@@ -60,7 +59,6 @@ public class PuzzleTests : SceneTest
 		return go.GetComponent<Collider>();
 	}
 
-	/// <summary>The tangram scene: a 3×3 table, its editor, render cameras, logic and window; the camera looks down.</summary>
 	static LogicTangram Tangram(out Camera cam, out TangramStageEditor editor, out TangramCellManager[] cells)
 	{
 		cam = SceneCamera(new Vector3(10, 15, -2), new Vector3(10, 0, -2));
@@ -216,7 +214,6 @@ public class PuzzleTests : SceneTest
 		return go.AddComponent<T>();
 	}
 
-	/// <summary>The cube puzzle: 27 cubes at home, 9 floor positions, the floor to return cubes to, the task window.</summary>
 	static LogicAlakzatokKirakasa2 CubePuzzle(out Camera cam, out CubeHandlerAlakzatokKirakasa[] cubes, out PositionHandlerAlakzatokKirakasa[] positions, out GameObject floor)
 	{
 		cam = SceneCamera(new Vector3(8, 12, 1), new Vector3(8, 0, 1));
