@@ -61,6 +61,18 @@ public class kCameraFirstPerson : kCameraControl
 		joystickTurn = System.Convert.ToSingle(@params[1]);
 	}
 
+	/// <summary>The virtual joystick drives the walking camera while it is the current one.</summary>
+	public virtual void OnCameraChanged(object[] @params)
+	{
+		if (!k.virtualJoystick) return;
+		if (@params[1] as kCameraFirstPerson == this)
+		{
+			k.virtualJoystick.Create();
+			k.virtualJoystick.AttachToCamera(this);
+		}
+		else if (@params[0] as kCameraFirstPerson == this) k.virtualJoystick.DetachFromCamera();
+	}
+
 	public override void LateUpdate()
 	{
 		if (Application.isPlaying && !freezed && !IsFlying())

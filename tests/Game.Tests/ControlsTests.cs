@@ -74,12 +74,15 @@ public class ControlsTests : SceneTest
 	[Fact]
 	public void JoystickTouchMovesTheStickWithinItsRadiusAndSendsMoveTurn()
 	{
-		Resource("Prefabs/Joystick.prefab", "Stick/GUITexture\nBackground/GUITexture");
-		Scene.Service();
+		new GameObject("Overview").AddComponent<Camera>().gameObject.AddComponent<kCameraFixed>();
 		Camera camera = Scene.Camera("Walker", Vector3.zero, Vector3.forward);
+		camera.gameObject.AddComponent<kCameraFirstPerson>();
 		MoveTurnListener listener = camera.gameObject.AddComponent<MoveTurnListener>();
-		k.virtualJoystick.Create();
-		k.virtualJoystick.AttachToCamera(camera.gameObject.AddComponent<kCameraControl>());
+		Scene.Service();
+		Assert.False(k.virtualJoystick.IsAttached());
+		k.cameraManager.Switch("Walker");
+		Engine.Frame(60);
+		Assert.True(k.virtualJoystick.IsAttached());
 		Transform stick = k.virtualJoystick.GetStick().transform;
 		Vector3 rest = stick.position;
 		Vector3 centre = camera.ViewportToScreenPoint(rest);
@@ -99,6 +102,10 @@ public class ControlsTests : SceneTest
 		Engine.Frame(10);
 		Assert.Equal(Vector2.zero, listener.got.Last());
 		Assert.Equal(rest, stick.position);
+
+		k.cameraManager.Switch("Overview");
+		Engine.Frame(60);
+		Assert.False(k.virtualJoystick.IsAttached());
 	}
 
 	class Recorder : TemplateEvent
@@ -320,7 +327,6 @@ public class ControlsTests : SceneTest
 	[Fact]
 	public void JoystickLetsGoOfAStrayFingerAndIgnoresTouchesOverThePages()
 	{
-		Resource("Prefabs/Joystick.prefab", "Stick/GUITexture\nBackground/GUITexture");
 		Scene.Service();
 		Camera camera = Scene.Camera("Walker", Vector3.zero, Vector3.forward);
 		MoveTurnListener listener = camera.gameObject.AddComponent<MoveTurnListener>();
