@@ -13,8 +13,6 @@ public class LogicControl : MonoBehaviour
 	public Logic[] logics = new Logic[0];
 	/// <summary>The logic that DoStartQueue starts; follows the current step while a queue runs.</summary>
 	public int logicIndex;
-	/// <summary>Starts the queue of logics[logicIndex] when the service announces OnReady.</summary>
-	public bool startOnReady;
 	/// <summary>Lets the logics skip waits and animations.</summary>
 	public bool testMode;
 	public LogicControlScores scores = new LogicControlScores();
@@ -31,11 +29,6 @@ public class LogicControl : MonoBehaviour
 	{
 		for (int i = 0; i < logics.Length; i++)
 			if (logics[i]) logics[i].logicControl = this;
-	}
-
-	public virtual void OnReady()
-	{
-		if (startOnReady) DoStartQueue();
 	}
 
 	/// <summary>Starts logics[logicIndex] for as many steps as it asks.</summary>

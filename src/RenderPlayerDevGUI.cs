@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The development loader: while the player's GUI server loader is on and no scene runs, it lists the
+/// The development loader: in the development mode group, while the player's GUI server loader is on and no scene runs, it lists the
 /// projects of the project filter (first their categories) and opens the chosen one from the
 /// development server (RenderPlayer.LoadFromTestServer). The development server is a setting: the base
 /// URL of a folder or server of this machine (by default the working folder's Assets/Bundles).
@@ -77,7 +77,7 @@ public class RenderPlayerDevGUI : MonoBehaviour
 	public virtual void OnGUI()
 	{
 		RenderPlayer player = RenderPlayer.renderPlayer;
-		if (!player || !player.useGUIServerLoader || player.bundleRun || player.loadingInProgress) return;
+		if (!player || !player.IsInModeGroup(RenderPlayerModeGroups.Development) || !player.useGUIServerLoader || player.bundleRun || player.loadingInProgress) return;
 		float top = 10;
 		if (!string.IsNullOrEmpty(selectedCategory))
 		{

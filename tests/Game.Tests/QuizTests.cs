@@ -9,8 +9,12 @@ static class QuizScene
 {
 	const string Texts = "{'windows':{'quiz':{'title':'Quiz'},'evaluate':{'title':'Result','evaluation_1':'Poor','evaluation_2':'Weak','evaluation_3':'Fair','evaluation_4':'Good','evaluation_5':'Great','evaluation_6':'Perfect','restartButton':'Again'}}}";
 
-	/// <summary>The service, with the language XML (' for ") and the quiz UI texts.</summary>
-	public static void Run(string xml = "<data/>", string dbinit = "{}") { Scene.Service(xml: xml.Replace('\'', '"'), dbinit: dbinit.Replace('\'', '"'), texts: Texts.Replace('\'', '"')); }
+	/// <summary>The service, with the language XML (' for ") and the quiz UI texts; then the scene's quiz start events run, as its quiz button would run them.</summary>
+	public static void Run(string xml = "<data/>", string dbinit = "{}")
+	{
+		Scene.Service(xml: xml.Replace('\'', '"'), dbinit: dbinit.Replace('\'', '"'), texts: Texts.Replace('\'', '"'));
+		foreach (var start in Object.FindObjectsOfType<TemplateEventLogicControl>()) start.StartEvent();
+	}
 
 	public static DrawnItem Drawn(string text) { return Engine.Drawn.FirstOrDefault(d => d.text == text || (d.text == null && d.texture == text)); }
 
@@ -36,12 +40,12 @@ static class QuizScene
 
 	public static T Component<T>(string name) where T : Component { return Scene.Inactive(name).AddComponent<T>(); }
 
-	/// <summary>A control that starts the logic's queue on OnReady; all objects are activated.</summary>
+	/// <summary>A control with the event that starts the logic's queue (run by Run); all objects are activated.</summary>
 	public static LogicControl Control(Logic logic, params Component[] others)
 	{
 		var control = Component<LogicControl>("control");
 		control.logics = new[] { logic };
-		control.startOnReady = true;
+		control.gameObject.AddComponent<TemplateEventLogicControl>().logicControl = control;
 		foreach (var c in others.Append(logic).Append(control)) c.gameObject.SetActive(true);
 		return control;
 	}
@@ -425,7 +429,7 @@ public class QuizTests : SceneTest
 		var game = Component<LogicTextGame>("text game");
 		game.mainCamera = camera;
 		game.maxQuestion = 2;
-		Control(game).startOnReady = false;
+		Object.Destroy(Control(game).GetComponent<TemplateEventLogicControl>());
 		Run("<data><texts><q kerdes='Red?' valasz1='Yes' valasz2='No'/><q kerdes='Blue?' valasz1='Yes' valasz2='No'/><q kerdes='Green?' valasz1='Yes' valasz2='No'/></texts></data>");
 		return game;
 	}

@@ -188,6 +188,32 @@ public class RenderPlayerTests : SceneTest, IDisposable
 	}
 
 	[Fact]
+	public void AHijackedPlayerShowsNoQuizButtonAndRunsNoQuizAtTheStart()
+	{
+		ExternalScene("demo/plain/castle", "castle", ServicePrefab + "[Quiz]\nLogicQuiz\nLogicControl\n");
+		Write("demo/plain/castle/dbinit", "{\"id\":\"castle\",\"settings\":{\"exercise\":true},\"controlButtons\":{\"quiz\":{\"type\":\"button\",\"style\":\"quizgame\",\"order\":1,\"visible\":true,\"toggle\":false}}}");
+		Write("demo/plain/castle/lang/en.json", "{\"controlButtons\":{\"quiz\":\"Quiz\"}}");
+		Open(Player(RenderPlayerMode.TelriLia_Windows), StartJson(Url("demo/plain/castle")));
+		Engine.Frame(30);
+
+		Assert.True(k.siteLock.hijacked);
+		Assert.False(k.controlButtons.GetButton("quiz").visible);
+		Assert.DoesNotContain(Engine.Drawn, d => d.text == "Quiz");
+		Assert.False(UnityEngine.Object.FindObjectOfType<LogicQuiz>().isActive);
+	}
+
+	[Theory]
+	[InlineData(RenderPlayerMode.Unset, true)]
+	[InlineData(RenderPlayerMode.TelriLia_Windows, false)]
+	public void TheDevelopmentMenuIsDrawnOnlyInTheDevelopmentMode(RenderPlayerMode mode, bool drawn)
+	{
+		PlayerPrefs.SetString("RenderPlayerProjectList", "{\"demo\":[\"castle\"]}");
+		Player(mode, p => p.useGUIServerLoader = true);
+		Engine.Frame();
+		Assert.Equal(drawn, Engine.Drawn.Any(d => d.kind == "Button" && d.text == "demo"));
+	}
+
+	[Fact]
 	public void OpensTheSceneOfTheStartUpJsonAndStartsItsService()
 	{
 		ExternalScene("demo/plain/castle", "castle", languages: "en,de");
