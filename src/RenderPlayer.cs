@@ -986,6 +986,7 @@ public class RenderPlayer : MonoBehaviour
 			AddCurrentButtonToHistory();
 			
 			lastTelriLiaJson = telriLiaJson;
+			kGlobals.telrilia = GetTelriliaMode();
 			
 			StartCoroutine(ClearRunningScene());
 			

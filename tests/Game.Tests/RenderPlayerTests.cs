@@ -541,6 +541,19 @@ public class RenderPlayerTests : SceneTest, IDisposable
 	}
 
 	[Fact]
+	public void EmbeddedInThePageWebLinksStayClosedAndTheFocusIsTold()
+	{
+		ExternalScene("demo/plain/castle", "castle");
+		Write("demo/plain/castle/dbinit", "{\"id\":\"castle\",\"links\":{\"wiki\":[{\"type\":\"WebPage\",\"url\":\"https://encyclopedia.example.org\"}]}}");
+		var player = Player(RenderPlayerMode.TelriLia_Windows);
+		Open(player, StartJson(Url("demo/plain/castle")));
+		k.links.OpenLink("wiki");
+		Assert.Empty(Engine.OpenedUrls);
+		player.gameObject.SendMessage("OnApplicationFocus", false);
+		Assert.Equal("OnUnityMessage({\"OnActivate\":{\"activate\":\"false\"}})", Engine.ExternalCalls.Last());
+	}
+
+	[Fact]
 	public void ASceneStateSavedForThePageIsRestoredWhenThePageSendsItBack()
 	{
 		ExternalScene("demo/plain/tower", "tower", ServicePrefab + "[Door]\n");
