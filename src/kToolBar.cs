@@ -31,6 +31,12 @@ public class kToolBar : kBar
 		if (k.toolButtons) k.toolButtons.UpdateButtons();
 	}
 
+	/// <summary>Once the scene is ready, the player is asked for its scene history (SetBundleHistory).</summary>
+	public virtual void OnReady(object[] _params)
+	{
+		if (RenderPlayer.renderPlayer) RenderPlayer.renderPlayer.StartCoroutine(RenderPlayer.renderPlayer.RequestForBundleHistory());
+	}
+
 	public override Rect GetRect()
 	{
 		return new Rect(0, 0, Screen.width, GetVisibleHeight());

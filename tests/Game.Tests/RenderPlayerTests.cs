@@ -237,8 +237,12 @@ public class RenderPlayerTests : SceneTest, IDisposable
 		Assert.Null(GameObject.Find("castle(Clone)"));
 		Assert.Equal(new[] { Url("demo/plain/castle"), Url("demo/plain/tower") }, player.bundleUrlHistory);
 
+		// The tool bar shows Back and Forward once the scene is ready: Back goes back.
+		Engine.Frame(6);
+		var back = k.toolButtons.GetButton("Back");
+		Assert.Contains(Engine.Drawn, d => d.rect == back.rect);
 		kGlobals.sceneStarted = false;
-		player.LoadPreviousBundle();
+		Engine.Click(back.rect.center.x, back.rect.center.y);
 		RunUntil(() => kGlobals.sceneStarted && !player.loadingInProgress);
 		Assert.Equal("castle", k.data.GetSceneId());
 		Assert.Equal(2, player.bundleUrlHistory.Length);
