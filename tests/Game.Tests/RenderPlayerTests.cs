@@ -461,10 +461,15 @@ public class RenderPlayerTests : SceneTest, IDisposable
 		ExternalScene("demo/plain/tower", "tower", ServicePrefab + "[Door]\n[States]\nSceneStateContainer\nserializedData.states = opened\n");
 		Write("demo/plain/tower/Bundles/Android/Main/tower.unity3d/opened.json", "{\"objects\":{\"tower(Clone)/Door\":{\"position\":[0,2,0]}}}");
 		var player = Player();
-		Open(player, StartJson(Url("demo/plain/castle"), ",\"globals\":{\"volume\":4,\"fontSize\":125,\"navigatorAlign\":0,\"skin\":\"Flat\"}"));
+		Open(player, StartJson(Url("demo/plain/castle"), ",\"globals\":{\"volume\":4,\"fontSize\":125,\"navigatorAlign\":0,\"skin\":\"Flat\",\"guiscale\":150},\"locals\":{\"button_titles\":false,\"contrast\":0.4}"));
 		Assert.Equal(0.4f, kGlobals.volume, 3);
 		Assert.Equal(125f, kGlobals.fontSize);
 		Assert.Equal(JoystickHorizontalAlign.Left, kGlobals.joystickAlign);
+		// The page's button titles off turn the labels off; its contrast and GUI scale are taken.
+		Assert.False(kGlobals.texts);
+		Assert.False(k.toolButtons.GetButton("Texts").state);
+		Assert.Equal(0.4f, kGlobals.contrast, 3);
+		Assert.Equal(1.5f, kGlobals.skinSize);
 
 		k.control.SetVolume(0.8f);
 		var json = k.jsonDataConverter.ParseServiceStateIntoTelriLiaJson(kData.service, kData.dbinit, false, false);
