@@ -31,7 +31,7 @@ public class kData : kAsset
 		{
 			DownloadStruct download = k.downloadManager.CreateDownload(k.dataSource.GetFileUrl("service"));
 			yield return StartCoroutine(download.WaitForDownload());
-			if (string.IsNullOrEmpty(download.error)) text = download.text;
+			text = Read(download);
 			download.Dispose();
 		}
 		else if (k.dataSource.internalFiles.service) text = k.dataSource.internalFiles.service.text;
@@ -85,11 +85,11 @@ public class kData : kAsset
 		{
 			DownloadStruct xmlDownload = k.downloadManager.CreateDownload(k.dataSource.GetFileUrl("lang/" + id + ".xml"));
 			yield return StartCoroutine(xmlDownload.WaitForDownload());
-			if (string.IsNullOrEmpty(xmlDownload.error)) xml = xmlDownload.text;
+			xml = Read(xmlDownload);
 			xmlDownload.Dispose();
 			DownloadStruct textDownload = k.downloadManager.CreateDownload(k.dataSource.GetFileUrl("lang/" + id + ".json"));
 			yield return StartCoroutine(textDownload.WaitForDownload());
-			if (string.IsNullOrEmpty(textDownload.error)) texts = textDownload.text;
+			texts = Read(textDownload);
 			textDownload.Dispose();
 		}
 		else
@@ -106,6 +106,14 @@ public class kData : kAsset
 		if (!entry.service.IsObject) entry.service.SetJsonType(JsonType.Object);
 		language = entry;
 		kGlobals.languageId = id;
+	}
+
+	/// <summary>The downloaded text, or null when the file failed: that is announced as OnDataLoadError {url, error}.</summary>
+	private string Read(DownloadStruct download)
+	{
+		if (string.IsNullOrEmpty(download.error)) return download.text;
+		if (k.events) k.events.SendEvent("OnDataLoadError", new object[] { download.url, download.error });
+		return null;
 	}
 
 	public virtual bool IsRightToLeft()

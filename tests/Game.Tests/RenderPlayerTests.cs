@@ -563,6 +563,19 @@ public class RenderPlayerTests : SceneTest, IDisposable
 	}
 
 	[Fact]
+	public void ASceneWhoseLanguageFileIsMissingShowsTheErrorScreen()
+	{
+		ExternalScene("demo/plain/castle", "castle");
+		File.Delete(Path.Combine(root, "demo/plain/castle/lang/en.xml"));
+		var server = Serve();
+		var player = Player(RenderPlayerMode.TelriLia_Windows);
+		Open(player, StartJson(server.Url("demo/plain/castle"), ",\"ns\":true"));
+		Assert.Equal("errorNotFound", errorScreen.errorId);
+		Assert.Contains(Engine.Drawn, d => d.text == "The scene was not found.");
+		Assert.Null(GameObject.Find("castle(Clone)"));
+	}
+
+	[Fact]
 	public void ASceneStateSavedForThePageIsRestoredWhenThePageSendsItBack()
 	{
 		ExternalScene("demo/plain/tower", "tower", ServicePrefab + "[Door]\n");
