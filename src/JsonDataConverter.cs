@@ -140,7 +140,7 @@ public class JsonDataConverter : MonoBehaviour {
         else RemoveJsonDictionaryKey(settings, "skin");
         //GLOBAL - guiscale
         if (globalsDictionary != null && globalsDictionary.Contains("guiscale"))
-            settings["skinSize"] = globalsDictionary["guiscale"] as LitJson.JsonData; 
+            settings["skinSize"] = 0 + kJson.JsonToFloat(globalsDictionary["guiscale"] as LitJson.JsonData ) / 100f; 
         else RemoveJsonDictionaryKey(settings, "skinSize");
         //GLOBAL - music
         if (globalsDictionary != null && globalsDictionary.Contains("music"))

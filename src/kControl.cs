@@ -9,8 +9,7 @@ using UnityEngine;
 /// OnVolumeChanged {volume}, OnTextsChanged {texts}, OnMenu3DVisibleChanged / OnRelatedVisibleChanged
 /// {visible}, OnExerciseVisibleChanged {visible, lockType}, OnJoystickAlignChanged {align, sender}).
 /// At its start it applies the settings handed over by the scene data or the host ("externals":
-/// settings/... and controls/... of dbinit, else of the service data; settings/skinSize is the page's
-/// guiscale, in percent).
+/// settings/... and controls/... of dbinit, else of the service data).
 /// </summary>
 [System.Serializable]
 [AddComponentMenu("Teltatix Assets NG/Service/Control/Control")]
@@ -49,7 +48,7 @@ public class kControl : kAsset
 		if ((value = GetSetting("settings/vr")) != null) kGlobals.vr = kJson.JsonToBoolean(value);
 		if ((value = GetSetting("settings/texts")) != null) kGlobals.texts = kJson.JsonToBoolean(value);
 		if ((value = GetSetting("settings/contrast")) != null) kGlobals.contrast = Mathf.Clamp01(kJson.JsonToFloat(value));
-		if ((value = GetSetting("settings/skinSize")) != null) kGlobals.skinSize = kJson.JsonToFloat(value) / 100f;
+		if ((value = GetSetting("settings/skinSize")) != null) kGlobals.skinSize = kJson.JsonToFloat(value);
 		if ((value = GetSetting("controls/related")) != null) kGlobals.relatedVisible = kJson.JsonToBoolean(value);
 		if ((value = GetSetting("controls/menu3D")) != null) kGlobals.menu3DVisible = kJson.JsonToBoolean(value);
 		if ((value = GetSetting("controls/help")) != null) kGlobals.helpVisible = kJson.JsonToBoolean(value);
