@@ -46,6 +46,9 @@ public class kControl : kAsset
 		if ((value = GetSetting("settings/exercise")) != null) kGlobals.exercise = kJson.JsonToBoolean(value);
 		if ((value = GetSetting("settings/music")) != null) kGlobals.music = kJson.JsonToBoolean(value);
 		if ((value = GetSetting("settings/vr")) != null) kGlobals.vr = kJson.JsonToBoolean(value);
+		if ((value = GetSetting("settings/texts")) != null) kGlobals.texts = kJson.JsonToBoolean(value);
+		if ((value = GetSetting("settings/contrast")) != null) kGlobals.contrast = Mathf.Clamp01(kJson.JsonToFloat(value));
+		if ((value = GetSetting("settings/skinSize")) != null) kGlobals.skinSize = kJson.JsonToFloat(value);
 		if ((value = GetSetting("controls/related")) != null) kGlobals.relatedVisible = kJson.JsonToBoolean(value);
 		if ((value = GetSetting("controls/menu3D")) != null) kGlobals.menu3DVisible = kJson.JsonToBoolean(value);
 		if ((value = GetSetting("controls/help")) != null) kGlobals.helpVisible = kJson.JsonToBoolean(value);

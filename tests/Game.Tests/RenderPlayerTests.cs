@@ -263,8 +263,12 @@ public class RenderPlayerTests : SceneTest, IDisposable
 		Assert.Null(GameObject.Find("castle(Clone)"));
 		Assert.Equal(new[] { Url("demo/plain/castle"), Url("demo/plain/tower") }, player.bundleUrlHistory);
 
+		// The tool bar shows Back and Forward once the scene is ready: Back goes back.
+		Engine.Frame(6);
+		var back = k.toolButtons.GetButton("Back");
+		Assert.Contains(Engine.Drawn, d => d.rect == back.rect);
 		kGlobals.sceneStarted = false;
-		player.LoadPreviousBundle();
+		Engine.Click(back.rect.center.x, back.rect.center.y);
 		RunUntil(() => kGlobals.sceneStarted && !player.loadingInProgress);
 		Assert.Equal("castle", k.data.GetSceneId());
 		Assert.Equal(2, player.bundleUrlHistory.Length);
@@ -483,10 +487,15 @@ public class RenderPlayerTests : SceneTest, IDisposable
 		ExternalScene("demo/plain/tower", "tower", ServicePrefab + "[Door]\n[States]\nSceneStateContainer\nserializedData.states = opened\n");
 		Write("demo/plain/tower/Bundles/Android/Main/tower.unity3d/opened.json", "{\"objects\":{\"tower(Clone)/Door\":{\"position\":[0,2,0]}}}");
 		var player = Player();
-		Open(player, StartJson(Url("demo/plain/castle"), ",\"globals\":{\"volume\":4,\"fontSize\":125,\"navigatorAlign\":0,\"skin\":\"Flat\"}"));
+		Open(player, StartJson(Url("demo/plain/castle"), ",\"globals\":{\"volume\":4,\"fontSize\":125,\"navigatorAlign\":0,\"skin\":\"Flat\",\"guiscale\":150},\"locals\":{\"button_titles\":false,\"contrast\":0.4}"));
 		Assert.Equal(0.4f, kGlobals.volume, 3);
 		Assert.Equal(125f, kGlobals.fontSize);
 		Assert.Equal(JoystickHorizontalAlign.Left, kGlobals.joystickAlign);
+		// The page's button titles off turn the labels off; its contrast and GUI scale are taken.
+		Assert.False(kGlobals.texts);
+		Assert.False(k.toolButtons.GetButton("Texts").state);
+		Assert.Equal(0.4f, kGlobals.contrast, 3);
+		Assert.Equal(1.5f, kGlobals.skinSize);
 
 		k.control.SetVolume(0.8f);
 		var json = k.jsonDataConverter.ParseServiceStateIntoTelriLiaJson(kData.service, kData.dbinit, false, false);
@@ -564,6 +573,32 @@ public class RenderPlayerTests : SceneTest, IDisposable
 		slowDbinit.Set();
 		RunUntil(() => kGlobals.sceneStarted);
 		Assert.Equal(new[] { server.Url("demo/plain/castle") }, player.bundleUrlHistory);
+	}
+
+	[Fact]
+	public void EmbeddedInThePageWebLinksStayClosedAndTheFocusIsTold()
+	{
+		ExternalScene("demo/plain/castle", "castle");
+		Write("demo/plain/castle/dbinit", "{\"id\":\"castle\",\"links\":{\"wiki\":[{\"type\":\"WebPage\",\"url\":\"https://encyclopedia.example.org\"}]}}");
+		var player = Player(RenderPlayerMode.TelriLia_Windows);
+		Open(player, StartJson(Url("demo/plain/castle")));
+		k.links.OpenLink("wiki");
+		Assert.Empty(Engine.OpenedUrls);
+		player.gameObject.SendMessage("OnApplicationFocus", false);
+		Assert.Equal("OnUnityMessage({\"OnActivate\":{\"activate\":\"false\"}})", Engine.ExternalCalls.Last());
+	}
+
+	[Fact]
+	public void ASceneWhoseLanguageFileIsMissingShowsTheErrorScreen()
+	{
+		ExternalScene("demo/plain/castle", "castle");
+		File.Delete(Path.Combine(root, "demo/plain/castle/lang/en.xml"));
+		var server = Serve();
+		var player = Player(RenderPlayerMode.TelriLia_Windows);
+		Open(player, StartJson(server.Url("demo/plain/castle"), ",\"ns\":true"));
+		Assert.Equal("errorNotFound", errorScreen.errorId);
+		Assert.Contains(Engine.Drawn, d => d.text == "The scene was not found.");
+		Assert.Null(GameObject.Find("castle(Clone)"));
 	}
 
 	[Fact]
