@@ -101,6 +101,23 @@ public class LabelTests : SceneTest
 	}
 
 	[Fact]
+	public void CalloutLineWithAConeDrawsTheConeAtItsPeak()
+	{
+		StartScene();
+		var label = Label("label", new Vector3(3, 2, 0), "Valve");
+		var go = Scene.Inactive("valve");
+		var line = go.AddComponent<kLine>();
+		line.@base.@object = label.gameObject;
+		line.peak.symbol = LineEndSymbol.Cone;
+		go.SetActive(true);
+		Engine.Frame(2);
+		Assert.True(go.GetComponent<LineRenderer>().enabled);
+		var cone = GameObject.Find(kConstants.LINE_OBJECT_CONE + " (valve)");
+		Assert.True(cone.GetComponent<Renderer>().enabled);
+		Assert.Equal(go.transform.position, cone.transform.position);
+	}
+
+	[Fact]
 	public void LineGlobalSettingsOverrideTheLinesUnderThem()
 	{
 		StartScene();
