@@ -82,7 +82,7 @@ namespace UnityEngine
         /// A placeholder prefab (of Resources or of an AssetBundle): a GameObject asset (not in the scene)
         /// whose text lists, one a line, the components that the code looks up on it ("a/b/Type" puts one on
         /// the child object of that path); a line "[a/b]" starts the child object of that path; a line
-        /// "field.path = value" sets a field of the component listed last: a field of an asset type
+        /// "field.path = value" sets a field or property of the component listed last: a field of an asset type
         /// (TextAsset, Texture, GameObject...) takes what load gives for the value, an array a comma list.
         /// Lines starting with '#' are comments.
         /// </summary>
@@ -139,13 +139,17 @@ namespace UnityEngine
             return current;
         }
 
-        /// <summary>Sets the field at the path; a struct on the way is written back into its owner.</summary>
+        /// <summary>Sets the field (or public property, e.g. a Transform's localScale) at the path; a struct on the way is written back into its owner.</summary>
         static object SetPath(object target, string[] names, int i, string value, string prefab, Func<string, Type, Object> load)
         {
             var field = target.GetType().GetField(names[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (field == null) throw new MissingFieldException(target.GetType().Name, names[i]);
-            if (i == names.Length - 1) field.SetValue(target, Value(field.FieldType, value, prefab, load));
-            else field.SetValue(target, SetPath(field.GetValue(target) ?? Activator.CreateInstance(field.FieldType), names, i + 1, value, prefab, load));
+            var property = field == null ? target.GetType().GetProperty(names[i], BindingFlags.Instance | BindingFlags.Public) : null;
+            if (field == null && property == null) throw new MissingFieldException(target.GetType().Name, names[i]);
+            Type type = field != null ? field.FieldType : property.PropertyType;
+            object result = i == names.Length - 1 ? Value(type, value, prefab, load)
+                : SetPath((field != null ? field.GetValue(target) : property.GetValue(target)) ?? Activator.CreateInstance(type), names, i + 1, value, prefab, load);
+            if (field != null) field.SetValue(target, result);
+            else property.SetValue(target, result);
             return target;
         }
 

@@ -108,6 +108,28 @@ public class ControlsTests : SceneTest
 		Assert.False(k.virtualJoystick.IsAttached());
 	}
 
+	[Fact]
+	public void JoystickTakesOnlyTouchesOnItsArtAndWalksTheCamera()
+	{
+		Camera camera = Scene.Camera("Walker", Vector3.zero, Vector3.forward);
+		camera.gameObject.AddComponent<kCameraFirstPerson>();
+		Scene.Service();
+		k.cameraManager.Switch("Walker");
+		Engine.Frame(60);
+		Vector3 centre = camera.ViewportToScreenPoint(k.virtualJoystick.GetStick().transform.position);
+		float x = centre.x, y = Screen.height - centre.y;
+		Engine.Touch(0, TouchPhase.Began, x - 100, y);
+		Engine.Frame();
+		Assert.False(k.virtualJoystick.IsTouchOverJoystick());
+		Engine.Touch(0, TouchPhase.Ended, x - 100, y);
+		Engine.Frame();
+		Engine.Touch(0, TouchPhase.Began, x, y);
+		Engine.Frame();
+		Engine.Touch(0, TouchPhase.Moved, x, y - 10);
+		Engine.Frame(10);
+		Assert.True(camera.transform.position.z > 0.3f);
+	}
+
 	class Recorder : TemplateEvent
 	{
 		public int started;
