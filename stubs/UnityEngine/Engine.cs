@@ -123,7 +123,7 @@ namespace StandIn
             foreach (var mb in list) if (Runs(mb)) Messages.Lifecycle(mb, message);
         }
 
-        /// <summary>Runs n frames of 1/30 s: input, Start, Update, Invoke, coroutines, LateUpdate, OnGUI, frame end.</summary>
+        /// <summary>Runs n frames of 1/30 s: input, Start, Update, Invoke, coroutines, LateUpdate, OnGUI, frame end (in edit mode the serializer).</summary>
         public static void Frame(int n = 1)
         {
             for (int i = 0; i < n; i++)
@@ -144,6 +144,8 @@ namespace StandIn
                 RunGui(guiEvents);
                 Coroutines.Run(true);
                 World.ProcessDestroyQueue();
+                // The editor serializes the scripts that ran in edit mode, filling what they left null.
+                if (EditMode) foreach (var mb in list) if (Runs(mb)) Serialization.FillDefaults(mb);
                 InputQueue.EndFrame();
             }
         }

@@ -1,6 +1,7 @@
 // Part of the engine stand-in: Unity's serializer gives a new component's serialized fields their
-// inspector defaults — empty strings, empty arrays and lists, and new instances of [Serializable] classes —
-// so that scripts find them non-null as they do in a scene.
+// inspector defaults — empty strings, empty arrays and lists, and new instances of [Serializable] classes,
+// also for null elements of arrays and lists of such classes — so that scripts find them non-null as they
+// do in a scene. In edit mode the engine serializes again after each editor frame (Engine.Frame).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,7 +22,7 @@ namespace StandIn
 
         static bool SerializableClass(Type t)
         {
-            return t.IsClass && !t.IsAbstract && t != typeof(string) && !typeof(UnityEngine.Object).IsAssignableFrom(t)
+            return t != null && t.IsClass && !t.IsAbstract && t != typeof(string) && !typeof(UnityEngine.Object).IsAssignableFrom(t)
                 && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly
                 && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
         }
@@ -31,6 +32,13 @@ namespace StandIn
             return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(UnityEngine.Object).IsAssignableFrom(t)
                 || (t.IsValueType && t.IsDefined(typeof(SerializableAttribute), false)) || SerializableClass(t)
                 || t.Namespace == "UnityEngine";
+        }
+
+        /// <summary>The element type of a one-dimensional array or a List, else null.</summary>
+        static Type ElementType(Type t)
+        {
+            if (t.IsArray) return t.GetArrayRank() == 1 ? t.GetElementType() : null;
+            return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
         }
 
         internal static void FillDefaults(object target, int depth = 0)
@@ -45,6 +53,15 @@ namespace StandIn
                     if (value != null)
                     {
                         if (SerializableClass(ft) && depth < MaxDepth) FillDefaults(value, depth + 1);
+                        else if (SerializableClass(ElementType(ft)) && depth < MaxDepth)
+                        {
+                            var list = (IList)value;
+                            for (int i = 0; i < list.Count; i++)
+                            {
+                                if (list[i] == null) list[i] = Activator.CreateInstance(ElementType(ft), true);
+                                FillDefaults(list[i], depth + 1);
+                            }
+                        }
                         continue;
                     }
                     if (ft == typeof(string)) f.SetValue(target, "");

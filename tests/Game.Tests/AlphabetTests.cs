@@ -178,13 +178,12 @@ public class AlphabetTests : SceneTest
 		Assert.All(dragDrop.items, item => Assert.Equal(DragAndDropClickPositionState.Wrong, item.GetPositionState()));
 	}
 
-	[Fact]
-	public void EditorSwitchesBuildTheWordListsAndTheRestrictionLevels()
+	/// <summary>The editor's data object in edit mode, its words set from these translations and its letters from the words.</summary>
+	static GameDataAlphabet EditorData(GameObject[] letters, params string[] wordTranslates)
 	{
 		Engine.EditMode = true;
-		var letters = "atbc".Select(c => new GameObject(c.ToString())).ToArray();
 		var language = new GameObject("szavak_hu");
-		language.AddComponent<MultiLanguageLoaderAlphabet>().wordTranslates = new[] { "s1;at", "s2;t\u00e1", "s3;ab", "s4;ba", "s5;ac", "s6;ca", "s7;" };
+		language.AddComponent<MultiLanguageLoaderAlphabet>().wordTranslates = wordTranslates;
 		new GameObject("window").AddComponent<WindowQuizAlphabet>().externalSzavak = new[] { null, language };
 		var go = global::Scene.Inactive("data");
 		var data = go.AddComponent<GameDataAlphabet>();
@@ -197,20 +196,49 @@ public class AlphabetTests : SceneTest
 		Engine.Frame();
 		data.setLettersEnabled = true;
 		Engine.Frame();
+		return data;
+	}
+
+	/// <summary>The inspector's switch that builds the levels of the first 1 to count letters.</summary>
+	static void CreateRestrictionDatabase(GameDataAlphabet data, GameObject[] letters)
+	{
+		data.restriction.letters = letters;
+		data.selectedIndex = letters.Length - 1;
+		data.createRestrictionDatabase = true;
+		Engine.Frame();
+	}
+
+	static string[] Level(GameDataAlphabet data, int i) => data.restrictionList[i].words.Select(w => w.name).OrderBy(w => w).ToArray();
+
+	[Fact]
+	public void EditorSwitchesBuildTheWordListsAndTheRestrictionLevels()
+	{
+		var letters = "atbc".Select(c => new GameObject(c.ToString())).ToArray();
+		var data = EditorData(letters, "s1;at", "s2;t\u00e1", "s3;ab", "s4;ba", "s5;ac", "s6;ca", "s7;");
 		Assert.Equal(new[] { "at", "t\u00e1", "ab", "ba", "ac", "ca" }, data.words.Select(w => w.name));
 		Assert.Equal(new[] { letters[1], letters[0] }, data.words[1].letterObjects);
 		// Letter "b" stands first in "ba", second in "ab".
 		Assert.Equal("ba ab", string.Join(" ", data.letters[2].wordList.Select(list => list.words[0].name)));
 		// The levels: the first 1, 2, 3, 4 letters, each with the words they spell.
-		data.restriction.letters = letters;
-		data.selectedIndex = 3;
-		data.createRestrictionDatabase = true;
-		Engine.Frame();
-		string[] Level(int i) => data.restrictionList[i].words.Select(w => w.name).OrderBy(w => w).ToArray();
-		Assert.Empty(Level(0));
-		Assert.Equal(new[] { "at", "t\u00e1" }, Level(1));
-		Assert.Equal(new[] { "ab", "at", "ba", "t\u00e1" }, Level(2));
-		Assert.Equal(6, Level(3).Length);
+		CreateRestrictionDatabase(data, letters);
+		Assert.Empty(Level(data, 0));
+		Assert.Equal(new[] { "at", "t\u00e1" }, Level(data, 1));
+		Assert.Equal(new[] { "ab", "at", "ba", "t\u00e1" }, Level(data, 2));
+		Assert.Equal(6, Level(data, 3).Length);
 		Assert.Equal(letters, data.restriction.letters);
+	}
+
+	[Fact]
+	public void EditorBuildsTheLevelsWhenALetterNeverStandsAtSomePlace()
+	{
+		var letters = "atbc".Select(c => new GameObject(c.ToString())).ToArray();
+		// No word has "a" first or "c" second or third.
+		var data = EditorData(letters, "s1;bat", "s2;cab", "s3;ta");
+		CreateRestrictionDatabase(data, letters);
+		Assert.Equal(new[] { "bat", "ta" }, Level(data, 2));
+		Assert.Equal(3, Level(data, 3).Length);
+		data.setAllWordsToMaxRestrictionEnabled = true;
+		Engine.Frame();
+		Assert.Same(data.words, data.restrictionList[21].words);
 	}
 }
