@@ -4,9 +4,10 @@ using UnityEngine;
 
 /// <summary>
 /// The GalvoDex app's own screens (the canvas shown when no 3D scene runs on a phone): InitLang loads the
-/// app's texts of a language (Resources textResourcePath + language, JSON) and tells the screens under
-/// the canvas (OnAppLanguageChanged); OnExit3D brings the app back after a scene (OnAppShown). An action
-/// handed over when a scene is left is a scene URL to open next (params: URL [, start button]).
+/// app's texts of a language (Resources textResourcePath + language, JSON), hands them to the app's
+/// language (GalvoDexAppLanguage) and tells the screens under the canvas (OnAppLanguageChanged);
+/// OnExit3D brings the app back after a scene (OnAppShown). An action handed over when a scene is left
+/// is a scene URL to open next (params: URL [, start button]).
 /// </summary>
 [System.Serializable]
 [AddComponentMenu("Teltatix Assets NG/RenderPlayer/GalvoDex Free View Manager")]
@@ -26,6 +27,8 @@ public class GalvoDexFreeViewManager : MonoBehaviour
 		texts = null;
 		if (file) texts = JsonMapper.ToObject(kJson.CleanJsonDataString(file.text));
 		else RenderSharp.Debug.Log("GalvoDex app texts missing: " + textResourcePath + _language);
+		GalvoDexAppLanguage appLanguage = GetComponentInChildren<GalvoDexAppLanguage>(true);
+		if (appLanguage && file) appLanguage.languageFile = file;
 		yield return null;
 		initialized = true;
 		BroadcastMessage("OnAppLanguageChanged", _language, SendMessageOptions.DontRequireReceiver);

@@ -82,14 +82,17 @@ namespace UnityEngine
         /// A placeholder prefab (of Resources or of an AssetBundle): a GameObject asset (not in the scene)
         /// whose text lists, one a line, the components that the code looks up on it ("a/b/Type" puts one on
         /// the child object of that path); a line "[a/b]" starts the child object of that path; a line
-        /// "field.path = value" sets a field of the component listed last: a field of an asset type
-        /// (TextAsset, Texture, GameObject...) takes what load gives for the value, an array a comma list.
-        /// Lines starting with '#' are comments.
+        /// "field.path = value" sets a field of the component listed last (a number in the path is an
+        /// array index), "active = false" before any component switches the object off: a field of an
+        /// asset type (TextAsset, Texture, GameObject...) takes what load gives for the value, or, for a
+        /// value "./a/b", that object of this prefab or its component of the field's type ("." the root);
+        /// an array a comma list. Fields are set once every line is read. Lines starting with '#' are comments.
         /// </summary>
         internal static void Prefab(GameObject root, string[] lines, Func<string, Type, Object> load)
         {
             GameObject current = root;
             Component last = null;
+            var sets = new List<Action>();
             foreach (var raw in lines)
             {
                 string line = raw.Trim();
@@ -102,13 +105,15 @@ namespace UnityEngine
                 else if (line.Contains("="))
                 {
                     int eq = line.IndexOf('=');
-                    string path = line.Substring(0, eq).Trim();
-                    if (last == null) Debug.LogError("Prefab '" + root.name + "': '" + line + "' sets a field before any component");
-                    else
+                    string path = line.Substring(0, eq).Trim(), value = line.Substring(eq + 1).Trim();
+                    Component target = last;
+                    if (target == null && path == "active") current.SetActive(bool.Parse(value));
+                    else if (target == null) Debug.LogError("Prefab '" + root.name + "': '" + line + "' sets a field before any component");
+                    else sets.Add(() =>
                     {
-                        try { SetPath(last, path.Split('.'), 0, line.Substring(eq + 1).Trim(), root.name, load); }
-                        catch (Exception e) { Debug.LogError("Prefab field '" + path + "' of " + last.GetType().Name + ": " + e.Message); }
-                    }
+                        try { SetPath(target, path.Split('.'), 0, value, root, load); }
+                        catch (Exception e) { Debug.LogError("Prefab field '" + path + "' of " + target.GetType().Name + ": " + e.Message); }
+                    });
                 }
                 else
                 {
@@ -119,15 +124,17 @@ namespace UnityEngine
                     else last = owner.GetComponent(type) ?? owner.AddComponent(type);
                 }
             }
+            foreach (var set in sets) set();
         }
 
-        /// <summary>The child object of the path under the prefab's root, made when it is not there yet.</summary>
-        static GameObject Child(GameObject root, string path)
+        /// <summary>The child object of the path under the prefab's root, made when it is not there yet (unless make is false).</summary>
+        static GameObject Child(GameObject root, string path, bool make = true)
         {
             GameObject current = root;
             foreach (var part in path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 Transform child = current.transform.children.FirstOrDefault(c => c.gameObject.name == part);
+                if (child == null && !make) return null;
                 if (child == null)
                 {
                     var go = new GameObject(part, false) { isAsset = true };
@@ -140,28 +147,39 @@ namespace UnityEngine
         }
 
         /// <summary>Sets the field at the path; a struct on the way is written back into its owner.</summary>
-        static object SetPath(object target, string[] names, int i, string value, string prefab, Func<string, Type, Object> load)
+        static object SetPath(object target, string[] names, int i, string value, GameObject root, Func<string, Type, Object> load)
         {
+            if (target is Array array && int.TryParse(names[i], out int index))
+            {
+                // An index past the end grows the array, its new element made blank.
+                var grown = Array.CreateInstance(array.GetType().GetElementType(), Math.Max(array.Length, index + 1));
+                Array.Copy(array, grown, array.Length);
+                Type element = grown.GetType().GetElementType();
+                if (i == names.Length - 1) grown.SetValue(Value(element, value, root, load), index);
+                else grown.SetValue(SetPath(grown.GetValue(index) ?? Activator.CreateInstance(element), names, i + 1, value, root, load), index);
+                return grown;
+            }
             var field = target.GetType().GetField(names[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (field == null) throw new MissingFieldException(target.GetType().Name, names[i]);
-            if (i == names.Length - 1) field.SetValue(target, Value(field.FieldType, value, prefab, load));
-            else field.SetValue(target, SetPath(field.GetValue(target) ?? Activator.CreateInstance(field.FieldType), names, i + 1, value, prefab, load));
+            if (i == names.Length - 1) field.SetValue(target, Value(field.FieldType, value, root, load));
+            else field.SetValue(target, SetPath(field.GetValue(target) ?? (field.FieldType.IsArray ? Array.CreateInstance(field.FieldType.GetElementType(), 0) : Activator.CreateInstance(field.FieldType)), names, i + 1, value, root, load));
             return target;
         }
 
-        static object Value(Type type, string value, string prefab, Func<string, Type, Object> load)
+        static object Value(Type type, string value, GameObject root, Func<string, Type, Object> load)
         {
             if (type.IsArray)
             {
-                var items = value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(v => Value(type.GetElementType(), v.Trim(), prefab, load)).ToArray();
+                var items = value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(v => Value(type.GetElementType(), v.Trim(), root, load)).ToArray();
                 var array = Array.CreateInstance(type.GetElementType(), items.Length);
                 for (int i = 0; i < items.Length; i++) array.SetValue(items[i], i);
                 return array;
             }
             if (typeof(Object).IsAssignableFrom(type))
             {
-                Object asset = load(value, type);
-                if (asset == null) Debug.LogError("Prefab '" + prefab + "': no " + type.Name + " '" + value + "'");
+                GameObject own = value == "." ? root : value.StartsWith("./") ? Child(root, value.Substring(2), false) : null;
+                Object asset = own == null ? load(value, type) : type == typeof(GameObject) ? own : own.GetComponent(type);
+                if (asset == null) Debug.LogError("Prefab '" + root.name + "': no " + type.Name + " '" + value + "'");
                 return asset;
             }
             if (type == typeof(string)) return value;

@@ -156,6 +156,40 @@ public class PhoneAppTests : SceneTest
 	}
 
 	[Fact]
+	public void ThePlayerInTheAppsModeShowsTheShippedAppCanvasWhoseBookCodePanelShowsTheRefusal()
+	{
+		var go = Scene.Inactive("RenderPlayer");
+		go.AddComponent<kDownloadManager>();
+		go.AddComponent<RenderPlayerDevGUI>();
+		go.AddComponent<RenderPlayerOfflineBundleManager>();
+		var player = go.AddComponent<RenderPlayer>();
+		player.externalCommunication = go.AddComponent<RenderPlayerExternalCommunication>();
+		player.playerMode = RenderPlayerMode.GalvoDex_Android;
+		go.SetActive(true);
+
+		// No page opens a scene: after a second the app's canvas comes, in the phone's language; its splash fades out.
+		FramesUntil(() => player.galvoDexFreeViewCanvas && player.galvoDexFreeViewCanvas.initialized);
+		var canvas = player.galvoDexFreeViewCanvas.gameObject;
+		Engine.Frame(10);
+		Assert.True(canvas.activeInHierarchy);
+		Assert.Equal("en", player.galvoDexFreeViewCanvas.language);
+		Assert.False(canvas.transform.Find("Loading/LoadingPanel").gameObject.activeSelf);
+		Assert.False(canvas.transform.Find("NoConnection").gameObject.activeSelf);
+
+		// The book-code panel replaces the start page; the account server refuses the code.
+		app.manager.galvodexLoginInfo.subscriptionType = SubscriptionType.free;
+		app.server.baseUrl = RedemptionServer("{\"status\":\"wrong\"}");
+		var panel = canvas.GetComponentInChildren<GalvoDexAppBookCodePanel>(true);
+		panel.BookCodePanel();
+		Assert.True(panel.gameObject.activeSelf);
+		Assert.False(canvas.transform.Find("Main").gameObject.activeSelf);
+		foreach (var box in panel.fields) box.field.text = "AB12";
+		panel.CallConnectCode();
+		FramesUntil(() => panel.errorText.gameObject.activeSelf);
+		Assert.Equal("The book code could not be redeemed.", panel.errorText.text);
+	}
+
+	[Fact]
 	public void BookCodeIsTypedInCapitalsSentWithTheLoginTokenAndTheRefusalIsShown()
 	{
 		var root = AppCanvas("{\"book_code_login_needed\":\"Log in to use a book code.\",\"book_code_error_invalid_code\":\"This book code is not valid.\"}", "Main", "Login", "BookCode");
