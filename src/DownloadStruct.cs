@@ -30,8 +30,6 @@ public class DownloadStruct
 
 	public string text { get { return www != null ? www.text : string.Empty; } }
 
-	public byte[] bytes { get { return www != null ? www.bytes : new byte[0]; } }
-
 	public Texture2D texture { get { return www != null ? www.texture : null; } }
 
 	public AssetBundle assetBundle { get { return www != null ? www.assetBundle : null; } }

@@ -46,12 +46,6 @@ public class DragAndDropClick : MonoBehaviour
 		originalPositions = (Vector3[])positions.Clone();
 	}
 	
-	public virtual void AddOriginalPosition(Vector3 position)
-	{
-		Array.Resize(ref originalPositions, originalPositions.Length + 1);
-		originalPositions[originalPositions.Length - 1] = position;
-	}
-	
 	public virtual int GetOriginalPositionsLength()
 	{
 		return originalPositions.Length;
@@ -114,13 +108,6 @@ public class DragAndDropClick : MonoBehaviour
 		SetDesiredPosition(randomPosition);
 	}
 	
-	public virtual void ResetRandomTransform()
-	{
-		GetMovedTransform().position = randomPosition;
-		GetMovedTransform().rotation = randomRotation;
-		SetDesiredPosition(randomPosition);
-	}
-	
 	/// <summary>The renderer bounds grown by border on each side; kept for laying the items out.</summary>
 	public virtual Bounds GetMeshBounds(float border)
 	{
@@ -157,11 +144,6 @@ public class DragAndDropClick : MonoBehaviour
 	{
 		if (_selected && !selected) selectionTime = Time.time;
 		selected = _selected;
-	}
-	
-	public virtual bool IsSelected()
-	{
-		return selected;
 	}
 	
 	public virtual float GetSelectionTime()

@@ -15,11 +15,6 @@ public class GUITextBlink : MonoBehaviour
 		Update();
 	}
 	
-	public virtual bool IsBlinking()
-	{
-		return blinkStart >= 0f;
-	}
-	
 	public virtual void Update()
 	{
 		if (blinkStart < 0f) return;

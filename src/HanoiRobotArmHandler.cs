@@ -301,11 +301,6 @@ public class HanoiRobotArmHandler : MonoBehaviour
 		if (disk >= 0 && disk < disks.Length && disks[disk] != null) disks[disk].position = rod.GetDiskPosition(level);
 	}
 	
-	/// <summary>All the disks of the game lie on the to rod.</summary>
-	public virtual bool IsSolved (){
-		return rodTo != null && rodTo.disks.Count == diskCount && !DiskAttached();
-	}
-	
 	//-------------------------------------------
 	
 	/// <summary>Stacks the first diskCount disks on the from rod, the largest at the bottom, and hides the rest.</summary>

@@ -2,9 +2,9 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The loader of a scene that opens other scenes: DoFadeOut notes the scene to open, shows the loader
-/// object and switches to the loader camera (kConstants.LOADER_CAMERA_OBJECT) through the camera manager;
-/// the camera change (OnCameraChanged) lets the render player go on with the load it put aside.
+/// The loader of a scene that opens other scenes: DoFadeOut shows the loader object and switches to the
+/// loader camera (kConstants.LOADER_CAMERA_OBJECT) through the camera manager; the camera change
+/// (OnCameraChanged) lets the render player go on with the load it put aside.
 /// </summary>
 [System.Serializable]
 [AddComponentMenu("Teltatix Assets NG/RenderPlayer/Loader Object Manager")]
@@ -13,17 +13,8 @@ public class LoaderObjectManager : MonoBehaviour
 	public GameObject loaderObject;
 	public string loaderCameraName = kConstants.LOADER_CAMERA_OBJECT;
 
-	[System.NonSerialized] public string mainCategory = string.Empty;
-	[System.NonSerialized] public string subCategory = string.Empty;
-	[System.NonSerialized] public string projectId = string.Empty;
-	[System.NonSerialized] public bool fadingOut = false;
-
 	public virtual void DoFadeOut(string _mainCategory, string _subCategory, string _projectId)
 	{
-		mainCategory = _mainCategory;
-		subCategory = _subCategory;
-		projectId = _projectId;
-		fadingOut = true;
 		if (loaderObject) loaderObject.SetActive(true);
 		if (k.cameraManager) k.cameraManager.Switch(loaderCameraName);
 		else RenderSharp.Debug.LogError("LoaderObjectManager: no camera manager to switch to " + loaderCameraName);

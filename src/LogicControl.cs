@@ -152,16 +152,6 @@ public class LogicControl : MonoBehaviour
 		evaluating = false;
 	}
 
-	public virtual void DoBreakQueue()
-	{
-		if (running && currentLogic && currentLogic.isActive) currentLogic.DoBreakLogic();
-	}
-
-	public virtual void DoContinueQueue()
-	{
-		if (running && currentLogic && !currentLogic.isActive) currentLogic.DoContinueLogic();
-	}
-
 	public virtual void AddScore(bool right)
 	{
 		if (right) scores.scoreRight += 1;
@@ -171,16 +161,6 @@ public class LogicControl : MonoBehaviour
 	public virtual Logic GetCurrentLogic()
 	{
 		return currentLogic;
-	}
-
-	public virtual bool IsRunning()
-	{
-		return running;
-	}
-
-	public virtual bool IsEvaluating()
-	{
-		return evaluating;
 	}
 
 	/// <summary>The quiz window's restart (also sent when the language changes): a running or evaluated queue starts again.</summary>

@@ -7,8 +7,8 @@ using UnityEngine;
 /// windowInfo (content index = the area's index among clickObjects); in game mode each question asks
 /// for an area: a right click scores, a wrong one scores wrong and flies the camera to the right area
 /// after cameraSwitchDelay; either way the right areas flash and the question shows its solution.
-/// Hovering raises the alpha of the area's click mesh. Without clickObjects set in the scene, they are
-/// built from the XML nodes (the object named in clickAttributeName, its camera in @nolang_camera).
+/// The subclass's Update takes the clicks, hover and flashing. Without clickObjects set in the scene, they
+/// are built from the XML nodes (the object named in clickAttributeName, its camera in @nolang_camera).
 /// </summary>
 [System.Serializable]
 public class LogicQuizClickTortTopoCsatak : LogicQuizClick
@@ -38,20 +38,6 @@ public class LogicQuizClickTortTopoCsatak : LogicQuizClick
 	protected bool hideAndShow;
 	protected bool dataLoaded;
 	protected int shownInfoId = -1;
-
-	public override void Awake()
-	{
-		base.Awake();
-		cameraLinkManager = (CameraLinkManager)FindObjectOfType(typeof(CameraLinkManager));
-		if (!Application.isPlaying)
-		{
-			UpdateReferences();
-			return;
-		}
-		for (int i = 0; i < clickObjects.Length; i++) PrepareClickObject(i);
-		SetCollidersEnabled(false);
-		HideClickMeshes();
-	}
 
 	/// <summary>Stores the object's renderers (the root first) with their colours for flashing.</summary>
 	public virtual void PrepareClickObject(int index)
@@ -105,59 +91,6 @@ public class LogicQuizClickTortTopoCsatak : LogicQuizClick
 		}
 		IEnumerator show = base.DoShowQuestion(shuffle);
 		while (show.MoveNext()) yield return show.Current;
-	}
-
-	public override void Update()
-	{
-		if (!dataLoaded && kData.language.dataXML != null) dataLoaded = true;
-		if (Application.isPlaying && dataLoaded && clickObjects.Length == 0 && kData.language.dataXML.children.Length > xmlChildIndex)
-		{
-			allNodes = kData.language.dataXML.children[xmlChildIndex];
-			GetClickObjects();
-		}
-		if (!Application.isPlaying)
-		{
-			if (edit.createReferences)
-			{
-				CreateReferences();
-				edit.createReferences = false;
-			}
-			if (setAllColor)
-			{
-				SetAllColor();
-				setAllColor = false;
-			}
-			return;
-		}
-		base.Update();
-		if (isActive)
-		{
-			UpdateHighlight();
-			if (windowInfo && hideAndShow && infoId > -1 && !windowInfo.enabled)
-			{
-				hideAndShow = false;
-				SwitchContent(type == LogicQuizClickTortTopoCsatakGameType.Info);
-			}
-			SetSolutionCamera();
-		}
-		UpdateFlashing();
-	}
-
-	public override void DoClickAt(Collider clicked)
-	{
-		kCameraControl currentCamera = k.cameraManager ? k.cameraManager.GetCurrentCamera() : null;
-		if (!clickable || (currentCamera && currentCamera.IsFlying())) return;
-		if (type == LogicQuizClickTortTopoCsatakGameType.Info)
-		{
-			infoId = clicked ? GetInfoId(clicked) : -1;
-			SwitchContent(true);
-			return;
-		}
-		bool wasPending = answerRating == QuizRating.Pending;
-		base.DoClickAt(clicked);
-		// A wrong answer flies to the camera of the first right area.
-		if (wasPending && answerRating == QuizRating.Wrong && rightClickObjects.Length > 0 && rightClickObjects[0] != null && rightClickObjects[0].camera)
-			StartCoroutine(DoSwitchCamera(rightClickObjects[0].camera.name, cameraSwitchDelay));
 	}
 
 	public override void DoRight(LogicQuizClickObjectData[] rights)
@@ -224,16 +157,6 @@ public class LogicQuizClickTortTopoCsatak : LogicQuizClick
 			}
 	}
 
-	/// <summary>The click mesh under the pointer gets highlightColliderAlpha, the others defaultColliderAlpha.</summary>
-	protected virtual void UpdateHighlight()
-	{
-		if (highlightColliderAlpha <= 0) return;
-		Collider hovered = GetClickedCollider();
-		for (int i = 0; i < clickObjects.Length; i++)
-			if (clickObjects[i] != null && clickObjects[i].click)
-				SetClickMeshAlpha(clickObjects[i], hovered && hovered == clickObjects[i].click ? highlightColliderAlpha : defaultColliderAlpha);
-	}
-
 	protected virtual void SetClickMeshAlpha(LogicQuizClickObjectData data, float alpha)
 	{
 		Renderer renderer = data.click.GetComponent<Renderer>();
@@ -277,24 +200,6 @@ public class LogicQuizClickTortTopoCsatak : LogicQuizClick
 				if (data.objects[j]) data.originalObjectColors[j].Restore(data.objects[j].GetComponent<Renderer>());
 		}
 		flashingIndexes = new int[0];
-	}
-
-	/// <summary>The flashing objects blend between their flash colour and their own colours.</summary>
-	protected virtual void UpdateFlashing()
-	{
-		float t = Mathf.PingPong(Time.time, 0.8f) + 0.1f;
-		for (int i = 0; i < flashingIndexes.Length; i++)
-		{
-			LogicQuizClickObjectData data = clickObjects[flashingIndexes[i]];
-			for (int j = 0; j < data.objects.Length && j < data.originalObjectColors.Length; j++)
-			{
-				Renderer renderer = data.objects[j] ? data.objects[j].GetComponent<Renderer>() : null;
-				if (!renderer) continue;
-				Material[] materials = renderer.materials;
-				if (materials.Length != data.originalObjectColors[j].materialColor.Length) continue;
-				for (int m = 0; m < materials.Length; m++) materials[m].color = Color.Lerp(data.flashObjectColor, data.originalObjectColors[j].materialColor[m], t);
-			}
-		}
 	}
 
 	/// <summary>Builds clickObjects from the question nodes: node i names the object of click object i.</summary>

@@ -18,7 +18,6 @@ public class RenderPlayerDevGUI : MonoBehaviour
 
 	[NonSerialized] public string developmentBundleBaseUrl = string.Empty;
 	[NonSerialized] public bool levelUpdated = false;
-	[NonSerialized] public bool consoleLogHandledByDevGUI = true;
 	[NonSerialized] public string selectedCategory = string.Empty;
 
 	private string[] projects = new string[0];
@@ -30,10 +29,9 @@ public class RenderPlayerDevGUI : MonoBehaviour
 		developmentBundleBaseUrl = developmentBundleBaseUrlReleaseMode;
 	}
 
-	/// <summary>A scene was opened: the console log goes back to the player.</summary>
+	/// <summary>A scene was opened: the console log stays with the player (the dev GUI shows none).</summary>
 	public virtual void GiveConsoleLogHandlingToPlayer()
 	{
-		consoleLogHandledByDevGUI = false;
 	}
 
 	/// <summary>The menu goes back to its first level, the categories.</summary>
@@ -69,7 +67,6 @@ public class RenderPlayerDevGUI : MonoBehaviour
 			selectedCategory = item;
 			return;
 		}
-		consoleLogHandledByDevGUI = true;
 		player.directory = selectedCategory + "/";
 		player.StartCoroutine(player.LoadFromTestServer(item));
 	}

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The gaze camera menu's root: it stays at the camera (an orbit camera's target) shifted by
 /// positionOffset and, with followY, turns after the camera's yaw once it looks more than followAngle
-/// away. uiAlpha fades the menu's UI in while it is visible and out otherwise.
+/// away. uiAlpha is the alpha of the menu's UI.
 /// </summary>
 [System.Serializable()]
 [ExecuteInEditMode]
@@ -16,8 +16,6 @@ public class VirtualCameraMenu : MonoBehaviour {
 	public bool followY = true;
 	public float followAngle = 30.0f;
 	public float followSpeed = 2.0f;
-	public bool visible = true;
-	public float fadeSpeed = 2.0f;
 	[Range(0.0f, 1.0f)]
 	public float uiAlpha = 1.0f;
 
@@ -36,8 +34,6 @@ public class VirtualCameraMenu : MonoBehaviour {
 
 	public virtual void LateUpdate () {
 		if (!Application.isPlaying) return;
-
-		uiAlpha = Mathf.MoveTowards(uiAlpha, visible ? 1.0f : 0.0f, Time.deltaTime * fadeSpeed);
 
 		kCameraControl currentCamera = GetCameraControl();
 		if (currentCamera == null) return;

@@ -54,11 +54,6 @@ public class WindowLogicColorWindow : kWindow
 			}
 	}
 
-	public virtual WindowLogicColorContentData GetContent()
-	{
-		return content;
-	}
-
 	public virtual float GetCurrentAlpha()
 	{
 		return currentAlpha;

@@ -15,12 +15,6 @@ public class kPageManager : kAsset
 		return (kPage[])FindObjectsOfType(typeof(kPage));
 	}
 
-	public virtual kPage GetPage(string id)
-	{
-		foreach (kPage page in GetPages()) if (kUtils.StringsEqual(page.pageId, id)) return page;
-		return null;
-	}
-
 	public virtual void ShowPage(string id)
 	{
 		shownPageId = id ?? string.Empty;

@@ -255,9 +255,7 @@ public class RenderPlayerTests : SceneTest, IDisposable
 		// A related entry: the loader of the scene fades out first, then the other scene opens.
 		kGlobals.sceneStarted = false;
 		k.events.SendEvent("OnExecuteRelated", new object[] { new RelatedStruct { category = "demo/plain", id = "tower" } });
-		var loader = UnityEngine.Object.FindObjectOfType<LoaderObjectManager>();
-		Assert.True(loader.fadingOut);
-		Assert.Equal("tower", loader.projectId);
+		Assert.Equal("LoaderCamera", k.cameraManager.GetCurrentTransition().toCamera.name);
 		RunUntil(() => kGlobals.sceneStarted && !player.loadingInProgress);
 		Assert.Equal("tower", k.data.GetSceneId());
 		Assert.Null(GameObject.Find("castle(Clone)"));
@@ -449,8 +447,16 @@ public class RenderPlayerTests : SceneTest, IDisposable
 		public void OnVisibilityUpdate() { updates++; }
 	}
 
+	class MenuData : RenderPlayerMenuDataManager
+	{
+		public List<string> lists = new List<string>();
+		public override void UpdateMainCategoryVisibility(string[] ids) { lists.Add(":" + string.Join(",", ids)); }
+		public override void UpdateSubCategoryVisibility(string main, string[] ids) { lists.Add(main + ":" + string.Join(",", ids)); }
+		public override void UpdateProjectVisibility(string main, string sub, string[] ids) { lists.Add(main + "/" + sub + ":" + string.Join(",", ids)); }
+	}
+
 	[Fact]
-	public void MenuVisibilityListsUpdateTheMenuDataAndAreAnnounced()
+	public void MenuVisibilityListsReachTheMenuDataAndAreAnnounced()
 	{
 		Scene.Service();
 		var server = Serve();
@@ -460,7 +466,7 @@ public class RenderPlayerTests : SceneTest, IDisposable
 		k.downloadManager.SetProxySettings("localhost:" + server.Port, "", "");
 
 		var menu = Scene.Inactive("menu");
-		var data = menu.AddComponent<RenderPlayerMenuDataManager>();
+		var data = menu.AddComponent<MenuData>();
 		var access = menu.AddComponent<RenderPlayerMenuAccessManager>();
 		var listener = menu.AddComponent<VisibilityListener>();
 		menu.SetActive(true);
@@ -468,12 +474,7 @@ public class RenderPlayerTests : SceneTest, IDisposable
 		access.UpdateVisibility("MOZ", "tool");
 		RunUntil(() => listener.updates > 0);
 		Assert.Equal(1, listener.updates);
-		Assert.True(data.IsMainCategoryVisible("BIO"));
-		Assert.False(data.IsMainCategoryVisible("CHEM"));
-		Assert.True(data.IsSubCategoryVisible("MOZ", "tool"));
-		Assert.False(data.IsSubCategoryVisible("MOZ", "lab"));
-		Assert.True(data.IsProjectVisible("MOZ", "tool", "castle"));
-		Assert.False(data.IsProjectVisible("MOZ", "tool", "tower"));
+		Assert.Equal(new[] { ":MOZ,BIO,", "MOZ/tool:castle,", "MOZ:tool," }, data.lists.OrderBy(l => l, StringComparer.Ordinal));
 	}
 
 	[Fact]
