@@ -96,9 +96,6 @@ namespace UnityEngine
         /// <summary>The camera whose messages are running (OnPreCull...), else null.</summary>
         public static Camera current { get { return currentCamera; } }
 
-        public static Camera[] allCameras { get { return Enabled().ToArray(); } }
-        public static int allCamerasCount { get { return Enabled().Count(); } }
-
         internal static IEnumerable<Camera> Enabled()
         {
             return StandIn.World.FindAll(typeof(Camera), false).Cast<Camera>().Where(c => c.enabled).OrderBy(c => c.depth);

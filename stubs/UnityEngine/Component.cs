@@ -89,8 +89,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout = true;
-
         public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return StandIn.Coroutines.Start(this, routine); }
@@ -116,8 +114,7 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) { StandIn.Coroutines.Stop(this, routine); }
         public void StopAllCoroutines() { StandIn.Coroutines.StopAll(this); }
 
-        public void Invoke(string methodName, float time) { StandIn.Invokes.Add(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { StandIn.Invokes.Add(this, methodName, time, repeatRate); }
+        public void Invoke(string methodName, float time) { StandIn.Invokes.Add(this, methodName, time); }
         public void CancelInvoke() { StandIn.Invokes.Cancel(this, null); }
         public void CancelInvoke(string methodName) { StandIn.Invokes.Cancel(this, methodName); }
         public bool IsInvoking() { return StandIn.Invokes.IsInvoking(this, null); }

@@ -31,15 +31,9 @@ namespace UnityEngine
             set { screenMousePosition = GuiFrame.LocalToScreen(value); }
         }
 
-        public EventType rawType { get { return type; } }
-        public bool isMouse { get { return type == EventType.MouseDown || type == EventType.MouseUp || type == EventType.MouseMove || type == EventType.MouseDrag; } }
-        public bool isKey { get { return type == EventType.KeyDown || type == EventType.KeyUp; } }
         public bool shift { get { return (modifiers & EventModifiers.Shift) != 0; } }
         public bool control { get { return (modifiers & EventModifiers.Control) != 0; } }
         public bool alt { get { return (modifiers & EventModifiers.Alt) != 0; } }
-        public bool command { get { return (modifiers & EventModifiers.Command) != 0; } }
-
-        public EventType GetTypeForControl(int controlId) { return type; }
 
         public void Use()
         {

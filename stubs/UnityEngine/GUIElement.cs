@@ -59,7 +59,6 @@ namespace UnityEngine
         public FontStyle fontStyle = FontStyle.Normal;
         public Vector2 pixelOffset;
         public float lineSpacing = 1f;
-        public float tabSize = 4f;
 
         /// <summary>The font material: this text's own one, white, unless one is assigned.</summary>
         public Material material

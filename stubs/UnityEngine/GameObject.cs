@@ -188,18 +188,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return StandIn.World.All().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return StandIn.World.All().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-        }
-
         /// <summary>A primitive with a mesh of unit bounds, a renderer with the default material and the collider Unity gives it.</summary>
         public static GameObject CreatePrimitive(PrimitiveType type)
         {

@@ -44,8 +44,6 @@ namespace UnityEngine
         public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
         public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
         public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
-        public static bool anyKey { get { return InputQueue.keysHeld.Count > 0 || InputQueue.held.Any(b => b); } }
-        public static bool anyKeyDown { get { return InputQueue.keysDown.Count > 0 || InputQueue.down.Any(b => b); } }
         public static string inputString { get { return InputQueue.inputString; } }
 
         static bool MouseKey(KeyCode key, bool[] states)
@@ -108,13 +106,9 @@ namespace UnityEngine
             return 0f;
         }
 
-        public static float GetAxisRaw(string name) { return GetAxis(name); }
-
         public static int touchCount { get { return InputQueue.touches.Count; } }
         public static Touch[] touches { get { return InputQueue.touches.ToArray(); } }
         public static Touch GetTouch(int index) { return InputQueue.touches[index]; }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static Vector3 acceleration { get; set; }
 
         /// <summary>All buttons, keys and axes read as released until new input comes.</summary>
         public static void ResetInputAxes() { InputQueue.ResetAxes(); }

@@ -10,8 +10,6 @@ namespace UnityEngine
 
         Shader(string name) { this.name = name; }
 
-        public bool isSupported { get { return true; } }
-
         /// <summary>Every name is found here: the same Shader object for the same name.</summary>
         public static Shader Find(string name)
         {

@@ -104,14 +104,14 @@ namespace StandIn
 
     internal static class Invokes
     {
-        class Entry { public MonoBehaviour owner; public string method; public float time; public float repeat; }
+        class Entry { public MonoBehaviour owner; public string method; public float time; }
         static readonly List<Entry> entries = new List<Entry>();
 
         internal static void Reset() { entries.Clear(); }
 
-        internal static void Add(MonoBehaviour mb, string method, float delay, float repeat)
+        internal static void Add(MonoBehaviour mb, string method, float delay)
         {
-            entries.Add(new Entry { owner = mb, method = method, time = Time.time + delay, repeat = repeat });
+            entries.Add(new Entry { owner = mb, method = method, time = Time.time + delay });
         }
 
         internal static void Cancel(MonoBehaviour mb, string method)
@@ -130,7 +130,7 @@ namespace StandIn
             {
                 if (!e.owner) { entries.Remove(e); continue; }
                 if (e.time > Time.time || !e.owner.gameObject.activeInHierarchy) continue;
-                if (e.repeat > 0f) e.time += e.repeat; else entries.Remove(e);
+                entries.Remove(e);
                 Messages.Invoke(e.owner, e.method, null, false, out _);
             }
         }

@@ -12,10 +12,7 @@ namespace MP
     {
         public int width = 640;
         public int height = 360;
-        public float framerate = 25f;
         public float lengthSeconds;
-
-        public int frameCount { get { return Mathf.FloorToInt(lengthSeconds * framerate); } }
     }
 
     [System.Serializable]
@@ -34,15 +31,10 @@ namespace MP
 [System.Serializable]
 public class MoviePlayer : MonoBehaviour
 {
-    /// <summary>The movie file; the stand-in decodes nothing from it.</summary>
-    public TextAsset source;
     public bool play;
     public bool loop;
     /// <summary>Seconds into the movie; may be set to seek.</summary>
     public float videoTime;
-    public int videoFrame;
-    /// <summary>When set, the frame buffer goes to no Renderer (the plug-in would draw it on screen).</summary>
-    public bool drawToScreen;
     public MP.Movie movie = new MP.Movie();
     /// <summary>The texture the frames are decoded into.</summary>
     public Texture2D framebuffer;
@@ -67,7 +59,7 @@ public class MoviePlayer : MonoBehaviour
             framebuffer.name = name + " framebuffer";
         }
         Renderer target = GetComponent<Renderer>();
-        if (drawToScreen || target == null) return;
+        if (target == null) return;
         if (target.sharedMaterial == null) target.material = new Material(Shader.Find("Unlit/Texture"));
         if (target.material.mainTexture != framebuffer) target.material.mainTexture = framebuffer;
     }
@@ -89,7 +81,6 @@ public class MoviePlayer : MonoBehaviour
             }
         }
         videoTime = Mathf.Clamp(videoTime, 0, Mathf.Max(length, 0));
-        videoFrame = Mathf.Min(Mathf.FloorToInt(videoTime * movie.demux.videoStreamInfo.framerate), Mathf.Max(movie.demux.videoStreamInfo.frameCount - 1, 0));
         UpdateFramebuffer();
     }
 }

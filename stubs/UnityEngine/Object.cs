@@ -16,11 +16,7 @@ namespace UnityEngine
         internal bool isAsset;
         string objectName = "";
 
-        public HideFlags hideFlags;
-
         public virtual string name { get { return objectName; } set { objectName = value; } }
-
-        public int GetInstanceID() { return instanceId; }
 
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
@@ -62,8 +58,6 @@ namespace UnityEngine
         public static void DestroyImmediate(Object obj) { StandIn.World.DestroyNow(obj); }
 
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { StandIn.World.DestroyNow(obj); }
-
-        public static void DontDestroyOnLoad(Object target) { }
 
         public static Object Instantiate(Object original) { return StandIn.World.Instantiate(original, null, null, null); }
 

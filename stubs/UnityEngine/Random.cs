@@ -42,45 +42,5 @@ namespace UnityEngine
                 return minInclusive;
             return (int)s_Rng.NextInt64(minInclusive, maxExclusive);
         }
-
-        public static Vector3 insideUnitSphere
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector3 v = new Vector3(value * 2f - 1f, value * 2f - 1f, value * 2f - 1f);
-                    if (v.sqrMagnitude <= 1f)
-                        return v;
-                }
-            }
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector2 v = new Vector2(value * 2f - 1f, value * 2f - 1f);
-                    if (v.sqrMagnitude <= 1f)
-                        return v;
-                }
-            }
-        }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector3 v = insideUnitSphere;
-                    float sqr = v.sqrMagnitude;
-                    if (sqr > 1e-4f)
-                        return v / (float)global::System.Math.Sqrt(sqr);
-                }
-            }
-        }
     }
 }

@@ -66,10 +66,6 @@ namespace UnityEngine
             set => m_Distance = value;
         }
 
-        public float GetDistanceToPoint(Vector3 point) => Vector3.Dot(m_Normal, point) + m_Distance;
-
-        public bool GetSide(Vector3 point) => Vector3.Dot(m_Normal, point) + m_Distance > 0f;
-
         // enter is the distance along the ray to the plane; false (with enter possibly negative) when the
         // plane is behind the ray or parallel to it (then enter is 0).
         public bool Raycast(Ray ray, out float enter)

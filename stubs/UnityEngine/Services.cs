@@ -13,10 +13,8 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float fixedDeltaTime { get; set; } = Engine.FrameTime;
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
 
@@ -41,7 +39,6 @@ namespace UnityEngine
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public struct Resolution
@@ -92,7 +89,6 @@ namespace UnityEngine
     public static class Application
     {
         public static bool isPlaying { get { return !Engine.EditMode; } }
-        public static bool isEditor { get { return Engine.EditMode; } }
         public static RuntimePlatform platform { get { return Engine.Platform; } }
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static NetworkReachability internetReachability { get { return Engine.InternetReachability; } }
@@ -125,7 +121,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
         public static void Log(object message) { Engine.AddLog(LogType.Log, Convert.ToString(message)); }
         public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Engine.AddLog(LogType.Warning, Convert.ToString(message)); }
@@ -153,8 +148,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue) { return values.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
         public static void Save() { }
     }

@@ -22,8 +22,6 @@ public static class SpeechEngine
 	/// <summary>The text being spoken (the last one asked for), or null after Stop.</summary>
 	public static string Current { get; private set; }
 
-	public static bool IsSpeaking { get { return Current != null; } }
-
 	/// <summary>Starts saying the text in the language, cutting off what was being said; false when there is no engine.</summary>
 	public static bool Speak(string text, string language)
 	{

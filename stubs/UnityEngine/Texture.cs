@@ -352,7 +352,6 @@ namespace UnityEngine
         public int depth;
         public RenderTextureFormat format;
         public int antiAliasing = 1;
-        bool created;
         internal Color clearColor = Color.clear;
         internal Color[] pixels;
 
@@ -370,17 +369,15 @@ namespace UnityEngine
         public static RenderTexture active
         {
             get { return activeTarget; }
-            set { activeTarget = value; if (value != null) value.created = true; }
+            set { activeTarget = value; }
         }
 
-        public bool Create() { created = true; return true; }
-        public void Release() { created = false; pixels = null; }
-        public bool IsCreated() { return created; }
+        public bool Create() { return true; }
+        public void Release() { pixels = null; }
 
         /// <summary>A render target that was drawn to by a clearing camera holds its clear colour everywhere.</summary>
         internal void Clear(Color color)
         {
-            created = true;
             pixels = null;
             clearColor = color;
         }
