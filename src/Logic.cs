@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The base of the scene logics (quizzes, games, info hotspots). A LogicControl drives the lifecycle:
-/// DoEnterLogic, then for each step DoGetCurrentQuestion and DoStartCurrentQuestion; DoRight/DoWrong
+/// for each step DoEnterLogic, DoGetCurrentQuestion and DoStartCurrentQuestion; DoRight/DoWrong
 /// score the answer on the control and rate it; once no feedback is showing, Update hands over to
 /// DoWhatNext, which asks the control for the next step. DoBreakLogic/DoContinueLogic pause and resume,
 /// DoExitLogic leaves (with a reset when asked), DoEvaluate ends the queue.

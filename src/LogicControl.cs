@@ -115,19 +115,16 @@ public class LogicControl : MonoBehaviour
 		StartStep();
 	}
 
-	/// <summary>Enters the logic of the current step if it is not the running one, then starts its question.</summary>
+	/// <summary>Enters the logic of the current step (leaving another running one), then starts its question.</summary>
 	protected virtual void StartStep()
 	{
 		logicIndex = queue[scores.current];
 		Logic next = logics[logicIndex];
-		if (next != currentLogic || !next.isActive)
-		{
-			if (currentLogic && currentLogic != next && currentLogic.isActive) currentLogic.DoExitLogic(false);
-			currentLogic = next;
-			bool first = !enteredLogics.Contains(next);
-			if (first) enteredLogics.Add(next);
-			next.DoEnterLogic(first);
-		}
+		if (currentLogic && currentLogic != next && currentLogic.isActive) currentLogic.DoExitLogic(false);
+		currentLogic = next;
+		bool first = !enteredLogics.Contains(next);
+		if (first) enteredLogics.Add(next);
+		next.DoEnterLogic(first);
 		next.DoGetCurrentQuestion();
 		next.DoStartCurrentQuestion();
 	}

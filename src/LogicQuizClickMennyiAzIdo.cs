@@ -86,16 +86,16 @@ public class LogicQuizClickMennyiAzIdo : LogicQuizClick
 	public override void DoEnterLogic(bool needReset)
 	{
 		// With a difficulty window the quiz waits for SetDifficulty to be called from the window
-		// before starting.
-		if ((bool)windowDifficulty)
+		// before starting; the later steps keep the difficulty chosen.
+		if ((bool)windowDifficulty && needReset)
 		{
 			windowDifficulty.logic = this;
 			windowDifficulty.Show();
 		}
 		else
 		{
-			difficulty = -1;
-			DoEnterLogicByDifficulty();
+			if (!windowDifficulty) difficulty = -1;
+			DoEnterLogicByDifficulty(needReset);
 		}
 	}
 

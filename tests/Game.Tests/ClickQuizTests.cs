@@ -95,6 +95,8 @@ public class ClickQuizTests : SceneTest
 			}
 			ClickOn(null, 28);
 			Engine.Frame(30);
+			// The difficulty chosen holds for the later steps.
+			Assert.False(difficulty.enabled);
 		}
 		Assert.Equal(new[] { 2f, 1f }, new[] { Right(quiz), Wrong(quiz) });
 		Assert.NotNull(Drawn("Good"));

@@ -137,6 +137,9 @@ public class GamesTests : SceneTest
 		Turn(cards.Where(c => c.enabled).ToArray());
 		Engine.Frame(40);
 		Assert.Equal(1f, memory.logicControl.scores.scoreRight);
+		// The second step deals the cards again.
+		Assert.Equal(1, memory.logicControl.scores.current);
+		Assert.True(memory.miniGameEnabled && cards.All(c => c.enabled));
 	}
 
 	static byte[] Png(int width, int height)

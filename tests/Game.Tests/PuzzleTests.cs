@@ -126,6 +126,15 @@ public class PuzzleTests : SceneTest
 		Engine.Frame(10);
 		Assert.Equal(1f, logic.logicControl.scores.scoreRight);
 		Assert.Equal(QuizButtonState.Next, window.GetButtonState());
+		// Next: the board is cleared and the second card scores too.
+		k.events.DoCustomEvent("OnQuizNextClicked", new object[1]);
+		Engine.Frame(40);
+		Assert.Equal("000000000", Board(cells));
+		goal = logic.combinationData.Last().name;
+		for (int i = 0; i < 9; i++)
+			if (goal[i] != '0') ClickAt(cam, cells[i].transform.position + shapeOffsets[goal[i] - '0']);
+		Engine.Frame(35);
+		Assert.Equal(2f, logic.logicControl.scores.scoreRight);
 		// The rules: the goal matches as it is, mirrored, or shifted, as the type allows.
 		bool Valid(LogicTangramType type, string target, string board)
 		{
