@@ -281,7 +281,8 @@ public class kCustomWindow : kAsset
 			fadingState = GUIFadingState.None;
 			if (disableAfterHide) enabled = false;
 		}
-		if (k.events) k.events.DoWindowHide(this);
+		// A window kept enabled (e.g. hidden to switch its content) does not go away: no announcement.
+		if (disableAfterHide && k.events) k.events.DoWindowHide(this);
 	}
 
 	public virtual GUIFadingState GetFadingState()

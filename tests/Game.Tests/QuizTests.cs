@@ -411,6 +411,11 @@ public class QuizTests : SceneTest
 		before = Alpha(0);
 		Engine.Frame(5);
 		Assert.NotEqual(before, Alpha(0), 2);
+		// The tower clicked while the gate's info is open: the window switches to it and the tower stays selected.
+		ClickWorld(spots[0].transform.position);
+		Engine.Frame(30);
+		Assert.NotNull(Drawn("The old tower"));
+		Assert.True(info.data[0].selected && !info.data[0].blinking && info.data[1].blinking);
 
 		// Closing the window sets every hotspot blinking again.
 		ClickOn(null, 22);
