@@ -228,9 +228,8 @@ public class kText2D : kAsset
 	{
 		if (lines.Length > 0) return;
 		List<kLine> found = new List<kLine>();
-		List<kLine> candidates = new List<kLine>((kLine[])FindObjectsOfType(typeof(kLine)));
-		candidates.AddRange(transform.root.GetComponentsInChildren<kLine>(true));
-		foreach (kLine line in candidates)
+		// Inactive lines too: a line switches itself off in its Start, which may run before this one.
+		foreach (kLine line in (kLine[])Resources.FindObjectsOfTypeAll(typeof(kLine)))
 			if (line && line.@base != null && line.@base.@object == gameObject && !found.Contains(line)) found.Add(line);
 		lines = found.ToArray();
 	}

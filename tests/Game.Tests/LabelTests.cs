@@ -70,12 +70,16 @@ public class LabelTests : SceneTest
 	{
 		var cam = StartScene();
 		var label = Label("label", new Vector3(3, 2, 0), "Valve");
+		// The line starts (and switches itself off) before its label is shown.
+		label.gameObject.SetActive(false);
 		var go = Scene.Inactive("valve");
 		var line = go.AddComponent<kLine>();
 		line.@base.@object = label.gameObject;
 		line.peak.symbol = LineEndSymbol.Ring;
 		line.peak.lineWidth = 0.05f;
 		go.SetActive(true);
+		Engine.Frame();
+		label.gameObject.SetActive(true);
 		Engine.Frame(2);
 		Assert.Equal(new[] { line }, label.lines);
 		var renderer = go.GetComponent<LineRenderer>();
