@@ -73,13 +73,14 @@ public class kService : k
 		StartCoroutine(RunInitialization());
 	}
 
-	/// <summary>dbinit first, then the language data, then every other manager that has a start of its own.</summary>
+	/// <summary>dbinit first, then the language data, then the skin (that windows and bars read), then every other manager that has a start of its own.</summary>
 	public virtual InitializationProcess[] DefaultInitializationProcess()
 	{
 		List<InitializationProcess> processes = new List<InitializationProcess>();
 		List<kAsset> firsts = new List<kAsset>();
 		if (dbinitData) { processes.Add(new InitializationProcess(dbinitData, new kAsset[0], new kAsset[0])); firsts.Add(dbinitData); }
 		if (data) { processes.Add(new InitializationProcess(data, firsts.ToArray(), new kAsset[0])); firsts.Add(data); }
+		if (skinManager) { processes.Add(new InitializationProcess(skinManager, firsts.ToArray(), new kAsset[0])); firsts.Add(skinManager); }
 		HashSet<kAsset> added = new HashSet<kAsset>(firsts);
 		added.Add(this);
 		foreach (kAsset manager in GetComponentsInChildren<kAsset>())

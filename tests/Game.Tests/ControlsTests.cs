@@ -33,7 +33,8 @@ public class ControlsTests : SceneTest
 	[Fact]
 	public void ControlButtonsFromJsonGetStateIconAndRtlTextAndQuizButtonsFollowTheRules()
 	{
-		Resource("Skins/GUI/ControlButtonIcons/image walk disabled.png", "x", "Skins/GUI/ControlButtonIcons/image walk enabled.png", "x");
+		Resource("Skins/GUI/ControlButtonIcons/image walk disabled.png", "x", "Skins/GUI/ControlButtonIcons/image walk enabled.png", "x",
+			"Skins/GUI/ControlButtonIcons/Default image Globe disabled.png", "x", "Skins/GUI/ControlButtonIcons/Default image Globe enabled.png", "x");
 		Scene.Service(dbinit: "{\"settings\":{\"exercise\":false,\"language\":\"he\"},\"controlButtons\":{" +
 			"\"walk\":{\"type\":\"button\",\"style\":\"custom\",\"order\":2,\"visible\":true,\"toggle\":false}," +
 			"\"quiz\":{\"type\":\"button\",\"style\":\"quizgame\",\"order\":1,\"visible\":true,\"toggle\":false}," +
@@ -52,6 +53,8 @@ public class ControlsTests : SceneTest
 		Assert.True(walk.state);
 		Assert.Same(walk, k.controlButtons.GetCurrentButton());
 		Assert.True(more.toggle && more.hasPopupButtons);
+		// A styled icon is the skin's: loaded with its prefix, since the skin starts first.
+		Assert.True(more.hasIcon);
 		Assert.Same(more, more.popupButtons[0].parent);
 		Assert.True(more.popupButtons[0].isPopupButton);
 		// No quizzes: the quiz button is hidden, the game button stays.
