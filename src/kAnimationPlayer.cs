@@ -107,7 +107,7 @@ public class kAnimationPlayer : kPlayer {
 		if (showButton && GUILayout.Button(string.Empty, GetCurrentButtonStyle(isRTL))) {
 			if (IsOpaque()) DoButtonClick();
 		}
-		if (showLabel) GUILayout.Label(FormatTime(time) + " / " + FormatTime(length), "Player Label");
+		if (showLabel) GUILayout.Label(FormatTime(time) + " / " + FormatTime(length), "Player Label Time");
 		float sliderTime = GUILayout.HorizontalSlider(time, 0, length, "Player Slider", "Player Slider Thumb");
 		if (sliderTime != time && IsOpaque()) {
 			// Scrubbing moves the clip to the slider's time and keeps its pose there.
