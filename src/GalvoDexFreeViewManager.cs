@@ -1,5 +1,4 @@
 using System.Collections;
-using LitJson;
 using UnityEngine;
 
 /// <summary>
@@ -16,28 +15,18 @@ public class GalvoDexFreeViewManager : MonoBehaviour
 	public string textResourcePath = "GalvoDexApp/Lang/";
 
 	[System.NonSerialized] public bool initialized = false;
-	[System.NonSerialized] public bool in3D = false;
 	[System.NonSerialized] public string language = string.Empty;
-	[System.NonSerialized] public JsonData texts = null;
 
 	public virtual IEnumerator InitLang(string _language)
 	{
 		language = _language;
 		TextAsset file = Resources.Load(textResourcePath + _language, typeof(TextAsset)) as TextAsset;
-		texts = null;
-		if (file) texts = JsonMapper.ToObject(kJson.CleanJsonDataString(file.text));
-		else RenderSharp.Debug.Log("GalvoDex app texts missing: " + textResourcePath + _language);
+		if (!file) RenderSharp.Debug.Log("GalvoDex app texts missing: " + textResourcePath + _language);
 		GalvoDexAppLanguage appLanguage = GetComponentInChildren<GalvoDexAppLanguage>(true);
 		if (appLanguage && file) appLanguage.languageFile = file;
 		yield return null;
 		initialized = true;
 		BroadcastMessage("OnAppLanguageChanged", _language, SendMessageOptions.DontRequireReceiver);
-	}
-
-	/// <summary>The app text of the key in the current language; the key itself when there is none.</summary>
-	public virtual string GetText(string key)
-	{
-		return texts != null && kJson.JsonContainsKey(texts, key) ? kJson.JsonToString(texts[key]) : key;
 	}
 
 	/// <summary>Sets the language, then (unless languageOnly) does what leaving the scene asked for.</summary>
@@ -57,14 +46,12 @@ public class GalvoDexFreeViewManager : MonoBehaviour
 		{
 			string[] parts = url.TrimEnd('/').Split('/');
 			string startButton = _params.Length > 1 ? _params[1] as string : string.Empty;
-			in3D = true;
 			RenderPlayer.renderPlayer.CheckAccessAndLoadBundle(new object[] { url, parts[parts.Length - 1], startButton });
 		}
 	}
 
 	public virtual void OnExit3D()
 	{
-		in3D = false;
 		gameObject.SetActive(true);
 		BroadcastMessage("OnAppShown", SendMessageOptions.DontRequireReceiver);
 	}
