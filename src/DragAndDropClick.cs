@@ -19,7 +19,6 @@ public class DragAndDropClick : MonoBehaviour
 	public Vector3[] originalPositions = new Vector3[0];
 	public Quaternion originalRotation = Quaternion.identity;
 	public Vector3 randomPosition = Vector3.zero;
-	public Quaternion randomRotation = Quaternion.identity;
 	public Bounds meshBounds = new Bounds(Vector3.zero, Vector3.zero);
 	
 	private DragAndDropClickPositionState positionState = DragAndDropClickPositionState.Wrong;
@@ -104,7 +103,6 @@ public class DragAndDropClick : MonoBehaviour
 	public virtual void SetRandomTransform()
 	{
 		randomPosition = GetMovedTransform().position;
-		randomRotation = GetMovedTransform().rotation;
 		SetDesiredPosition(randomPosition);
 	}
 	

@@ -19,20 +19,14 @@ public static class SpeechEngine
 	/// <summary>What the engine was asked to say, oldest first.</summary>
 	public static IReadOnlyList<Utterance> Spoken { get { return spoken; } }
 
-	/// <summary>The text being spoken (the last one asked for), or null after Stop.</summary>
-	public static string Current { get; private set; }
-
-	/// <summary>Starts saying the text in the language, cutting off what was being said; false when there is no engine.</summary>
+	/// <summary>Says the text in the language; false when there is no engine.</summary>
 	public static bool Speak(string text, string language)
 	{
 		if (!Available || string.IsNullOrEmpty(text)) return false;
 		spoken.Add(new Utterance { text = text, language = language ?? "" });
-		Current = text;
 		return true;
 	}
 
-	public static void Stop() { Current = null; }
-
 	/// <summary>Forgets what was said (for a new test).</summary>
-	public static void Clear() { spoken.Clear(); Current = null; Available = true; }
+	public static void Clear() { spoken.Clear(); Available = true; }
 }
