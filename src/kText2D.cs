@@ -230,7 +230,7 @@ public class kText2D : kAsset
 		List<kLine> found = new List<kLine>();
 		// Inactive lines too: a line switches itself off in its Start, which may run before this one.
 		foreach (kLine line in (kLine[])Resources.FindObjectsOfTypeAll(typeof(kLine)))
-			if (line && line.@base != null && line.@base.@object == gameObject && !found.Contains(line)) found.Add(line);
+			if (line && line.@base != null && line.@base.@object == gameObject) found.Add(line);
 		lines = found.ToArray();
 	}
 

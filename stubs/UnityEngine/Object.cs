@@ -91,9 +91,12 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
         /// <summary>Returns an array typed to <paramref name="type"/>, so that callers may cast it with `as T[]`.</summary>
-        public static Object[] FindObjectsOfType(Type type)
+        public static Object[] FindObjectsOfType(Type type) { return FindObjectsOfType(type, false); }
+
+        /// <summary>The world's objects of the type (inactive ones too when asked), in an array typed to the type.</summary>
+        internal static Object[] FindObjectsOfType(Type type, bool includeInactive)
         {
-            var found = StandIn.World.FindAll(type, false).ToList();
+            var found = StandIn.World.FindAll(type, includeInactive).ToList();
             var array = Array.CreateInstance(type, found.Count);
             for (int i = 0; i < found.Count; i++) array.SetValue(found[i], i);
             return (Object[])array;

@@ -194,12 +194,6 @@ namespace UnityEngine
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 
         /// <summary>The world's objects of the type, inactive ones too, in an array typed to the type.</summary>
-        public static Object[] FindObjectsOfTypeAll(Type type)
-        {
-            var found = StandIn.World.FindAll(type, true).ToList();
-            var array = Array.CreateInstance(type, found.Count);
-            for (int i = 0; i < found.Count; i++) array.SetValue(found[i], i);
-            return (Object[])array;
-        }
+        public static Object[] FindObjectsOfTypeAll(Type type) { return Object.FindObjectsOfType(type, true); }
     }
 }
