@@ -38,7 +38,6 @@ public class LogicQuizClick : LogicQuiz
 	{
 		base.DoEnterLogic(needReset);
 		queueStep = 0;
-		EnableColliders(true);
 	}
 
 	public override void DoExitLogic(bool needReset)

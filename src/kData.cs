@@ -87,6 +87,8 @@ public class kData : kAsset
 			yield return StartCoroutine(xmlDownload.WaitForDownload());
 			xml = Read(xmlDownload);
 			xmlDownload.Dispose();
+			// A failed file may clear the scene at once: the load ends with its object.
+			if (!this) yield break;
 			DownloadStruct textDownload = k.downloadManager.CreateDownload(k.dataSource.GetFileUrl("lang/" + id + ".json"));
 			yield return StartCoroutine(textDownload.WaitForDownload());
 			texts = Read(textDownload);

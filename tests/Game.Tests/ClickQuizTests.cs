@@ -104,6 +104,24 @@ public class ClickQuizTests : SceneTest
 	}
 
 	[Fact]
+	public void TheFirstQuestionAfterAChosenDifficultyAcceptsTheRightClockOnItsShownFace()
+	{
+		var difficulty = Component<WindowDifficulty>("difficulty");
+		(difficulty.xmlChildIndex, difficulty.enabled) = (1, false);
+		difficulty.gameObject.SetActive(true);
+		var quiz = Clocks(1, difficulty, "<q kerdes='Three' nolang_obj='c0_0300' nolang_level='1'/>");
+		Engine.Frame(10);
+		ClickOn("Hard");
+		Engine.Frame(30);
+		var clock = quiz.clocks[0];
+		Assert.True(clock.useAltMesh);
+		Assert.True(clock.altMesh.GetComponent<Collider>().enabled);
+		ClickWorld(clock.altMesh.transform.position);
+		Assert.Equal(new[] { 1f, 0f }, new[] { Right(quiz), Wrong(quiz) });
+		NoErrors();
+	}
+
+	[Fact]
 	public void ClickRulesEmptyClicksAnOrderBrokenAndClicksAfterTheRating()
 	{
 		var quiz = Clocks(1, null, "<q kerdes='In turn' nolang_obj1='face 0,alt 0' nolang_obj2='face 1,alt 1'/>");

@@ -451,14 +451,6 @@ public class RenderPlayerTests : SceneTest, IDisposable
 		public void OnVisibilityUpdate() { updates++; }
 	}
 
-	class MenuData : RenderPlayerMenuDataManager
-	{
-		public List<string> lists = new List<string>();
-		public override void UpdateMainCategoryVisibility(string[] ids) { lists.Add(":" + string.Join(",", ids)); }
-		public override void UpdateSubCategoryVisibility(string main, string[] ids) { lists.Add(main + ":" + string.Join(",", ids)); }
-		public override void UpdateProjectVisibility(string main, string sub, string[] ids) { lists.Add(main + "/" + sub + ":" + string.Join(",", ids)); }
-	}
-
 	[Fact]
 	public void MenuVisibilityListsReachTheMenuDataAndAreAnnounced()
 	{
@@ -470,7 +462,7 @@ public class RenderPlayerTests : SceneTest, IDisposable
 		k.downloadManager.SetProxySettings("localhost:" + server.Port, "", "");
 
 		var menu = Scene.Inactive("menu");
-		var data = menu.AddComponent<MenuData>();
+		var data = menu.AddComponent<RenderPlayerMenuDataManager>();
 		var access = menu.AddComponent<RenderPlayerMenuAccessManager>();
 		var listener = menu.AddComponent<VisibilityListener>();
 		menu.SetActive(true);
@@ -478,7 +470,9 @@ public class RenderPlayerTests : SceneTest, IDisposable
 		access.UpdateVisibility("MOZ", "tool");
 		RunUntil(() => listener.updates > 0);
 		Assert.Equal(1, listener.updates);
-		Assert.Equal(new[] { ":MOZ,BIO,", "MOZ/tool:castle,", "MOZ:tool," }, data.lists.OrderBy(l => l, StringComparer.Ordinal));
+		Assert.Equal(new[] { "MOZ", "BIO", "" }, data.mainCategories);
+		Assert.Equal(new[] { "tool", "" }, data.subCategories["MOZ"]);
+		Assert.Equal(new[] { "castle", "" }, data.projects["MOZ/tool"]);
 	}
 
 	[Fact]
@@ -600,6 +594,7 @@ public class RenderPlayerTests : SceneTest, IDisposable
 		Assert.Equal("errorNotFound", errorScreen.errorId);
 		Assert.Contains(Engine.Drawn, d => d.text == "The scene was not found.");
 		Assert.Null(GameObject.Find("castle(Clone)"));
+		QuizScene.NoErrors();
 	}
 
 	[Fact]
