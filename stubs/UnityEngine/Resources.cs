@@ -86,7 +86,10 @@ namespace UnityEngine
         /// array index), "active = false" before any component switches the object off: a field of an
         /// asset type (TextAsset, Texture, GameObject...) takes what load gives for the value, or, for a
         /// value "./a/b", that object of this prefab or its component of the field's type ("." the root);
-        /// an array a comma list. Fields are set once every line is read. Lines starting with '#' are comments.
+        /// an array a comma list. "event += ./a/b/Type.Method(./c)" links the UnityEvent field of the component
+        /// listed last to a method of that component of this prefab, called with the given object of this prefab
+        /// (or nothing), as the editor stores a link. Fields are set once every line is read. Lines starting
+        /// with '#' are comments.
         /// </summary>
         internal static void Prefab(GameObject root, string[] lines, Func<string, Type, Object> load)
         {
@@ -108,6 +111,7 @@ namespace UnityEngine
                     string path = line.Substring(0, eq).Trim(), value = line.Substring(eq + 1).Trim();
                     Component target = last;
                     if (target == null && path == "active") current.SetActive(bool.Parse(value));
+                    else if (target != null && path.EndsWith("+")) sets.Add(() => Link(target, path.TrimEnd('+', ' '), value, root, load));
                     else if (target == null) Debug.LogError("Prefab '" + root.name + "': '" + line + "' sets a field before any component");
                     else sets.Add(() =>
                     {
@@ -125,6 +129,21 @@ namespace UnityEngine
                 }
             }
             foreach (var set in sets) set();
+        }
+
+        /// <summary>Adds to the component's event a stored call of "./a/b/Type.Method(argument)" (no argument in the brackets: none).</summary>
+        static void Link(Component source, string eventName, string call, GameObject root, Func<string, Type, Object> load)
+        {
+            int open = call.IndexOf('('), dot = call.LastIndexOf('.', open), slash = call.LastIndexOf('/', dot);
+            string argument = call.Substring(open + 1, call.Length - open - 2).Trim();
+            var type = StandIn.World.FindType(call.Substring(slash + 1, dot - slash - 1));
+            var owner = Child(root, call.Substring(0, slash).TrimStart('.'), false);
+            Component target = owner != null && type != null ? owner.GetComponent(type) : null;
+            string name = call.Substring(dot + 1, open - dot - 1);
+            var method = target == null ? null : type.GetMethods().FirstOrDefault(m => m.Name == name && m.GetParameters().Length == (argument.Length > 0 ? 1 : 0));
+            if (method == null) { Debug.LogError("Prefab '" + root.name + "': no method to call for '" + call + "'"); return; }
+            var unityEvent = (Events.UnityEventBase)source.GetType().GetField(eventName).GetValue(source);
+            unityEvent.persistentCalls.Add(new Events.PersistentCall { target = target, methodName = name, argument = argument.Length > 0 ? (Object)Value(method.GetParameters()[0].ParameterType, argument, root, load) : null });
         }
 
         /// <summary>The child object of the path under the prefab's root, made when it is not there yet (unless make is false).</summary>

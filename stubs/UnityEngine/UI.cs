@@ -11,23 +11,48 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
+    /// <summary>A call that the editor stores with an event: a method of an object, with an object as its argument or none.</summary>
+    [Serializable]
+    internal class PersistentCall
+    {
+        public Object target;
+        public string methodName;
+        public Object argument;
+
+        internal void Invoke()
+        {
+            var method = Array.Find(target.GetType().GetMethods(), m => m.Name == methodName && m.GetParameters().Length == (argument ? 1 : 0));
+            method.Invoke(target, argument ? new object[] { argument } : new object[0]);
+        }
+    }
+
+    /// <summary>The calls stored with the scene or prefab (copied, and pointed at the copy, when it is instantiated); they run before the listeners added at run time.</summary>
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        internal List<PersistentCall> persistentCalls = new List<PersistentCall>();
+        protected void InvokePersistent() { foreach (var c in persistentCalls.ToArray()) c.Invoke(); }
+    }
+
     /// <summary>A persistent callback list: listeners run in the order they were added.</summary>
-    public class UnityEvent
+    [Serializable]
+    public class UnityEvent : UnityEventBase
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
         public void RemoveListener(UnityAction call) { calls.Remove(call); }
         public void RemoveAllListeners() { calls.Clear(); }
-        public void Invoke() { foreach (var c in calls.ToArray()) c(); }
+        public void Invoke() { InvokePersistent(); foreach (var c in calls.ToArray()) c(); }
     }
 
-    public class UnityEvent<T0>
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
         public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
         public void RemoveAllListeners() { calls.Clear(); }
-        public void Invoke(T0 arg0) { foreach (var c in calls.ToArray()) c(arg0); }
+        public void Invoke(T0 arg0) { InvokePersistent(); foreach (var c in calls.ToArray()) c(arg0); }
     }
 }
 
@@ -134,6 +159,7 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
+        [Serializable]
         public class ButtonClickedEvent : Events.UnityEvent { }
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
@@ -142,6 +168,7 @@ namespace UnityEngine.UI
     /// <summary>A text box: setting a different text raises onValueChanged with it, as typing does.</summary>
     public class InputField : Selectable
     {
+        [Serializable]
         public class OnChangeEvent : Events.UnityEvent<string> { }
 
         public OnChangeEvent onValueChanged = new OnChangeEvent();
@@ -167,6 +194,7 @@ namespace UnityEngine.UI
     /// </summary>
     public class ScrollRect : MonoBehaviour
     {
+        [Serializable]
         public class ScrollRectEvent : Events.UnityEvent<Vector2> { }
 
         public RectTransform content;

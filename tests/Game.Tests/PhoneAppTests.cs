@@ -176,17 +176,40 @@ public class PhoneAppTests : SceneTest
 		Assert.False(canvas.transform.Find("Loading/LoadingPanel").gameObject.activeSelf);
 		Assert.False(canvas.transform.Find("NoConnection").gameObject.activeSelf);
 
-		// The book-code panel replaces the start page; the account server refuses the code.
+		// Signed in, the main page's control opens the book-code panel in place of the start page.
 		app.manager.galvodexLoginInfo.subscriptionType = SubscriptionType.free;
 		app.server.baseUrl = RedemptionServer("{\"status\":\"wrong\"}");
 		var panel = canvas.GetComponentInChildren<GalvoDexAppBookCodePanel>(true);
-		panel.BookCodePanel();
+		Press(canvas, "Main/BookCodeButton");
 		Assert.True(panel.gameObject.activeSelf);
 		Assert.False(canvas.transform.Find("Main").gameObject.activeSelf);
-		foreach (var box in panel.fields) box.field.text = "AB12";
-		panel.CallConnectCode();
-		FramesUntil(() => panel.errorText.gameObject.activeSelf);
-		Assert.Equal("The book code could not be redeemed.", panel.errorText.text);
+
+		// Each box takes its characters in capitals and hands the focus on; with a box empty the code is not sent.
+		var boxes = panel.fields.Select(f => f.field).ToArray();
+		Type(boxes[0], "ab12");
+		Assert.Equal("AB12", boxes[0].text);
+		Assert.True(Focused(boxes[1]));
+		Type(boxes[1], "cd34");
+		Press(canvas, "BookCode/Send");
+		Assert.Equal("Fill in every box of the book code.", panel.errorText.text);
+		Type(boxes[2], "ef56");
+		Press(canvas, "BookCode/Send");
+		FramesUntil(() => panel.errorText.text == "The book code could not be redeemed.");
+
+		// A tap on the header at the top goes back to the start page; the loading error's button retries.
+		Press(canvas, "Header");
+		Assert.Equal("Main", app.panels.currentPanel);
+		var loading = canvas.GetComponentInChildren<GalvoDexAppLoading>();
+		loading.loadingError.SetActive(true);
+		Press(canvas, "Loading/LoadingPanel/LoadingError/Retry");
+		Assert.False(loading.loadingError.activeSelf);
+		Assert.True(loading.loadingCircle.activeSelf);
+	}
+
+	/// <summary>A tap on the canvas's button at the path.</summary>
+	static void Press(GameObject canvas, string path)
+	{
+		canvas.transform.Find(path).GetComponent<Button>().onClick.Invoke();
 	}
 
 	[Fact]
