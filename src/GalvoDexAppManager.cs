@@ -28,17 +28,6 @@ public class GalvoDexAppManager : MonoBehaviour
 		return tileImageUrls.Count;
 	}
 
-	/// <summary>Adds a page of tiles to the list and starts loading their images.</summary>
-	public virtual void LoadPage(string[] imageUrls, bool lastPage)
-	{
-		isLastPage = lastPage;
-		foreach (string url in imageUrls)
-		{
-			tileImageUrls.Add(url);
-			StartCoroutine(LoadImage(url));
-		}
-	}
-
 	/// <summary>Drops the downloads running and loads the images of every listed tile again.</summary>
 	public virtual void RestartLoading()
 	{

@@ -141,14 +141,6 @@ public class LogicControl : MonoBehaviour
 		if (currentLogic) currentLogic.DoEvaluate();
 	}
 
-	/// <summary>Leaves the running (or evaluated) logic and ends the queue.</summary>
-	public virtual void DoExitQueue(bool needReset)
-	{
-		if (currentLogic && (currentLogic.isActive || evaluating)) currentLogic.DoExitLogic(needReset);
-		running = false;
-		evaluating = false;
-	}
-
 	public virtual void AddScore(bool right)
 	{
 		if (right) scores.scoreRight += 1;

@@ -3,20 +3,12 @@ using UnityEngine;
 
 /// <summary>
 /// Keeps the scene's named template states (e.g. which variant of a scene part is shown) that the
-/// TemplateEventCaseGlobalState events branch on, and starts the startEvents once the service is ready.
+/// TemplateEventCaseGlobalState events branch on.
 /// </summary>
 [System.Serializable]
 public class TemplateEventManager : MonoBehaviour
 {
-	public TemplateEvent[] startEvents = new TemplateEvent[0];
-
 	protected Dictionary<string, string> states = new Dictionary<string, string>();
-
-	public virtual void OnReady()
-	{
-		for (int i = 0; i < startEvents.Length; i++)
-			if (startEvents[i]) startEvents[i].StartEvent();
-	}
 
 	public virtual void SetState(string stateName, string value)
 	{

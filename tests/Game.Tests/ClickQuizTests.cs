@@ -204,8 +204,11 @@ public class ClickQuizTests : SceneTest
 		Engine.Frame(5);
 		Assert.NotNull(Drawn("Where is " + Asked()));
 
-		// Leaving gives the excluded colliders back.
-		quiz.logicControl.DoExitQueue(false);
+		// The third answer ends the queue: leaving gives the excluded colliders back.
+		Assert.False(labels.GetComponent<Collider>().enabled);
+		ClickWorld(Area(Asked()).transform.position);
+		ClickOn(null, 28);
+		Assert.Equal(QuizButtonState.Evaluate, quiz.windowQuiz.GetButtonState());
 		Assert.True(labels.GetComponent<Collider>().enabled);
 		NoErrors();
 	}

@@ -48,7 +48,7 @@ public class GamesTests : SceneTest
 		game.cursorObj = new GameObject("cursor");
 		new GameObject("cursorPlane").AddComponent<MeshRenderer>().material = Mat(Color.white);
 		GameObject.Find("cursorPlane").transform.parent = game.cursorObj.transform;
-		Color carbon = Color.gray, oxygen = Color.red;
+		Color carbon = new Color(0.5f, 0.5f, 0.5f, 1f), oxygen = Color.red;
 		GameObject c1 = Atom("C1", new Vector3(-2, 0, 0), carbon), c2 = Atom("C2", new Vector3(2, 0, 0), carbon), o1 = Atom("O1", new Vector3(0, 2, 0), oxygen);
 		var bond = GameObject.CreatePrimitive(PrimitiveType.Cylinder);
 		bond.name = "bond C1";

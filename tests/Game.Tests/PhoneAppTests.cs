@@ -138,6 +138,13 @@ public class PhoneAppTests : SceneTest
 		Assert.True(condition());
 	}
 
+	/// <summary>The list shown gets these tiles and loads their images, as the app's list pages do.</summary>
+	static void Tiles(string[] urls)
+	{
+		app.manager.tileImageUrls = new List<string>(urls);
+		app.manager.RestartLoading();
+	}
+
 	/// <summary>The loading overlay under the canvas: a panel (shown at start, as the splash) with its spinner and error.</summary>
 	static GalvoDexAppLoading LoadingOverlay(GameObject root)
 	{
@@ -321,7 +328,7 @@ public class PhoneAppTests : SceneTest
 		var server = SilentServer(out string url);
 		try
 		{
-			app.manager.LoadPage(new[] { url + "1", url + "2" }, false);
+			Tiles(new[] { url + "1", url + "2" });
 			Engine.Frame(2);
 			Assert.True(panel.activeSelf);
 			Assert.InRange(group.alpha, 0.01f, 0.99f);
@@ -367,7 +374,7 @@ public class PhoneAppTests : SceneTest
 		try
 		{
 			// One tile of four arrives; the rest wait.
-			app.manager.LoadPage(new[] { "file://" + tile, url + "1", url + "2", url + "3" }, false);
+			Tiles(new[] { "file://" + tile, url + "1", url + "2", url + "3" });
 			Engine.Frame(45);
 			Assert.Equal(1, app.manager.imageLoadedCount);
 			Assert.True(loading.loadingCircle.activeSelf);
@@ -394,7 +401,7 @@ public class PhoneAppTests : SceneTest
 		server = SilentServer(out url);
 		try
 		{
-			app.manager.LoadPage(new[] { url + "4" }, false);
+			Tiles(new[] { url + "4" });
 			Engine.Frame(20);
 			Assert.True(loading.loadingCircle.activeSelf);
 			Engine.Frame(15);

@@ -468,8 +468,8 @@ public class QuizTests : SceneTest
 		Assert.NotEqual(first, k.textGame.question);
 		Assert.NotNull(Drawn(k.textGame.question));
 
-		// Leaving stops the game and hides it.
-		game.logicControl.DoExitQueue(false);
+		// The end of the queue leaves the game: it stops and hides.
+		game.logicControl.DoEvaluate();
 		Engine.Frame(3);
 		Assert.False(game.isActive);
 		Assert.False(k.textGame.playing);
@@ -491,7 +491,7 @@ public class QuizTests : SceneTest
 		ClickOn("1 / 2  >>");
 
 		// Entered again before the deferred stop, the game goes on where it was.
-		game.logicControl.DoExitQueue(false);
+		game.logicControl.DoEvaluate();
 		Engine.Frame();
 		game.logicControl.DoStartQueue();
 		Engine.Frame(5);
@@ -499,7 +499,7 @@ public class QuizTests : SceneTest
 		Assert.Equal(2, k.textGame.questionNumber);
 
 		// Entered after the stop, a new game starts.
-		game.logicControl.DoExitQueue(false);
+		game.logicControl.DoEvaluate();
 		Engine.Frame(5);
 		game.logicControl.DoStartQueue();
 		Assert.Equal(1, k.textGame.questionNumber);
