@@ -135,15 +135,14 @@ namespace UnityEngine
         static void Link(Component source, string eventName, string call, GameObject root, Func<string, Type, Object> load)
         {
             int open = call.IndexOf('('), dot = call.LastIndexOf('.', open), slash = call.LastIndexOf('/', dot);
-            string argument = call.Substring(open + 1, call.Length - open - 2).Trim();
+            string name = call.Substring(dot + 1, open - dot - 1), argument = call.Substring(open + 1, call.Length - open - 2).Trim();
             var type = StandIn.World.FindType(call.Substring(slash + 1, dot - slash - 1));
-            var owner = Child(root, call.Substring(0, slash).TrimStart('.'), false);
-            Component target = owner != null && type != null ? owner.GetComponent(type) : null;
-            string name = call.Substring(dot + 1, open - dot - 1);
+            var target = type == null ? null : (Component)Value(type, call.Substring(0, slash), root, load);
             var method = target == null ? null : type.GetMethods().FirstOrDefault(m => m.Name == name && m.GetParameters().Length == (argument.Length > 0 ? 1 : 0));
             if (method == null) { Debug.LogError("Prefab '" + root.name + "': no method to call for '" + call + "'"); return; }
+            object[] arguments = argument.Length > 0 ? new[] { Value(method.GetParameters()[0].ParameterType, argument, root, load) } : new object[0];
             var unityEvent = (Events.UnityEventBase)source.GetType().GetField(eventName).GetValue(source);
-            unityEvent.persistentCalls.Add(new Events.PersistentCall { target = target, methodName = name, argument = argument.Length > 0 ? (Object)Value(method.GetParameters()[0].ParameterType, argument, root, load) : null });
+            unityEvent.persistentCalls.Add(new Events.PersistentCall { target = target, method = method, arguments = arguments });
         }
 
         /// <summary>The child object of the path under the prefab's root, made when it is not there yet (unless make is false).</summary>

@@ -16,14 +16,10 @@ namespace UnityEngine.Events
     internal class PersistentCall
     {
         public Object target;
-        public string methodName;
-        public Object argument;
+        public System.Reflection.MethodInfo method;
+        public object[] arguments;
 
-        internal void Invoke()
-        {
-            var method = Array.Find(target.GetType().GetMethods(), m => m.Name == methodName && m.GetParameters().Length == (argument ? 1 : 0));
-            method.Invoke(target, argument ? new object[] { argument } : new object[0]);
-        }
+        internal void Invoke() { method.Invoke(target, arguments); }
     }
 
     /// <summary>The calls stored with the scene or prefab (copied, and pointed at the copy, when it is instantiated); they run before the listeners added at run time.</summary>
