@@ -92,8 +92,6 @@ namespace StandIn
         /// <summary>A touch in this frame at GUI coordinates (origin top-left).</summary>
         public static void Touch(int fingerId, TouchPhase phase, float x, float y) { InputQueue.Add(new InputAction { kind = InputKind.Touch, x = x, y = y, button = fingerId, phase = phase }); }
         public static void Axis(string name, float value) { InputQueue.axes[name] = value; }
-        /// <summary>Ends the input of one frame: what is queued after it reaches the next frame.</summary>
-        public static void NextFrameInput() { InputQueue.Add(new InputAction { kind = InputKind.Boundary }); }
 
         internal static void AddLog(LogType type, string message)
         {

@@ -203,6 +203,13 @@ public class PhoneAppTests : SceneTest
 		Press(canvas, "BookCode/Send");
 		FramesUntil(() => panel.errorText.text == "The book code could not be redeemed.");
 
+		// Its close button empties the boxes and leaves the panel for the page before it.
+		Press(canvas, "BookCode/Close");
+		Assert.Equal("Main", app.panels.currentPanel);
+		Assert.True(canvas.transform.Find("Main").gameObject.activeSelf);
+		Assert.All(boxes, box => Assert.Equal("", box.text));
+		Press(canvas, "Main/BookCodeButton");
+
 		// A tap on the header at the top goes back to the start page; the loading error's button retries.
 		Press(canvas, "Header");
 		Assert.Equal("Main", app.panels.currentPanel);

@@ -156,22 +156,21 @@ public class ServiceTests : SceneTest
 		var listener = new GameObject("listener").AddComponent<ClickListener>();
 		Scene.Service();
 		Engine.Touch(0, TouchPhase.Began, 500, 400);
-		Engine.NextFrameInput();
+		Engine.Frame();
 		Engine.Touch(0, TouchPhase.Moved, 502, 400);
-		Engine.NextFrameInput();
-		for (int i = 0; i < 35; i++) { Engine.Touch(0, TouchPhase.Stationary, 502, 400); Engine.NextFrameInput(); }
+		Engine.Frame();
+		for (int i = 0; i < 35; i++) { Engine.Touch(0, TouchPhase.Stationary, 502, 400); Engine.Frame(); }
 		Engine.Touch(0, TouchPhase.Ended, 502, 400);
 		Engine.Frame(40);
 		Assert.Equal(new[] { "click (500.0, 368.0)", "moved", "long (500.0, 368.0)" }, listener.heard);
 
 		listener.heard.Clear();
 		Engine.Touch(0, TouchPhase.Began, 300, 300);
-		Engine.NextFrameInput();
+		Engine.Frame();
 		Engine.Touch(0, TouchPhase.Ended, 300, 300);
-		Engine.NextFrameInput();
-		Engine.NextFrameInput();
+		Engine.Frame(2);
 		Engine.Touch(0, TouchPhase.Began, 305, 300);
-		Engine.NextFrameInput();
+		Engine.Frame();
 		Engine.Touch(0, TouchPhase.Ended, 305, 300);
 		Engine.Frame(10);
 		Assert.Contains("double (300.0, 468.0)", listener.heard);
