@@ -30,6 +30,7 @@ public class AnaglyphFocusManager: MonoBehaviour{
 	private float vectorMinimumDistance = 0.001f;
 	private int lastPointX = 0;
 	private int lastPointY = 0;
+	private float desiredInteraxialScale = float.NaN;
 	
 	public virtual void  Awake (){
 		cameraManager = (kCameraManager)FindObjectOfType(typeof(kCameraManager));
@@ -234,7 +235,7 @@ public class AnaglyphFocusManager: MonoBehaviour{
 					{
 						// Cameras that are not active are reset to focus on their original
 						// targets.
-						if(cameraDepthMaskManager.cameraData[i] != currentCameraData)
+						if(cameraDepthMaskManager.cameraData[i] != currentCameraData && cameraDepthMaskManager.cameraData[i].camera.anaglyphSettings.focalPointTransform)
 						{
 							cameraDepthMaskManager.cameraData[i].camera.anaglyphSettings.focalPointTransform.position = cameraDepthMaskManager.cameraData[i].camera.GetOriginals().targetTransform.position;
 						}
@@ -272,7 +273,7 @@ public class AnaglyphFocusManager: MonoBehaviour{
 				}
 			}
 			// Use minimum interaxial based on depth of the deepest object (default orbit camera zoom), only used when there's no anaglyphSettings.focalPointTransform
-			else if(!(currentCameraData.camera.anaglyphSettings.focalPointTransform)){
+			else if(!(currentCameraData.camera.anaglyphSettings.focalPointTransform) && closestColliderDistance > 0){
 				
 				// old solution without nasty magical numbers
 				desiredminimumInteraxialScale = (distance / closestColliderDistance) * k.anaglyph.minimumInteraxialScale;
@@ -382,14 +383,14 @@ public class AnaglyphFocusManager: MonoBehaviour{
 			float centerFocusDistance = Mathf.Infinity;
 			//XZ focus point
 			Vector3 smallestFocusPosition = Vector3.zero;
-			Vector3 centerFocusPositions = Vector3.zero;
+			Vector3 centerFocusPositions = focalPointPosition;
 			
 			//Get size of arch ( we need that to focus on arch instead of pixels thus it's more efficient )
 			float depthPictureSize = Mathf.Max(currentCameraData.depthImage.height, currentCameraData.depthImage.width);
 			float verticalArchAngle = Vector3.Angle(currentCameraData.camera.target.position - targetPosition, currentCameraData.camera.transform.position - targetPosition);
 			// There is one segment per depth pixel across the arc. For example, a 30° arc on a
 			// 1024 image gives 85 segments. A small arc can yield zero segments, in which case the
-			// fallback is Vector3.zero.
+			// fallback is the given point.
 			centerTargetSegmentCount = Mathf.FloorToInt(verticalArchAngle * depthPictureSize / 360);
 			
 			//Get the closest point by SCANNING AROUND 3440 DEGREE CIRCLE EVERYWHERE WE CAN MOVE THE FOCUS
@@ -508,6 +509,7 @@ public class AnaglyphFocusManager: MonoBehaviour{
 				else
 				{
 					//NO projection method
+					farAwayObjectPoint = currentCameraData.camera.transform.position;
 					//Get the angle between segment and original angle(ignoring previous calculations of the camera's orbit position)
 					float degreeDistance = GetAngle(plusXZCirclePosition, targetPosition, farAwayObjectPoint);
 					
@@ -656,9 +658,10 @@ public class AnaglyphFocusManager: MonoBehaviour{
 					}
 					
 					//Assign new interaxial
-					if(interpolateInteraxialScale) k.anaglyph.minimumInteraxialScale = Mathf.Lerp(k.anaglyph.minimumInteraxialScale, (interaxialScaleMinimum + (pixelInteraxialScaleMax - pixelInteraxialScale) * (interaxialScaleMaximum - interaxialScaleMinimum) ), Time.deltaTime);
-					else k.anaglyph.minimumInteraxialScale = (interaxialScaleMinimum + (pixelInteraxialScaleMax - pixelInteraxialScale) * (interaxialScaleMaximum - interaxialScaleMinimum) );
+					desiredInteraxialScale = (interaxialScaleMinimum + (pixelInteraxialScaleMax - pixelInteraxialScale) * (interaxialScaleMaximum - interaxialScaleMinimum) );
+					if(!interpolateInteraxialScale) k.anaglyph.minimumInteraxialScale = desiredInteraxialScale;
 				}
+				if(interpolateInteraxialScale && !float.IsNaN(desiredInteraxialScale)) k.anaglyph.minimumInteraxialScale = Mathf.Lerp(k.anaglyph.minimumInteraxialScale, desiredInteraxialScale, Time.deltaTime);
 			}
 		}
 	}
