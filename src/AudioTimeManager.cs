@@ -109,7 +109,7 @@ public class AudioTimeManager : MonoBehaviour
 		
 		for(var i = 0; i < data.Length; i++)
 		{
-			if(IsBeingPlayed())
+			if(IsBeingPlayed() && data[i].audio)
 			{
 				if(GetComponent<AudioSource>().isPlaying)
 				{
@@ -138,6 +138,10 @@ public class AudioTimeManager : MonoBehaviour
 						{
 							data[i].audio.time 	= pos;
 						}
+					}
+					else if(data[i].audio.isPlaying)
+					{
+						data[i].audio.Stop();
 					}
 				}
 				else
