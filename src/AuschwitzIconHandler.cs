@@ -70,7 +70,7 @@ public class AuschwitzIconHandler : MonoBehaviour
 			
 			// Already on the transparent material means a fade was interrupted, so it continues
 			// from the current alpha.
-			if(GetComponent<Renderer>().material == transparentMaterial)
+			if(fadingState != IconHandlerFadingState.None)
 				baseAlpha = GetComponent<Renderer>().material.color.a;
 			else
 			{
@@ -97,7 +97,7 @@ public class AuschwitzIconHandler : MonoBehaviour
 		{
 			GetComponent<Renderer>().enabled = true;
 			
-			if(GetComponent<Renderer>().material == transparentMaterial)
+			if(fadingState != IconHandlerFadingState.None)
 				baseAlpha = GetComponent<Renderer>().material.color.a;
 			else
 			{
