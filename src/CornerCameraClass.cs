@@ -210,9 +210,9 @@ public class CornerCameraClass
 				{
 					tempRect = renderGUITexture.pixelInset;
 					
-					// Unlike the top case, the kScreen offset here is applied only when not
+					// As in the top case, the kScreen offset here is applied only when
 					// aligning to the virtual screen.
-					tempRect.y = tempRect.y + (fixedAlignTo == FixedAlignTo.VirtualScreen ? 0.0f : Screen.height - kScreen.rect.bottom);					
+					tempRect.y = tempRect.y + (fixedAlignTo == FixedAlignTo.VirtualScreen ? Screen.height - kScreen.rect.bottom : 0.0f);					
 					
 					renderGUITexture.pixelInset = tempRect;
 				}
