@@ -426,7 +426,12 @@ public class CornerCameraHandler : MonoBehaviour
         foreach( CornerCameraClass cameraClass in cameras )
         {
             // Sizes are floored; 24-bit depth and 8x antialiasing are used for every entry, and
-            // each call creates new textures without releasing the previous ones.
+            // each call releases the previous textures before creating new ones.
+            if( cameraClass.renderTexture )
+            {
+                cameraClass.renderTexture.Release();
+                Destroy( cameraClass.renderTexture );
+            }
             cameraClass.renderTexture = new RenderTexture( Mathf.FloorToInt( pixelSizeVector.x ), Mathf.FloorToInt ( pixelSizeVector.y ), 24, RenderTextureFormat.Default );
             cameraClass.renderTexture.antiAliasing = 8;
             
