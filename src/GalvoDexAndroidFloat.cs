@@ -139,7 +139,7 @@ public class GalvoDexAndroidFloat : MonoBehaviour
 			 	this.StartCoroutine(this.MoveToPosition(this.timeToFade));
 			 	this.isVisible = true ;
 			}
-			else
+			else if (this.isVerticalFloat)
 			{
 				if (this.isUpSide) 
 				{
@@ -230,12 +230,14 @@ public class GalvoDexAndroidFloat : MonoBehaviour
 		}
 
 		/// <summary>
-		/// Visibility is judged only from x rounded to whole units against visiblePosition, so
-		/// vertical panels are judged by x as well.
+		/// Visibility is judged from the position rounded to whole units: x against visiblePosition,
+		/// or for vertical panels y against their resting y.
 		/// </summary>
 		private void checkIfItsVisible() 
 		{
-			if (Mathf.Round(this.transform.localPosition.x) == this.visiblePosition) 
+			float current = this.isVerticalFloat ? this.transform.localPosition.y : this.transform.localPosition.x ;
+			float target = this.isVerticalFloat ? Mathf.Round(this.endYPositionSave) : this.visiblePosition ;
+			if (Mathf.Round(current) == target) 
 			{
 				this.isVisible = true ;
 			}
