@@ -182,6 +182,7 @@ public class GameDataManagerAlphabet : MonoBehaviour
     public virtual void SetMenuText()
     {
         if (menuText != null) menuText.textColor.a = Mathf.Lerp(menuText.textColor.a, hits.Length > 0 ? 1 : 0, Time.deltaTime);
+        if (GetCurrentGameData() == null) return;
         int i = 0;
         for (; i < hits.Length; i++)
         {
@@ -206,7 +207,7 @@ public class GameDataManagerAlphabet : MonoBehaviour
 
     public virtual void UpdateClick()
     {
-        if (gameDataIndex == 0)
+        if (gameDataIndex == 0 && GetCurrentGameData() != null)
         {
             int i = 0;
             for (; i < hits.Length; i++)

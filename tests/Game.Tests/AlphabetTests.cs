@@ -93,9 +93,14 @@ public class AlphabetTests : SceneTest
 	{
 		var manager = Scene(out var cam, out _);
 		var data = manager.gameData[0];
-		// Hovering the ninth letter enlarges the first nine and names the level's word count.
+		// Before a language with game data is set, pointing at a letter throws nothing.
+		manager.langId = "de";
 		var hover = Gui(cam, data.order[8].transform.position);
 		Engine.MouseMove(hover.x, hover.y);
+		Engine.Frame();
+		Assert.DoesNotContain(Engine.Log, l => l.type == LogType.Exception);
+		manager.langId = "hu";
+		// Hovering the ninth letter enlarges the first nine and names the level's word count.
 		Engine.Frame(30);
 		Assert.All(data.order.Take(9), l => Assert.True(l.transform.localScale.x > 1.1f));
 		Assert.True(data.order[9].transform.localScale.x < 0.9f);
