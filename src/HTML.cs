@@ -79,9 +79,11 @@ public class kHTML : kAsset
 			
 			if (imageTagIndex > -1)
 			{
-				// This assumes a self-closing "/>" after "<img". Without one, IndexOf returns -1
-				// and Substring throws.
-				string 			imageTagString = splitString.Substring(imageTagIndex, splitString.IndexOf("/>", imageTagIndex)-imageTagIndex);
+				// The tag ends at a self-closing "/>" after "<img", or at a plain ">" when there is none.
+				int 			imageTagEnd = splitString.IndexOf("/>", imageTagIndex);
+				if (imageTagEnd < 0)
+					imageTagEnd = splitString.IndexOf(">", imageTagIndex);
+				string 			imageTagString = splitString.Substring(imageTagIndex, imageTagEnd-imageTagIndex);
 				
 				HTMLImage 	htmlImage = new HTMLImage();
 							tagAttributes = ParseAttributes(imageTagString);
@@ -168,9 +170,8 @@ public class kHTML : kAsset
 				int paragraphTagIndex	= splitString.IndexOf("<p");
 				if (paragraphTagIndex > -1)
 				{
-					// This uses the first '>' in the line, which may come before "<p". A negative
-					// length then makes Substring throw.
-					string 			paragraphTagString = splitString.Substring(paragraphTagIndex, splitString.IndexOf(">")-paragraphTagIndex);
+					// This uses the first '>' after "<p".
+					string 			paragraphTagString = splitString.Substring(paragraphTagIndex, splitString.IndexOf(">", paragraphTagIndex)-paragraphTagIndex);
 					
 					tagAttributes 		= ParseAttributes(paragraphTagString);
 					// Only a paragraph whose class is exactly "lex-kep" is treated as an image

@@ -78,6 +78,8 @@ public class ServiceTests : SceneTest
 		Assert.Equal("lake.png", image.src);
 		Assert.Equal(120, image.width);
 		Assert.Equal("A lake", blocks[4].GetText());
+		// An image tag closed with a plain '>' is read as well.
+		Assert.Equal("pond.png", kHTML.Parse("<p><img src=\"pond.png\" width=\"60\"></p>", false).OfType<HTMLImage>().Single().src);
 	}
 
 	[Fact]
