@@ -126,7 +126,7 @@ public class HanoiRobotArmControlPanelHandler : MonoBehaviour {
 			if (handler != null) functions[i].active = handler.CanMove(functions[i].rodFrom, functions[i].rodTo);
 		}
 		
-		buttonsActive = (handler.handlerMode == HanoiRobotArmHandlerMode.Manual && handler.handlerState == HanoiRobotArmHandlerState.In && !handler.TransitionInPorgress());
+		buttonsActive = (handler != null && handler.handlerMode == HanoiRobotArmHandlerMode.Manual && handler.handlerState == HanoiRobotArmHandlerState.In && !handler.TransitionInPorgress());
 		// Materials are reset only when the active state changes, not on every frame.
 		if (lastButtonsActive != buttonsActive){
 			SetFunctionsButtonActive(buttonsActive);
