@@ -24,7 +24,7 @@ public class ImageLoaderRenderTextureData
 	{
 		// Rebuilt only when skinSize changes the wanted size; the old texture is released first,
 		// and the camera is repointed to the new one.
-		if (renderTexture.width != baseSize.x * skinSize || renderTexture.height != baseSize.y * skinSize) {
+		if (renderTexture.width != Mathf.FloorToInt(baseSize.x * skinSize) || renderTexture.height != Mathf.FloorToInt(baseSize.y * skinSize)) {
 		    renderTexture.Release();
 		    renderTexture = new RenderTexture(Mathf.FloorToInt(baseSize.x * skinSize), Mathf.FloorToInt(baseSize.y * skinSize), 24);
 		    renderCamera.targetTexture = renderTexture;
