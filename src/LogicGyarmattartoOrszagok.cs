@@ -29,6 +29,7 @@ public class LogicGyarmattartoOrszagok : LogicQuiz {
 	
 	protected int lastInfoId = -1;
 	protected int selectedId = -1;
+	private int pendingInfoId = -1;
 	
 	private Color tempColor;
 	
@@ -95,10 +96,11 @@ public class LogicGyarmattartoOrszagok : LogicQuiz {
 			Collider foundCollider = GetCollider(objName);
 			if(foundCollider) {
 				clicks = AppendToArray(clicks, foundCollider);
-				clickRenderers = AppendToArray(clickRenderers, foundCollider.gameObject.GetComponent<Renderer>());
+				Renderer foundRenderer = foundCollider.gameObject.GetComponent<Renderer>();
+				clickRenderers = AppendToArray(clickRenderers, foundRenderer);
 				// The renderer's starting alpha is stored as the value an object returns to when
 				// it is neither hovered nor selected.
-				clickRendererAlphas = AppendToArray(clickRendererAlphas, foundCollider.gameObject.GetComponent<Renderer>().material.color.a);
+				clickRendererAlphas = AppendToArray(clickRendererAlphas, foundRenderer ? foundRenderer.material.color.a : lowAlpha);
 			}
 		}
 	}
@@ -159,8 +161,11 @@ public class LogicGyarmattartoOrszagok : LogicQuiz {
 		
 		// Second half of a switch: once the old window has finished hiding, the pending content is
 		// shown and the flag is cleared.
-		if(infoId > -1 && windowInfo && hideAndShow && !windowInfo.enabled) {
+		if(pendingInfoId > -1 && windowInfo && hideAndShow && !windowInfo.enabled) {
+			int hoveredId = infoId;
+			infoId = pendingInfoId;
 			SwitchContent();
+			infoId = hoveredId;
 			hideAndShow = false;
 		}		
 		
@@ -212,6 +217,7 @@ public class LogicGyarmattartoOrszagok : LogicQuiz {
 				
 			} else if(xmlDataConverter.contentIndex != infoId) {
 				windowInfo.Hide();
+				pendingInfoId = infoId;
 				hideAndShow = true;
 			}
 		}

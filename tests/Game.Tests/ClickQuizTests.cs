@@ -258,6 +258,12 @@ public class ClickQuizTests : SceneTest
 		ClickWorld(countries[2].transform.position);
 		Engine.Frame(30);
 		Assert.NotNull(Drawn("Colonies of France"));
+
+		// The pointer leaving while the old info hides still switches to the clicked country.
+		ClickWorld(countries[1].transform.position);
+		Engine.MouseMove(10, 300);
+		Engine.Frame(30);
+		Assert.NotNull(Drawn("Colonies of Britain"));
 		NoErrors();
 	}
 
