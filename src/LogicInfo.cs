@@ -67,7 +67,7 @@ public class LogicInfo : Logic {
 		// One shared clock keeps all blinking objects in phase.
 		smoothTime+= Time.deltaTime * blinkSpeed;
   		for(i = 0; i < data.Length; i++) {
-			Renderer ren = data[i].colliderClickHandler.gameObject.GetComponent<Renderer>();
+			Renderer ren = data[i].colliderClickHandler ? data[i].colliderClickHandler.gameObject.GetComponent<Renderer>() : null;
 			// With neither hover nor selection, desiredAlpha keeps its last value until blinking
 			// sets it.
 			if(data[i].selected) data[i].desiredAlpha = selectedAlpha;
