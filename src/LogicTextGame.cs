@@ -7,6 +7,7 @@ public class LogicTextGame:Logic{
 	
 	private bool waitForCameraChange;
 	private bool waitForPlayTime;
+	private bool waitForPlayNext;
 	
 	private int originalMaxQuestion;
 	
@@ -62,6 +63,7 @@ public class LogicTextGame:Logic{
 		}else{
 			// Wait for camera change...
 			waitForCameraChange=true;
+			waitForPlayNext=isActive;
 		}
 		// Cancels a pending deactivation from an earlier exit, so re-entering within two frames
 		// keeps the step active.
@@ -69,6 +71,7 @@ public class LogicTextGame:Logic{
 	}
 	
 	public virtual void Play(){
+		waitForPlayNext=false;
 		// playTime is never set in this class, so this check passes whenever Time.time is above
 		// zero; otherwise Update retries Play each frame.
 		if(playTime < Time.time){
@@ -93,6 +96,7 @@ public class LogicTextGame:Logic{
 	}
 	
 	public virtual void PlayNext(){
+		waitForPlayNext=true;
 		if(playTime < Time.time){
 			Debug.Log(gameObject.name+" - PlayNext");
 			if(!kGlobals.texts)k.control.SetTexts(true); // always show texts..
@@ -122,15 +126,17 @@ public class LogicTextGame:Logic{
 		// handling finishes first.
 		setActiveDelay=2;
 		setActiveValue=false;
+		waitForCameraChange=false;
+		waitForPlayTime=false;
 	}
 	
 	public override void Update(){
 		base.Update();
 		// Deferred plays wait until no camera transition is running.
 		if(k.cameraManager.GetCurrentTransition()==null){
-			if(waitForPlayTime)Play();
+			if(waitForPlayTime){if(waitForPlayNext)PlayNext();else Play();}
 			if(waitForCameraChange && k.cameraManager.GetCurrentCamera()==mainCamera){
-				Play();
+				if(waitForPlayNext)PlayNext();else Play();
 				waitForCameraChange=false;	
 			}
 		}
