@@ -117,6 +117,7 @@ public class LogicUrgevar : Logic {
 				
 				critters[i].stayBeginTime = Time.time;
 				critters[i].catched = false;
+				critters[i].stopAnim = false;
 				critters[i].startAnim = false;
 				critters[i].animationUp = true;
 				crittersCurrentCycle[i] = 0;
@@ -257,10 +258,10 @@ public class LogicUrgevar : Logic {
 		stayTimeMaxLerp = Mathf.Lerp(stayTimeMaxLerp, settings.difficulty[difficultyIndex].stayTimeMax, Time.deltaTime * settings.difficultySettingsLerpSpeed);
 		waitTimeMinLerp = Mathf.Lerp(waitTimeMinLerp, settings.difficulty[difficultyIndex].waitTimeMin, Time.deltaTime * settings.difficultySettingsLerpSpeed);
 		waitTimeMaxLerp = Mathf.Lerp(waitTimeMaxLerp, settings.difficulty[difficultyIndex].waitTimeMax, Time.deltaTime * settings.difficultySettingsLerpSpeed);
-		// Flooring every frame makes an int that is rising stick unless one step adds at least 1,
-		// so these cycle counts can stay below their target.
-		stayCycleMinLerp = Mathf.FloorToInt(Mathf.Lerp(stayCycleMinLerp, settings.difficulty[difficultyIndex].stayCycleMin, Time.deltaTime * settings.difficultySettingsLerpSpeed));
-		stayCycleMaxLerp = Mathf.FloorToInt(Mathf.Lerp(stayCycleMaxLerp, settings.difficulty[difficultyIndex].stayCycleMax, Time.deltaTime * settings.difficultySettingsLerpSpeed));
+		// Each frame rounds toward the target, so these cycle counts step by one until they
+		// reach it.
+		stayCycleMinLerp = settings.difficulty[difficultyIndex].stayCycleMin > stayCycleMinLerp ? Mathf.CeilToInt(Mathf.Lerp(stayCycleMinLerp, settings.difficulty[difficultyIndex].stayCycleMin, Time.deltaTime * settings.difficultySettingsLerpSpeed)) : Mathf.FloorToInt(Mathf.Lerp(stayCycleMinLerp, settings.difficulty[difficultyIndex].stayCycleMin, Time.deltaTime * settings.difficultySettingsLerpSpeed));
+		stayCycleMaxLerp = settings.difficulty[difficultyIndex].stayCycleMax > stayCycleMaxLerp ? Mathf.CeilToInt(Mathf.Lerp(stayCycleMaxLerp, settings.difficulty[difficultyIndex].stayCycleMax, Time.deltaTime * settings.difficultySettingsLerpSpeed)) : Mathf.FloorToInt(Mathf.Lerp(stayCycleMaxLerp, settings.difficulty[difficultyIndex].stayCycleMax, Time.deltaTime * settings.difficultySettingsLerpSpeed));
 		moveSpeedUpMinLerp = Mathf.Lerp(moveSpeedUpMinLerp, settings.difficulty[difficultyIndex].moveSpeedUpMin, Time.deltaTime * settings.difficultySettingsLerpSpeed);
 		moveSpeedUpMaxLerp = Mathf.Lerp(moveSpeedUpMaxLerp, settings.difficulty[difficultyIndex].moveSpeedUpMax, Time.deltaTime * settings.difficultySettingsLerpSpeed);
 		moveSpeedIdleMinLerp = Mathf.Lerp(moveSpeedIdleMinLerp, settings.difficulty[difficultyIndex].moveSpeedIdleMin, Time.deltaTime * settings.difficultySettingsLerpSpeed);
