@@ -85,6 +85,8 @@ public class NonPlayerCharacterControllerInterfaceSettings
 
 	public virtual void Hide()
 	{
+		showTime = 0;
+
 		if(shown == true)
 		{
 			if(windowData != null)
