@@ -46,7 +46,7 @@ public class PanTargetManager : UnityEngine.MonoBehaviour {
 				++i;
 			}
 		}
-		if (Application.isPlaying) {
+		if (Application.isPlaying && this.cameraOrbit != null) {
 			this.originalScale = this.transform.localScale;
 			if (this.tempCube == null) {
 				this.tempCube = ((Renderer) ((Renderer) GameObject.CreatePrimitive(PrimitiveType.Cube).GetComponent(typeof(Renderer))));
