@@ -23,6 +23,7 @@ public class LogicSingleImageQuiz:LogicQuiz{
 	
 	private bool changeImage;
 	private int imageLoadState=0; //	0-not loaded, 1-loading, 2-loaded, 3-loaderror
+	private int imageLoadId=0;
 	private Vector3 tempPos;
 	
 	public virtual IEnumerator DoAnimate(Animation anim,AnimationClip clip){
@@ -88,8 +89,9 @@ public class LogicSingleImageQuiz:LogicQuiz{
 		base.DoGetCurrentQuestion();
 		if(currentNode!=null){
 			// Clears the load state so LoadImage accepts the new request; a load already running
-			// is not stopped.
+			// is not stopped, but its result is ignored.
 			imageLoadState=0;
+			imageLoadId++;
 			// The attribute named there gives the image file name, relative to imagesFolder.
 			StartCoroutine(LoadImage(k.dataSource.GetFileUrl(imageSettings.imagesFolder+currentNode.attributes["nolang_kep"])));
 			
@@ -145,11 +147,13 @@ public class LogicSingleImageQuiz:LogicQuiz{
 		// question do nothing.
 		if(imageLoadState==0 && imageURL.Trim()!=string.Empty){
 			imageLoadState=1;
+			int loadId=imageLoadId;
 			DataAccessMode mode=k.dataSource.accessMode;
 			switch(mode){
 				case DataAccessMode.External:
 					DownloadStruct www = k.downloadManager.CreateDownload(imageURL);
 					yield return StartCoroutine(www.WaitForDownload());
+					if(loadId!=imageLoadId) yield break;
 				
 					if(www.error!=null) Debug.Log(www.error);
 					if(www.isDone && www.error==null){
