@@ -112,7 +112,7 @@ public virtual void UpdateReconPhotos() {
 	  		tempRect = photos[i].image.pixelInset;
 	  		tempRect.width = screenSize.x;
 	  		tempRect.height = screenSize.x / aspect;
-	  		tempRect.y -= (photos[i].image.pixelInset.height - screenSize.y) * 0.5f;
+	  		tempRect.y -= (tempRect.height - screenSize.y) * 0.5f;
 	  		photos[i].image.pixelInset = tempRect;	
   		}
   		else { 
