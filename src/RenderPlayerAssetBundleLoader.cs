@@ -81,7 +81,7 @@ public class RenderPlayerAssetBundleLoader : MonoBehaviour
 		RenderPlayer.renderPlayer.SetupAssetBundleContainer(container);
 		// A bundle that is already loaded only needs instantiating, so no download happens.
 		// onlyCreate then skips the timing, the offline record and the result log below.
-		bool flag1 = (container.createInstance && !container.loadFailed && !container.assetBundle);
+		bool flag1 = (container.createInstance && !container.loadFailed && container.assetBundle);
 		if (flag1)
 		{
 			yield return StartCoroutine_Auto(CreateInstance(container));
