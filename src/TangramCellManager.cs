@@ -64,7 +64,7 @@ public class TangramCellManager : MonoBehaviour
         if(rectangle.GetComponent<Renderer>().enabled == true)
             return 5;
         else if (triangle.GetComponent<Renderer>().enabled == true)
-            return Mathf.FloorToInt(triangle.transform.eulerAngles.y / 90 + 1);
+            return Mathf.RoundToInt(triangle.transform.eulerAngles.y / 90) % 4 + 1;
 		
         return 0;
     }
