@@ -638,18 +638,16 @@ public class TangramStageEditor : MonoBehaviour
 	
 	public virtual void ResetGameLayerMask()
 	{
-		// Only the current camera gets its saved mask back; other cameras keep the reduced mask.
-		Camera cam = k.cameraManager.GetCurrentCamera().GetComponent<Camera>();
+		// Every stored camera gets its saved mask back.
 		int i;
 		for (
 			i = 0;
 			i < cameras.Length;
 			i++)
 		{
-			if (cam == cameras[i])
+			if (cameras[i] != null)
 			{
-				cam.cullingMask = cameraCullingMasks[i];
-				break;
+				cameras[i].cullingMask = cameraCullingMasks[i];
 			}
 		}
 	}
