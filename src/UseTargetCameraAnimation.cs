@@ -61,6 +61,7 @@ this.animationCameraTarget.transform.localRotation = Quaternion.identity;
 }
 public virtual void ApplyAnimationTime(float roundPhase) {
 var phaseIndex = Mathf.FloorToInt(roundPhase);
+if (phaseIndex < 0 || phaseIndex >= this.targetAnimationData.Length) return;
 if (!this.targetAnimationData[phaseIndex].anim.isPlaying) this.targetAnimationData[phaseIndex].anim.Play();
 // The clip is looked up by name and its time is set on every enabled Update, so it follows time
 // instead of running freely.
