@@ -44,7 +44,7 @@ public class VirtualCameraMenuArrowLookAt : MonoBehaviour {
 				tempColor = arrowImage.color;
 				// The arrow fades in as the target image fades out. Example: target alpha 0.25,
 				// visibility 1, uiAlpha 0.8 gives 0.75 * 1 * 0.8 = 0.6.
-				tempColor.a = (1.0f - Mathf.Clamp(targetImage.color.a, 0.0f, 1.0f)) * arrowImageVisibility * virtualCameraMenu.uiAlpha;
+				tempColor.a = (1.0f - Mathf.Clamp(targetImage.color.a, 0.0f, 1.0f)) * arrowImageVisibility * (virtualCameraMenu != null ? virtualCameraMenu.uiAlpha : 1.0f);
 				arrowImage.color = tempColor;
 			}
 		}
