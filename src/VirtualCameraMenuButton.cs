@@ -597,8 +597,8 @@ public class VirtualCameraMenuButton : MonoBehaviour {
 		if (leftRectTransform != null) {
 			leftRectTransform.anchoredPosition = anchoredPosition;
 			tempVec2 = leftRectTransform.anchoredPosition;
-			// Both rects shift left by a quarter of the screen width. Example: width 1920 gives a
-			// shift of -480.
+			// The left rect shifts left and the right rect shifts right by a quarter of the screen
+			// width. Example: width 1920 gives shifts of -480 and +480.
 			tempVec2.x = tempVec2.x - Screen.width * 0.25f;
 			leftRectTransform.anchoredPosition = tempVec2;
 		}
@@ -606,7 +606,7 @@ public class VirtualCameraMenuButton : MonoBehaviour {
 		if (rightRectTransform != null) {
 			rightRectTransform.anchoredPosition = anchoredPosition;
 			tempVec2 = rightRectTransform.anchoredPosition;
-			tempVec2.x = tempVec2.x - Screen.width * 0.25f;
+			tempVec2.x = tempVec2.x + Screen.width * 0.25f;
 			rightRectTransform.anchoredPosition = tempVec2;
 		}
 	}

@@ -237,13 +237,13 @@ public class CharacterTests : SceneTest
 		Assert.Equal(0.75f, arrow.arrowImage.color.a, 3);
 		Assert.True(Vector3.Angle(arrow.transform.forward, target.transform.position - arrow.transform.position) < 0.1f);
 
-		// 2D: the flat images on the two eye halves, in a row centred on the left half.
+		// 2D: the flat images on the two eye halves, each row centred on its own half.
 		panel.buttonLayoutMode = VirtualCameraMenuPanelButtonLayoutMode.Layout2D;
 		Engine.Frame();
 		Assert.True(towerButton.leftRectTransform.gameObject.activeSelf && towerButton.rightRectTransform.gameObject.activeSelf);
 		Assert.False(towerButton.buttonBaseMesh.gameObject.activeSelf || towerButton.dialMesh.gameObject.activeSelf);
 		Assert.Equal(new Vector2(-60 - Screen.width / 4f, 0), texts.leftRectTransform.anchoredPosition);
-		Assert.Equal(new Vector2(60 - Screen.width / 4f, 0), towerButton.rightRectTransform.anchoredPosition);
+		Assert.Equal(new Vector2(60 + Screen.width / 4f, 0), towerButton.rightRectTransform.anchoredPosition);
 		NoExceptions();
 	}
 
