@@ -439,10 +439,10 @@ public class WindowImages : kWindow
                 }
                 else
                 {
-                    // FloorToInt of a value clamped to at most 0.97 gives 0 for any ratio under 1,
-                    // so imageHeight then comes from the lower bound of the next clamp, the
-                    // texture height times imageScale.
-                    imageHeightPercent = Mathf.FloorToInt(Mathf.Clamp(((currentTexture.height * ((imageScale <= 0) ? 1 : imageScale)) / kConstants.DEFAULT_WINDOW_HEIGHT), 0.03f, 0.97f));
+                    // The screen-height share is the scaled texture height over the default window
+                    // height, clamped to 0.03..0.97; imageHeight is at least the texture height
+                    // times imageScale.
+                    imageHeightPercent = Mathf.Clamp(((currentTexture.height * ((imageScale <= 0) ? 1 : imageScale)) / kConstants.DEFAULT_WINDOW_HEIGHT), 0.03f, 0.97f);
                     imageHeight = Mathf.FloorToInt(Mathf.Clamp(Mathf.Round(Screen.height * imageHeightPercent), (imageScale <= 0) ? currentTexture.height : (currentTexture.height * imageScale), float.PositiveInfinity));
                     // The height is capped so the image, borders, buttons and header fit the
                     // screen height.
@@ -463,14 +463,15 @@ public class WindowImages : kWindow
                     // Each offset centres an image in contentSizeWidth: half of the width left
                     // after the borders and that image's width at the current height.
                     lastImageToDesiredImageWidth = (contentSizeWidth - imageBorder * 2 - Mathf.Round(imageHeight * (imageGroupData[imageGroupIndex].imageData[desiredImageIndex].image.width * 1f) / (imageGroupData[imageGroupIndex].imageData[desiredImageIndex].image.height * 1f))) * 0.5f;
-                    tempContentSizeWidth = (contentSizeWidth - imageBorder * 2 - Mathf.Round(imageHeight * (imageGroupData[lastImageGroupIndex].imageData[lastImageIndex].image.width * 1f) / (imageGroupData[lastImageGroupIndex].imageData[lastImageIndex].image.height * 1f))) * 0.5f;
+                    Texture lastTexture = imageGroupData[lastImageGroupIndex].imageData[lastImageIndex].image != null ? imageGroupData[lastImageGroupIndex].imageData[lastImageIndex].image : currentTexture;
+                    tempContentSizeWidth = (contentSizeWidth - imageBorder * 2 - Mathf.Round(imageHeight * (lastTexture.width * 1f) / (lastTexture.height * 1f))) * 0.5f;
                     // The window is sized for the desired image, so during a fade it already has
                     // its target width.
                     contentSizeWidth = Mathf.Max(minimumHeaderWidth, imageWidth + (imageBorder * 2), Mathf.Round(imageHeight * (imageGroupData[imageGroupIndex].imageData[desiredImageIndex].image.width * 1f) / (imageGroupData[imageGroupIndex].imageData[desiredImageIndex].image.height * 1f)) + (2 * imageBorder));
                     contentSizeHeight = imageHeight + imageBorder * 2 + buttonSpacing;
                     if (imageFadingState == WindowImagesFadingState.Fading)
                     {
-                        imageRect = new Rect(imageBorder + tempContentSizeWidth, imageBorder, Mathf.Round(imageHeight * (imageGroupData[lastImageGroupIndex].imageData[lastImageIndex].image.width * 1f) / (imageGroupData[lastImageGroupIndex].imageData[lastImageIndex].image.height * 1f)), imageHeight);
+                        imageRect = new Rect(imageBorder + tempContentSizeWidth, imageBorder, Mathf.Round(imageHeight * (lastTexture.width * 1f) / (lastTexture.height * 1f)), imageHeight);
                         desiredImageRect = new Rect(imageBorder + lastImageToDesiredImageWidth, imageBorder, Mathf.Round(imageHeight * (imageGroupData[imageGroupIndex].imageData[desiredImageIndex].image.width * 1f) / (imageGroupData[imageGroupIndex].imageData[desiredImageIndex].image.height * 1f)), imageHeight);
                     }
                     else
