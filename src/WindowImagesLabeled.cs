@@ -18,9 +18,7 @@ public class WindowImagesLabeled : WindowImages
         // The base call adds the images first, so the path lookup here finds them and can attach
         // labels.
         base.AddImageGroupData(node);
-        GUISkin g = k.skinManager.GetCurrentGUISkin();
         int childIdx;
-        int styleIdx;
         int childStart = 0;
         int childEnd = node.children.Length;
         for (childIdx = childStart; childIdx < childEnd; childIdx++)
@@ -31,18 +29,7 @@ public class WindowImagesLabeled : WindowImages
                 string label = string.Empty;
                 if (node.children[childIdx].HasAttribute(ATTR_LABEL) && node.children[childIdx].attributes[ATTR_LABEL] != string.Empty)
                     label = node.children[childIdx].attributes[ATTR_LABEL];
-                if (k.data.IsRightToLeft())
-                {
-                    int styleStart = 0;
-                    int styleEnd = g.customStyles.Length;
-                    for (styleIdx = styleStart; styleIdx < styleEnd; styleIdx++)
-                    {
-                        // The label is converted to right-to-left with the disabled-button style,
-                        // the style used for measuring button height below.
-                        if (g.customStyles[styleIdx].name == "Window Button Disabled")
-                            label = kConverter.TextToRTL(label, buttonWidth, g.customStyles[styleIdx]);
-                    }
-                }                
+                // Right-to-left conversion happens when the buttons are drawn, once their width is known.
                 if (data != new Vector2(-1, -1))
                     imageGroupData[Mathf.FloorToInt(data.x)].imageData[Mathf.FloorToInt(data.y)].SetLabel(label);
             }
@@ -66,7 +53,7 @@ public class WindowImagesLabeled : WindowImages
         i = 0;
         for (; i < labelCount; i++)
         {
-            label = imageGroupData[imageGroupIndex].imageData[i].GetLabel();
+            label = GetButtonLabel(i, isRTL, inactiveStyle);
             // The button height is the tallest wrapped label plus vertical padding, so all buttons
             // in the row match.
             if (!(buttonHeight >= inactiveStyle.CalcHeight(new GUIContent(label), buttonWidth) + inactiveStyle.padding.top + inactiveStyle.padding.bottom))
@@ -80,7 +67,7 @@ public class WindowImagesLabeled : WindowImages
             i = 0;
             for (; i < labelCount; i++)
             {
-                label = imageGroupData[imageGroupIndex].imageData[i].GetLabel();
+                label = GetButtonLabel(i, isRTL, inactiveStyle);
                 tempStyle = (i != desiredImageIndex) ? inactiveStyle : activeStyle;
                 buttonSizeA = tempStyle.CalcSize(new GUIContent(label));
                 buttonSizeA.x += tempStyle.padding.left;
@@ -127,6 +114,12 @@ public class WindowImagesLabeled : WindowImages
         // buttonSizeA or buttonSizeB stays at zero depending on the layout direction, so this uses
         // the last measured label's size doubled.
         contentSizeWidth = Mathf.Max(contentSizeWidth, Mathf.Max(buttonSizeA.x, buttonSizeB.x) * 2);
+    }
+    private string GetButtonLabel(int i, bool isRTL, GUIStyle style)
+    {
+        string label = imageGroupData[imageGroupIndex].imageData[i].GetLabel();
+        // Right-to-left labels are converted with the disabled-button style at the current button width.
+        return isRTL ? kConverter.TextToRTL(label, buttonWidth, style) : label;
     }
     public override void Content(Rect rect, bool isRTL, Event _event)
     {
