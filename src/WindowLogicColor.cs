@@ -105,6 +105,7 @@ public class WindowLogicColorItemData {
 				// at the end of the method.
 				tempColor.a=1*windowAlpha;
 			}else{
+				tempColor=GUI.color;
 				tempColor.a=windowAlpha;
 				if(group!=null && group.GetContent()!=null && group.GetContent().GetWindow() && group.GetContent().GetWindow().image) {
 					GUIStyle boxStyle=null;
