@@ -287,7 +287,8 @@ public class kXML : kAsset
 		}
 		
 		//Store these numbers to avoid repeats during the next cycle
-		lastNodeNumbers = numbers;
+		lastNodeNumbers = new int[count];
+		Array.Copy(numbers, lastNodeNumbers, count);
 		
 		//Result node
 		XMLNode resultNode = new XMLNode();
