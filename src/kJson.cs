@@ -124,9 +124,15 @@ public class kJson : kAsset
 		{
 			if (jsonData.IsInt || jsonData.IsLong)
 			{
-				// Values of long type that are outside the int range throw an OverflowException
-				// here.
-				returnValue = System.Convert.ToInt32(jsonData.ToString().Trim());
+				// Values of long type that are outside the int range give 0.
+				try
+				{
+					returnValue = System.Convert.ToInt32(jsonData.ToString().Trim());
+				}
+				catch (System.OverflowException)
+				{
+					returnValue = 0;
+				}
 			}
 		}
 		
