@@ -493,7 +493,7 @@ public class kLine : kAsset {
 			
 						RingPeakEdgePoint point = peakSymbolObject.gameObject.GetComponentInChildren(typeof(RingPeakEdgePoint) )as RingPeakEdgePoint;
 						if (point) outterRadius = Vector3.Distance(peak.@object.transform.position, point.gameObject.transform.position);
-						Vector3 baseDir = peakSymbolObject.transform.InverseTransformPoint(@base.@object.transform.position);
+						Vector3 baseDir = peakSymbolObject.transform.InverseTransformPoint(revBasePos);
 						baseDir.z = 0;	
 						
 						ringTempVector = peakSymbolObject.transform.position + (peakSymbolObject.transform.TransformPoint(baseDir) - peakSymbolObject.transform.position).normalized * outterRadius;
