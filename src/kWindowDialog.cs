@@ -266,7 +266,6 @@ public class kWindowDialog : kWindow
 			GUILayout.Box(string.Empty, separatorHorizontalStyle);
 		}
 		GUILayout.BeginHorizontal();
-		int buttonWidth = Mathf.FloorToInt(contentMinWidth);
 		int separatorWidth = Mathf.FloorToInt(separatorVerticalStyle.fixedWidth);
 		// In right-to-left languages the buttons are laid out in reverse order (cancel, no, yes),
 		// so yes sits on the right-hand side when reading order is mirrored.
@@ -279,7 +278,7 @@ public class kWindowDialog : kWindow
 					k.windowDialogManager.ProcessButtonPress(this, kConstants.WDIALOG_CANCELBUTTON);
 				}
 				buttonStyle.CalcMinMaxWidth(new GUIContent(cancelButton), out contentMinWidth, out contentMaxWidth);
-				buttonsWidth += buttonWidth;
+				buttonsWidth += Mathf.FloorToInt(contentMinWidth);
 			}
 			if (!kUtils.StringEmpty(noButton))
 			{
@@ -295,7 +294,7 @@ public class kWindowDialog : kWindow
 					k.windowDialogManager.ProcessButtonPress(this, kConstants.WDIALOG_NOBUTTON);
 				}
 				buttonStyle.CalcMinMaxWidth(new GUIContent(noButton), out contentMinWidth, out contentMaxWidth);
-				buttonsWidth += buttonWidth;
+				buttonsWidth += Mathf.FloorToInt(contentMinWidth);
 			}
 			if (!kUtils.StringEmpty(yesButton))
 			{
@@ -309,7 +308,7 @@ public class kWindowDialog : kWindow
 					k.windowDialogManager.ProcessButtonPress(this, kConstants.WDIALOG_YESBUTTON);
 				}
 				buttonStyle.CalcMinMaxWidth(new GUIContent(yesButton), out contentMinWidth, out contentMaxWidth);
-				buttonsWidth += buttonWidth;
+				buttonsWidth += Mathf.FloorToInt(contentMinWidth);
 			}
 		}
 		else
@@ -321,7 +320,7 @@ public class kWindowDialog : kWindow
 					k.windowDialogManager.ProcessButtonPress(this, kConstants.WDIALOG_YESBUTTON);
 				}
 				buttonStyle.CalcMinMaxWidth(new GUIContent(yesButton), out contentMinWidth, out contentMaxWidth);
-				buttonsWidth += buttonWidth;
+				buttonsWidth += Mathf.FloorToInt(contentMinWidth);
 			}
 			if (!kUtils.StringEmpty(noButton))
 			{
@@ -335,7 +334,7 @@ public class kWindowDialog : kWindow
 					k.windowDialogManager.ProcessButtonPress(this, kConstants.WDIALOG_NOBUTTON);
 				}
 				buttonStyle.CalcMinMaxWidth(new GUIContent(noButton), out contentMinWidth, out contentMaxWidth);
-				buttonsWidth += buttonWidth;
+				buttonsWidth += Mathf.FloorToInt(contentMinWidth);
 			}
 			if (!kUtils.StringEmpty(cancelButton))
 			{
@@ -349,7 +348,7 @@ public class kWindowDialog : kWindow
 					k.windowDialogManager.ProcessButtonPress(this, kConstants.WDIALOG_CANCELBUTTON);
 				}
 				buttonStyle.CalcMinMaxWidth(new GUIContent(cancelButton), out contentMinWidth, out contentMaxWidth);
-				buttonsWidth += buttonWidth;
+				buttonsWidth += Mathf.FloorToInt(contentMinWidth);
 			}
 		}
 		GUILayout.EndHorizontal();
