@@ -68,8 +68,8 @@ public class AuschwitzIconHandler : MonoBehaviour
 		{
 			GetComponent<Renderer>().enabled = true;
 			
-			// Already on the transparent material means a fade was interrupted, so it continues
-			// from the current alpha.
+			// A fade still running is interrupted, so the new one continues from the current
+			// alpha.
 			if(fadingState != IconHandlerFadingState.None)
 				baseAlpha = GetComponent<Renderer>().material.color.a;
 			else

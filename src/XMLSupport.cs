@@ -307,8 +307,8 @@ public class kXML : kAsset
 	/// </summary>
 	public static XMLNode GetRandomNodesNoRepeat(XMLNode baseNode, int count)
 	{
-		// With enough repeats every index can end up excluded, and the result then has no children
-		// until ClearLastNodeNumbers runs.
+		// Only the last call's picks are excluded; when it picked every child, the result has no
+		// children until ClearLastNodeNumbers runs.
 		return GetRandomNodes(baseNode, count, lastNodeNumbers);
 	}
 
