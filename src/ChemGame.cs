@@ -70,7 +70,7 @@ public class ChemGame : MonoBehaviour
 	
 	public virtual void Awake()
 	{
-		int num;
+		int i;
 		nameTable.Clear();
 		if (Application.isPlaying)
 		{
@@ -82,89 +82,89 @@ public class ChemGame : MonoBehaviour
 			StopGame();
 			windowErtekeles = (ChemGameEvaluate) UnityEngine.Object.FindObjectOfType(typeof(ChemGameEvaluate));
 			selectedTypeID = 0;
-			num = 0;
-			while (num < ((System.Array) gameData).Length)
+			i = 0;
+			while (i < gameData.Length)
 			{
-				int num2 = 0;
-				while (num2 < ((System.Array) gameData[num].atoms).Length)
+				int atomIndex = 0;
+				while (atomIndex < gameData[i].atoms.Length)
 				{
-					if ((bool)gameData[num].atoms[num2].rodObj)
+					if ((bool)gameData[i].atoms[atomIndex].rodObj)
 					{
-						gameData[num].atoms[num2].SetRodRenderers(gameData[num].atoms[num2].rodObj.GetComponentsInChildren<MeshRenderer>());
-						int num3 = 0;
-						MeshRenderer[] array = gameData[num].atoms[num2].GetRodRenderers();
-						for (int length = ((System.Array) array).Length; num3 < length; num3++)
+						gameData[i].atoms[atomIndex].SetRodRenderers(gameData[i].atoms[atomIndex].rodObj.GetComponentsInChildren<MeshRenderer>());
+						int rodRendererIndex = 0;
+						MeshRenderer[] rodRenderers = gameData[i].atoms[atomIndex].GetRodRenderers();
+						for (int length = rodRenderers.Length; rodRendererIndex < length; rodRendererIndex++)
 						{
-							((Component) array[num3]).gameObject.AddComponent(typeof(MeshCollider));
+							rodRenderers[rodRendererIndex].gameObject.AddComponent(typeof(MeshCollider));
 						}
 					}
-					num2++;
+					atomIndex++;
 				}
-				num++;
+				i++;
 			}
 		}
 		commonClickHandler = new CommonClickHandler(10f, 0.025f);
 		cursorRenderers = new Renderer[0];
 		if ((bool)cursorObj)
 		{
-			int num4 = 0;
-			Component[] componentsInChildren = cursorObj.GetComponentsInChildren(typeof(Renderer));
-			for (int length2 = ((System.Array) componentsInChildren).Length; num4 < length2; num4++)
+			int rendererIndex = 0;
+			Component[] childRenderers = cursorObj.GetComponentsInChildren(typeof(Renderer));
+			for (int length = childRenderers.Length; rendererIndex < length; rendererIndex++)
 			{
 				// Cursor renderers are gathered once; SetCursorAlpha and GetCursorAlpha read this
 				// list.
-				cursorRenderers = (Renderer[]) RuntimeServices.AddArrays(typeof(Renderer), (System.Array)cursorRenderers, (System.Array)new Renderer[1]
+				cursorRenderers = (Renderer[]) RuntimeServices.AddArrays(typeof(Renderer), cursorRenderers, new Renderer[1]
 				{
-					(Renderer)componentsInChildren[num4]
+					(Renderer)childRenderers[rendererIndex]
 				});
 			}
-			num = 0;
-			while (num < ((System.Array) cursorRenderers).Length)
+			i = 0;
+			while (i < cursorRenderers.Length)
 			{
 				// The brush and colour planes are found by exact renderer name; if missing, OnGUI
 				// skips their textures.
-				if (cursorRenderers[num].name == cursorObjBrushName)
+				if (cursorRenderers[i].name == cursorObjBrushName)
 				{
-					cursorObjBrush = cursorRenderers[num];
+					cursorObjBrush = cursorRenderers[i];
 				}
-				if (cursorRenderers[num].name == cursorObjColorName)
+				if (cursorRenderers[i].name == cursorObjColorName)
 				{
-					cursorObjColor = cursorRenderers[num];
+					cursorObjColor = cursorRenderers[i];
 				}
-				num++;
+				i++;
 			}
 		}
 	}
 	
 	public virtual void SetCursorAlpha(float alpha)
 	{
-		int num = 0;
-		while (num < ((System.Array) cursorRenderers).Length)
+		int rendererIndex = 0;
+		while (rendererIndex < cursorRenderers.Length)
 		{
-			if ((bool)cursorRenderers[num].material)
+			if ((bool)cursorRenderers[rendererIndex].material)
 			{
-				tempColor = cursorRenderers[num].material.color;
+				tempColor = cursorRenderers[rendererIndex].material.color;
 				tempColor.a = alpha;
-				cursorRenderers[num].material.color = tempColor;
+				cursorRenderers[rendererIndex].material.color = tempColor;
 			}
-			num++;
+			rendererIndex++;
 		}
 	}
 	
 	public virtual void DoEndGame()
 	{
 		isPlaying = false;
-		int num = 0;
+		int correctCount = 0;
 		// Only atoms both revealed and never picked wrong score; the rest of atomCount counts as
 		// wrong.
-		for (int i = 0; i < ((System.Array) gameData).Length; i++)
-			for (int j = 0; j < ((System.Array) gameData[i].atoms).Length; j++)
+		for (int i = 0; i < gameData.Length; i++)
+			for (int j = 0; j < gameData[i].atoms.Length; j++)
 				if (gameData[i].atoms[j].correct && gameData[i].atoms[j].revealed)
-					num++;
+					correctCount++;
 		if ((bool)windowErtekeles)
 		{
-			((WindowEvaluate) windowErtekeles).SetScores(num, atomCount - num, 0, atomCount);
-			((kCustomWindow) windowErtekeles).Show();
+			windowErtekeles.SetScores(correctCount, atomCount - correctCount, 0, atomCount);
+			windowErtekeles.Show();
 		}
 		// ShowAnswer runs after isPlaying is cleared, so it shows the end text instead of a right
 		// or wrong mark.
@@ -174,26 +174,26 @@ public class ChemGame : MonoBehaviour
 	public virtual void ResetGame()
 	{
 		SetCursorAlpha(0f);
-		((GUITexture)((Component) menuHandler.evaluate).GetComponent(typeof(GUITexture))).enabled = false;
-		((GUIText)((Component) menuHandler.evaluate).GetComponent(typeof(GUIText))).enabled = false;
+		((GUITexture)menuHandler.evaluate.GetComponent(typeof(GUITexture))).enabled = false;
+		((GUIText)menuHandler.evaluate.GetComponent(typeof(GUIText))).enabled = false;
 		nameTable.Clear();
 		rodNameTable.Clear();
 		atomCount = 0;
-		for (int i = 0; i < ((System.Array) gameData).Length; i++)
+		for (int i = 0; i < gameData.Length; i++)
 		{
-			for (int j = 0; j < ((System.Array) gameData[i].atoms).Length; j++)
+			for (int j = 0; j < gameData[i].atoms.Length; j++)
 			{
 				// Add throws on a repeated name, so each atom object must have a unique name.
-				nameTable.Add(((UnityEngine.Object) gameData[i].atoms[j].atomObj).name, gameData[i].atoms[j]);
+				nameTable.Add(gameData[i].atoms[j].atomObj.name, gameData[i].atoms[j]);
 				if ((bool)gameData[i].atoms[j].rodObj)
 				{
-					rodNameTable.Add(((UnityEngine.Object) gameData[i].atoms[j].rodObj).name, gameData[i].atoms[j]);
+					rodNameTable.Add(gameData[i].atoms[j].rodObj.name, gameData[i].atoms[j]);
 				}
 				gameData[i].atoms[j].revealed = false;
 				// Every atom starts correct; only a wrong pick clears it.
 				gameData[i].atoms[j].correct = true;
 				gameData[i].atoms[j].atomObj.GetComponent<Renderer>().material.color = gameData[i].color;
-				((Renderer)gameData[i].atoms[j].textObj.GetComponent<Renderer>()).enabled = gameData[i].atoms[j].revealed;
+				gameData[i].atoms[j].textObj.GetComponent<Renderer>().enabled = gameData[i].atoms[j].revealed;
 				atomCount++;
 			}
 		}
@@ -201,7 +201,7 @@ public class ChemGame : MonoBehaviour
 		selectedTypeID = 0;
 		if ((bool)windowErtekeles)
 		{
-			((kCustomWindow) windowErtekeles).Hide();
+			windowErtekeles.Hide();
 		}
 	}
 	
@@ -211,9 +211,9 @@ public class ChemGame : MonoBehaviour
 		isPlaying = false;
 		ResetGame();
 		menuHandler.visible = false;
-		for (int i = 0; i < ((System.Array) menuHandler.items).Length; i++)
+		for (int i = 0; i < menuHandler.items.Length; i++)
 		{
-			((IconHandler)((Component) menuHandler.items[i]).GetComponent(typeof(IconHandler))).visible = false;
+			((IconHandler)menuHandler.items[i].GetComponent(typeof(IconHandler))).visible = false;
 		}
 	}
 	
@@ -223,9 +223,9 @@ public class ChemGame : MonoBehaviour
 		isPlaying = true;
 		ResetGame();
 		menuHandler.visible = true;
-		for (int i = 0; i < ((System.Array) menuHandler.items).Length; i++)
+		for (int i = 0; i < menuHandler.items.Length; i++)
 		{
-			((IconHandler)((Component) menuHandler.items[i]).GetComponent(typeof(IconHandler))).visible = true;
+			((IconHandler)menuHandler.items[i].GetComponent(typeof(IconHandler))).visible = true;
 		}
 		ready = true;
 	}
@@ -234,139 +234,139 @@ public class ChemGame : MonoBehaviour
 	{
 		if ((bool)menuHandler.evaluate)
 		{
-			GUITexture gUITexture = (GUITexture)((Component) menuHandler.evaluate).GetComponent(typeof(GUITexture));
-			GUIText gUIText = (GUIText)((Component) menuHandler.evaluate).GetComponent(typeof(GUIText));
-			tempVec3 = ((Component) menuHandler.evaluate).transform.localPosition;
+			GUITexture evaluateTexture = (GUITexture)menuHandler.evaluate.GetComponent(typeof(GUITexture));
+			GUIText evaluateText = (GUIText)menuHandler.evaluate.GetComponent(typeof(GUIText));
+			tempVec3 = menuHandler.evaluate.transform.localPosition;
 			tempVec3.z = 0.1f;
-			((Component) menuHandler.evaluate).transform.localPosition = tempVec3;
-			((Behaviour) gUITexture).enabled = true;
-			((Behaviour) gUIText).enabled = false;
+			menuHandler.evaluate.transform.localPosition = tempVec3;
+			evaluateTexture.enabled = true;
+			evaluateText.enabled = false;
 			// The text is centred on the evaluate icon, shifted by half the shadow size scaled by
 			// skin size.
-			gUIText.pixelOffset = new Vector2((float)menuHandler.evaluate.pixelInset.x + (float)menuHandler.evaluate.pixelInset.width / 2f - (float)shadowSize * kGlobals.skinSize * 0.5f, (float)menuHandler.evaluate.pixelInset.y + (float)gUITexture.pixelInset.height / 2f + (float)shadowSize * kGlobals.skinSize * 0.5f);
+			evaluateText.pixelOffset = new Vector2(menuHandler.evaluate.pixelInset.x + menuHandler.evaluate.pixelInset.width / 2f - (float)shadowSize * kGlobals.skinSize * 0.5f, menuHandler.evaluate.pixelInset.y + evaluateTexture.pixelInset.height / 2f + (float)shadowSize * kGlobals.skinSize * 0.5f);
 			if (isPlaying)
 			{
-				tempColor = gUIText.material.color;
+				tempColor = evaluateText.material.color;
 				// animatedAtom is the atom just clicked, so this branch needs a click to have
 				// happened first.
 				if (animatedAtom.revealed)
 				{
-					gUITexture.texture = textureEvaluateCorrect;
-					gUIText.text = sHelyes;
+					evaluateTexture.texture = textureEvaluateCorrect;
+					evaluateText.text = sHelyes;
 					tempColor.r = menuHandler.rightColor.r;
 					tempColor.g = menuHandler.rightColor.g;
 					tempColor.b = menuHandler.rightColor.b;
 				}
 				else
 				{
-					gUITexture.texture = textureEvaluateWrong;
-					gUIText.text = sHibas;
+					evaluateTexture.texture = textureEvaluateWrong;
+					evaluateText.text = sHibas;
 					tempColor.r = menuHandler.wrongColor.r;
 					tempColor.g = menuHandler.wrongColor.g;
 					tempColor.b = menuHandler.wrongColor.b;
 				}
-				gUIText.material.color = tempColor;
+				evaluateText.material.color = tempColor;
 			}
 			else
 			{
-				gUIText.text = sVege;
-				gUIText.material.color = new Color(1f, 1f, 1f, menuHandler.fontColor.a);
+				evaluateText.text = sVege;
+				evaluateText.material.color = new Color(1f, 1f, 1f, menuHandler.fontColor.a);
 			}
 
 
-			if ((bool)(GUITextBlink) ((Component) menuHandler.evaluate).gameObject.GetComponent(typeof(GUITextBlink)))
+			if ((bool)(GUITextBlink) menuHandler.evaluate.gameObject.GetComponent(typeof(GUITextBlink)))
 			{
-				((GUITextBlink) ((Component) menuHandler.evaluate).gameObject.GetComponent(typeof(GUITextBlink))).Blink();
+				((GUITextBlink) menuHandler.evaluate.gameObject.GetComponent(typeof(GUITextBlink))).Blink();
 			}
 		}
 	}
 	
 	public virtual void UpdateClickHandler()
 	{
-		int num;
-		int num2;
-		AtomContainerClass atomContainerClass = null;
+		int rodRendererIndex;
+		int i;
+		AtomContainerClass hitAtom = null;
 		commonClickHandler.Update();
 		commonClickHandler.leftButton.buttonDown = Input.GetButton("Fire1");
-		Camera component = ((Component) k.cameraManager.GetCurrentCamera()).GetComponent<Camera>();
-		if ((bool)component)
+		Camera currentCamera = k.cameraManager.GetCurrentCamera().GetComponent<Camera>();
+		if ((bool)currentCamera)
 		{
-			Ray ray = component.ScreenPointToRay(Input.mousePosition);
+			Ray ray = currentCamera.ScreenPointToRay(Input.mousePosition);
 			RaycastHit hitInfo = default(RaycastHit);
-			RaycastHit[] array = Physics.RaycastAll(ray, float.PositiveInfinity);
-			bool flag = false;
-			int num3 = -1;
-			int num4 = -1;
-			if (((System.Array) array).Length > 0)
+			RaycastHit[] hits = Physics.RaycastAll(ray, float.PositiveInfinity);
+			bool hasHit = false;
+			int cursorHitIndex = -1;
+			int nearestHitIndex = -1;
+			if (hits.Length > 0)
 			{
-				float num5 = float.PositiveInfinity;
-				num2 = 0;
-				while (num2 < ((System.Array) array).Length)
+				float nearestDistance = float.PositiveInfinity;
+				i = 0;
+				while (i < hits.Length)
 				{
-					hitInfo = array[num2];
+					hitInfo = hits[i];
 					// Colliders that are direct children of the cursor object are remembered
 					// separately so the cursor cannot hide the atom or bond behind it.
-					if (((Component) hitInfo.collider).gameObject.transform.parent == cursorObj.transform)
+					if (hitInfo.collider.gameObject.transform.parent == cursorObj.transform)
 					{
-						num3 = num2;
+						cursorHitIndex = i;
 					}
 					else
 					{
 						// Distance is measured from the renderer bounds centre to the game camera,
 						// not from the ray hit point, so a large object whose centre lies behind a
 						// small one loses even when its surface is nearer.
-						float num6 = Vector3.Distance(((Component) hitInfo.collider).gameObject.GetComponent<Renderer>().bounds.center, ((Component) gameCamera).transform.position);
-						if (num5 > num6)
+						float distance = Vector3.Distance(hitInfo.collider.gameObject.GetComponent<Renderer>().bounds.center, gameCamera.transform.position);
+						if (nearestDistance > distance)
 						{
-							num5 = num6;
-							num4 = num2;
+							nearestDistance = distance;
+							nearestHitIndex = i;
 						}
 					}
-					num2++;
+					i++;
 				}
 				// Prefer the nearest non-cursor hit; a cursor hit is used only when nothing else
 				// was hit, and if neither index was set hitInfo keeps the last element of the
 				// array.
-				hitInfo = (num4 != -1) ? array[num4] : ((num3 <= -1) ? hitInfo : array[num3]);
-				flag = true;
+				hitInfo = (nearestHitIndex != -1) ? hits[nearestHitIndex] : ((cursorHitIndex <= -1) ? hitInfo : hits[cursorHitIndex]);
+				hasHit = true;
 			}
-			if (flag && commonClickHandler.leftButton.click && !fadeOutAll && !fadeInAll)
+			if (hasHit && commonClickHandler.leftButton.click && !fadeOutAll && !fadeInAll)
 			{
-				clickedObject = ((Component) hitInfo.collider).gameObject;
+				clickedObject = hitInfo.collider.gameObject;
 				// Both atoms and bonds are resolved by GameObject name, so names must be unique
 				// across nameTable and rodNameTable; ResetGame throws on a duplicate key.
-				atomContainerClass = (nameTable[((UnityEngine.Object) ((Component) hitInfo.collider).gameObject).name] as AtomContainerClass);
-				if (RuntimeServices.EqualityOperator(atomContainerClass, null))
+				hitAtom = (nameTable[hitInfo.collider.gameObject.name] as AtomContainerClass);
+				if (RuntimeServices.EqualityOperator(hitAtom, null))
 				{
-					atomContainerClass = (rodNameTable[((UnityEngine.Object) ((Component) hitInfo.collider).gameObject).name] as AtomContainerClass);
+					hitAtom = (rodNameTable[hitInfo.collider.gameObject.name] as AtomContainerClass);
 				}
 				// Clicks on an already revealed atom or bond change nothing, so a correct answer
 				// cannot be undone or counted twice.
-				if (atomContainerClass != null && !atomContainerClass.revealed)
+				if (hitAtom != null && !hitAtom.revealed)
 				{
-					tempRodRenderers = atomContainerClass.GetRodRenderers();
+					tempRodRenderers = hitAtom.GetRodRenderers();
 					if (tempRodRenderers != null)
 					{
-						num = 0;
-						while (num < ((System.Array) tempRodRenderers).Length)
+						rodRendererIndex = 0;
+						while (rodRendererIndex < tempRodRenderers.Length)
 						{
-							((Renderer)tempRodRenderers[num]).material.color = gameData[selectedTypeID].color;
-							num++;
+							tempRodRenderers[rodRendererIndex].material.color = gameData[selectedTypeID].color;
+							rodRendererIndex++;
 						}
 					}
-					atomContainerClass.atomObj.GetComponent<Renderer>().material.color = gameData[selectedTypeID].color;
+					hitAtom.atomObj.GetComponent<Renderer>().material.color = gameData[selectedTypeID].color;
 					// Correctness compares colours, not type IDs: two types that share one colour
 					// count as the same answer.
-					if (gameData[atomContainerClass.typeID].color == gameData[selectedTypeID].color)
+					if (gameData[hitAtom.typeID].color == gameData[selectedTypeID].color)
 					{
 						revealedCount++;
-						atomContainerClass.revealed = true;
+						hitAtom.revealed = true;
 					}
 					else
 					{
 						// A wrong pick only clears the correct flag; the atom stays unrevealed and
 						// can be clicked again, but DoEndGame will no longer score it.
-						atomContainerClass.correct = false;
+						hitAtom.correct = false;
 					}
 					// Before a new blink starts, a previous blink that ended right is finished at
 					// once (fill 1, label shown) so it is not left half-faded.
@@ -376,19 +376,19 @@ public class ChemGame : MonoBehaviour
 						tempRodRenderers = animatedAtom.GetRodRenderers();
 						if (tempRodRenderers != null)
 						{
-							num = 0;
-							while (num < ((System.Array) tempRodRenderers).Length)
+							rodRendererIndex = 0;
+							while (rodRendererIndex < tempRodRenderers.Length)
 							{
-								((Renderer)tempRodRenderers[num]).material.SetFloat("_Fill", 1f);
-								num++;
+								tempRodRenderers[rodRendererIndex].material.SetFloat("_Fill", 1f);
+								rodRendererIndex++;
 							}
 						}
 						if (showTextInGame)
 						{
-							((Renderer)animatedAtom.textObj.GetComponent<Renderer>()).enabled = true;
+							animatedAtom.textObj.GetComponent<Renderer>().enabled = true;
 						}
 					}
-					animatedAtom = atomContainerClass;
+					animatedAtom = hitAtom;
 					blinkStart = Time.time;
 					// Fill 0.5 is the start state of the blink; Update then drives _Fill from the
 					// chosen curve, measured from blinkStart.
@@ -396,185 +396,185 @@ public class ChemGame : MonoBehaviour
 					tempRodRenderers = animatedAtom.GetRodRenderers();
 					if (tempRodRenderers != null)
 					{
-						num = 0;
-						while (num < ((System.Array) tempRodRenderers).Length)
+						rodRendererIndex = 0;
+						while (rodRendererIndex < tempRodRenderers.Length)
 						{
-							((Renderer)tempRodRenderers[num]).material.SetFloat("_Fill", 0.5f);
-							num++;
+							tempRodRenderers[rodRendererIndex].material.SetFloat("_Fill", 0.5f);
+							rodRendererIndex++;
 						}
 					}
 					ShowAnswer();
 				}
 			}
-			bool flag2 = default(bool);
+			bool hitIsAtom = default(bool);
 
 			if (onMouseBlink && isPlaying)
 			{
-				if (flag)
+				if (hasHit)
 				{
-					int num7 = 0;
-					atomContainerClass = (nameTable[((UnityEngine.Object) ((Component) hitInfo.collider).gameObject).name] as AtomContainerClass);
-					if (RuntimeServices.EqualityOperator(atomContainerClass, null))
+					int atomIndex = 0;
+					hitAtom = (nameTable[hitInfo.collider.gameObject.name] as AtomContainerClass);
+					if (RuntimeServices.EqualityOperator(hitAtom, null))
 					{
-						atomContainerClass = (rodNameTable[((UnityEngine.Object) ((Component) hitInfo.collider).gameObject).name] as AtomContainerClass);
-						flag2 = false;
+						hitAtom = (rodNameTable[hitInfo.collider.gameObject.name] as AtomContainerClass);
+						hitIsAtom = false;
 					}
 					else
 					{
-						flag2 = true;
+						hitIsAtom = true;
 					}
 					if ((bool)cursorObj)
 					{
-						int num8 = 0;
-						Component[] componentsInChildren = (Component[]) cursorObj.GetComponentsInChildren(typeof(Renderer));
-						for (int length = ((System.Array) componentsInChildren).Length; num8 < length; num8++)
+						int cursorRendererIndex = 0;
+						Component[] childRenderers = cursorObj.GetComponentsInChildren(typeof(Renderer));
+						for (int length = childRenderers.Length; cursorRendererIndex < length; cursorRendererIndex++)
 						{
 							// Only cursor renderers with local z above 0.5 take the selected
 							// colour; the others keep their own colour and only have alpha
 							// changed.
-							if (((Renderer)componentsInChildren[num8]).transform.localPosition.z > 0.5f)
+							if (((Renderer)childRenderers[cursorRendererIndex]).transform.localPosition.z > 0.5f)
 							{
-								tempColor = ((Renderer)componentsInChildren[num8]).material.color;
+								tempColor = ((Renderer)childRenderers[cursorRendererIndex]).material.color;
 								tempColor.r = gameData[selectedTypeID].color.r;
 								tempColor.g = gameData[selectedTypeID].color.g;
 								tempColor.b = gameData[selectedTypeID].color.b;
-								((Renderer)componentsInChildren[num8]).material.color = tempColor;
-								((Renderer)componentsInChildren[num8]).material.SetColor("_Emission", gameData[selectedTypeID].color);
+								((Renderer)childRenderers[cursorRendererIndex]).material.color = tempColor;
+								((Renderer)childRenderers[cursorRendererIndex]).material.SetColor("_Emission", gameData[selectedTypeID].color);
 							}
-							if (num4 > -1)
+							if (nearestHitIndex > -1)
 							{
-								tempColor = ((Renderer)componentsInChildren[num8]).material.color;
+								tempColor = ((Renderer)childRenderers[cursorRendererIndex]).material.color;
 								// Alpha eases toward 1 at 10 per second of frame time, read from
 								// the first cursor renderer so all parts follow it together; at 60
 								// fps each frame closes about 17 % of the gap.
 								tempColor.a = Mathf.Lerp(((Renderer)cursorObj.GetComponentInChildren(typeof(Renderer))).material
 									.color.a, 1f, Time.deltaTime * 10f);
-								((Renderer)componentsInChildren[num8]).material.color = tempColor;
+								((Renderer)childRenderers[cursorRendererIndex]).material.color = tempColor;
 							}
 						}
 						// The cursor is placed cursorDistance in front of the hit point along the
 						// direction to the camera, so it floats just above the surface rather than
 						// inside it.
-						Vector3 vector = Quaternion.LookRotation(((Component) gameCamera).transform.position - hitInfo.point) * new Vector3(0f, 0f, cursorDistance) + hitInfo.point;
+						Vector3 targetPosition = Quaternion.LookRotation(gameCamera.transform.position - hitInfo.point) * new Vector3(0f, 0f, cursorDistance) + hitInfo.point;
 						// Smooth following is only used while the cursor is visible and on screen;
 						// otherwise it jumps, so it never slides in from an old spot.
 						if (!(((Renderer)cursorObj.GetComponentsInChildren(typeof(Renderer), true)[0]).material.color.a < 0.5f) && CursorObjOnScreen())
 						{
-							cursorObj.transform.position = Vector3.Lerp(cursorObj.transform.position, vector, Time.deltaTime * 20f);
+							cursorObj.transform.position = Vector3.Lerp(cursorObj.transform.position, targetPosition, Time.deltaTime * 20f);
 						}
 						else
 						{
-							cursorObj.transform.position = vector;
+							cursorObj.transform.position = targetPosition;
 						}
 						// For an atom the cursor faces the atom centre; for a bond or other hit it
 						// faces the hit point.
-						cursorObj.transform.rotation = Quaternion.LookRotation(vector - ((!flag2) ? hitInfo.point : ((Component) hitInfo.collider).transform.position));
+						cursorObj.transform.rotation = Quaternion.LookRotation(targetPosition - ((!hitIsAtom) ? hitInfo.point : hitInfo.collider.transform.position));
 					}
-					if (num4 > -1)
+					if (nearestHitIndex > -1)
 					{
-						if (atomContainerClass != null && !fadeOutAll && !fadeInAll)
+						if (hitAtom != null && !fadeOutAll && !fadeInAll)
 						{
-							if (flag && !RuntimeServices.EqualityOperator(atomContainerClass, animatedAtom))
+							if (hasHit && !RuntimeServices.EqualityOperator(hitAtom, animatedAtom))
 							{
 								// Hover highlighting is skipped while the mouse is over the side
 								// menu, whose rectangle is windowRect.
-								if (!atomContainerClass.revealed && !((Rect)windowRect).Contains(Input.mousePosition))
+								if (!hitAtom.revealed && !windowRect.Contains(Input.mousePosition))
 								{
-									tempRodRenderers = atomContainerClass.GetRodRenderers();
+									tempRodRenderers = hitAtom.GetRodRenderers();
 									if (tempRodRenderers != null)
 									{
-										num = 0;
-										while (num < ((System.Array) tempRodRenderers).Length)
+										rodRendererIndex = 0;
+										while (rodRendererIndex < tempRodRenderers.Length)
 										{
-											((Renderer)tempRodRenderers[num]).material.color = gameData[selectedTypeID].color;
-											num++;
+											tempRodRenderers[rodRendererIndex].material.color = gameData[selectedTypeID].color;
+											rodRendererIndex++;
 										}
 									}
-									atomContainerClass.atomObj.GetComponent<Renderer>().material.color = gameData[selectedTypeID].color;
-									tempRodRenderers = atomContainerClass.GetRodRenderers();
+									hitAtom.atomObj.GetComponent<Renderer>().material.color = gameData[selectedTypeID].color;
+									tempRodRenderers = hitAtom.GetRodRenderers();
 									if (tempRodRenderers != null)
 									{
-										num = 0;
-										while (num < ((System.Array) tempRodRenderers).Length)
+										rodRendererIndex = 0;
+										while (rodRendererIndex < tempRodRenderers.Length)
 										{
-											((Renderer)tempRodRenderers[num]).material.SetFloat("_Fill", Mathf.Lerp(((Renderer)tempRodRenderers[num]).material.GetFloat("_Fill"), 0.4f, Time.deltaTime * 10f));
-											num++;
+											tempRodRenderers[rodRendererIndex].material.SetFloat("_Fill", Mathf.Lerp(tempRodRenderers[rodRendererIndex].material.GetFloat("_Fill"), 0.4f, Time.deltaTime * 10f));
+											rodRendererIndex++;
 										}
 									}
-									atomContainerClass.atomObj.GetComponent<Renderer>().material.SetFloat("_Fill", Mathf.Lerp(atomContainerClass.atomObj.GetComponent<Renderer>().material
+									hitAtom.atomObj.GetComponent<Renderer>().material.SetFloat("_Fill", Mathf.Lerp(hitAtom.atomObj.GetComponent<Renderer>().material
 										.GetFloat("_Fill"), 0.4f, Time.deltaTime * 10f));
 								}
-								num2 = 0;
-								while (num2 < ((System.Array) gameData).Length)
+								i = 0;
+								while (i < gameData.Length)
 								{
-									num7 = 0;
-									while (num7 < ((System.Array) gameData[num2].atoms).Length)
+									atomIndex = 0;
+									while (atomIndex < gameData[i].atoms.Length)
 									{
 										// Every other unrevealed atom fades back to fill 0 at 1
 										// per second of frame time, ten times slower than the
 										// hover fade-in toward 0.4.
-										if (!gameData[num2].atoms[num7].revealed && !RuntimeServices.EqualityOperator(gameData[num2].atoms[num7], atomContainerClass))
+										if (!gameData[i].atoms[atomIndex].revealed && !RuntimeServices.EqualityOperator(gameData[i].atoms[atomIndex], hitAtom))
 										{
-											tempRodRenderers = gameData[num2].atoms[num7].GetRodRenderers();
+											tempRodRenderers = gameData[i].atoms[atomIndex].GetRodRenderers();
 											if (tempRodRenderers != null)
 											{
-												num = 0;
-												while (num < ((System.Array) tempRodRenderers).Length)
+												rodRendererIndex = 0;
+												while (rodRendererIndex < tempRodRenderers.Length)
 												{
-													((Renderer)tempRodRenderers[num]).material.SetFloat("_Fill", Mathf.Lerp(((Renderer)tempRodRenderers[num]).material.GetFloat("_Fill"), 0f, Time.deltaTime));
-													num++;
+													tempRodRenderers[rodRendererIndex].material.SetFloat("_Fill", Mathf.Lerp(tempRodRenderers[rodRendererIndex].material.GetFloat("_Fill"), 0f, Time.deltaTime));
+													rodRendererIndex++;
 												}
 											}
-											gameData[num2].atoms[num7].atomObj.GetComponent<Renderer>().material.SetFloat("_Fill", Mathf.Lerp(gameData[num2].atoms[num7].atomObj.GetComponent<Renderer>().material.GetFloat("_Fill"), 0f, Time.deltaTime));
+											gameData[i].atoms[atomIndex].atomObj.GetComponent<Renderer>().material.SetFloat("_Fill", Mathf.Lerp(gameData[i].atoms[atomIndex].atomObj.GetComponent<Renderer>().material.GetFloat("_Fill"), 0f, Time.deltaTime));
 										}
-										num7++;
+										atomIndex++;
 									}
-									num2++;
+									i++;
 								}
 							}
 						}
 					}
 					else if (!fadeOutAll && !fadeInAll)
 					{
-						num2 = 0;
-						while (num2 < ((System.Array) gameData).Length)
+						i = 0;
+						while (i < gameData.Length)
 						{
-							num7 = 0;
-							while (num7 < ((System.Array) gameData[num2].atoms).Length)
+							atomIndex = 0;
+							while (atomIndex < gameData[i].atoms.Length)
 							{
-								if (!gameData[num2].atoms[num7].revealed)
+								if (!gameData[i].atoms[atomIndex].revealed)
 								{
-									tempRodRenderers = gameData[num2].atoms[num7].GetRodRenderers();
+									tempRodRenderers = gameData[i].atoms[atomIndex].GetRodRenderers();
 									if (tempRodRenderers != null)
 									{
-										num = 0;
-										while (num < ((System.Array) tempRodRenderers).Length)
+										rodRendererIndex = 0;
+										while (rodRendererIndex < tempRodRenderers.Length)
 										{
-											((Renderer)tempRodRenderers[num]).material.SetFloat("_Fill", Mathf.Lerp(((Renderer)tempRodRenderers[num]).material.GetFloat("_Fill"), 0f, Time.deltaTime));
-											num++;
+											tempRodRenderers[rodRendererIndex].material.SetFloat("_Fill", Mathf.Lerp(tempRodRenderers[rodRendererIndex].material.GetFloat("_Fill"), 0f, Time.deltaTime));
+											rodRendererIndex++;
 										}
 									}
-									gameData[num2].atoms[num7].atomObj.GetComponent<Renderer>().material.SetFloat("_Fill", Mathf.Lerp(gameData[num2].atoms[num7].atomObj.GetComponent<Renderer>().material
+									gameData[i].atoms[atomIndex].atomObj.GetComponent<Renderer>().material.SetFloat("_Fill", Mathf.Lerp(gameData[i].atoms[atomIndex].atomObj.GetComponent<Renderer>().material
 										.GetFloat("_Fill"), 0f, Time.deltaTime));
 								}
-								num7++;
+								atomIndex++;
 							}
-							num2++;
+							i++;
 						}
 					}
 				}
 			}
-			lastCameraPosition = ((Component) gameCamera).transform.position;
+			lastCameraPosition = gameCamera.transform.position;
 			commonClickHandler.Reset();
 		}
 	}
 	
 	public virtual bool CursorObjOnScreen()
 	{
-		if ((bool)cursorObj && (bool)gameCamera && (bool)((Component) gameCamera).GetComponent<Camera>())
+		if ((bool)cursorObj && (bool)gameCamera && (bool)gameCamera.GetComponent<Camera>())
 		{
-			Vector3 vector = ((Component) gameCamera).GetComponent<Camera>().WorldToViewportPoint(cursorObj.transform.position);
-			if (!(vector.x < 0f) && !(vector.x > 1f) && !(vector.y < 0f) && !(vector.y > 1f))
+			Vector3 viewportPoint = gameCamera.GetComponent<Camera>().WorldToViewportPoint(cursorObj.transform.position);
+			if (!(viewportPoint.x < 0f) && !(viewportPoint.x > 1f) && !(viewportPoint.y < 0f) && !(viewportPoint.y > 1f))
 			{
 				return true;
 			}
@@ -584,132 +584,131 @@ public class ChemGame : MonoBehaviour
 	
 	public virtual void RefreshMenu()
 	{
-		int num;
-		GUIText gUIText = null;
-		GUITexture gUITexture = null;
+		int itemIndex;
+		GUIText itemText = null;
+		GUITexture itemTexture = null;
 		if (Application.isPlaying)
 		{
 			tempRect = menuHandler.body.pixelInset;
 			// Body height is one icon space and one label height per item plus the vertical
 			// margin; e.g. 4 items, space 50, label 20, margin 10, skin 1 gives 290.
-			tempRect.height = ((System.Array) menuHandler.items).Length * menuHandler.iconSpace * kGlobals.skinSize + (float)((System.Array) menuHandler.items).Length * menuHandler.labelHeight * kGlobals.skinSize + menuHandler.verticalMargin * kGlobals.skinSize;
+			tempRect.height = menuHandler.items.Length * menuHandler.iconSpace * kGlobals.skinSize + (float)menuHandler.items.Length * menuHandler.labelHeight * kGlobals.skinSize + menuHandler.verticalMargin * kGlobals.skinSize;
 			menuHandler.body.pixelInset = tempRect;
-			float num2 = 0f;
 			if (menuHandler.verticalAlignToCenter)
 			{
 				// Centring uses the body height set just above and the header and footer heights.
 				menuHandler.verticalOffset = Mathf.FloorToInt((UnityEngine.Screen.height - menuHandler.body.pixelInset.height - menuHandler.header.pixelInset.height - menuHandler.footer.pixelInset.height) / 2);
 			}
-			// num2 is the menu top measured down from the top of the screen area, negative for a
+			// menuTop is the menu top measured down from the top of the screen area, negative for a
 			// visible menu; icon y values below use its negation.
-			num2 = menuHandler.verticalOffset - UnityEngine.Screen.height + kScreen.rect.top;
+			float menuTop = menuHandler.verticalOffset - UnityEngine.Screen.height + kScreen.rect.top;
 			if ((bool)menuHandler.window)
 			{
-				((Behaviour) menuHandler.window).enabled = menuHandler.visible;
-				((Behaviour) menuHandler.header).enabled = false;
-				((Behaviour) menuHandler.footer).enabled = false;
-				((Behaviour) menuHandler.body).enabled = menuHandler.visible;
+				menuHandler.window.enabled = menuHandler.visible;
+				menuHandler.header.enabled = false;
+				menuHandler.footer.enabled = false;
+				menuHandler.body.enabled = menuHandler.visible;
 				menuHandler.body.texture = null;
 			}
 			else
 			{
-				((Behaviour) menuHandler.header).enabled = menuHandler.visible;
-				((Behaviour) menuHandler.footer).enabled = menuHandler.visible;
-				((Behaviour) menuHandler.body).enabled = menuHandler.visible;
+				menuHandler.header.enabled = menuHandler.visible;
+				menuHandler.footer.enabled = menuHandler.visible;
+				menuHandler.body.enabled = menuHandler.visible;
 			}
 			if ((bool)menuHandler.icon)
 			{
-				((Behaviour) menuHandler.icon).enabled = menuHandler.visible;
+				menuHandler.icon.enabled = menuHandler.visible;
 			}
 			if ((bool)menuHandler.evaluate)
 			{
-				((Behaviour) menuHandler.evaluate).enabled = menuHandler.visible;
+				menuHandler.evaluate.enabled = menuHandler.visible;
 			}
-			float num3 = 0f;
-			num = 0;
-			while (num < ((System.Array) menuHandler.items).Length)
+			float maxTextWidth = 0f;
+			itemIndex = 0;
+			while (itemIndex < menuHandler.items.Length)
 			{
-				if (num3 < menuHandler.items[num].textRect.width)
+				if (maxTextWidth < menuHandler.items[itemIndex].textRect.width)
 				{
-					num3 = menuHandler.items[num].textRect.width;
+					maxTextWidth = menuHandler.items[itemIndex].textRect.width;
 				}
-				gUIText = (GUIText)((Component) menuHandler.items[num]).GetComponent(typeof(GUIText));
-				gUITexture = (GUITexture)((Component) menuHandler.items[num]).GetComponent(typeof(GUITexture));
-				((Behaviour) gUITexture).enabled = menuHandler.visible;
-				tempVec3 = ((Component) gUITexture).gameObject.transform.localPosition;
+				itemText = (GUIText)menuHandler.items[itemIndex].GetComponent(typeof(GUIText));
+				itemTexture = (GUITexture)menuHandler.items[itemIndex].GetComponent(typeof(GUITexture));
+				itemTexture.enabled = menuHandler.visible;
+				tempVec3 = itemTexture.gameObject.transform.localPosition;
 				tempVec3.z = 0.1f;
-				((Component) gUITexture).gameObject.transform.localPosition = tempVec3;
-				float num4 = menuHandler.iconSize * kGlobals.skinSize;
-				if (selectedTypeID == ((IconHandler)((Component) menuHandler.items[num]).GetComponent(typeof(IconHandler))).atomContainerTypeID)
+				itemTexture.gameObject.transform.localPosition = tempVec3;
+				float scaledIconSize = menuHandler.iconSize * kGlobals.skinSize;
+				if (selectedTypeID == ((IconHandler)menuHandler.items[itemIndex].GetComponent(typeof(IconHandler))).atomContainerTypeID)
 				{
-					gUIText.fontStyle = FontStyle.Bold;
-					num4 *= menuHandler.scaleMultiplier;
+					itemText.fontStyle = FontStyle.Bold;
+					scaledIconSize *= menuHandler.scaleMultiplier;
 				}
 				else
 				{
-					gUIText.fontStyle = FontStyle.Normal;
+					itemText.fontStyle = FontStyle.Normal;
 				}
-				gUIText.text = ((IconHandler)((Component) menuHandler.items[num]).GetComponent(typeof(IconHandler))).label;
-				gUIText.pixelOffset = new Vector2((float)menuHandler.header.pixelInset.x + (float)menuHandler.header.pixelInset.width / 2f, (float)menuHandler.header.pixelInset.y - menuHandler.verticalMargin * kGlobals.skinSize * 0.5f - (float)(num + 1) * menuHandler.iconSpace * kGlobals.skinSize - (float)num * menuHandler.labelHeight * kGlobals.skinSize);
-				gUIText.material.color = menuHandler.fontColor;
-				gUIText.fontSize = menuHandler.fontSize;
-				((Behaviour) gUIText).enabled = menuHandler.visible;
-				tempRect = gUITexture.pixelInset;
+				itemText.text = ((IconHandler)menuHandler.items[itemIndex].GetComponent(typeof(IconHandler))).label;
+				itemText.pixelOffset = new Vector2(menuHandler.header.pixelInset.x + menuHandler.header.pixelInset.width / 2f, menuHandler.header.pixelInset.y - menuHandler.verticalMargin * kGlobals.skinSize * 0.5f - (float)(itemIndex + 1) * menuHandler.iconSpace * kGlobals.skinSize - (float)itemIndex * menuHandler.labelHeight * kGlobals.skinSize);
+				itemText.material.color = menuHandler.fontColor;
+				itemText.fontSize = menuHandler.fontSize;
+				itemText.enabled = menuHandler.visible;
+				tempRect = itemTexture.pixelInset;
 				// When the menu offset moved since last frame, icons jump to place; otherwise they
 				// ease toward it.
-				if (lastVerticalOffset != num2)
+				if (lastVerticalOffset != menuTop)
 				{
-					tempRect.y = num2 * -1f - (float)menuHandler.header.pixelInset.height - (float)(num + 1) * menuHandler.iconSpace * kGlobals.skinSize - (float)num * menuHandler.labelHeight * kGlobals.skinSize + (menuHandler.iconSpace * kGlobals.skinSize - num4 - menuHandler.verticalMargin * kGlobals.skinSize) / 2f;
+					tempRect.y = menuTop * -1f - menuHandler.header.pixelInset.height - (float)(itemIndex + 1) * menuHandler.iconSpace * kGlobals.skinSize - (float)itemIndex * menuHandler.labelHeight * kGlobals.skinSize + (menuHandler.iconSpace * kGlobals.skinSize - scaledIconSize - menuHandler.verticalMargin * kGlobals.skinSize) / 2f;
 				}
 				else
 				{
-					tempRect.y = Mathf.Lerp(gUITexture.pixelInset.y, num2 * -1f - (float)menuHandler.header.pixelInset.height - (float)(num + 1) * menuHandler.iconSpace * kGlobals.skinSize - (float)num * menuHandler.labelHeight * kGlobals.skinSize + (menuHandler.iconSpace * kGlobals.skinSize - num4 - menuHandler.verticalMargin * kGlobals.skinSize) / 2f, Time.deltaTime * 10f);
+					tempRect.y = Mathf.Lerp(itemTexture.pixelInset.y, menuTop * -1f - menuHandler.header.pixelInset.height - (float)(itemIndex + 1) * menuHandler.iconSpace * kGlobals.skinSize - (float)itemIndex * menuHandler.labelHeight * kGlobals.skinSize + (menuHandler.iconSpace * kGlobals.skinSize - scaledIconSize - menuHandler.verticalMargin * kGlobals.skinSize) / 2f, Time.deltaTime * 10f);
 				}
-				gUITexture.pixelInset = tempRect;
-				tempRect.width = Mathf.Lerp(gUITexture.pixelInset.width, num4, Time.deltaTime * 10f);
-				tempRect.height = Mathf.Lerp(gUITexture.pixelInset.height, num4, Time.deltaTime * 10f);
-				gUITexture.pixelInset = tempRect;
-				num++;
+				itemTexture.pixelInset = tempRect;
+				tempRect.width = Mathf.Lerp(itemTexture.pixelInset.width, scaledIconSize, Time.deltaTime * 10f);
+				tempRect.height = Mathf.Lerp(itemTexture.pixelInset.height, scaledIconSize, Time.deltaTime * 10f);
+				itemTexture.pixelInset = tempRect;
+				itemIndex++;
 			}
 			// The menu is never narrower than 125 units times skin size.
-			float num5 = Mathf.Max(125f * kGlobals.skinSize, num3 + menuHandler.horizontalMargin * kGlobals.skinSize);
+			float menuWidth = Mathf.Max(125f * kGlobals.skinSize, maxTextWidth + menuHandler.horizontalMargin * kGlobals.skinSize);
 			tempRect = menuHandler.header.pixelInset;
-			tempRect.width = num5;
+			tempRect.width = menuWidth;
 			menuHandler.header.pixelInset = tempRect;
 			tempRect = menuHandler.footer.pixelInset;
-			tempRect.width = num5;
+			tempRect.width = menuWidth;
 			menuHandler.footer.pixelInset = tempRect;
 			tempRect = menuHandler.body.pixelInset;
-			tempRect.width = num5;
+			tempRect.width = menuWidth;
 			menuHandler.body.pixelInset = tempRect;
-			lastVerticalOffset = num2;
+			lastVerticalOffset = menuTop;
 			tempRect = menuHandler.header.pixelInset;
 			tempRect.x = (float)menuHandler.horizontalOffset * kGlobals.skinSize;
-			tempRect.y = num2 * -1f - (float)menuHandler.header.pixelInset.height;
+			tempRect.y = menuTop * -1f - menuHandler.header.pixelInset.height;
 			menuHandler.header.pixelInset = tempRect;
 			tempRect = menuHandler.body.pixelInset;
 			tempRect.x = (float)menuHandler.horizontalOffset * kGlobals.skinSize;
-			tempRect.y = num2 * -1f - (float)menuHandler.header.pixelInset.height - (float)menuHandler.body.pixelInset.height;
+			tempRect.y = menuTop * -1f - menuHandler.header.pixelInset.height - menuHandler.body.pixelInset.height;
 			menuHandler.body.pixelInset = tempRect;
 			tempRect = menuHandler.footer.pixelInset;
 			tempRect.x = (float)menuHandler.horizontalOffset * kGlobals.skinSize;
-			tempRect.y = num2 * -1f - (float)menuHandler.header.pixelInset.height - (float)menuHandler.body.pixelInset.height - (float)menuHandler.footer.pixelInset.height;
+			tempRect.y = menuTop * -1f - menuHandler.header.pixelInset.height - menuHandler.body.pixelInset.height - menuHandler.footer.pixelInset.height;
 			menuHandler.footer.pixelInset = tempRect;
-			num = 0;
-			while (num < ((System.Array) menuHandler.items).Length)
+			itemIndex = 0;
+			while (itemIndex < menuHandler.items.Length)
 			{
-				gUITexture = (GUITexture)((Component) menuHandler.items[num]).GetComponent(typeof(GUITexture));
-				tempRect = gUITexture.pixelInset;
+				itemTexture = (GUITexture)menuHandler.items[itemIndex].GetComponent(typeof(GUITexture));
+				tempRect = itemTexture.pixelInset;
 				// Icons are centred in the header width and moved left in proportion to icon size
 				// and shadow size.
-				tempRect.x = (float)menuHandler.horizontalOffset * kGlobals.skinSize + (float)menuHandler.header.pixelInset.width / 2f - (float)gUITexture.pixelInset.width / 2f - menuHandler.iconSize / 70f * (float)shadowSize;
-				gUITexture.pixelInset = tempRect;
-				num++;
+				tempRect.x = (float)menuHandler.horizontalOffset * kGlobals.skinSize + menuHandler.header.pixelInset.width / 2f - itemTexture.pixelInset.width / 2f - menuHandler.iconSize / 70f * (float)shadowSize;
+				itemTexture.pixelInset = tempRect;
+				itemIndex++;
 			}
-			float num6 = menuHandler.header.pixelInset.height + menuHandler.body.pixelInset.height + menuHandler.footer.pixelInset.height;
+			float menuHeight = menuHandler.header.pixelInset.height + menuHandler.body.pixelInset.height + menuHandler.footer.pixelInset.height;
 			// windowRect is in screen pixels with origin at the bottom left, matching
 			// Input.mousePosition.
-			windowRect = new Rect((float)menuHandler.horizontalOffset * kGlobals.skinSize, (float)UnityEngine.Screen.height - num6 - menuHandler.verticalOffset, (float)menuHandler.header.pixelInset.width, num6);
+			windowRect = new Rect((float)menuHandler.horizontalOffset * kGlobals.skinSize, (float)UnityEngine.Screen.height - menuHeight - menuHandler.verticalOffset, menuHandler.header.pixelInset.width, menuHeight);
 			windowRect.x = windowRect.x - (float)windowRectBorder;
 			windowRect.y = windowRect.y - (float)windowRectBorder;
 			windowRect.width = windowRect.width + (float)windowRectBorder * 2f;
@@ -717,40 +716,40 @@ public class ChemGame : MonoBehaviour
 		}
 		else
 		{
-			((Behaviour) menuHandler.header).enabled = menuHandler.visible;
-			((Behaviour) menuHandler.footer).enabled = menuHandler.visible;
-			((Behaviour) menuHandler.body).enabled = menuHandler.visible;
-			num = 0;
-			while (num < ((System.Array) menuHandler.items).Length)
+			menuHandler.header.enabled = menuHandler.visible;
+			menuHandler.footer.enabled = menuHandler.visible;
+			menuHandler.body.enabled = menuHandler.visible;
+			itemIndex = 0;
+			while (itemIndex < menuHandler.items.Length)
 			{
-				gUIText = (GUIText)((Component) menuHandler.items[num]).GetComponent(typeof(GUIText));
-				gUITexture = (GUITexture)((Component) menuHandler.items[num]).GetComponent(typeof(GUITexture));
-				((Behaviour) gUITexture).enabled = menuHandler.visible;
-				tempVec3 = ((Component) menuHandler.items[num]).gameObject.transform.localPosition;
+				itemText = (GUIText)menuHandler.items[itemIndex].GetComponent(typeof(GUIText));
+				itemTexture = (GUITexture)menuHandler.items[itemIndex].GetComponent(typeof(GUITexture));
+				itemTexture.enabled = menuHandler.visible;
+				tempVec3 = menuHandler.items[itemIndex].gameObject.transform.localPosition;
 				tempVec3.z = 0.1f;
-				((Component) menuHandler.items[num]).gameObject.transform.localPosition = tempVec3;
-				gUIText.text = ((IconHandler)((Component) menuHandler.items[num]).GetComponent(typeof(IconHandler))).label;
-				gUIText.pixelOffset = new Vector2((float)menuHandler.header.pixelInset.x + (float)menuHandler.header.pixelInset.width / 2f, gUITexture.pixelInset.y);
-				gUIText.fontSize = menuHandler.fontSize;
-				tempRect = gUITexture.pixelInset;
+				menuHandler.items[itemIndex].gameObject.transform.localPosition = tempVec3;
+				itemText.text = ((IconHandler)menuHandler.items[itemIndex].GetComponent(typeof(IconHandler))).label;
+				itemText.pixelOffset = new Vector2(menuHandler.header.pixelInset.x + menuHandler.header.pixelInset.width / 2f, itemTexture.pixelInset.y);
+				itemText.fontSize = menuHandler.fontSize;
+				tempRect = itemTexture.pixelInset;
 				tempRect.width = menuHandler.iconSize * kGlobals.skinSize;
 				tempRect.height = menuHandler.iconSize * kGlobals.skinSize;
-				gUITexture.pixelInset = tempRect;
-				num++;
+				itemTexture.pixelInset = tempRect;
+				itemIndex++;
 			}
 		}
 	}
 	
 	public virtual float GetCursorAlpha()
 	{
-		int num = 0;
-		while (num < ((System.Array) cursorRenderers).Length)
+		int rendererIndex = 0;
+		while (rendererIndex < cursorRenderers.Length)
 		{
-			if ((bool)cursorRenderers[num] && (bool)cursorRenderers[num].material)
+			if ((bool)cursorRenderers[rendererIndex] && (bool)cursorRenderers[rendererIndex].material)
 			{
-				return cursorRenderers[num].material.color.a;
+				return cursorRenderers[rendererIndex].material.color.a;
 			}
-			num++;
+			rendererIndex++;
 		}
 		return 0f;
 	}
@@ -779,62 +778,62 @@ public class ChemGame : MonoBehaviour
 						menuHandler.originalHeaderHeight = menuHandler.header.pixelInset.height;
 					}
 				}
-				GUIStyle gUIStyle = GUI.skin.FindStyle("Window With Header And Footer");
-				GUIStyle gUIStyle2 = GUI.skin.FindStyle("Chem Game Icon");
-				GUIStyle gUIStyle3 = GUI.skin.FindStyle("Quiz Game Score Icon Correct");
-				GUIStyle gUIStyle4 = GUI.skin.FindStyle("Quiz Game Score Icon Wrong");
+				GUIStyle windowStyle = GUI.skin.FindStyle("Window With Header And Footer");
+				GUIStyle iconStyle = GUI.skin.FindStyle("Chem Game Icon");
+				GUIStyle correctStyle = GUI.skin.FindStyle("Quiz Game Score Icon Correct");
+				GUIStyle wrongStyle = GUI.skin.FindStyle("Quiz Game Score Icon Wrong");
 				if (!(bool)menuHandler.icon)
 				{
-					GameObject gameObject = new GameObject("ChemGameIcon");
-					gameObject.transform.parent = ((Component) menuHandler.header).transform.parent;
-					gameObject.transform.position = ((Component) menuHandler.header).transform.position;
-					menuHandler.icon = (GUITexture)gameObject.AddComponent(typeof(GUITexture));
+					GameObject iconObject = new GameObject("ChemGameIcon");
+					iconObject.transform.parent = menuHandler.header.transform.parent;
+					iconObject.transform.position = menuHandler.header.transform.position;
+					menuHandler.icon = (GUITexture)iconObject.AddComponent(typeof(GUITexture));
 				}
-				if (gUIStyle2 != null && (bool)menuHandler.icon)
+				if (iconStyle != null && (bool)menuHandler.icon)
 				{
-					if ((bool)gUIStyle2.normal.background)
+					if ((bool)iconStyle.normal.background)
 					{
-						menuHandler.icon.texture = gUIStyle2.normal.background;
+						menuHandler.icon.texture = iconStyle.normal.background;
 					}
 					tempRect = menuHandler.icon.pixelInset;
-					tempRect.width = gUIStyle2.fixedWidth;
-					tempRect.height = gUIStyle2.fixedHeight;
-					tempRect.x = (float)menuHandler.header.pixelInset.x + (float)menuHandler.header.pixelInset.width * 0.5f - (float)menuHandler.icon.pixelInset.width * 0.5f;
-					tempRect.y = (float)menuHandler.header.pixelInset.y + (float)menuHandler.header.pixelInset.height * 0.5f - (float)menuHandler.icon.pixelInset.height * 0.5f - menuHandler.iconOffset * kGlobals.skinSize;
+					tempRect.width = iconStyle.fixedWidth;
+					tempRect.height = iconStyle.fixedHeight;
+					tempRect.x = menuHandler.header.pixelInset.x + menuHandler.header.pixelInset.width * 0.5f - menuHandler.icon.pixelInset.width * 0.5f;
+					tempRect.y = menuHandler.header.pixelInset.y + menuHandler.header.pixelInset.height * 0.5f - menuHandler.icon.pixelInset.height * 0.5f - menuHandler.iconOffset * kGlobals.skinSize;
 					menuHandler.icon.pixelInset = tempRect;
 				}
-				if (gUIStyle3 != null && gUIStyle4 != null && (bool)menuHandler.evaluate)
+				if (correctStyle != null && wrongStyle != null && (bool)menuHandler.evaluate)
 				{
-					if ((bool)gUIStyle3.normal.background)
+					if ((bool)correctStyle.normal.background)
 					{
-						textureEvaluateCorrect = gUIStyle3.normal.background;
+						textureEvaluateCorrect = correctStyle.normal.background;
 					}
-					if ((bool)gUIStyle4.normal.background)
+					if ((bool)wrongStyle.normal.background)
 					{
-						textureEvaluateWrong = gUIStyle4.normal.background;
+						textureEvaluateWrong = wrongStyle.normal.background;
 					}
 					tempRect = menuHandler.evaluate.pixelInset;
-					tempRect.width = gUIStyle3.fixedWidth;
-					tempRect.height = gUIStyle3.fixedHeight;
-					tempRect.x = (float)menuHandler.footer.pixelInset.x + (float)menuHandler.header.pixelInset.width * 0.5f - (float)menuHandler.evaluate.pixelInset.width * 0.5f;
-					tempRect.y = (float)menuHandler.footer.pixelInset.y + ((float)menuHandler.footer.pixelInset.height - (float)menuHandler.evaluate.pixelInset.height) * 0.5f;
+					tempRect.width = correctStyle.fixedWidth;
+					tempRect.height = correctStyle.fixedHeight;
+					tempRect.x = menuHandler.footer.pixelInset.x + menuHandler.header.pixelInset.width * 0.5f - menuHandler.evaluate.pixelInset.width * 0.5f;
+					tempRect.y = menuHandler.footer.pixelInset.y + (menuHandler.footer.pixelInset.height - menuHandler.evaluate.pixelInset.height) * 0.5f;
 					menuHandler.evaluate.pixelInset = tempRect;
 				}
-				if (gUIStyle != null && (bool)menuHandler.header)
+				if (windowStyle != null && (bool)menuHandler.header)
 				{
 					if (!(bool)menuHandler.window)
 					{
-						GameObject gameObject2 = new GameObject("ChemGameWindow");
-						gameObject2.transform.parent = ((Component) menuHandler.header).transform.parent;
-						gameObject2.transform.position = ((Component) menuHandler.header).transform.position;
-						menuHandler.window = (GUITexture)gameObject2.AddComponent(typeof(GUITexture));
+						GameObject windowObject = new GameObject("ChemGameWindow");
+						windowObject.transform.parent = menuHandler.header.transform.parent;
+						windowObject.transform.position = menuHandler.header.transform.position;
+						menuHandler.window = (GUITexture)windowObject.AddComponent(typeof(GUITexture));
 					}
-					if ((bool)gUIStyle.normal.background)
+					if ((bool)windowStyle.normal.background)
 					{
-						menuHandler.window.texture = gUIStyle.normal.background;
+						menuHandler.window.texture = windowStyle.normal.background;
 					}
-					RectOffset rectOffset = new RectOffset(gUIStyle.border.left, gUIStyle.border.right, gUIStyle.border.top, gUIStyle.border.bottom);
-					menuHandler.window.border = rectOffset;
+					RectOffset windowBorder = new RectOffset(windowStyle.border.left, windowStyle.border.right, windowStyle.border.top, windowStyle.border.bottom);
+					menuHandler.window.border = windowBorder;
 					tempRect = menuHandler.window.pixelInset;
 					tempRect.x = menuHandler.footer.pixelInset.x;
 					tempRect.y = menuHandler.footer.pixelInset.y;
@@ -845,32 +844,32 @@ public class ChemGame : MonoBehaviour
 				if ((bool)menuHandler.header)
 				{
 					tempRect = menuHandler.header.pixelInset;
-					tempRect.height = (float)menuHandler.originalHeaderHeight * kGlobals.skinSize;
+					tempRect.height = menuHandler.originalHeaderHeight * kGlobals.skinSize;
 					menuHandler.header.pixelInset = tempRect;
 				}
 				if ((bool)menuHandler.footer)
 				{
 					tempRect = menuHandler.footer.pixelInset;
-					tempRect.height = (float)menuHandler.originalFooterHeight * kGlobals.skinSize;
+					tempRect.height = menuHandler.originalFooterHeight * kGlobals.skinSize;
 					menuHandler.footer.pixelInset = tempRect;
 				}
-				GUIStyle gUIStyle5 = GUI.skin.FindStyle("Chem Game Brush");
-				GUIStyle gUIStyle6 = GUI.skin.FindStyle("Chem Game Brush Color");
-				GUIStyle gUIStyle7 = GUI.skin.FindStyle("Chem Game Label");
-				if (gUIStyle5 != null && (bool)cursorObjBrush && (bool)cursorObjBrush.material && (bool)gUIStyle5.normal.background)
+				GUIStyle brushStyle = GUI.skin.FindStyle("Chem Game Brush");
+				GUIStyle brushColorStyle = GUI.skin.FindStyle("Chem Game Brush Color");
+				GUIStyle labelStyle = GUI.skin.FindStyle("Chem Game Label");
+				if (brushStyle != null && (bool)cursorObjBrush && (bool)cursorObjBrush.material && (bool)brushStyle.normal.background)
 				{
-					cursorObjBrush.material.mainTexture = gUIStyle5.normal.background;
+					cursorObjBrush.material.mainTexture = brushStyle.normal.background;
 				}
-				if (gUIStyle6 != null && (bool)cursorObjColor && (bool)cursorObjColor.material && (bool)gUIStyle6.normal.background)
+				if (brushColorStyle != null && (bool)cursorObjColor && (bool)cursorObjColor.material && (bool)brushColorStyle.normal.background)
 				{
-					cursorObjColor.material.mainTexture = gUIStyle6.normal.background;
+					cursorObjColor.material.mainTexture = brushColorStyle.normal.background;
 				}
 				// A clear label colour is treated as not set, so the menu keeps its colour and
 				// size.
-				if (gUIStyle7 != null && gUIStyle7.normal.textColor != UnityEngine.Color.clear)
+				if (labelStyle != null && labelStyle.normal.textColor != UnityEngine.Color.clear)
 				{
-					menuHandler.fontColor = gUIStyle7.normal.textColor;
-					menuHandler.fontSize = gUIStyle7.fontSize;
+					menuHandler.fontColor = labelStyle.normal.textColor;
+					menuHandler.fontSize = labelStyle.fontSize;
 				}
 			}
 		}
@@ -885,44 +884,44 @@ public class ChemGame : MonoBehaviour
 	
 	public virtual void Update()
 	{
-		int num;
-		int num2;
-		int num3;
-		AtomContainerClass atomContainerClass = null;
+		int i;
+		int atomIndex;
+		int childIndex;
+		AtomContainerClass newAtom = null;
 		if (fadeOutAll)
 		{
 			// Fade out and fade in cancel each other, so whichever flag was set last wins;
 			// StartGame sets fade out, StopGame fade in.
 			fadeInAll = false;
 			finish = true;
-			num = 0;
-			while (num < ((System.Array) gameData).Length)
+			i = 0;
+			while (i < gameData.Length)
 			{
-				num2 = 0;
-				while (num2 < ((System.Array) gameData[num].atoms).Length)
+				atomIndex = 0;
+				while (atomIndex < gameData[i].atoms.Length)
 				{
-					float num4 = Mathf.Lerp(gameData[num].atoms[num2].atomObj.GetComponent<Renderer>().material
+					float fadeOutFill = Mathf.Lerp(gameData[i].atoms[atomIndex].atomObj.GetComponent<Renderer>().material
 						.GetFloat("_Fill"), 0f, Time.deltaTime / 0.4f);
-					gameData[num].atoms[num2].atomObj.GetComponent<Renderer>().material.SetFloat("_Fill", num4);
-					tempRodRenderers = gameData[num].atoms[num2].GetRodRenderers();
+					gameData[i].atoms[atomIndex].atomObj.GetComponent<Renderer>().material.SetFloat("_Fill", fadeOutFill);
+					tempRodRenderers = gameData[i].atoms[atomIndex].GetRodRenderers();
 					if (tempRodRenderers != null)
 					{
-						num3 = 0;
-						while (num3 < ((System.Array) tempRodRenderers).Length)
+						childIndex = 0;
+						while (childIndex < tempRodRenderers.Length)
 						{
-							((Renderer)tempRodRenderers[num3]).material.SetFloat("_Fill", num4);
-							num3++;
+							tempRodRenderers[childIndex].material.SetFloat("_Fill", fadeOutFill);
+							childIndex++;
 						}
 					}
 					// Rounding to one decimal ends the fade once fill is below 0.05; Lerp alone
 					// would only approach 0 and never finish.
-					if (!(Math.Round((double)num4, 1) <= 0.0))
+					if (!(Math.Round((double)fadeOutFill, 1) <= 0.0))
 					{
 						finish = false;
 					}
-					num2++;
+					atomIndex++;
 				}
-				num++;
+				i++;
 			}
 			if (finish)
 			{
@@ -933,57 +932,57 @@ public class ChemGame : MonoBehaviour
 		{
 			fadeOutAll = false;
 			finish = true;
-			num = 0;
-			while (num < ((System.Array) gameData).Length)
+			i = 0;
+			while (i < gameData.Length)
 			{
-				num2 = 0;
-				while (num2 < ((System.Array) gameData[num].atoms).Length)
+				atomIndex = 0;
+				while (atomIndex < gameData[i].atoms.Length)
 				{
 					// Fade in first restores every atom and bond to its type colour, undoing any
 					// colours picked during play.
-					gameData[num].atoms[num2].atomObj.GetComponent<Renderer>().material.color = gameData[num].color;
-					tempRodRenderers = gameData[num].atoms[num2].GetRodRenderers();
+					gameData[i].atoms[atomIndex].atomObj.GetComponent<Renderer>().material.color = gameData[i].color;
+					tempRodRenderers = gameData[i].atoms[atomIndex].GetRodRenderers();
 					if (tempRodRenderers != null)
 					{
-						num3 = 0;
-						while (num3 < ((System.Array) tempRodRenderers).Length)
+						childIndex = 0;
+						while (childIndex < tempRodRenderers.Length)
 						{
-							((Renderer)tempRodRenderers[num3]).material.color = gameData[num].color;
-							num3++;
+							tempRodRenderers[childIndex].material.color = gameData[i].color;
+							childIndex++;
 						}
 					}
-					num2++;
+					atomIndex++;
 				}
-				num++;
+				i++;
 			}
-			num = 0;
-			while (num < ((System.Array) gameData).Length)
+			i = 0;
+			while (i < gameData.Length)
 			{
-				num2 = 0;
-				while (num2 < ((System.Array) gameData[num].atoms).Length)
+				atomIndex = 0;
+				while (atomIndex < gameData[i].atoms.Length)
 				{
-					float num5 = Mathf.Lerp(gameData[num].atoms[num2].atomObj.GetComponent<Renderer>().material
+					float fadeInFill = Mathf.Lerp(gameData[i].atoms[atomIndex].atomObj.GetComponent<Renderer>().material
 						.GetFloat("_Fill"), 1f, Time.deltaTime / 0.4f);
-					gameData[num].atoms[num2].atomObj.GetComponent<Renderer>().material.SetFloat("_Fill", num5);
-					tempRodRenderers = gameData[num].atoms[num2].GetRodRenderers();
+					gameData[i].atoms[atomIndex].atomObj.GetComponent<Renderer>().material.SetFloat("_Fill", fadeInFill);
+					tempRodRenderers = gameData[i].atoms[atomIndex].GetRodRenderers();
 					if (tempRodRenderers != null)
 					{
-						num3 = 0;
-						while (num3 < ((System.Array) tempRodRenderers).Length)
+						childIndex = 0;
+						while (childIndex < tempRodRenderers.Length)
 						{
-							((Renderer)tempRodRenderers[num3]).material.SetFloat("_Fill", num5);
-							num3++;
+							tempRodRenderers[childIndex].material.SetFloat("_Fill", fadeInFill);
+							childIndex++;
 						}
 					}
 					// Likewise the fade-in ends once fill rounds to 1.0, that is from 0.95
 					// upwards.
-					if (!(Math.Round((double)num5, 1) >= 1.0))
+					if (!(Math.Round((double)fadeInFill, 1) >= 1.0))
 					{
 						finish = false;
 					}
-					num2++;
+					atomIndex++;
 				}
-				num++;
+				i++;
 			}
 			if (finish)
 			{
@@ -996,21 +995,21 @@ public class ChemGame : MonoBehaviour
 			{
 				// Texts are re-read every frame from the language data at child XMLChildNum, so a
 				// language change shows up without a restart.
-				string text = kData.language.dataXML.children[XMLChildNum].attributes["hibas"];
-				string text2 = kData.language.dataXML.children[XMLChildNum].attributes["helyes"];
-				string text3 = kData.language.dataXML.children[XMLChildNum].attributes["vege"];
+				string wrongText = kData.language.dataXML.children[XMLChildNum].attributes["hibas"];
+				string rightText = kData.language.dataXML.children[XMLChildNum].attributes["helyes"];
+				string endText = kData.language.dataXML.children[XMLChildNum].attributes["vege"];
 				if (k.data.IsRightToLeft())
 				{
 					// The type name plus the text is passed as the second argument to TextToRTL.
-					sHibas = kConverter.TextToRTL(text, base.GetType().Name + text);
-					sHelyes = kConverter.TextToRTL(text2, base.GetType().Name + text2);
-					sVege = kConverter.TextToRTL(text3, base.GetType().Name + text3);
+					sHibas = kConverter.TextToRTL(wrongText, base.GetType().Name + wrongText);
+					sHelyes = kConverter.TextToRTL(rightText, base.GetType().Name + rightText);
+					sVege = kConverter.TextToRTL(endText, base.GetType().Name + endText);
 				}
 				else
 				{
-					sHibas = text;
-					sHelyes = text2;
-					sVege = text3;
+					sHibas = wrongText;
+					sHelyes = rightText;
+					sVege = endText;
 				}
 			}
 			if (controls.reset)
@@ -1054,53 +1053,53 @@ public class ChemGame : MonoBehaviour
 			}
 			if (animatedAtom != null && (bool)animatedAtom.atomObj && (bool)animatedAtom.textObj)
 			{
-				float num6 = 0.001f;
-				float num7 = 0f;
-				AnimationCurve animationCurve = null;
+				float blinkEndMargin = 0.001f;
+				float blinkSpeed = 0f;
+				AnimationCurve blinkCurve = null;
 				if (animatedAtom.revealed)
 				{
-					num7 = blinkSpeedRight;
-					animationCurve = blinkCurveRight;
+					blinkSpeed = blinkSpeedRight;
+					blinkCurve = blinkCurveRight;
 				}
 				else
 				{
-					num7 = blinkSpeedWrong;
-					animationCurve = blinkCurveWrong;
+					blinkSpeed = blinkSpeedWrong;
+					blinkCurve = blinkCurveWrong;
 				}
 				// Time since blinkStart is scaled by the blink speed, so the curve is read over
 				// the range 0 to 1; with blinkSpeedWrong 3 a wrong blink lasts a third of a
 				// second.
-				float num8 = animationCurve.Evaluate((Time.time - blinkStart) * num7);
-				animatedAtom.atomObj.GetComponent<Renderer>().material.SetFloat("_Fill", num8);
+				float blinkFill = blinkCurve.Evaluate((Time.time - blinkStart) * blinkSpeed);
+				animatedAtom.atomObj.GetComponent<Renderer>().material.SetFloat("_Fill", blinkFill);
 				tempRodRenderers = animatedAtom.GetRodRenderers();
 				if (tempRodRenderers != null)
 				{
-					num = 0;
-					while (num < ((System.Array) tempRodRenderers).Length)
+					i = 0;
+					while (i < tempRodRenderers.Length)
 					{
-						((Renderer)tempRodRenderers[num]).material.SetFloat("_Fill", num8);
-						num++;
+						tempRodRenderers[i].material.SetFloat("_Fill", blinkFill);
+						i++;
 					}
 				}
 				// The 0.001 margin ends the blink just before the curve's end point, then a right
 				// answer is set to fill 1 and its label shown.
-				if (!((Time.time - blinkStart) * num7 <= 1f - num6))
+				if (!((Time.time - blinkStart) * blinkSpeed <= 1f - blinkEndMargin))
 				{
 					if (animatedAtom.revealed)
 					{
 						if (showTextInGame)
 						{
-							((Renderer)animatedAtom.textObj.GetComponent<Renderer>()).enabled = true;
+							animatedAtom.textObj.GetComponent<Renderer>().enabled = true;
 						}
 						animatedAtom.atomObj.GetComponent<Renderer>().material.SetFloat("_Fill", 1f);
 						tempRodRenderers = animatedAtom.GetRodRenderers();
 						if (tempRodRenderers != null)
 						{
-							num = 0;
-							while (num < ((System.Array) tempRodRenderers).Length)
+							i = 0;
+							while (i < tempRodRenderers.Length)
 							{
-								((Renderer)tempRodRenderers[num]).material.SetFloat("_Fill", 1f);
-								num++;
+								tempRodRenderers[i].material.SetFloat("_Fill", 1f);
+								i++;
 							}
 						}
 						animatedAtom = null;
@@ -1116,25 +1115,25 @@ public class ChemGame : MonoBehaviour
 			if (isPlaying)
 			{
 				UpdateClickHandler();
-				bool b = k.input.IsMouseFree(new FreeExclude[] { FreeExclude.GUIElement });
-				if (b)
+				bool inputFree = k.input.IsMouseFree(new FreeExclude[] { FreeExclude.GUIElement });
+				if (inputFree)
 				{
-					b = k.input.IsTouchFree(new FreeExclude[] { FreeExclude.GUIElement });
+					inputFree = k.input.IsTouchFree(new FreeExclude[] { FreeExclude.GUIElement });
 				}
-				bool flag = b;
+				bool canReceiveClick = inputFree;
 				// Cursor alpha changes only when mouse or touch freedom toggles; it is raised to 1
 				// only from 0 so a partial fade is not cut short.
-				if (receiveClick != flag)
+				if (receiveClick != canReceiveClick)
 				{
-					if (flag && GetCursorAlpha() == 0f)
+					if (canReceiveClick && GetCursorAlpha() == 0f)
 					{
 						SetCursorAlpha(1f);
 					}
-					if (!flag)
+					if (!canReceiveClick)
 					{
 						SetCursorAlpha(0f);
 					}
-					receiveClick = flag;
+					receiveClick = canReceiveClick;
 				}
 			}
 			if (isPlaying && !cursorObj.activeSelf)
@@ -1150,91 +1149,90 @@ public class ChemGame : MonoBehaviour
 		{
 			// In the editor, a type whose update flag is set is rebuilt from the scene and the
 			// flag is cleared, so each rebuild runs once.
-			num = 0;
-			while (num < ((System.Array) gameData).Length)
+			i = 0;
+			while (i < gameData.Length)
 			{
-				if (!gameData[num].update)
+				if (!gameData[i].update)
 				{
-					num++;
+					i++;
 					continue;
 				}
 				RefreshMenu();
-				Transform[] array = atomsParent.GetComponentsInChildren(typeof(Transform)) as Transform[];
-				gameData[num].atoms = new AtomContainerClass[0];
-				num2 = 0;
-				while (num2 < ((System.Array) array).Length)
+				Transform[] atomTransforms = atomsParent.GetComponentsInChildren(typeof(Transform)) as Transform[];
+				gameData[i].atoms = new AtomContainerClass[0];
+				atomIndex = 0;
+				while (atomIndex < atomTransforms.Length)
 				{
 					// An atom belongs to a type when it is a direct child of atomsParent and its
 					// name contains the type name; a name holding two type names is added to both
 					// types.
-					if ((UnityEngine.Object)array[num2].parent == (UnityEngine.Object)atomsParent.transform && ((UnityEngine.Object) ((Component) array[num2]).gameObject).name.IndexOf(gameData[num].name, 0) != -1)
+					if (atomTransforms[atomIndex].parent == atomsParent.transform && atomTransforms[atomIndex].gameObject.name.IndexOf(gameData[i].name, 0) != -1)
 					{
-						atomContainerClass = new AtomContainerClass();
-						atomContainerClass.typeID = num;
-						atomContainerClass.atomObj = ((Component) array[num2]).gameObject;
-						Transform[] array2 = ((Component) array[num2]).gameObject.GetComponentsInChildren(typeof(Transform)) as Transform[];
-						num3 = 0;
-						while (num3 < ((System.Array) array2).Length)
+						newAtom = new AtomContainerClass();
+						newAtom.typeID = i;
+						newAtom.atomObj = atomTransforms[atomIndex].gameObject;
+						Transform[] atomChildTransforms = atomTransforms[atomIndex].gameObject.GetComponentsInChildren(typeof(Transform)) as Transform[];
+						childIndex = 0;
+						while (childIndex < atomChildTransforms.Length)
 						{
 							// Only the first direct child of an atom is taken as its bond object.
-							if ((UnityEngine.Object)array2[num3].parent == (UnityEngine.Object)array[num2] && !(bool)atomContainerClass.rodObj)
+							if (atomChildTransforms[childIndex].parent == atomTransforms[atomIndex] && !(bool)newAtom.rodObj)
 							{
-								atomContainerClass.rodObj = ((Component) array2[num3]).gameObject;
+								newAtom.rodObj = atomChildTransforms[childIndex].gameObject;
 							}
-							num3++;
+							childIndex++;
 						}
-						Transform[] array3 = textsParent.GetComponentsInChildren(typeof(Transform)) as Transform[];
-						num3 = 0;
-						while (num3 < ((System.Array) array3).Length)
+						Transform[] textTransforms = textsParent.GetComponentsInChildren(typeof(Transform)) as Transform[];
+						childIndex = 0;
+						while (childIndex < textTransforms.Length)
 						{
 							// A label belongs to the nearest atom within the atom's height; if
 							// several are in range, the last one found wins.
-							if ((UnityEngine.Object)array3[num3].parent == (UnityEngine.Object)textsParent.transform && !(Vector3.Distance(array3[num3].position, atomContainerClass.atomObj.transform.position) >= atomContainerClass.atomObj.GetComponent<Renderer>().bounds.size.y))
+							if (textTransforms[childIndex].parent == textsParent.transform && !(Vector3.Distance(textTransforms[childIndex].position, newAtom.atomObj.transform.position) >= newAtom.atomObj.GetComponent<Renderer>().bounds.size.y))
 							{
-								atomContainerClass.textObj = ((Component) array3[num3]).gameObject;
+								newAtom.textObj = textTransforms[childIndex].gameObject;
 							}
-							num3++;
+							childIndex++;
 						}
-						gameData[num].atoms = (AtomContainerClass[]) RuntimeServices.AddArrays(typeof(AtomContainerClass), (System.Array)gameData[num].atoms, (System.Array)new AtomContainerClass[1]
+						gameData[i].atoms = (AtomContainerClass[]) RuntimeServices.AddArrays(typeof(AtomContainerClass), gameData[i].atoms, new AtomContainerClass[1]
 						{
-							atomContainerClass
+							newAtom
 						});
 						// The type colour is taken from the shared material of the last matched
 						// atom, so atoms of one type must share one colour.
-						gameData[num].color = atomContainerClass.atomObj.GetComponent<Renderer>().sharedMaterial.color;
+						gameData[i].color = newAtom.atomObj.GetComponent<Renderer>().sharedMaterial.color;
 					}
-					num2++;
+					atomIndex++;
 				}
-				gameData[num].iconHandler.color = gameData[num].color;
-				gameData[num].iconHandler.atomContainerTypeID = num;
-				gameData[num].iconHandler.logic = this;
-				gameData[num].update = false;
-				num++;
+				gameData[i].iconHandler.color = gameData[i].color;
+				gameData[i].iconHandler.atomContainerTypeID = i;
+				gameData[i].iconHandler.logic = this;
+				gameData[i].update = false;
+				i++;
 			}
 		}
 	}
 	
 	public virtual void UpdateCameras()
 	{
-		Component[] array;
 		if ((bool)gameCamera)
 		{
 			if (!cursorCamera)
 			{
 				// The cursor camera is the first child camera of the game camera that is not the
 				// game camera itself; its field of view is kept equal to the game camera's.
-				array = ((Component) gameCamera).gameObject.GetComponentsInChildren(typeof(Camera));
-				int num = 0;
-				Component[] array2 = array;
-				int num2 = ((System.Array) array2).Length;
-				while (num < num2)
+				Component[] childCameras = gameCamera.gameObject.GetComponentsInChildren(typeof(Camera));
+				int cameraIndex = 0;
+				Component[] cameras = childCameras;
+				int cameraCount = cameras.Length;
+				while (cameraIndex < cameraCount)
 				{
-					if ((UnityEngine.Object)(Camera)array2[num] != (UnityEngine.Object)((Component) gameCamera).GetComponent<Camera>())
+					if ((Camera)cameras[cameraIndex] != gameCamera.GetComponent<Camera>())
 					{
-						cursorCamera = (Camera)array2[num];
+						cursorCamera = (Camera)cameras[cameraIndex];
 						break;
 					}
-					num++;
+					cameraIndex++;
 				}
 			}
 		}
@@ -1244,7 +1242,7 @@ public class ChemGame : MonoBehaviour
 		}
 		if ((bool)gameCamera && (bool)cursorCamera)
 		{
-			cursorCamera.fieldOfView = ((Component) gameCamera).GetComponent<Camera>().fieldOfView;
+			cursorCamera.fieldOfView = gameCamera.GetComponent<Camera>().fieldOfView;
 		}
 	}
 }
