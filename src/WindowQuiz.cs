@@ -159,31 +159,31 @@ public class WindowQuiz : kWindow
        {
           if (explanationVisible && k.service.UsingOnGUI())
           {
-             bool flag = false;
+             bool panelOnLeft = false;
              if (k.data.IsRightToLeft())
              {
                 // In RTL the panel goes to the left of the window if there is room there.
-                // Otherwise it goes right, and the reverse applies in LTR. The flag records which
+                // Otherwise it goes right, and the reverse applies in LTR. panelOnLeft records which
                 // side was chosen and is passed to SetPosition.
-                flag = windowRect.x - (float)windowQuizPanel.width > (float)Screen.width - kScreen.rect.width;
+                panelOnLeft = windowRect.x - (float)windowQuizPanel.width > (float)Screen.width - kScreen.rect.width;
              }
              else
              {
-                flag = windowRect.x + windowRect.width + (float)windowQuizPanel.width >= kScreen.rect.width;
+                panelOnLeft = windowRect.x + windowRect.width + (float)windowQuizPanel.width >= kScreen.rect.width;
              }
              // The panel is aligned vertically with the row of the last correct answer drawn,
              // using correctButtonY set in ContentQuiz, offset by the header and a skin-scaled
              // gap.
-             Vector2 vector = new Vector2(0f, windowRect.y + headerRect.height + correctButtonY + (float)quizPanelYOffset * kGlobals.skinSize);
-             if (flag)
+             Vector2 panelPosition = new Vector2(0f, windowRect.y + headerRect.height + correctButtonY + (float)quizPanelYOffset * kGlobals.skinSize);
+             if (panelOnLeft)
              {
-                vector.x = windowRect.x - (float)windowQuizPanel.width;
+                panelPosition.x = windowRect.x - (float)windowQuizPanel.width;
              }
              else
              {
-                vector.x = windowRect.x + windowRect.width;
+                panelPosition.x = windowRect.x + windowRect.width;
              }
-             windowQuizPanel.SetPosition(Mathf.FloorToInt(vector.x), Mathf.FloorToInt(vector.y), flag);
+             windowQuizPanel.SetPosition(Mathf.FloorToInt(panelPosition.x), Mathf.FloorToInt(panelPosition.y), panelOnLeft);
           }
           if (explanationVisible && windowQuizPanel.HasExplanation())
           {
@@ -267,24 +267,24 @@ public class WindowQuiz : kWindow
     public virtual string GetQuestionTranslationId()
     {
        string result = string.Empty;
-       string[] array = new string[0] { };
+       string[] currentAnswers = new string[0] { };
 
-       for (int i = 0; i < ((Array) rawAnswers).Length; i = i + 1)
+       for (int i = 0; i < rawAnswers.Length; i = i + 1)
        {
-          array = (string[]) RuntimeServices.AddArrays(typeof(string), (Array) array, new string[1] { rawAnswers[i] });
+          currentAnswers = (string[]) RuntimeServices.AddArrays(typeof(string), currentAnswers, new string[1] { rawAnswers[i] });
        }
-       for (int j = 0; j < ((Array) quizItems).Length; j = j + 1)
+       for (int j = 0; j < quizItems.Length; j = j + 1)
        {
-          string[] array2 = new string[0] { };
+          string[] itemAnswers = new string[0] { };
 
-          for (int m = 0; m < ((Array) quizItems[j].answers).Length; m = m + 1)
+          for (int m = 0; m < quizItems[j].answers.Length; m = m + 1)
           {
-             array2 = (string[]) RuntimeServices.AddArrays(typeof(string), (Array) array2, new string[1] { quizItems[j].answers[m] });
+             itemAnswers = (string[]) RuntimeServices.AddArrays(typeof(string), itemAnswers, new string[1] { quizItems[j].answers[m] });
           }
           // Matches a quiz item by question text plus the same multiset of answers in any order,
           // since both sides are sorted before comparing. With several matching items, the last
           // one wins. With none, the result is empty.
-          if (quizItems[j].question == rawQuestion && RuntimeServices.op_Equality((Array) kUtils.QuickSortString(array2), (Array) kUtils.QuickSortString(array)))
+          if (quizItems[j].question == rawQuestion && RuntimeServices.op_Equality(kUtils.QuickSortString(itemAnswers), kUtils.QuickSortString(currentAnswers)))
           {
              result = quizItems[j].translationId;
           }
@@ -364,11 +364,11 @@ public class WindowQuiz : kWindow
        rawAnswers = s;
        answersIds = new string[0] { };
 
-       for (int i = 0; i < ((Array) answers).Length; i = i + 1)
+       for (int i = 0; i < answers.Length; i = i + 1)
        {
           // Ids are 1-based, "valasz" followed by position + 1. They are assigned before any
           // shuffle and move with their answer in ShuffleAnswers.
-          answersIds = (string[]) RuntimeServices.AddArrays(typeof(string), (Array) answersIds, new string[1] { RuntimeServices.op_Addition("valasz", (object) (i + 1)) });
+          answersIds = (string[]) RuntimeServices.AddArrays(typeof(string), answersIds, new string[1] { RuntimeServices.op_Addition("valasz", (object) (i + 1)) });
        }
        UpdateAnswers();
     }
@@ -377,8 +377,8 @@ public class WindowQuiz : kWindow
     {
        if (windowQuizPanel == null)
        {
-          GameObject obj = new GameObject("windowQuizPanel");
-          windowQuizPanel = (WindowQuizPanel) obj.AddComponent(typeof(WindowQuizPanel));
+          GameObject panelObject = new GameObject("windowQuizPanel");
+          windowQuizPanel = (WindowQuizPanel) panelObject.AddComponent(typeof(WindowQuizPanel));
           windowQuizPanel.transform.parent = transform;
           windowQuizPanel.enabled = false;
           windowQuizPanel.draggable = true;
@@ -392,11 +392,11 @@ public class WindowQuiz : kWindow
     {
        if (!kUtils.StringEmpty(s))
        {
-          answers = (string[]) RuntimeServices.AddArrays(typeof(string), (Array) answers, new string[1] { s });
-          rawAnswers = (string[]) RuntimeServices.AddArrays(typeof(string), (Array) rawAnswers, new string[1] { s });
+          answers = (string[]) RuntimeServices.AddArrays(typeof(string), answers, new string[1] { s });
+          rawAnswers = (string[]) RuntimeServices.AddArrays(typeof(string), rawAnswers, new string[1] { s });
           // The id number is the new answers length, so it continues the 1-based sequence used by
           // SetAnswers. Empty strings are skipped, but UpdateAnswers still runs.
-          answersIds = (string[]) RuntimeServices.AddArrays(typeof(string), (Array) answersIds, new string[1] { RuntimeServices.op_Addition("valasz", (object) ((Array) answers).Length) });
+          answersIds = (string[]) RuntimeServices.AddArrays(typeof(string), answersIds, new string[1] { RuntimeServices.op_Addition("valasz", (object) answers.Length) });
        }
        UpdateAnswers();
     }
@@ -414,7 +414,7 @@ public class WindowQuiz : kWindow
           UpdateHeight();
           answersUpdated = true;
        }
-       if (((Array) answers).Length > 0)
+       if (answers.Length > 0)
        {
           k.control.SetExerciseVisible(true, ExerciseLockType.Quiz);
        }
@@ -427,39 +427,39 @@ public class WindowQuiz : kWindow
           // Both picks draw from rawAnswers.Length, so answers and answersIds must be at least as
           // long as rawAnswers. Equal picks skip the swap, so count is an upper bound on the
           // swaps, not an exact number.
-          int num = Random.Range(0, rawAnswers.Length);
-          int num2 = Random.Range(0, rawAnswers.Length);
-          if (num != num2)
+          int first = Random.Range(0, rawAnswers.Length);
+          int second = Random.Range(0, rawAnswers.Length);
+          if (first != second)
           {
-             string text = answers[num];
-             answers[num] = answers[num2];
-             answers[num2] = text;
-             text = rawAnswers[num];
-             rawAnswers[num] = rawAnswers[num2];
-             rawAnswers[num2] = text;
-             text = answersIds[num];
-             answersIds[num] = answersIds[num2];
-             answersIds[num2] = text;
+             string temp = answers[first];
+             answers[first] = answers[second];
+             answers[second] = temp;
+             temp = rawAnswers[first];
+             rawAnswers[first] = rawAnswers[second];
+             rawAnswers[second] = temp;
+             temp = answersIds[first];
+             answersIds[first] = answersIds[second];
+             answersIds[second] = temp;
              // Keeps correctAnswers pointing at the same answer text after the swap. If both or
              // neither of the swapped slots are correct, the set of correct indices is unchanged,
              // so nothing is remapped.
-             if (Array.IndexOf<int>(correctAnswers, num) > -1 && Array.IndexOf<int>(correctAnswers, num2) <= -1)
+             if (Array.IndexOf<int>(correctAnswers, first) > -1 && Array.IndexOf<int>(correctAnswers, second) <= -1)
              {
                 for (int j = 0; j < correctAnswers.Length; j = j + 1)
                 {
-                   if (correctAnswers[j] == num)
+                   if (correctAnswers[j] == first)
                    {
-                      correctAnswers[j] = num2;
+                      correctAnswers[j] = second;
                    }
                 }
              }
-             else if (Array.IndexOf<int>(correctAnswers, num) <= -1 && Array.IndexOf<int>(correctAnswers, num2) > -1)
+             else if (Array.IndexOf<int>(correctAnswers, first) <= -1 && Array.IndexOf<int>(correctAnswers, second) > -1)
              {
                 for (int m = 0; m < correctAnswers.Length; m = m + 1)
                 {
-                   if (correctAnswers[m] == num2)
+                   if (correctAnswers[m] == second)
                    {
-                      correctAnswers[m] = num;
+                      correctAnswers[m] = first;
                    }
                 }
              }
@@ -479,25 +479,25 @@ public class WindowQuiz : kWindow
 
     public virtual void ReadContent()
     {
-       string text = RuntimeServices.op_Addition(rawQuestion, " ");
+       string speechText = RuntimeServices.op_Addition(rawQuestion, " ");
        string[] answerList = rawAnswers;
        int i = 0;
        int length = answerList.Length;
        while (i < length)
        {
           string answer = answerList[i];
-          text = RuntimeServices.op_Addition(text, RuntimeServices.op_Addition(answer, " . "));
+          speechText = RuntimeServices.op_Addition(speechText, RuntimeServices.op_Addition(answer, " . "));
           i++;
        }
        // Speech is requested only when the text changes. Show, Hide and OnDisable clear
        // lastSpeechText so the same question is read again after the window reappears.
-       if (lastSpeechText != text)
+       if (lastSpeechText != speechText)
        {
-          if (text != null && text.Trim() != string.Empty)
+          if (speechText != null && speechText.Trim() != string.Empty)
           {
-             k.textToSpeech.GetSpeechByType(text, "WindowQuiz");
+             k.textToSpeech.GetSpeechByType(speechText, "WindowQuiz");
           }
-          lastSpeechText = text;
+          lastSpeechText = speechText;
        }
     }
 
@@ -517,7 +517,7 @@ public class WindowQuiz : kWindow
        // Appends rather than replaces, so multiple correct answers accumulate until
        // ResetCorrectAnswer or ClearAnswers. Also clears any earlier click so the answer buttons
        // become active again.
-       correctAnswers = (int[]) RuntimeServices.AddArrays(typeof(int), (Array) correctAnswers, new int[1] { index });
+       correctAnswers = (int[]) RuntimeServices.AddArrays(typeof(int), correctAnswers, new int[1] { index });
        if (correctAnswers.Length > 0)
        {
           correctAnswer = correctAnswers[0];
@@ -562,18 +562,18 @@ public class WindowQuiz : kWindow
        SetTexturesVisible(false);
        if (showTextures)
        {
-          Texture2D texture2D = null;
+          Texture2D texture = null;
           int scorePercent = GetScorePercent(scoreCorrect, scoreWrong);
           if (scorePercent == 100)
           {
-             texture2D = GetRandomTexture(imagesExcellent);
-             SetTextures(texture2D);
+             texture = GetRandomTexture(imagesExcellent);
+             SetTextures(texture);
              SetTexturesVisible(true);
           }
           else if (scorePercent >= 80)
           {
-             texture2D = GetRandomTexture(imagesRight);
-             SetTextures(texture2D);
+             texture = GetRandomTexture(imagesRight);
+             SetTextures(texture);
              SetTexturesVisible(true);
           }
        }
@@ -694,58 +694,58 @@ public class WindowQuiz : kWindow
           k.textToSpeech.GetSpeechByType(GetRawEvaluationText(GetScorePercent(scoreCorrect, scoreWrong)), "WindowQuiz");
           textsUpdated = true;
        }
-       int num = 0;
+       int contentHeight = 0;
        int scorePercent = GetScorePercent(scoreCorrect, scoreWrong);
-       GUIStyle style = GUI.skin.GetStyle("Label Bold");
-       GUIStyle style2 = GUI.skin.GetStyle("Evaluate Button Restart");
-       GUIStyle style3 = GUI.skin.GetStyle("Label Red Bold");
-       GUIStyle style4 = GUI.skin.GetStyle("Evaluate Separator");
-       GUIStyle style5 = GUI.skin.GetStyle("Text Game Evaluation Icon");
+       GUIStyle boldLabelStyle = GUI.skin.GetStyle("Label Bold");
+       GUIStyle restartButtonStyle = GUI.skin.GetStyle("Evaluate Button Restart");
+       GUIStyle redLabelStyle = GUI.skin.GetStyle("Label Red Bold");
+       GUIStyle separatorStyle = GUI.skin.GetStyle("Evaluate Separator");
+       GUIStyle iconStyle = GUI.skin.GetStyle("Text Game Evaluation Icon");
        GUILayout.BeginVertical(new GUILayoutOption[0]);
        GUILayout.BeginHorizontal(new GUILayoutOption[0]);
        if ((bool)textureEvaluation)
        {
           GUILayout.BeginVertical(new GUILayoutOption[0]);
           GUILayout.Space(25f * kGlobals.skinSize);
-          num += Mathf.FloorToInt(25f * kGlobals.skinSize);
+          contentHeight += Mathf.FloorToInt(25f * kGlobals.skinSize);
           GUILayout.BeginHorizontal(new GUILayoutOption[0]);
           GUILayout.FlexibleSpace();
-          style5.normal.background = textureEvaluation;
+          iconStyle.normal.background = textureEvaluation;
           // Width follows the texture's aspect ratio at the style's fixed height. Example: a
           // 200x100 texture at fixedHeight 64 gives width 128.
-          style5.fixedWidth = style5.fixedHeight * ((float)textureEvaluation.width * 1f / ((float)textureEvaluation.height * 1f));
-          GUILayout.Box(string.Empty, style5, new GUILayoutOption[0]);
+          iconStyle.fixedWidth = iconStyle.fixedHeight * ((float)textureEvaluation.width * 1f / ((float)textureEvaluation.height * 1f));
+          GUILayout.Box(string.Empty, iconStyle, new GUILayoutOption[0]);
           GUILayout.FlexibleSpace();
           GUILayout.EndHorizontal();
           GUILayout.EndVertical();
-          num += Mathf.FloorToInt(style5.fixedHeight);
+          contentHeight += Mathf.FloorToInt(iconStyle.fixedHeight);
        }
        GUILayout.EndHorizontal();
        GUILayout.Space((float)((!textureEvaluation) ? 50 : 25) * kGlobals.skinSize);
-       num += Mathf.FloorToInt((float)((!textureEvaluation) ? 50 : 25) * kGlobals.skinSize);
+       contentHeight += Mathf.FloorToInt((float)((!textureEvaluation) ? 50 : 25) * kGlobals.skinSize);
        GUILayout.BeginHorizontal(new GUILayoutOption[0]);
        GUILayout.FlexibleSpace();
        GUILayout.Label(GetEvaluationText(scorePercent), (GUIStyle)((scorePercent >= 80) ? "Label Green Bold" : "Label Red Bold"), new GUILayoutOption[0]);
-       // num mirrors the layout heights by hand so the window can be resized to fit. Any new
+       // contentHeight mirrors the layout heights by hand so the window can be resized to fit. Any new
        // GUILayout element above needs its height added here too.
-       int num2 = Mathf.FloorToInt(style.CalcHeight(new GUIContent(GetEvaluationText(scorePercent)), rect.width));
-       num += num2 + style3.margin.top + style3.margin.bottom;
+       int textHeight = Mathf.FloorToInt(boldLabelStyle.CalcHeight(new GUIContent(GetEvaluationText(scorePercent)), rect.width));
+       contentHeight += textHeight + redLabelStyle.margin.top + redLabelStyle.margin.bottom;
        GUILayout.FlexibleSpace();
        GUILayout.EndHorizontal();
        GUILayout.Space((float)((!textureEvaluation) ? 50 : 25) * kGlobals.skinSize);
-       num += Mathf.FloorToInt((float)((!textureEvaluation) ? 50 : 25) * kGlobals.skinSize);
-       GUILayout.Box(string.Empty, style4, new GUILayoutOption[0]);
-       num += Mathf.FloorToInt(style4.fixedHeight + (float)style4.margin.top + (float)style4.margin.bottom);
-       if (GUILayout.Button(texts["restartButton"], style2, new GUILayoutOption[0]))
+       contentHeight += Mathf.FloorToInt((float)((!textureEvaluation) ? 50 : 25) * kGlobals.skinSize);
+       GUILayout.Box(string.Empty, separatorStyle, new GUILayoutOption[0]);
+       contentHeight += Mathf.FloorToInt(separatorStyle.fixedHeight + (float)separatorStyle.margin.top + (float)separatorStyle.margin.bottom);
+       if (GUILayout.Button(texts["restartButton"], restartButtonStyle, new GUILayoutOption[0]))
        {
           DoRestartClick();
        }
-       restartButtonSize = style2.CalcSize(new GUIContent(texts["restartButton"]));
-       num += Mathf.FloorToInt(style2.fixedHeight);
+       restartButtonSize = restartButtonStyle.CalcSize(new GUIContent(texts["restartButton"]));
+       contentHeight += Mathf.FloorToInt(restartButtonStyle.fixedHeight);
        GUILayout.EndVertical();
        if (!heightUpdated)
        {
-          int height = num + Mathf.FloorToInt(4f * kGlobals.skinSize);
+          int height = contentHeight + Mathf.FloorToInt(4f * kGlobals.skinSize);
           // Width grows to fit the restart button if its text is wider than the content area.
           ResizeToContentSize(Mathf.FloorToInt(Mathf.Max(rect.width, restartButtonSize.x)), Mathf.FloorToInt((float)height));
           heightUpdated = true;
@@ -759,36 +759,35 @@ public class WindowQuiz : kWindow
           GetWindowTitle();
           textsUpdated = true;
        }
-       bool flag = kService.data.IsLatin();
-       GUIStyle style = GUI.skin.GetStyle("Quiz Game Button");
-       GUIStyle guiStyle = GUI.skin.GetStyle("Quiz Game Letter Normal");
-       GUIStyle style2 = GUI.skin.GetStyle("Quiz Game Question Label");
-       GUIStyle guiStyle2 = GUI.skin.GetStyle("Quiz Game Answer Label Normal");
-       GUIStyle style3 = GUI.skin.GetStyle("Quiz Game Button Separator");
-       int num = 0;
-       int num2 = 0;
+       bool isLatin = kService.data.IsLatin();
+       GUIStyle buttonStyle = GUI.skin.GetStyle("Quiz Game Button");
+       GUIStyle letterStyle = GUI.skin.GetStyle("Quiz Game Letter Normal");
+       GUIStyle questionStyle = GUI.skin.GetStyle("Quiz Game Question Label");
+       GUIStyle answerStyle = GUI.skin.GetStyle("Quiz Game Answer Label Normal");
+       GUIStyle separatorStyle = GUI.skin.GetStyle("Quiz Game Button Separator");
+       int contentHeight = 0;
+       int answerIndex = 0;
        if (!questionUpdated && isRTL)
        {
-          question = kConverter.TextToRTL(rawQuestion, rect.width, style2);
+          question = kConverter.TextToRTL(rawQuestion, rect.width, questionStyle);
           UpdateHeight();
           questionUpdated = true;
        }
-       num += style2.margin.top;
-       int num3 = Mathf.FloorToInt(style2.CalcHeight(new GUIContent(question), rect.width));
-       GUI.Label(new Rect(0f, (float)num, rect.width, (float)num3), question, style2);
-       num += num3 + style2.margin.bottom;
-       int num4 = 0;
-       int num5 = Mathf.FloorToInt(guiStyle.fixedWidth + (float)guiStyle.margin.left + (float)guiStyle.margin.right);
-       float num6;
+       contentHeight += questionStyle.margin.top;
+       int questionHeight = Mathf.FloorToInt(questionStyle.CalcHeight(new GUIContent(question), rect.width));
+       GUI.Label(new Rect(0f, (float)contentHeight, rect.width, (float)questionHeight), question, questionStyle);
+       contentHeight += questionHeight + questionStyle.margin.bottom;
+       int labelWidth = 0;
+       int letterWidth = Mathf.FloorToInt(letterStyle.fixedWidth + (float)letterStyle.margin.left + (float)letterStyle.margin.right);
        // The label column width is the widest answer, clamped to the content width minus the
        // letter column. All answers share it so they line up.
-       for (num2 = 0; num2 < rawAnswers.Length; num2 = num2 + 1)
+       for (answerIndex = 0; answerIndex < rawAnswers.Length; answerIndex = answerIndex + 1)
        {
-          string text = (!isRTL) ? rawAnswers[num2] : kConverter.TextToRTL(rawAnswers[num2]) as string;
-          num6 = Mathf.Min(guiStyle2.CalcSize(new GUIContent(text)).x, rect.width - (float)num5);
-          if (!(num6 <= (float)num4))
+          string answerText = (!isRTL) ? rawAnswers[answerIndex] : kConverter.TextToRTL(rawAnswers[answerIndex]);
+          float answerWidth = Mathf.Min(answerStyle.CalcSize(new GUIContent(answerText)).x, rect.width - (float)letterWidth);
+          if (!(answerWidth <= (float)labelWidth))
           {
-             num4 = Mathf.FloorToInt(num6);
+             labelWidth = Mathf.FloorToInt(answerWidth);
           }
        }
        // RTL answers are converted once per update from rawAnswers. answers is rebuilt, so its
@@ -797,79 +796,78 @@ public class WindowQuiz : kWindow
        {
           answers = new string[0] { };
 
-          for (num2 = 0; num2 < rawAnswers.Length; num2 = num2 + 1)
+          for (answerIndex = 0; answerIndex < rawAnswers.Length; answerIndex = answerIndex + 1)
           {
-             answers = (string[]) RuntimeServices.AddArrays(typeof(string), (Array) answers, new string[1] { kConverter.TextToRTL(rawAnswers[num2], rect.width - (float)num5, guiStyle2) });
+             answers = (string[]) RuntimeServices.AddArrays(typeof(string), answers, new string[1] { kConverter.TextToRTL(rawAnswers[answerIndex], rect.width - (float)letterWidth, answerStyle) });
           }
           UpdateHeight();
           answersUpdated = true;
        }
-       // Centers the block formed by letter column and answer column. In RTL, num7 is the right
-       // edge and the label is placed to its left at num10.
-       float num7 = (!isRTL) ? (rect.width / 2f - (float)(num4 / 2) + (float)(num5 / 2)) : (rect.width / 2f + (float)(num4 / 2) + (float)(num5 / 2));
-       for (num2 = 0; num2 < answers.Length; num2 = num2 + 1)
+       // Centers the block formed by letter column and answer column. In RTL, letterColumnRight is
+       // the right edge and the label is placed to its left at labelX.
+       float letterColumnRight = (!isRTL) ? (rect.width / 2f - (float)(labelWidth / 2) + (float)(letterWidth / 2)) : (rect.width / 2f + (float)(labelWidth / 2) + (float)(letterWidth / 2));
+       for (answerIndex = 0; answerIndex < answers.Length; answerIndex = answerIndex + 1)
        {
           // Styles carry over between iterations. Before any click they stay at whatever was
           // fetched earlier, the Normal styles on first use.
           if (clickedAnswer > -1 && correctAnswers.Length > 0)
           {
-             if (num2 == clickedAnswer && Array.IndexOf<int>(correctAnswers, num2) <= -1)
+             if (answerIndex == clickedAnswer && Array.IndexOf<int>(correctAnswers, answerIndex) <= -1)
              {
-                guiStyle = GUI.skin.GetStyle("Quiz Game Letter Wrong");
-                guiStyle2 = GUI.skin.GetStyle("Quiz Game Answer Label Wrong");
+                letterStyle = GUI.skin.GetStyle("Quiz Game Letter Wrong");
+                answerStyle = GUI.skin.GetStyle("Quiz Game Answer Label Wrong");
              }
-             else if (Array.IndexOf<int>(correctAnswers, num2) > -1)
+             else if (Array.IndexOf<int>(correctAnswers, answerIndex) > -1)
              {
-                guiStyle = GUI.skin.GetStyle("Quiz Game Letter Correct");
-                guiStyle2 = GUI.skin.GetStyle("Quiz Game Answer Label Correct");
+                letterStyle = GUI.skin.GetStyle("Quiz Game Letter Correct");
+                answerStyle = GUI.skin.GetStyle("Quiz Game Answer Label Correct");
              }
              else
              {
-                guiStyle = GUI.skin.GetStyle("Quiz Game Letter Normal");
-                guiStyle2 = GUI.skin.GetStyle("Quiz Game Answer Label Normal");
+                letterStyle = GUI.skin.GetStyle("Quiz Game Letter Normal");
+                answerStyle = GUI.skin.GetStyle("Quiz Game Answer Label Normal");
              }
           }
-          int num8 = Mathf.FloorToInt(style.fixedHeight);
-          int num9 = Mathf.FloorToInt(guiStyle2.CalcHeight(new GUIContent(answers[num2]), (float)num4));
-          if (num9 > num8)
+          int rowHeight = Mathf.FloorToInt(buttonStyle.fixedHeight);
+          int labelHeight = Mathf.FloorToInt(answerStyle.CalcHeight(new GUIContent(answers[answerIndex]), (float)labelWidth));
+          if (labelHeight > rowHeight)
           {
-             num8 = num9;
+             rowHeight = labelHeight;
           }
-          num8 += style.margin.top + style.margin.bottom;
-          Rect position = new Rect(0f, (float)num, rect.width, (float)num8);
+          rowHeight += buttonStyle.margin.top + buttonStyle.margin.bottom;
+          Rect rowRect = new Rect(0f, (float)contentHeight, rect.width, (float)rowHeight);
           // With several correct answers, the last one's row sets correctButtonY.
-          if (Array.IndexOf<int>(correctAnswers, num2) > -1)
+          if (Array.IndexOf<int>(correctAnswers, answerIndex) > -1)
           {
-             correctButtonY = position.y;
+             correctButtonY = rowRect.y;
           }
           // The whole row is an invisible button. Clicks are accepted only while buttons are
           // enabled and nothing has been clicked yet, so one click per question.
-          if (buttonsEnabled && clickedAnswer < 0 && GUI.Button(position, string.Empty, GUIStyle.none))
+          if (buttonsEnabled && clickedAnswer < 0 && GUI.Button(rowRect, string.Empty, GUIStyle.none))
           {
-             DoAnswerClick(num2);
+             DoAnswerClick(answerIndex);
           }
-          float num10 = (!isRTL) ? num7 : (num7 - (float)num4 - (float)num5);
-          Rect position2 = new Rect(num10, (float)num, (float)num4, (float)num8);
-          string text2 = answers[num2];
-          GUI.Label(position2, text2, guiStyle2);
+          float labelX = (!isRTL) ? letterColumnRight : (letterColumnRight - (float)labelWidth - (float)letterWidth);
+          Rect labelRect = new Rect(labelX, (float)contentHeight, (float)labelWidth, (float)rowHeight);
+          GUI.Label(labelRect, answers[answerIndex], answerStyle);
           // Non-Latin languages number the answers 1, 2, 3… instead of letters. QUIZ_ABC_LETTERS
           // must have at least as many entries as there are answers.
-          string text3 = (!flag) ? kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, (object)(num2 + 1))) as string : RuntimeServices.op_Addition(string.Empty, (object)kConstants.QUIZ_ABC_LETTERS[num2]);
-          float x = (!isRTL) ? (num7 - (float)num5) : (num7 - (float)num5 + (float)guiStyle.margin.left);
-          Rect position3 = new Rect(x, (float)num + ((float)(num8 / 2) - guiStyle.fixedHeight / 2f), guiStyle.fixedWidth, guiStyle.fixedHeight);
-          GUI.Label(position3, text3, guiStyle);
-          num += num8;
-          if (num2 < answers.Length - 1)
+          string letterText = (!isLatin) ? kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, (object)(answerIndex + 1))) : RuntimeServices.op_Addition(string.Empty, (object)kConstants.QUIZ_ABC_LETTERS[answerIndex]);
+          float x = (!isRTL) ? (letterColumnRight - (float)letterWidth) : (letterColumnRight - (float)letterWidth + (float)letterStyle.margin.left);
+          Rect letterRect = new Rect(x, (float)contentHeight + ((float)(rowHeight / 2) - letterStyle.fixedHeight / 2f), letterStyle.fixedWidth, letterStyle.fixedHeight);
+          GUI.Label(letterRect, letterText, letterStyle);
+          contentHeight += rowHeight;
+          if (answerIndex < answers.Length - 1)
           {
-             Rect position4 = new Rect(0f, (float)num, rect.width, style3.fixedHeight);
-             GUI.Box(position4, string.Empty, style3);
-             num += Mathf.FloorToInt(style3.fixedHeight);
+             Rect separatorRect = new Rect(0f, (float)contentHeight, rect.width, separatorStyle.fixedHeight);
+             GUI.Box(separatorRect, string.Empty, separatorStyle);
+             contentHeight += Mathf.FloorToInt(separatorStyle.fixedHeight);
           }
        }
        if (!heightUpdated)
        {
           // Height is the header, footer, padding and the drawn content, plus 4 px of slack.
-          int height = Mathf.FloorToInt(headerStyle.fixedHeight + footerStyle.fixedHeight + (float)contentStyle.padding.top + (float)contentStyle.padding.bottom + (float)num + 4f);
+          int height = Mathf.FloorToInt(headerStyle.fixedHeight + footerStyle.fixedHeight + (float)contentStyle.padding.top + (float)contentStyle.padding.bottom + (float)contentHeight + 4f);
           SetSize(width, height);
           heightUpdated = true;
        }
@@ -882,21 +880,20 @@ public class WindowQuiz : kWindow
        // screen.
        if (isDefaultLogic && buttonState != QuizButtonState.Evaluate)
        {
-          GUIStyle style = k.skinManager.GetCurrentGUISkin().GetStyle("Window Icon Eye");
-          Vector2 vector = style.CalcSize(new GUIContent(string.Empty));
-          Rect rect2 = default(Rect);
-          style.normal.background = ((!isInspectorWindow) ? eyeDisabledTexture : eyeEnabledTexture);
+          GUIStyle eyeStyle = k.skinManager.GetCurrentGUISkin().GetStyle("Window Icon Eye");
+          Vector2 iconSize = eyeStyle.CalcSize(new GUIContent(string.Empty));
+          eyeStyle.normal.background = ((!isInspectorWindow) ? eyeDisabledTexture : eyeEnabledTexture);
           float x;
           if (isRTL)
           {
-             x = (float)style.margin.left;
+             x = (float)eyeStyle.margin.left;
           }
           else
           {
-             x = rect.width - (float)style.margin.right - vector.x;
+             x = rect.width - (float)eyeStyle.margin.right - iconSize.x;
           }
-          rect2 = new Rect(x, (float)style.margin.top, vector.x, vector.y);
-          if (GUI.Button(rect2, string.Empty, style))
+          Rect buttonRect = new Rect(x, (float)eyeStyle.margin.top, iconSize.x, iconSize.y);
+          if (GUI.Button(buttonRect, string.Empty, eyeStyle))
           {
              StartCoroutine_Auto(SwitchInspectorWindow());
           }
@@ -929,8 +926,8 @@ public class WindowQuiz : kWindow
     protected override void Footer(Rect rect, bool isRTL, Event @event)
     {
        base.Footer(rect, isRTL, @event);
-       GUIStyle style = GUI.skin.GetStyle("Quiz Game Score Label");
-       GUIStyle guiStyle = GUI.skin.GetStyle("Quiz State Button");
+       GUIStyle scoreStyle = GUI.skin.GetStyle("Quiz Game Score Label");
+       GUIStyle stateButtonStyle = GUI.skin.GetStyle("Quiz State Button");
        Texture2D buttonTexture = null;
        GUILayout.BeginArea(rect);
        GUILayout.BeginHorizontal(new GUILayoutOption[0]);
@@ -953,46 +950,46 @@ public class WindowQuiz : kWindow
           GUILayout.FlexibleSpace();
           GUILayout.BeginHorizontal(new GUILayoutOption[0]);
           GUILayout.FlexibleSpace();
-          string text = string.Empty;
-          object text2;
+          string scorePrefix = string.Empty;
+          object questionNumber;
           if (k.data.IsRightToLeft())
           {
              string emptyText = string.Empty;
              // Inspector mode shows currentQuestion as is. Otherwise it is shown 1-based. Example:
              // currentQuestion 2 of 10 shows "3/10" normally and "2/10" in inspector mode.
-             int num = currentQuestion;
-             int num2;
+             int questionIndex = currentQuestion;
+             int offset;
              if (isInspectorWindow)
              {
-                num2 = 0;
+                offset = 0;
              }
              else
              {
-                num2 = 1;
+                offset = 1;
              }
-             text2 = kConverter.TextToRTL(RuntimeServices.op_Addition(emptyText, (object)(num + num2)));
+             questionNumber = kConverter.TextToRTL(RuntimeServices.op_Addition(emptyText, (object)(questionIndex + offset)));
           }
           else
           {
-             int num3 = currentQuestion;
-             int num4;
+             int questionIndex = currentQuestion;
+             int offset;
              if (isInspectorWindow)
              {
-                num4 = 0;
+                offset = 0;
              }
              else
              {
-                num4 = 1;
+                offset = 1;
              }
-             text2 = num3 + num4;
+             questionNumber = questionIndex + offset;
           }
-          GUILayout.Label(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text, text2), "/"), (!k.data.IsRightToLeft()) ? ((object) maxQuestion) : kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, (object) maxQuestion))), style, new GUILayoutOption[0]);
+          GUILayout.Label(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(scorePrefix, questionNumber), "/"), (!k.data.IsRightToLeft()) ? ((object) maxQuestion) : kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, (object) maxQuestion))), scoreStyle, new GUILayoutOption[0]);
           GUILayout.Box(string.Empty, (GUIStyle)"Quiz Game Score Icon All", new GUILayoutOption[0]);
           GUILayout.FlexibleSpace();
-          GUILayout.Label(RuntimeServices.op_Addition(string.Empty, (!k.data.IsRightToLeft()) ? ((object) scoreCorrect) : kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, (object) scoreCorrect))), style, new GUILayoutOption[0]);
+          GUILayout.Label(RuntimeServices.op_Addition(string.Empty, (!k.data.IsRightToLeft()) ? ((object) scoreCorrect) : kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, (object) scoreCorrect))), scoreStyle, new GUILayoutOption[0]);
           GUILayout.Box(string.Empty, (GUIStyle)"Quiz Game Score Icon Correct", new GUILayoutOption[0]);
           GUILayout.FlexibleSpace();
-          GUILayout.Label(RuntimeServices.op_Addition(string.Empty, (!k.data.IsRightToLeft()) ? ((object) scoreWrong) : kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, (object) scoreWrong))), style, new GUILayoutOption[0]);
+          GUILayout.Label(RuntimeServices.op_Addition(string.Empty, (!k.data.IsRightToLeft()) ? ((object) scoreWrong) : kConverter.TextToRTL(RuntimeServices.op_Addition(string.Empty, (object) scoreWrong))), scoreStyle, new GUILayoutOption[0]);
           GUILayout.Box(string.Empty, (GUIStyle)"Quiz Game Score Icon Wrong", new GUILayoutOption[0]);
           GUILayout.FlexibleSpace();
           GUILayout.EndHorizontal();
@@ -1006,26 +1003,26 @@ public class WindowQuiz : kWindow
           GUILayout.BeginHorizontal(new GUILayoutOption[0]);
           GUILayout.FlexibleSpace();
           GUILayout.Box(string.Empty, (GUIStyle)"Quiz Game Score Icon All", new GUILayoutOption[0]);
-          string text3 = string.Empty;
-          int num5 = currentQuestion;
-          int num6;
+          string scorePrefix = string.Empty;
+          int questionIndex = currentQuestion;
+          int offset;
           if (isInspectorWindow)
           {
-             num6 = 0;
+             offset = 0;
           }
           else
           {
-             num6 = 1;
+             offset = 1;
           }
-          GUILayout.Label(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(text3, (object)(num5 + num6)), "/"), (object)maxQuestion), style, new GUILayoutOption[0]);
+          GUILayout.Label(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(scorePrefix, (object)(questionIndex + offset)), "/"), (object)maxQuestion), scoreStyle, new GUILayoutOption[0]);
           GUILayout.FlexibleSpace();
           if (!isInspectorWindow)
           {
              GUILayout.Box(string.Empty, (GUIStyle)"Quiz Game Score Icon Correct", new GUILayoutOption[0]);
-             GUILayout.Label(RuntimeServices.op_Addition(string.Empty, (object)scoreCorrect), style, new GUILayoutOption[0]);
+             GUILayout.Label(RuntimeServices.op_Addition(string.Empty, (object)scoreCorrect), scoreStyle, new GUILayoutOption[0]);
              GUILayout.FlexibleSpace();
              GUILayout.Box(string.Empty, (GUIStyle)"Quiz Game Score Icon Wrong", new GUILayoutOption[0]);
-             GUILayout.Label(RuntimeServices.op_Addition(string.Empty, (object)scoreWrong), style, new GUILayoutOption[0]);
+             GUILayout.Label(RuntimeServices.op_Addition(string.Empty, (object)scoreWrong), scoreStyle, new GUILayoutOption[0]);
              GUILayout.FlexibleSpace();
           }
           GUILayout.EndHorizontal();
@@ -1033,23 +1030,23 @@ public class WindowQuiz : kWindow
           GUILayout.EndVertical();
           if (isInspectorWindow)
           {
-             GUIStyle guiStyle2 = k.skinManager.GetCurrentGUISkin().GetStyle((!InspectorHasPreviousQuestion()) ? "Tool Bar Button Back Inactive" : "Tool Bar Button Back");
-             GUIStyle guiStyle3 = k.skinManager.GetCurrentGUISkin().GetStyle((!InspectorHasNextQuestion()) ? "Tool Bar Button Forward Inactive" : "Tool Bar Button Forward");
-               guiStyle2.margin.left = 0;
-               guiStyle2.margin.right = 0;
-               guiStyle3.margin.left = 0;
-               guiStyle3.margin.right = 0;
+             GUIStyle backStyle = k.skinManager.GetCurrentGUISkin().GetStyle((!InspectorHasPreviousQuestion()) ? "Tool Bar Button Back Inactive" : "Tool Bar Button Back");
+             GUIStyle forwardStyle = k.skinManager.GetCurrentGUISkin().GetStyle((!InspectorHasNextQuestion()) ? "Tool Bar Button Forward Inactive" : "Tool Bar Button Forward");
+               backStyle.margin.left = 0;
+               backStyle.margin.right = 0;
+               forwardStyle.margin.left = 0;
+               forwardStyle.margin.right = 0;
              GUILayout.Box(string.Empty, (GUIStyle)"Quiz State Button Separator", new GUILayoutOption[0]);
              GUILayout.Box(string.Empty, (GUIStyle)"Quiz State Button Separator Light", new GUILayoutOption[0]);
              // The press is ignored at the ends of the range even though the button still draws.
              // Inactive styles only change the look.
-             if (GUILayout.Button(string.Empty, guiStyle2, new GUILayoutOption[0]) && InspectorHasPreviousQuestion())
+             if (GUILayout.Button(string.Empty, backStyle, new GUILayoutOption[0]) && InspectorHasPreviousQuestion())
              {
                 logicQuizObject.SendMessage("ButtonClickPrevious", SendMessageOptions.DontRequireReceiver);
              }
              GUILayout.Box(string.Empty, (GUIStyle)"Quiz State Button Separator", new GUILayoutOption[0]);
              GUILayout.Box(string.Empty, (GUIStyle)"Quiz State Button Separator Light", new GUILayoutOption[0]);
-             if (GUILayout.Button(string.Empty, guiStyle3, new GUILayoutOption[0]) && InspectorHasNextQuestion())
+             if (GUILayout.Button(string.Empty, forwardStyle, new GUILayoutOption[0]) && InspectorHasNextQuestion())
              {
                 logicQuizObject.SendMessage("ButtonClickNext", SendMessageOptions.DontRequireReceiver);
              }
@@ -1275,15 +1272,15 @@ public class WindowQuiz : kWindow
           {
              try
              {
-                string text = kJson.JsonToString(kData.language.service["windows"]["evaluate"][id]);
+                string entryText = kJson.JsonToString(kData.language.service["windows"]["evaluate"][id]);
                 // rawTexts keeps the unconverted text for speech. texts holds the RTL-converted
                 // display form.
-                rawTexts.Add(id, text);
+                rawTexts.Add(id, entryText);
                 if (kService.data.IsRightToLeft())
                 {
-                   text = kConverter.TextToRTL(text);
+                   entryText = kConverter.TextToRTL(entryText);
                 }
-                texts.Add(id, text);
+                texts.Add(id, entryText);
                 return;
              }
              catch (Exception)
@@ -1315,24 +1312,24 @@ public class WindowQuiz : kWindow
 
     protected virtual int GetScorePercent(int _scoreCorrect, int _scoreWrong)
     {
-       int num = 0;
+       int percent = 0;
        if (_scoreCorrect + _scoreWrong > 0)
        {
           // Percent is rounded up, so any score short of full can still land on a higher band.
           // Example: 2 correct of 3 gives ceil(66.67) = 67. 4 of 5 gives exactly 80. Zero answered
           // gives 0, not a division by zero.
-          num = Mathf.CeilToInt(100f / (float)(_scoreCorrect + _scoreWrong) * (float)_scoreCorrect);
+          percent = Mathf.CeilToInt(100f / (float)(_scoreCorrect + _scoreWrong) * (float)_scoreCorrect);
        }
        else
        {
-          num = 0;
+          percent = 0;
        }
        // Caps the result at 100. With negative counts the ratio could go above 100.
-       if (num > 100)
+       if (percent > 100)
        {
-          num = 100;
+          percent = 100;
        }
-       return num;
+       return percent;
     }
 
     public virtual string GetEvaluationText(int scorePercent)
