@@ -173,7 +173,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		symbolFadeDistance = 1f;
 		cubes = new Hashtable();
 		positions = new Hashtable();
-		// The live 3×3×3 grid of the learner's build, indexed [x, y, z] with z as the height
+		// The live 3×3×3 array of the learner's build, indexed [x, y, z] with z as the height
 		// layer. An empty cell is string.Empty and a cube is "kocka".
 		gameArray = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
 		maxQuestion = 5;
@@ -858,39 +858,39 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 
 	public virtual void CreateReferences()
 	{
-		int num = default(int);
+		int i = default(int);
 		// Each CubeHandlerAlakzatokKirakasa in the scene becomes one entry in cubes, keyed by its
 		// GameObject. The colour and position are captured here, at Awake, and ResetCubes and
 		// Remove restore them later, so cubes must be in their home layout at this point.
-		CubeHandlerAlakzatokKirakasa[] array = (CubeHandlerAlakzatokKirakasa[])UnityEngine.Object.FindObjectsOfType(typeof(CubeHandlerAlakzatokKirakasa));
-		for (num = 0; num < array.Length; num++)
+		CubeHandlerAlakzatokKirakasa[] handlers = (CubeHandlerAlakzatokKirakasa[])UnityEngine.Object.FindObjectsOfType(typeof(CubeHandlerAlakzatokKirakasa));
+		for (i = 0; i < handlers.Length; i++)
 		{
 			CubeLogicAlakzatokKirakasa cubeLogicAlakzatokKirakasa = new CubeLogicAlakzatokKirakasa();
-			cubeLogicAlakzatokKirakasa.@object = array[num].gameObject;
+			cubeLogicAlakzatokKirakasa.@object = handlers[i].gameObject;
 			cubeLogicAlakzatokKirakasa.built = false;
 			cubeLogicAlakzatokKirakasa.index.ResetIndex();
-			cubeLogicAlakzatokKirakasa.origColor = array[num].gameObject.GetComponent<Renderer>().material.color;
-			cubeLogicAlakzatokKirakasa.origPosition = array[num].gameObject.transform.position;
-			cubes.Add(array[num].gameObject, cubeLogicAlakzatokKirakasa);
+			cubeLogicAlakzatokKirakasa.origColor = handlers[i].gameObject.GetComponent<Renderer>().material.color;
+			cubeLogicAlakzatokKirakasa.origPosition = handlers[i].gameObject.transform.position;
+			cubes.Add(handlers[i].gameObject, cubeLogicAlakzatokKirakasa);
 		}
-		int num2 = 0;
-		// The loop runs from p_0 to p_NUM_POS, which is 10 names, but num2 only moves forward when
+		int indexCursor = 0;
+		// The loop runs from p_0 to p_NUM_POS, which is 10 names, but indexCursor only moves forward when
 		// an object is found. POSITION_INDEXES therefore pairs with the found positions in order,
-		// not with the number in their name. If more than 9 are found, reading num2 + 2 runs past
+		// not with the number in their name. If more than 9 are found, reading indexCursor + 2 runs past
 		// the 27 entries.
-		for (num = 0; num <= NUM_POS; num++)
+		for (i = 0; i <= NUM_POS; i++)
 		{
-			GameObject gameObject = GameObject.Find(PARENT_POSITION + "/" + OBJECT_POSITION + "_" + num);
-			if ((bool)gameObject)
+			GameObject positionObject = GameObject.Find(PARENT_POSITION + "/" + OBJECT_POSITION + "_" + i);
+			if ((bool)positionObject)
 			{
 				PositionLogicAlakzatokKirakasa positionLogicAlakzatokKirakasa = new PositionLogicAlakzatokKirakasa();
-				positionLogicAlakzatokKirakasa.@object = gameObject;
+				positionLogicAlakzatokKirakasa.@object = positionObject;
 				positionLogicAlakzatokKirakasa.empty = true;
-				positionLogicAlakzatokKirakasa.index.x = Convert.ToInt32(POSITION_INDEXES[num2]);
-				positionLogicAlakzatokKirakasa.index.y = Convert.ToInt32(POSITION_INDEXES[num2 + 1]);
-				positionLogicAlakzatokKirakasa.index.z = Convert.ToInt32(POSITION_INDEXES[num2 + 2]);
-				positions.Add(gameObject, positionLogicAlakzatokKirakasa);
-				num2 += 3;
+				positionLogicAlakzatokKirakasa.index.x = Convert.ToInt32(POSITION_INDEXES[indexCursor]);
+				positionLogicAlakzatokKirakasa.index.y = Convert.ToInt32(POSITION_INDEXES[indexCursor + 1]);
+				positionLogicAlakzatokKirakasa.index.z = Convert.ToInt32(POSITION_INDEXES[indexCursor + 2]);
+				positions.Add(positionObject, positionLogicAlakzatokKirakasa);
+				indexCursor += 3;
 			}
 		}
 		// Builds the path PARENT_ROOT + "/" + OBJECT_FLOOR. If the object is not found, floor
@@ -904,15 +904,15 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		while (enumerator.MoveNext())
 		{
 			object current = enumerator.Current;
-			GameObject obj = (GameObject)(object)((!(current is GameObject)) ? RuntimeServices.Coerce(current, typeof(GameObject)) : current);
-			(cubes[obj] as CubeLogicAlakzatokKirakasa).built = false;
-			UnityRuntimeServices.Update(enumerator, obj);
-			(cubes[obj] as CubeLogicAlakzatokKirakasa).index.ResetIndex();
-			UnityRuntimeServices.Update(enumerator, obj);
-			obj.GetComponent<Renderer>().material.color = (cubes[obj] as CubeLogicAlakzatokKirakasa).origColor;
-			UnityRuntimeServices.Update(enumerator, obj);
-			obj.transform.position = (cubes[obj] as CubeLogicAlakzatokKirakasa).origPosition;
-			UnityRuntimeServices.Update(enumerator, obj);
+			GameObject cube = (GameObject)((!(current is GameObject)) ? RuntimeServices.Coerce(current, typeof(GameObject)) : current);
+			(cubes[cube] as CubeLogicAlakzatokKirakasa).built = false;
+			UnityRuntimeServices.Update(enumerator, cube);
+			(cubes[cube] as CubeLogicAlakzatokKirakasa).index.ResetIndex();
+			UnityRuntimeServices.Update(enumerator, cube);
+			cube.GetComponent<Renderer>().material.color = (cubes[cube] as CubeLogicAlakzatokKirakasa).origColor;
+			UnityRuntimeServices.Update(enumerator, cube);
+			cube.transform.position = (cubes[cube] as CubeLogicAlakzatokKirakasa).origPosition;
+			UnityRuntimeServices.Update(enumerator, cube);
 		}
 	}
 
@@ -922,9 +922,9 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		while (enumerator.MoveNext())
 		{
 			object current = enumerator.Current;
-			GameObject obj = (GameObject)(object)((!(current is GameObject)) ? RuntimeServices.Coerce(current, typeof(GameObject)) : current);
-			(positions[obj] as PositionLogicAlakzatokKirakasa).empty = true;
-			UnityRuntimeServices.Update(enumerator, obj);
+			GameObject position = (GameObject)((!(current is GameObject)) ? RuntimeServices.Coerce(current, typeof(GameObject)) : current);
+			(positions[position] as PositionLogicAlakzatokKirakasa).empty = true;
+			UnityRuntimeServices.Update(enumerator, position);
 		}
 	}
 
@@ -969,15 +969,13 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 
 	public virtual void SetCubesOcclusion(bool occlusion)
 	{
-		GameObject gameObject = default(GameObject);
-		CubeHandlerAlakzatokKirakasa cubeHandlerAlakzatokKirakasa = default(CubeHandlerAlakzatokKirakasa);
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(cubes.Keys);
 		while (enumerator.MoveNext())
 		{
 			object current = enumerator.Current;
-			gameObject = (GameObject)((!(current is GameObject)) ? RuntimeServices.Coerce(current, typeof(GameObject)) : current);
-			cubeHandlerAlakzatokKirakasa = (CubeHandlerAlakzatokKirakasa)(object)gameObject.GetComponent(typeof(CubeHandlerAlakzatokKirakasa));
-			UnityRuntimeServices.Update(enumerator, gameObject);
+			GameObject cube = (GameObject)((!(current is GameObject)) ? RuntimeServices.Coerce(current, typeof(GameObject)) : current);
+			CubeHandlerAlakzatokKirakasa cubeHandlerAlakzatokKirakasa = (CubeHandlerAlakzatokKirakasa)cube.GetComponent(typeof(CubeHandlerAlakzatokKirakasa));
+			UnityRuntimeServices.Update(enumerator, cube);
 			if ((bool)cubeHandlerAlakzatokKirakasa)
 			{
 				cubeHandlerAlakzatokKirakasa.occlusion = occlusion;
@@ -987,34 +985,31 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 
 	public virtual void SetCubesVisible(bool visible, bool unbuiltOnly)
 	{
-		GameObject gameObject = default(GameObject);
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(cubes.Keys);
 		while (enumerator.MoveNext())
 		{
 			object current = enumerator.Current;
-			gameObject = (GameObject)((!(current is GameObject)) ? RuntimeServices.Coerce(current, typeof(GameObject)) : current);
+			GameObject cube = (GameObject)((!(current is GameObject)) ? RuntimeServices.Coerce(current, typeof(GameObject)) : current);
 			// Cubes with no renderer are skipped. When unbuiltOnly is set, built cubes keep their
 			// current visibility.
-			if (!gameObject.GetComponent<Renderer>() || (unbuiltOnly && (cubes[gameObject] as CubeLogicAlakzatokKirakasa).built))
+			if (!cube.GetComponent<Renderer>() || (unbuiltOnly && (cubes[cube] as CubeLogicAlakzatokKirakasa).built))
 			{
 				continue;
 			}
-			gameObject.GetComponent<Renderer>().enabled = visible;
-			UnityRuntimeServices.Update(enumerator, gameObject);
+			cube.GetComponent<Renderer>().enabled = visible;
+			UnityRuntimeServices.Update(enumerator, cube);
 		}
 	}
 
 	public virtual void SetPositionsOcclusion(bool occlusion)
 	{
-		GameObject gameObject = default(GameObject);
-		PositionHandlerAlakzatokKirakasa positionHandlerAlakzatokKirakasa = default(PositionHandlerAlakzatokKirakasa);
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(positions.Keys);
 		while (enumerator.MoveNext())
 		{
 			object current = enumerator.Current;
-			gameObject = (GameObject)((!(current is GameObject)) ? RuntimeServices.Coerce(current, typeof(GameObject)) : current);
-			positionHandlerAlakzatokKirakasa = (PositionHandlerAlakzatokKirakasa)(object)gameObject.GetComponent(typeof(PositionHandlerAlakzatokKirakasa));
-			UnityRuntimeServices.Update(enumerator, gameObject);
+			GameObject position = (GameObject)((!(current is GameObject)) ? RuntimeServices.Coerce(current, typeof(GameObject)) : current);
+			PositionHandlerAlakzatokKirakasa positionHandlerAlakzatokKirakasa = (PositionHandlerAlakzatokKirakasa)position.GetComponent(typeof(PositionHandlerAlakzatokKirakasa));
+			UnityRuntimeServices.Update(enumerator, position);
 			if ((bool)positionHandlerAlakzatokKirakasa)
 			{
 				positionHandlerAlakzatokKirakasa.occlusion = occlusion;
@@ -1026,7 +1021,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	{
 		if ((bool)floor)
 		{
-			FloorHandlerAlakzatokKirakasa floorHandlerAlakzatokKirakasa = (FloorHandlerAlakzatokKirakasa)(object)floor.GetComponent(typeof(FloorHandlerAlakzatokKirakasa));
+			FloorHandlerAlakzatokKirakasa floorHandlerAlakzatokKirakasa = (FloorHandlerAlakzatokKirakasa)floor.GetComponent(typeof(FloorHandlerAlakzatokKirakasa));
 			if ((bool)floorHandlerAlakzatokKirakasa)
 			{
 				floorHandlerAlakzatokKirakasa.occlusion = occlusion;
@@ -1035,20 +1030,17 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	}
 
 	/// <summary>
-	/// Clears the given array in place to string.Empty. The newly created array is thrown away at
-	/// once, so the caller's array is the one changed.
+	/// Clears the given array in place to string.Empty, so the caller's array is the one changed.
 	/// </summary>
 	public virtual void InitArray(string[,,] array)
 	{
-		string[,,] array2 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
-		array2 = array;
 		for (int i = 0; i < DIM_X; i++)
 		{
 			for (int j = 0; j < DIM_Y; j++)
 			{
 				for (int k = 0; k < DIM_Z; k++)
 				{
-					array2[i, j, k] = string.Empty;
+					array[i, j, k] = string.Empty;
 				}
 			}
 		}
@@ -1060,18 +1052,14 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	/// </summary>
 	public virtual void CopyArray(string[,,] source, string[,,] destination)
 	{
-		string[,,] source2 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
-		string[,,] destination2 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
-		source2 = source;
-		destination2 = destination;
-		InitArray(destination2);
+		InitArray(destination);
 		for (int i = 0; i < DIM_X; i++)
 		{
 			for (int j = 0; j < DIM_Y; j++)
 			{
 				for (int k = 0; k < DIM_Z; k++)
 				{
-					destination2[i, j, k] = source2[i, j, k];
+					destination[i, j, k] = source[i, j, k];
 				}
 			}
 		}
@@ -1079,11 +1067,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 
 	public virtual void RotateArray90(string[,,] source, string[,,] destination)
 	{
-		string[,,] source2 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
-		string[,,] destination2 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
-		source2 = source;
-		destination2 = destination;
-		InitArray(destination2);
+		InitArray(destination);
 		for (int i = 0; i < DIM_X; i++)
 		{
 			for (int j = 0; j < DIM_Y; j++)
@@ -1095,7 +1079,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 					// (2, 0, k) goes to (2, 2, k). The source and destination must be different
 					// arrays, because the destination is cleared first and then written while the
 					// source is still being read.
-					destination2[DIM_X - j - 1, i, k] = source2[i, j, k];
+					destination[DIM_X - j - 1, i, k] = source[i, j, k];
 				}
 			}
 		}
@@ -1107,10 +1091,6 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	/// </summary>
 	public virtual bool ArrayEquals(string[,,] array1, string[,,] array2)
 	{
-		string[,,] array3 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
-		string[,,] array4 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
-		array3 = array1;
-		array4 = array2;
 		bool result = true;
 		for (int i = 0; i < DIM_X; i++)
 		{
@@ -1118,7 +1098,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 			{
 				for (int k = 0; k < DIM_Z; k++)
 				{
-					if (array3[i, j, k] != array4[i, j, k])
+					if (array1[i, j, k] != array2[i, j, k])
 					{
 						result = false;
 						// This break only leaves the innermost k loop, so the outer loops keep
@@ -1134,37 +1114,32 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 
 	/// <summary>
 	/// Treats the build as correct if it matches the target directly or after one, two or three
-	/// quarter-turns about the vertical axis. Each rotation feeds the previous result, so array5,
-	/// array6 and array7 hold 90, 180 and 270 degrees. The first match stops the later rotations.
+	/// quarter-turns about the vertical axis. Each rotation feeds the previous result, so rotated90,
+	/// rotated180 and rotated270 hold 90, 180 and 270 degrees. The first match stops the later rotations.
 	/// The tower axis k is never rotated, so flipped or tilted builds never match.
 	/// </summary>
 	public virtual bool ArrayEqualsWithRotate(string[,,] array1, string[,,] array2)
 	{
-		string[,,] array3 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
-		string[,,] array4 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
-		array3 = array1;
-		array4 = array2;
-		string[,,] array5 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
-		string[,,] array6 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
-		string[,,] array7 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
-		bool flag = false;
-		flag = ArrayEquals(array3, array4);
-		if (!flag)
+		string[,,] rotated90 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
+		string[,,] rotated180 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
+		string[,,] rotated270 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
+		bool matches = ArrayEquals(array1, array2);
+		if (!matches)
 		{
-			RotateArray90(array3, array5);
-			flag = ArrayEquals(array5, array4);
+			RotateArray90(array1, rotated90);
+			matches = ArrayEquals(rotated90, array2);
 		}
-		if (!flag)
+		if (!matches)
 		{
-			RotateArray90(array5, array6);
-			flag = ArrayEquals(array6, array4);
+			RotateArray90(rotated90, rotated180);
+			matches = ArrayEquals(rotated180, array2);
 		}
-		if (!flag)
+		if (!matches)
 		{
-			RotateArray90(array6, array7);
-			flag = ArrayEquals(array7, array4);
+			RotateArray90(rotated180, rotated270);
+			matches = ArrayEquals(rotated270, array2);
 		}
-		return flag;
+		return matches;
 	}
 
 	/// <summary>
@@ -1174,22 +1149,21 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	/// </summary>
 	public virtual void BlendArray(int[] array, int count)
 	{
-		object obj = null;
 		for (int i = 0; i < count; i++)
 		{
-			int num = UnityEngine.Random.Range(0, array.Length);
-			int num2 = UnityEngine.Random.Range(0, array.Length);
-			if (num != num2)
+			int first = UnityEngine.Random.Range(0, array.Length);
+			int second = UnityEngine.Random.Range(0, array.Length);
+			if (first != second)
 			{
-				obj = array[num];
-				array[num] = array[num2];
-				array[num2] = RuntimeServices.UnboxInt32(obj);
+				object temp = array[first];
+				array[first] = array[second];
+				array[second] = RuntimeServices.UnboxInt32(temp);
 			}
 		}
 	}
 
 	/// <summary>
-	/// Picks which target grid a question uses. Only 1 to 21 match a grid. Any other value sets
+	/// Picks which target array a question uses. Only 1 to 21 match a array. Any other value sets
 	/// tempArray to null, which is how DoBeforeStart clears it with -1.
 	/// </summary>
 	public virtual void SetTempArray(int num)
@@ -1272,8 +1246,8 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		while (enumerator.MoveNext())
 		{
 			object current = enumerator.Current;
-			GameObject gameObject = (GameObject)((!(current is GameObject)) ? RuntimeServices.Coerce(current, typeof(GameObject)) : current);
-			if (_object == gameObject)
+			GameObject cube = (GameObject)((!(current is GameObject)) ? RuntimeServices.Coerce(current, typeof(GameObject)) : current);
+			if (_object == cube)
 			{
 				result = true;
 				break;
@@ -1289,8 +1263,8 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		while (enumerator.MoveNext())
 		{
 			object current = enumerator.Current;
-			GameObject gameObject = (GameObject)((!(current is GameObject)) ? RuntimeServices.Coerce(current, typeof(GameObject)) : current);
-			if (_object == gameObject)
+			GameObject position = (GameObject)((!(current is GameObject)) ? RuntimeServices.Coerce(current, typeof(GameObject)) : current);
+			if (_object == position)
 			{
 				result = true;
 				break;
@@ -1319,13 +1293,12 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		}
 		else
 		{
-			GameObject gameObject = default(GameObject);
 			IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(cubes.Keys);
 			while (enumerator.MoveNext())
 			{
 				object current = enumerator.Current;
-				gameObject = (GameObject)((!(current is GameObject)) ? RuntimeServices.Coerce(current, typeof(GameObject)) : current);
-				if ((cubes[gameObject] as CubeLogicAlakzatokKirakasa).index.x == (cubes[cube] as CubeLogicAlakzatokKirakasa).index.x && (cubes[gameObject] as CubeLogicAlakzatokKirakasa).index.y == (cubes[cube] as CubeLogicAlakzatokKirakasa).index.y && (cubes[gameObject] as CubeLogicAlakzatokKirakasa).index.z > (cubes[cube] as CubeLogicAlakzatokKirakasa).index.z)
+				GameObject otherCube = (GameObject)((!(current is GameObject)) ? RuntimeServices.Coerce(current, typeof(GameObject)) : current);
+				if ((cubes[otherCube] as CubeLogicAlakzatokKirakasa).index.x == (cubes[cube] as CubeLogicAlakzatokKirakasa).index.x && (cubes[otherCube] as CubeLogicAlakzatokKirakasa).index.y == (cubes[cube] as CubeLogicAlakzatokKirakasa).index.y && (cubes[otherCube] as CubeLogicAlakzatokKirakasa).index.z > (cubes[cube] as CubeLogicAlakzatokKirakasa).index.z)
 				{
 					result = true;
 					break;
@@ -1338,18 +1311,17 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	public virtual GameObject GetPositionOfCube(GameObject cube)
 	{
 		GameObject result = null;
-		GameObject gameObject = default(GameObject);
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(positions.Keys);
 		while (enumerator.MoveNext())
 		{
 			object current = enumerator.Current;
-			gameObject = (GameObject)((!(current is GameObject)) ? RuntimeServices.Coerce(current, typeof(GameObject)) : current);
+			GameObject position = (GameObject)((!(current is GameObject)) ? RuntimeServices.Coerce(current, typeof(GameObject)) : current);
 			// Finds the floor position under the cube by its column. The result is null if no
 			// position has those x, y values.
-			if ((positions[gameObject] as PositionLogicAlakzatokKirakasa).index.x == (cubes[cube] as CubeLogicAlakzatokKirakasa).index.x && (positions[gameObject] as PositionLogicAlakzatokKirakasa).index.y == (cubes[cube] as CubeLogicAlakzatokKirakasa).index.y)
+			if ((positions[position] as PositionLogicAlakzatokKirakasa).index.x == (cubes[cube] as CubeLogicAlakzatokKirakasa).index.x && (positions[position] as PositionLogicAlakzatokKirakasa).index.y == (cubes[cube] as CubeLogicAlakzatokKirakasa).index.y)
 			{
-				result = gameObject;
-				UnityRuntimeServices.Update(enumerator, gameObject);
+				result = position;
+				UnityRuntimeServices.Update(enumerator, position);
 				break;
 			}
 		}
@@ -1367,16 +1339,15 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	public virtual GameObject GetPositionByIndex(int x, int y, int z)
 	{
 		GameObject result = null;
-		GameObject gameObject = default(GameObject);
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(positions.Keys);
 		while (enumerator.MoveNext())
 		{
 			object current = enumerator.Current;
-			gameObject = (GameObject)((!(current is GameObject)) ? RuntimeServices.Coerce(current, typeof(GameObject)) : current);
-			if ((positions[gameObject] as PositionLogicAlakzatokKirakasa).index.x == x && (positions[gameObject] as PositionLogicAlakzatokKirakasa).index.y == y)
+			GameObject position = (GameObject)((!(current is GameObject)) ? RuntimeServices.Coerce(current, typeof(GameObject)) : current);
+			if ((positions[position] as PositionLogicAlakzatokKirakasa).index.x == x && (positions[position] as PositionLogicAlakzatokKirakasa).index.y == y)
 			{
-				result = gameObject;
-				UnityRuntimeServices.Update(enumerator, gameObject);
+				result = position;
+				UnityRuntimeServices.Update(enumerator, position);
 				break;
 			}
 		}
@@ -1408,11 +1379,11 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	/// <summary>
 	/// whereTo can be a floor position or an existing cube. If the moving cube was already built,
 	/// its old cell is cleared first, and its position is freed when it stood on the floor. Then it
-	/// takes its new index, and the grid, transform and completion check are updated.
+	/// takes its new index, and the array, transform and completion check are updated.
 	/// </summary>
 	public virtual void AddTo(GameObject cube, GameObject whereTo)
 	{
-		GameObject gameObject = null;
+		GameObject floorPosition = null;
 		IndexLogicAlakzatokKirakasa indexLogicAlakzatokKirakasa = null;
 		if (IsPosition(whereTo))
 		{
@@ -1420,14 +1391,14 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 			{
 				indexLogicAlakzatokKirakasa = (cubes[cube] as CubeLogicAlakzatokKirakasa).index;
 				// The old cell must be cleared before the index is overwritten, or the cube would
-				// stay in the grid at two places.
+				// stay in the array at two places.
 				gameArray[indexLogicAlakzatokKirakasa.x, indexLogicAlakzatokKirakasa.y, indexLogicAlakzatokKirakasa.z] = string.Empty;
 				if (FirstOnPosition(cube))
 				{
-					gameObject = GetPositionOfCube(cube);
-					if ((bool)gameObject)
+					floorPosition = GetPositionOfCube(cube);
+					if ((bool)floorPosition)
 					{
-						(positions[gameObject] as PositionLogicAlakzatokKirakasa).empty = true;
+						(positions[floorPosition] as PositionLogicAlakzatokKirakasa).empty = true;
 					}
 				}
 			}
@@ -1435,20 +1406,20 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 			(positions[whereTo] as PositionLogicAlakzatokKirakasa).empty = false;
 			(cubes[cube] as CubeLogicAlakzatokKirakasa).index.CopyValueFrom((positions[whereTo] as PositionLogicAlakzatokKirakasa).index);
 			indexLogicAlakzatokKirakasa = (cubes[cube] as CubeLogicAlakzatokKirakasa).index;
-			// The cube's name without its number goes into the live grid, so any cube object can
+			// The cube's name without its number goes into the live array, so any cube object can
 			// stand in any cell of a solution.
 			gameArray[indexLogicAlakzatokKirakasa.x, indexLogicAlakzatokKirakasa.y, indexLogicAlakzatokKirakasa.z] = RemoveNumFromName(cube.name);
 			cube.transform.position = whereTo.transform.position;
 			Deselect(cube);
-			object obj = tempArray;
-			if (!(obj is string[,,]))
+			object target = tempArray;
+			if (!(target is string[,,]))
 			{
-				obj = RuntimeServices.Coerce(obj, typeof(string[,,]));
+				target = RuntimeServices.Coerce(target, typeof(string[,,]));
 			}
 			// The check runs after every placement, so the puzzle completes the moment the live
-			// grid matches the target in any rotation. tempArray is null before a question is
+			// array matches the target in any rotation. tempArray is null before a question is
 			// shown, and the check is still made here with that null.
-			if (ArrayEqualsWithRotate(gameArray, (string[,,])obj))
+			if (ArrayEqualsWithRotate(gameArray, (string[,,])target))
 			{
 				DoCurrentQuestionDone();
 			}
@@ -1461,10 +1432,10 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 				gameArray[indexLogicAlakzatokKirakasa.x, indexLogicAlakzatokKirakasa.y, indexLogicAlakzatokKirakasa.z] = string.Empty;
 				if (FirstOnPosition(cube))
 				{
-					gameObject = GetPositionOfCube(cube);
-					if ((bool)gameObject)
+					floorPosition = GetPositionOfCube(cube);
+					if ((bool)floorPosition)
 					{
-						(positions[gameObject] as PositionLogicAlakzatokKirakasa).empty = true;
+						(positions[floorPosition] as PositionLogicAlakzatokKirakasa).empty = true;
 					}
 				}
 			}
@@ -1477,12 +1448,12 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 			// layer sits one step above the layer below it.
 			cube.transform.position = whereTo.transform.position + new Vector3(0f, ZOFFSET, 0f);
 			Deselect(cube);
-			object obj = tempArray;
-			if (!(obj is string[,,]))
+			object target = tempArray;
+			if (!(target is string[,,]))
 			{
-				obj = RuntimeServices.Coerce(obj, typeof(string[,,]));
+				target = RuntimeServices.Coerce(target, typeof(string[,,]));
 			}
-			if (ArrayEqualsWithRotate(gameArray, (string[,,])obj))
+			if (ArrayEqualsWithRotate(gameArray, (string[,,])target))
 			{
 				DoCurrentQuestionDone();
 			}
@@ -1497,13 +1468,12 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	public virtual void Remove(GameObject cube)
 	{
 		cube.transform.position = (cubes[cube] as CubeLogicAlakzatokKirakasa).origPosition;
-		GameObject gameObject;
 		if (FirstOnPosition(cube))
 		{
-			gameObject = GetPositionOfCube(cube);
-			if ((bool)gameObject)
+			GameObject floorPosition = GetPositionOfCube(cube);
+			if ((bool)floorPosition)
 			{
-				(positions[gameObject] as PositionLogicAlakzatokKirakasa).empty = true;
+				(positions[floorPosition] as PositionLogicAlakzatokKirakasa).empty = true;
 			}
 		}
 		(cubes[cube] as CubeLogicAlakzatokKirakasa).built = false;
@@ -1511,14 +1481,14 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		gameArray[index.x, index.y, index.z] = string.Empty;
 		(cubes[cube] as CubeLogicAlakzatokKirakasa).index.ResetIndex();
 		Deselect(cube);
-		object obj = tempArray;
-		if (!(obj is string[,,]))
+		object target = tempArray;
+		if (!(target is string[,,]))
 		{
-			obj = RuntimeServices.Coerce(obj, typeof(string[,,]));
+			target = RuntimeServices.Coerce(target, typeof(string[,,]));
 		}
 		// Removing a cube can also complete the puzzle, for example when an extra cube is taken
 		// off a build that otherwise matches.
-		if (ArrayEqualsWithRotate(gameArray, (string[,,])obj))
+		if (ArrayEqualsWithRotate(gameArray, (string[,,])target))
 		{
 			DoCurrentQuestionDone();
 		}
@@ -1533,10 +1503,8 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	/// </summary>
 	public virtual void BuildFromArray(string[,,] source)
 	{
-		string[,,] source2 = (string[,,])Array.CreateInstance(typeof(string), new int[3] { 3, 3, 3 });
-		source2 = source;
-		int num = 1;
-		CopyArray(source2, gameArray);
+		int cubeNumber = 1;
+		CopyArray(source, gameArray);
 		ResetPositions();
 		ResetCubes();
 		for (int i = 0; i < DIM_X; i++)
@@ -1545,21 +1513,21 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 			{
 				for (int k = 0; k < DIM_Z; k++)
 				{
-					string text = string.Empty;
-					if (source2[i, j, k] == OBJECT_CUBE)
+					string cubeName = string.Empty;
+					if (source[i, j, k] == OBJECT_CUBE)
 					{
-						text = OBJECT_CUBE + "_" + num;
-						num++;
+						cubeName = OBJECT_CUBE + "_" + cubeNumber;
+						cubeNumber++;
 					}
-					if (text != string.Empty)
+					if (cubeName != string.Empty)
 					{
-						GameObject gameObject = GameObject.Find(RuntimeServices.Coerce(RuntimeServices.Coerce(PARENT_CUBE, typeof(string)) + "/", typeof(string)) + text);
+						GameObject cube = GameObject.Find(RuntimeServices.Coerce(RuntimeServices.Coerce(PARENT_CUBE, typeof(string)) + "/", typeof(string)) + cubeName);
 						GameObject positionByIndex = GetPositionByIndex(i, j, k);
-						if ((bool)gameObject && (bool)positionByIndex)
+						if ((bool)cube && (bool)positionByIndex)
 						{
-							gameObject.transform.position = positionByIndex.transform.position + new Vector3(0f, (float)k * ZOFFSET, 0f);
-							(cubes[gameObject] as CubeLogicAlakzatokKirakasa).built = true;
-							(cubes[gameObject] as CubeLogicAlakzatokKirakasa).index.CopyValueFrom(i, j, k);
+							cube.transform.position = positionByIndex.transform.position + new Vector3(0f, (float)k * ZOFFSET, 0f);
+							(cubes[cube] as CubeLogicAlakzatokKirakasa).built = true;
+							(cubes[cube] as CubeLogicAlakzatokKirakasa).index.CopyValueFrom(i, j, k);
 							// Only the floor layer marks a position as occupied, the same as
 							// AddTo, which only frees a position when the cube has z == 0.
 							if (k == 0)
@@ -1638,8 +1606,8 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	/// </summary>
 	public virtual string RemoveNumFromName(string objectName)
 	{
-		int num = objectName.LastIndexOf("_");
-		return objectName.Remove(num, objectName.Length - num);
+		int underscoreIndex = objectName.LastIndexOf("_");
+		return objectName.Remove(underscoreIndex, objectName.Length - underscoreIndex);
 	}
 
 	public override void Update()
@@ -1648,13 +1616,13 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 		{
 			return;
 		}
-		Camera component = k.cameraManager.GetCurrentCamera().GetComponent<Camera>();
+		Camera currentCamera = k.cameraManager.GetCurrentCamera().GetComponent<Camera>();
 		if (IsRightSymbolAnimating)
 		{
 			// Each frame the symbol moves a fraction of the remaining distance toward the camera,
 			// deltaTime / 1.8. The animation stops once it is closer than symbolFadeDistance.
-			rightSymbol.transform.position = Vector3.Lerp(rightSymbol.transform.position, component.transform.position, Time.deltaTime / 1.8f);
-			if (!(Vector3.Distance(rightSymbol.transform.position, component.transform.position) >= symbolFadeDistance))
+			rightSymbol.transform.position = Vector3.Lerp(rightSymbol.transform.position, currentCamera.transform.position, Time.deltaTime / 1.8f);
+			if (!(Vector3.Distance(rightSymbol.transform.position, currentCamera.transform.position) >= symbolFadeDistance))
 			{
 				DoStopSymbolAnimation();
 			}
@@ -1713,7 +1681,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	}
 
 	/// <summary>
-	/// Resets the board for CUBE_QUEUE[current]: it clears the live grid, sets the target, clears
+	/// Resets the board for CUBE_QUEUE[current]: it clears the live array, sets the target, clears
 	/// the selection and sends every cube home. It then shows the task text and the image named
 	/// image_ followed by the puzzle number, and turns occlusion on. The texts are only set when
 	/// the language data is loaded.
@@ -1763,7 +1731,7 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	}
 
 	/// <summary>
-	/// Shows the solution built from the target grid and hides the cubes that are not used. It does
+	/// Shows the solution built from the target array and hides the cubes that are not used. It does
 	/// nothing before a question is set, while tempArray is null.
 	/// </summary>
 	public virtual void DoShowCurrentSolution()
@@ -1774,12 +1742,12 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 			{
 				Deselect(selected);
 			}
-			object obj = tempArray;
-			if (!(obj is string[,,]))
+			object target = tempArray;
+			if (!(target is string[,,]))
 			{
-				obj = RuntimeServices.Coerce(obj, typeof(string[,,]));
+				target = RuntimeServices.Coerce(target, typeof(string[,,]));
 			}
-			BuildFromArray((string[,,])obj);
+			BuildFromArray((string[,,])target);
 			// unbuiltOnly is true, so only the cubes left at home are hidden.
 			SetCubesVisible(false, true);
 			SetCubesOcclusion(false);
@@ -1918,10 +1886,10 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	protected virtual void LoadButtonTextures()
 	{
 		SkinStruct skinStruct = kSkinManager.skin;
-		string text = RuntimeServices.Coerce(skinStruct.prefix, typeof(string)) + kConstants.BUTTON_TEXTURE_NEXT;
+		string baseName = RuntimeServices.Coerce(skinStruct.prefix, typeof(string)) + kConstants.BUTTON_TEXTURE_NEXT;
 		// The asset name is the skin prefix plus the next-button name plus " RTL" or " LTR",
 		// following the text direction of the current language.
-		textureNextButton = ((!kService.data.IsRightToLeft()) ? (k.skinManager.LoadAsset(text + " LTR", typeof(Texture2D)) as Texture2D) : (k.skinManager.LoadAsset(text + " RTL", typeof(Texture2D)) as Texture2D));
+		textureNextButton = ((!kService.data.IsRightToLeft()) ? (k.skinManager.LoadAsset(baseName + " LTR", typeof(Texture2D)) as Texture2D) : (k.skinManager.LoadAsset(baseName + " RTL", typeof(Texture2D)) as Texture2D));
 	}
 
 	/// <summary>
@@ -1930,12 +1898,11 @@ public class LogicAlakzatokKirakasa2 : LogicAlakzatokKirakasa
 	/// </summary>
 	public virtual Texture2D LoadResourceImage(string resourceName)
 	{
-		int num = default(int);
-		for (num = 0; num < images.Length; num++)
+		for (int i = 0; i < images.Length; i++)
 		{
-			if (images[num].name == resourceName)
+			if (images[i].name == resourceName)
 			{
-				return images[num];
+				return images[i];
 			}
 		}
 		return null;
