@@ -29,12 +29,10 @@ public class RenderPlayerAssetBundleLoader : MonoBehaviour
 		yield return StartCoroutine_Auto(DoVersionTxtYieldTimeCounted(container));
 		// foundVersionTxT is set only when the download has no error and the text parses to
 		// non-null data.
-		bool flag1 = string.IsNullOrEmpty(container.GetDownload().error);
-		if (flag1)
+		if (string.IsNullOrEmpty(container.GetDownload().error))
 		{
 			container.bundleInfo = RenderPlayerBundleVersionData.ParseRenderPlayerBundleVersionData(container.GetDownload().text);
-			bool flag2 = (container.bundleInfo != null);
-			if (flag2)
+			if (container.bundleInfo != null)
 			{
 				container.foundVersionTxT = true;
 			}
@@ -49,20 +47,17 @@ public class RenderPlayerAssetBundleLoader : MonoBehaviour
 	{
 		// The version file is fetched only when no version data is present yet. If it cannot be
 		// fetched or parsed, bundleInfo stays null and nothing is loaded.
-		bool flag1 = (container.bundleInfo == null);
-		if (flag1)
+		if (container.bundleInfo == null)
 		{
 			yield return StartCoroutine_Auto(LoadBundleVersion(container));
 		}
-		bool flag2 = (container.bundleInfo != null);
-		if (flag2)
+		if (container.bundleInfo != null)
 		{
 			RenderPlayerOfflineBundleStruct bundleData = RenderPlayer.offlineBundleManager.GetOfflineBundleStruct(container.bundleId);
 			// Go on only when there is no offline record, or when the record has version data that
 			// IsBadBundleVersion does not reject against the server's version. A record that has
 			// no version data, or whose version is rejected, leaves the bundle unloaded.
-			bool flag3 = (bundleData == null || (bundleData.bundleInfo != null && !RenderPlayerBundleVersionData.IsBadBundleVersion(bundleData.bundleInfo, container.bundleInfo)));
-			if (flag3)
+			if (bundleData == null || (bundleData.bundleInfo != null && !RenderPlayerBundleVersionData.IsBadBundleVersion(bundleData.bundleInfo, container.bundleInfo)))
 			{
 				// The version and the CRC from the .txt file are passed with the URL, so a cached
 				// copy is used only when they match.
@@ -81,30 +76,26 @@ public class RenderPlayerAssetBundleLoader : MonoBehaviour
 		RenderPlayer.renderPlayer.SetupAssetBundleContainer(container);
 		// A bundle that is already loaded only needs instantiating, so no download happens.
 		// onlyCreate then skips the timing, the offline record and the result log below.
-		bool flag1 = (container.createInstance && !container.loadFailed && container.assetBundle);
-		if (flag1)
+		if (container.createInstance && !container.loadFailed && container.assetBundle)
 		{
 			yield return StartCoroutine_Auto(CreateInstance(container));
 			onlyCreate = true;
 		}
 		else
 		{
-			bool flag2 = container.ignoreCaching;
-			if (flag2)
+			if (container.ignoreCaching)
 			{
 				yield return StartCoroutine_Auto(Load(container));
 			}
 			else
 			{
-				bool flag3 = RenderPlayer.renderPlayer.GetOfflineModeOn();
-				if (flag3)
+				if (RenderPlayer.renderPlayer.GetOfflineModeOn())
 				{
 					// In offline mode, a bundle with no offline record is not loaded at all.
 					// Otherwise the stored version data stands in for the version file, so
 					// LoadFromCacheOrDownload does not fetch it again.
 					bundleData = RenderPlayer.offlineBundleManager.GetOfflineBundleStruct(container.bundleId);
-					bool flag4 = (bundleData != null);
-					if (flag4)
+					if (bundleData != null)
 					{
 						container.bundleInfo = bundleData.bundleInfo;
 						yield return StartCoroutine_Auto(LoadFromCacheOrDownload(container));
@@ -116,14 +107,12 @@ public class RenderPlayerAssetBundleLoader : MonoBehaviour
 				}
 			}
 		}
-		bool flag5 = (!onlyCreate);
-		if (flag5)
+		if (!onlyCreate)
 		{
 			// A package is recorded for offline use only after a clean online load that had a
 			// parsed version file. It is never recorded in offline mode or while cached loading is
 			// ignored.
-			bool flag6 = (!container.loadFailed && container.bundleInfo != null && container.foundVersionTxT && !container.cacheLoadFailed && !RenderPlayer.renderPlayer.GetIgnoreCachedBundleLoading() && !RenderPlayer.renderPlayer.GetOfflineModeOn());
-			if (flag6)
+			if (!container.loadFailed && container.bundleInfo != null && container.foundVersionTxT && !container.cacheLoadFailed && !RenderPlayer.renderPlayer.GetIgnoreCachedBundleLoading() && !RenderPlayer.renderPlayer.GetOfflineModeOn())
 			{
 				RenderPlayer.offlineBundleManager.AddToOfflineSet(RenderPlayer.renderPlayer.GetCurrent3DMainCategory(), RenderPlayer.renderPlayer.GetCurrent3DSubCategory(), container.bundleId, container.bundleInfo, container.type == AssetBundleType.ProjectBundleMain);
 			}
@@ -141,13 +130,11 @@ public class RenderPlayerAssetBundleLoader : MonoBehaviour
 	
 	public virtual IEnumerator CreateInstance( AssetBundleContainer container, string customAssetName )
 	{
-		bool flag1 = (container.assetBundle && container.createInstance && !container.loadFailed);
-		if (flag1)
+		if (container.assetBundle && container.createInstance && !container.loadFailed)
 		{
 			// With a null name, the asset takes the same name as bundleId.
 			AssetBundleRequest request = container.assetBundle.LoadAsync((customAssetName == null) ? container.bundleId : customAssetName, typeof(GameObject));
-			bool flag2 = (container.type == AssetBundleType.ProjectBundleMain);
-			if (flag2)
+			if (container.type == AssetBundleType.ProjectBundleMain)
 			{
 				RenderPlayer.loadingProgress.Start3DInitialisingPhase(request);
 			}
@@ -163,8 +150,7 @@ public class RenderPlayerAssetBundleLoader : MonoBehaviour
 				container.loadFailed = true;
 				RenderPlayer.renderPlayer.SetBundleLoadFailedErrorId(e.ToString(), "errorUnknown");
 			}
-			bool flag3 = container.unloadAfterInstantiate;
-			if (flag3)
+			if (container.unloadAfterInstantiate)
 			{
 				// Unload(false) frees the bundle data but keeps the instance that was just
 				// created.
@@ -180,16 +166,14 @@ public class RenderPlayerAssetBundleLoader : MonoBehaviour
 	
 	private IEnumerator EndLoading( AssetBundleContainer container )
 	{
-		bool flag1 = string.IsNullOrEmpty(container.GetDownload().error);
-		if (flag1)
+		if (string.IsNullOrEmpty(container.GetDownload().error))
 		{
 			float startTime = Time.realtimeSinceStartup;
 			container.assetBundle = container.GetDownload().assetBundle;
 			container.loadFailed = false;
 			yield return StartCoroutine_Auto(CreateInstance(container));
 			container.instantiateTime = (Time.realtimeSinceStartup - startTime);
-			bool flag2 = container.loadFailed;
-			if (flag2)
+			if (container.loadFailed)
 			{
 				RenderPlayer.offlineBundleManager.RemoveFromOfflineSet(container.bundleId, false);
 			}
@@ -203,8 +187,7 @@ public class RenderPlayerAssetBundleLoader : MonoBehaviour
 	private IEnumerator DoYieldTimeCounted( AssetBundleContainer container )
 	{
 		float startTime = Time.realtimeSinceStartup;
-		bool flag1 = (container.type == AssetBundleType.ProjectBundleMain);
-		if (flag1)
+		if (container.type == AssetBundleType.ProjectBundleMain)
 		{
 			RenderPlayer.loadingProgress.StartBundleLoadingPhase(container.GetDownload());
 		}
