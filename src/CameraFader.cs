@@ -300,15 +300,15 @@ using Boo.Lang.Runtime;
                 if ((((method == FadingMethod.SolidColor) || 
                     (method == FadingMethod.Texture)))) {
                     // Stays 0 for any other state, which restarts the transition.
-                    float num = default(float);
+                    float transitionSmoothTime = default(float);
                     if ((state == FadingState.FadingOut)) {
-                        num = (smoothTime * 0.5f);
+                        transitionSmoothTime = (smoothTime * 0.5f);
                     } else {
                         if ((state == FadingState.FadingIn)) {
-                            num = (0.5f + (smoothTime * 0.5f));
+                            transitionSmoothTime = (0.5f + (smoothTime * 0.5f));
                         }
                     }
-                    transition.smoothTime = num;
+                    transition.smoothTime = transitionSmoothTime;
                 }
             }
             // Copies fog every frame so the captured image matches the source's atmosphere.

@@ -31,17 +31,17 @@ public class DragAndDropBoundsAlphabet : DragAndDropBounds
 		int index = 0;
 		while (index < items.Length)
 		{
-			Vector3 vector = new Vector3(UnityEngine.Random.Range(randomRotationBoundsMinimum.x, randomRotationBounds.x), UnityEngine.Random.Range(randomRotationBoundsMinimum.y, randomRotationBounds.y), UnityEngine.Random.Range(randomRotationBoundsMinimum.z, randomRotationBounds.z));
-			int num = UnityEngine.Random.Range(0, 2);
-			if (num == 0)
+			Vector3 extraRotation = new Vector3(UnityEngine.Random.Range(randomRotationBoundsMinimum.x, randomRotationBounds.x), UnityEngine.Random.Range(randomRotationBoundsMinimum.y, randomRotationBounds.y), UnityEngine.Random.Range(randomRotationBoundsMinimum.z, randomRotationBounds.z));
+			int coinFlip = UnityEngine.Random.Range(0, 2);
+			if (coinFlip == 0)
 			{
-				vector *= -1f;
+				extraRotation *= -1f;
 			}
 			if (items[index] != null)
 			{
 				// The item's mesh bounds are taken again after the parent turns, and only then is
 				// its random transform set.
-				items[index].transform.parent.rotation = Quaternion.Euler(items[index].transform.parent.eulerAngles + vector);
+				items[index].transform.parent.rotation = Quaternion.Euler(items[index].transform.parent.eulerAngles + extraRotation);
 				items[index].GetMeshBounds(itemBoundsBorder);
 				items[index].SetRandomTransform();
 			}

@@ -446,7 +446,7 @@ public class GameDataAlphabet : MonoBehaviour
         int k;
         // Picks one random word and writes it at the first '_' of a row only when it fits there,
         // with one cell left to spare.
-        GameDataAlphabetWordClass gameDataAlphabetWordClass = words[UnityEngine.Random.Range(0, words.Length)];
+        GameDataAlphabetWordClass randomWord = words[UnityEngine.Random.Range(0, words.Length)];
         i = 0;
         for (; i < table.Length; i++)
         {
@@ -455,38 +455,38 @@ public class GameDataAlphabet : MonoBehaviour
             {
                 if (horizontal && table[i].IndexOf("_") == j)
                 {
-                    bool flag = false;
-                    if (table[i].Length > j + gameDataAlphabetWordClass.letterObjects.Length)
+                    bool doesNotFit = false;
+                    if (table[i].Length > j + randomWord.letterObjects.Length)
                     {
                         k = 0;
-                        for (; k < gameDataAlphabetWordClass.letterObjects.Length; k++)
+                        for (; k < randomWord.letterObjects.Length; k++)
                         {
                             // Each cell other than the first '_' must already hold the word's
                             // letter.
-                            if ((table[i].IndexOf("_") != (j + k)) && (table[i][(j + k)] != gameDataAlphabetWordClass.letterObjects[k].name[0]))
+                            if ((table[i].IndexOf("_") != (j + k)) && (table[i][(j + k)] != randomWord.letterObjects[k].name[0]))
                             {
-                                flag = true;
+                                doesNotFit = true;
                                 break;
                             }
                         }
                     }
                     else
                     {
-                        MonoBehaviour.print(Boo.Lang.Runtime.RuntimeServices.op_Addition("too long: ", gameDataAlphabetWordClass.name));
-                        flag = true;
+                        MonoBehaviour.print(Boo.Lang.Runtime.RuntimeServices.op_Addition("too long: ", randomWord.name));
+                        doesNotFit = true;
                     }
-                    if (!flag)
+                    if (!doesNotFit)
                     {
                         k = 0;
-                        for (; k < gameDataAlphabetWordClass.letterObjects.Length; k++)
+                        for (; k < randomWord.letterObjects.Length; k++)
                         {
-                            table[i] = InsertCharacter(table[i], j + k, gameDataAlphabetWordClass.letterObjects[k].name[0]);
+                            table[i] = InsertCharacter(table[i], j + k, randomWord.letterObjects[k].name[0]);
                         }
                         return table;
                     }
                     else
                     {
-                        MonoBehaviour.print(Boo.Lang.Runtime.RuntimeServices.op_Addition("BAJ ", gameDataAlphabetWordClass.name));
+                        MonoBehaviour.print(Boo.Lang.Runtime.RuntimeServices.op_Addition("BAJ ", randomWord.name));
                     }
                 }
             }
@@ -536,9 +536,9 @@ public class GameDataAlphabet : MonoBehaviour
         int j2;
         if (restriction.update)
         {
-            ArrayList arrayList = new ArrayList();
-            int[] array = new int[0];
-            ArrayList arrayList2 = new ArrayList();
+            ArrayList foundWordIndexes = new ArrayList();
+            int[] allowedLetterIndexes = new int[0];
+            ArrayList wordLists = new ArrayList();
             i = 0;
             for (; i < restriction.letters.Length; i++)
             {
@@ -547,66 +547,66 @@ public class GameDataAlphabet : MonoBehaviour
                 {
                     if (letters[j].@object == restriction.letters[i])
                     {
-                        array = (int[])(Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(int), array, new int[] { j }));
+                        allowedLetterIndexes = (int[])(Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(int), allowedLetterIndexes, new int[] { j }));
                     }
                 }
             }
             i = 0;
-            for (; i < array.Length; i++)
+            for (; i < allowedLetterIndexes.Length; i++)
             {
-                int[] array2 = new int[0];
+                int[] letterWordIndexes = new int[0];
                 j = 0;
-                for (; j < letters[array[i]].wordList.Length; j++)
+                for (; j < letters[allowedLetterIndexes[i]].wordList.Length; j++)
                 {
                     i2 = 0;
-                    for (; i2 < letters[array[i]].wordList[j].wordIndexes.Length; i2++)
+                    for (; i2 < letters[allowedLetterIndexes[i]].wordList[j].wordIndexes.Length; i2++)
                     {
-                        array2 = (int[])(Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(int), array2, new int[] { letters[array[i]].wordList[j].wordIndexes[i2] }));
+                        letterWordIndexes = (int[])(Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(int), letterWordIndexes, new int[] { letters[allowedLetterIndexes[i]].wordList[j].wordIndexes[i2] }));
                     }
                 }
                 // Letters with an empty wordList add no candidate list.
-                if (letters[array[i]].wordList.Length > 0)
+                if (letters[allowedLetterIndexes[i]].wordList.Length > 0)
                 {
-                    arrayList2.Add(array2);
+                    wordLists.Add(letterWordIndexes);
                 }
             }
-            Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("wordLists.Count = ", arrayList2.Count));
-            if (arrayList2.Count > 0)
+            Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("wordLists.Count = ", wordLists.Count));
+            if (wordLists.Count > 0)
             {
                 restriction.words = new GameDataAlphabetWordClass[0];
                 restriction.wordIndexes = new int[0];
                 j = 0;
-                for (; j < arrayList2.Count; j++)
+                for (; j < wordLists.Count; j++)
                 {
-                    bool flag = false;
-                    int[] array3 = arrayList2[j] as int[];
+                    bool hasDisallowedLetter = false;
+                    int[] candidateWordIndexes = wordLists[j] as int[];
                     i2 = 0;
-                    for (; i2 < array3.Length; i2++)
+                    for (; i2 < candidateWordIndexes.Length; i2++)
                     {
-                        flag = false;
+                        hasDisallowedLetter = false;
                         j2 = 0;
-                        for (; j2 < words[array3[i2]].letterObjects.Length; j2++)
+                        for (; j2 < words[candidateWordIndexes[i2]].letterObjects.Length; j2++)
                         {
-                            if (InArray(restriction.letters, words[array3[i2]].letterObjects[j2]) == -1)
+                            if (InArray(restriction.letters, words[candidateWordIndexes[i2]].letterObjects[j2]) == -1)
                             {
-                                flag = true;
+                                hasDisallowedLetter = true;
                                 break;
                             }
                         }
-                        // arrayList makes sure a word found through several letters is added once.
-                        if (!flag && !arrayList.Contains(array3[i2]))
+                        // foundWordIndexes makes sure a word found through several letters is added once.
+                        if (!hasDisallowedLetter && !foundWordIndexes.Contains(candidateWordIndexes[i2]))
                         {
-                            arrayList.Add(array3[i2]);
-                            restriction.words = (GameDataAlphabetWordClass[])(Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GameDataAlphabetWordClass), restriction.words, new GameDataAlphabetWordClass[] { words[array3[i2]] }));
+                            foundWordIndexes.Add(candidateWordIndexes[i2]);
+                            restriction.words = (GameDataAlphabetWordClass[])(Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GameDataAlphabetWordClass), restriction.words, new GameDataAlphabetWordClass[] { words[candidateWordIndexes[i2]] }));
                         }
                     }
                 }
             }
-            restriction.wordIndexes = new int[arrayList.Count];
+            restriction.wordIndexes = new int[foundWordIndexes.Count];
             j = 0;
-            for (; j < arrayList.Count; j++)
+            for (; j < foundWordIndexes.Count; j++)
             {
-                restriction.wordIndexes[j] = Convert.ToInt32(arrayList[j]);
+                restriction.wordIndexes[j] = Convert.ToInt32(foundWordIndexes[j]);
             }
             restriction.update = false;
             restriction.ready = true;

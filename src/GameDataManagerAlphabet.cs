@@ -56,7 +56,7 @@ public class GameDataManagerAlphabet : MonoBehaviour
             {
                 // Menu names are expected to contain '_', and the part after the first '_' is
                 // taken as the language id.
-                availableLangs = (string[])RuntimeServices.AddArrays(typeof(string), availableLangs, new string[] { ((UnityEngine.Object)(menus[index])).name.Split(new char[] { "_"[0] })[1] });
+                availableLangs = (string[])RuntimeServices.AddArrays(typeof(string), availableLangs, new string[] { menus[index].name.Split(new char[] { "_"[0] })[1] });
             }
             index++;
         }
@@ -118,7 +118,7 @@ public class GameDataManagerAlphabet : MonoBehaviour
         {
             commonClickHandler.Update();
             activeCamera = k.cameraManager.GetCurrentCamera();
-            hits = Physics.RaycastAll(((Camera)(activeCamera.GetComponent<Camera>())).ScreenPointToRay(Input.mousePosition), float.PositiveInfinity, ((Camera)(activeCamera.GetComponent<Camera>())).cullingMask);
+            hits = Physics.RaycastAll(activeCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition), float.PositiveInfinity, activeCamera.GetComponent<Camera>().cullingMask);
             SetOrderScale();
             UpdateClick();
             SetMenuText();
@@ -131,8 +131,8 @@ public class GameDataManagerAlphabet : MonoBehaviour
         int i;
         int j;
         RaycastHit raycastHit;
-        int index;
-        int index2;
+        int hoveredIndex;
+        int orderIndex;
         if (GetCurrentGameData() != null)
         {
             i = 0;
@@ -146,34 +146,34 @@ public class GameDataManagerAlphabet : MonoBehaviour
             for (j = 0; j < hits.Length; j++)
             {
                 raycastHit = hits[j];
-                index = -1;
-                index2 = 0;
-                for (; index2 < GetCurrentGameData().order.Length; index2++)
+                hoveredIndex = -1;
+                orderIndex = 0;
+                for (; orderIndex < GetCurrentGameData().order.Length; orderIndex++)
                 {
-                    if (raycastHit.collider.gameObject == GetCurrentGameData().order[index2])
+                    if (raycastHit.collider.gameObject == GetCurrentGameData().order[orderIndex])
                     {
-                        index = index2;
+                        hoveredIndex = orderIndex;
                         // A hover lower than index 6 is raised to 6, so the smallest level always
                         // has 7 letters; every letter up to it is enlarged to 1.2 and the rest go
                         // to 0.85.
-                        if (index <= 6) index = 6;
+                        if (hoveredIndex <= 6) hoveredIndex = 6;
                         break;
                     }
                 }
-                index2 = 0;
-                for (; index2 < GetCurrentGameData().order.Length; index2++)
+                orderIndex = 0;
+                for (; orderIndex < GetCurrentGameData().order.Length; orderIndex++)
                 {
-                    if (index2 <= index)
-                        GetCurrentGameData().orderScale[index2] = 1.2f;
-                    else GetCurrentGameData().orderScale[index2] = 0.85f;
+                    if (orderIndex <= hoveredIndex)
+                        GetCurrentGameData().orderScale[orderIndex] = 1.2f;
+                    else GetCurrentGameData().orderScale[orderIndex] = 0.85f;
                 }
             }
-            int index3;
+            int resetIndex;
             if (hits.Length == 0)
             {
-                for (index3 = 0; index3 < GetCurrentGameData().order.Length; index3++)
+                for (resetIndex = 0; resetIndex < GetCurrentGameData().order.Length; resetIndex++)
                 {
-                    GetCurrentGameData().orderScale[index3] = 0.85f;
+                    GetCurrentGameData().orderScale[resetIndex] = 0.85f;
                 }
             }
         }
@@ -196,9 +196,9 @@ public class GameDataManagerAlphabet : MonoBehaviour
                     if (index <= 6) index = 6;
                     // Shows the word count of the hovered level, counted with the same minimum of
                     // 6, and only when it is not zero.
-                    int num = GetCurrentGameData().restrictionList[index].words.Length;
-                    if (menuText != null && num > 0)
-                        menuText.SetText(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("(", num), ")"));
+                    int wordCount = GetCurrentGameData().restrictionList[index].words.Length;
+                    if (menuText != null && wordCount > 0)
+                        menuText.SetText(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("(", wordCount), ")"));
                     break;
                 }
             }
@@ -242,10 +242,10 @@ public class GameDataManagerAlphabet : MonoBehaviour
         GetCurrentGameData();
         if (k.dataSource.accessMode == DataAccessMode.Internal)
         {
-            GameObject gameObject = GameObject.Find(kConstants.RENDERPLAYER_UNIQUE_NAME);
-            if (gameObject)
+            GameObject renderPlayerObject = GameObject.Find(kConstants.RENDERPLAYER_UNIQUE_NAME);
+            if (renderPlayerObject)
             {
-                gameObject.SendMessage("LoadNarration", new object[] { langId, false });
+                renderPlayerObject.SendMessage("LoadNarration", new object[] { langId, false });
             }
         }
         // It indexes with gameDataIndex, which keeps its old value when no game data matches the

@@ -18,19 +18,19 @@ public class HoverObject : MonoBehaviour
 	{
 		// In edit mode a missing click handler is added and wired to the manager's DoHover with
 		// this object as parameter; this needs a HoverObjectManager in the scene.
-		colliderClickHandler = (ColliderClickHandler)((Component)this).gameObject.GetComponent(typeof(ColliderClickHandler));
+		colliderClickHandler = (ColliderClickHandler)gameObject.GetComponent(typeof(ColliderClickHandler));
 		
 		if (Application.isPlaying) {
 			originalPosition = transform.position;
 			desiredPosition = transform.position;
 		} else {
 			if (colliderClickHandler == null) {
-				colliderClickHandler = (ColliderClickHandler)((Component)this).gameObject.AddComponent(typeof(ColliderClickHandler));
+				colliderClickHandler = (ColliderClickHandler)gameObject.AddComponent(typeof(ColliderClickHandler));
 				
 				ColliderClickHandlerMessageData thisHoverObjectManager = new ColliderClickHandlerMessageData();
 				thisHoverObjectManager.@object = ((HoverObjectManager)FindObjectOfType(typeof(HoverObjectManager))).gameObject;
 				thisHoverObjectManager.functionName = "DoHover";
-				thisHoverObjectManager.gameObjectParameters = ((GameObject[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GameObject), thisHoverObjectManager.gameObjectParameters, new GameObject[]{((Component)this).gameObject}));
+				thisHoverObjectManager.gameObjectParameters = ((GameObject[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GameObject), thisHoverObjectManager.gameObjectParameters, new GameObject[]{gameObject}));
 				colliderClickHandler.onClickEvents = ((ColliderClickHandlerMessageData[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(ColliderClickHandlerMessageData), colliderClickHandler.onClickEvents, new ColliderClickHandlerMessageData[]{thisHoverObjectManager}));
 			}
 		}

@@ -49,7 +49,7 @@ public class PanTargetManager : UnityEngine.MonoBehaviour {
 		if (Application.isPlaying && this.cameraOrbit != null) {
 			this.originalScale = this.transform.localScale;
 			if (this.tempCube == null) {
-				this.tempCube = ((Renderer) ((Renderer) GameObject.CreatePrimitive(PrimitiveType.Cube).GetComponent(typeof(Renderer))));
+				this.tempCube = ((Renderer) GameObject.CreatePrimitive(PrimitiveType.Cube).GetComponent(typeof(Renderer)));
 				this.tempCube.name = "tempCube";
 			}
 			this.tempCube.transform.SetParent(this.transform);
@@ -74,7 +74,7 @@ public class PanTargetManager : UnityEngine.MonoBehaviour {
 			if (this.tempTarget == null) {
 				this.tempTarget = (new GameObject("tempTarget")).transform;
 				this.tempTarget.transform.position = this.cameraOrbit.target.position;
-				kService.temporary.Attach(this.tempTarget, RuntimeServices.op_Addition(((MonoBehaviour) this).gameObject.name, "_tempTarget"));
+				kService.temporary.Attach(this.tempTarget, RuntimeServices.op_Addition(this.gameObject.name, "_tempTarget"));
 			}
 			// The cube only serves as a measuring box, so it is hidden and does not collide.
 			this.tempCube.enabled = false;
@@ -130,15 +130,15 @@ public class PanTargetManager : UnityEngine.MonoBehaviour {
 				this.targetDistance = Vector3.Distance(this.cameraOrbit.transform.position, this.cameraOrbit.target.position);
 				// This is the visible frustum height at a distance: 2 * tan(fov / 2) * distance.
 				// For fov 60 at distance 10 it is about 2 * 0.577 * 10 = 11.55.
-				this.minimumViewHeight = (2.0f * Mathf.Tan(((this.GetMinFoV(this.cameraOrbit) * 0.5f) * (((float)3.14159274101257))) / 180.0f)) * this.GetMinDistance(this.cameraOrbit);
-				this.maximumViewHeight = (2.0f * Mathf.Tan(((this.GetMaxFoV(this.cameraOrbit) * 0.5f) * (((float)3.14159274101257))) / 180.0f)) * this.GetMaxDistance(this.cameraOrbit);
-				this.viewHeight = (2.0f * Mathf.Tan(((((Camera) this.cameraOrbit.GetComponent<Camera>()).fieldOfView * 0.5f) * (((float)3.14159274101257))) / 180.0f)) * this.targetDistance;
+				this.minimumViewHeight = (2.0f * Mathf.Tan(((this.GetMinFoV(this.cameraOrbit) * 0.5f) * Mathf.PI) / 180.0f)) * this.GetMinDistance(this.cameraOrbit);
+				this.maximumViewHeight = (2.0f * Mathf.Tan(((this.GetMaxFoV(this.cameraOrbit) * 0.5f) * Mathf.PI) / 180.0f)) * this.GetMaxDistance(this.cameraOrbit);
+				this.viewHeight = (2.0f * Mathf.Tan(((this.cameraOrbit.GetComponent<Camera>().fieldOfView * 0.5f) * Mathf.PI) / 180.0f)) * this.targetDistance;
 			}
 			else {
 				// An orthographic size is half the view height, hence the doubling.
 				this.minimumViewHeight = this.cameraOrbit.zoomOrthographicMinimum * 2.0f;
 				this.maximumViewHeight = this.cameraOrbit.zoomOrthographicMaximum * 2.0f;
-				this.viewHeight = ((Camera) this.cameraOrbit.GetComponent<Camera>()).orthographicSize * 2.0f;
+				this.viewHeight = this.cameraOrbit.GetComponent<Camera>().orthographicSize * 2.0f;
 			}
 			// The pan height is what the reach leaves after the view height, floored at 0. For
 			// example, reach 20 with a maximum view height of 12 gives 8.
@@ -288,10 +288,10 @@ public class Text2DStickAreaManagerColliderData {
 	public virtual Collider CreateCollider (string name, Transform parent) {
 		// A cube primitive brings its own BoxCollider. Its renderer is turned off so only the
 		// collider remains.
-		Collider tempCollider = ((Collider) ((BoxCollider) GameObject.CreatePrimitive(PrimitiveType.Cube).GetComponent(typeof(BoxCollider))));
+		Collider tempCollider = ((BoxCollider) GameObject.CreatePrimitive(PrimitiveType.Cube).GetComponent(typeof(BoxCollider)));
 		tempCollider.gameObject.name = name;
 		tempCollider.transform.SetParent(parent);
-		((Renderer) ((Component) tempCollider.gameObject.GetComponent(typeof(Renderer)))).enabled = false;
+		((Renderer) tempCollider.gameObject.GetComponent(typeof(Renderer))).enabled = false;
 		return tempCollider;
 	}
 }
@@ -345,7 +345,7 @@ public class Text2DStickAreaManagerRectData {
 			while (i < k.textManager.text2Ds.Length) {
 				// The list is rebuilt on every call, so texts that went inactive or unstuck drop
 				// out at once.
-				if (k.textManager.text2Ds[i].gameObject.activeSelf && k.textManager.text2Ds[i].stuck) this.text2Ds = ((kText2D[]) RuntimeServices.AddArrays(typeof(kText2D), (System.Array) this.text2Ds, (System.Array)(new kText2D[] {k.textManager.text2Ds[i]})));
+				if (k.textManager.text2Ds[i].gameObject.activeSelf && k.textManager.text2Ds[i].stuck) this.text2Ds = ((kText2D[]) RuntimeServices.AddArrays(typeof(kText2D), this.text2Ds, new kText2D[] {k.textManager.text2Ds[i]}));
 				++i;
 			}
 		}
@@ -444,10 +444,10 @@ public class Text2DStickAreaManagerRectData {
 			}
 		}
 		if (minDistanceHit > -1) {
-			this.debugFromPositions = ((Vector3[]) RuntimeServices.AddArrays(typeof(Vector3), (System.Array) this.debugFromPositions, (System.Array)(new Vector3[] {raycastFromPosition})));
-			this.debugToPositions = ((Vector3[]) RuntimeServices.AddArrays(typeof(Vector3), (System.Array) this.debugToPositions, (System.Array)(new Vector3[] {hits[minDistanceHit].point})));
-			this.debugFromPositions = ((Vector3[]) RuntimeServices.AddArrays(typeof(Vector3), (System.Array) this.debugFromPositions, (System.Array)(new Vector3[] {hits[minDistanceHit].point})));
-			this.debugToPositions = ((Vector3[]) RuntimeServices.AddArrays(typeof(Vector3), (System.Array) this.debugToPositions, (System.Array)(new Vector3[] {hits[minDistanceHit].point + offset})));
+			this.debugFromPositions = ((Vector3[]) RuntimeServices.AddArrays(typeof(Vector3), this.debugFromPositions, new Vector3[] {raycastFromPosition}));
+			this.debugToPositions = ((Vector3[]) RuntimeServices.AddArrays(typeof(Vector3), this.debugToPositions, new Vector3[] {hits[minDistanceHit].point}));
+			this.debugFromPositions = ((Vector3[]) RuntimeServices.AddArrays(typeof(Vector3), this.debugFromPositions, new Vector3[] {hits[minDistanceHit].point}));
+			this.debugToPositions = ((Vector3[]) RuntimeServices.AddArrays(typeof(Vector3), this.debugToPositions, new Vector3[] {hits[minDistanceHit].point + offset}));
 			// Maps the hit back from world space into top-down screen coordinates relative to the
 			// collider parent. Subtracting the offset places the text rect's facing corner on the
 			// hit point.
@@ -466,10 +466,10 @@ public class Text2DStickAreaManagerRectData {
 			return true;
 		}
 		else {
-			this.debugFromPositions = ((Vector3[]) RuntimeServices.AddArrays(typeof(Vector3), (System.Array) this.debugFromPositions, (System.Array)(new Vector3[] {raycastFromPosition})));
-			this.debugToPositions = ((Vector3[]) RuntimeServices.AddArrays(typeof(Vector3), (System.Array) this.debugToPositions, (System.Array)(new Vector3[] {raycastToPosition})));
-			this.debugFromPositions = ((Vector3[]) RuntimeServices.AddArrays(typeof(Vector3), (System.Array) this.debugFromPositions, (System.Array)(new Vector3[] {raycastToPosition})));
-			this.debugToPositions = ((Vector3[]) RuntimeServices.AddArrays(typeof(Vector3), (System.Array) this.debugToPositions, (System.Array)(new Vector3[] {raycastToPosition + offset})));
+			this.debugFromPositions = ((Vector3[]) RuntimeServices.AddArrays(typeof(Vector3), this.debugFromPositions, new Vector3[] {raycastFromPosition}));
+			this.debugToPositions = ((Vector3[]) RuntimeServices.AddArrays(typeof(Vector3), this.debugToPositions, new Vector3[] {raycastToPosition}));
+			this.debugFromPositions = ((Vector3[]) RuntimeServices.AddArrays(typeof(Vector3), this.debugFromPositions, new Vector3[] {raycastToPosition}));
+			this.debugToPositions = ((Vector3[]) RuntimeServices.AddArrays(typeof(Vector3), this.debugToPositions, new Vector3[] {raycastToPosition + offset}));
 			text.SetExternalStuckHandling(true);
 			text.SetStuckPosition(Vector3.zero, false);
 			return false;

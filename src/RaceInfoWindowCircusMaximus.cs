@@ -30,8 +30,8 @@ public class RaceInfoWindowCircusMaximus : kWindow
   
   public override void Content(Rect rect , bool isRTL , Event @event )
   {
-    int choiceIndex = default(int);
-    int otherIndex = default(int);
+    int choiceIndex;
+    int otherIndex;
     // The language data child at xmlChildIndex supplies the title, the intro and the three
     // difficulty labels.
     node = kData.language.dataXML.children[xmlChildIndex];
@@ -53,9 +53,9 @@ public class RaceInfoWindowCircusMaximus : kWindow
         hardText = kConverter.TextToRTL(node.attributes["difficulty_2"], GetType().Name + node.attributes["difficulty_2"]);
         // Labels are added in order easy, medium, hard, so index 0 is always easy in both
         // branches.
-        difficultyLabels = (string[]) Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(string), (Array) difficultyLabels, (Array) new string[]{kConverter.TextToRTL(node.attributes["difficulty_0"], GetType().Name + node.attributes["difficulty_0"])});
-        difficultyLabels = (string[]) Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(string), (Array) difficultyLabels, (Array) new string[]{kConverter.TextToRTL(node.attributes["difficulty_1"], GetType().Name + node.attributes["difficulty_1"])});
-        difficultyLabels = (string[]) Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(string), (Array) difficultyLabels, (Array) new string[]{kConverter.TextToRTL(node.attributes["difficulty_2"], GetType().Name + node.attributes["difficulty_2"])});
+        difficultyLabels = (string[]) Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(string), difficultyLabels, new string[]{kConverter.TextToRTL(node.attributes["difficulty_0"], GetType().Name + node.attributes["difficulty_0"])});
+        difficultyLabels = (string[]) Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(string), difficultyLabels, new string[]{kConverter.TextToRTL(node.attributes["difficulty_1"], GetType().Name + node.attributes["difficulty_1"])});
+        difficultyLabels = (string[]) Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(string), difficultyLabels, new string[]{kConverter.TextToRTL(node.attributes["difficulty_2"], GetType().Name + node.attributes["difficulty_2"])});
       }
       else
       {
@@ -64,9 +64,9 @@ public class RaceInfoWindowCircusMaximus : kWindow
         easyText = node.attributes["difficulty_0"];
         mediumText = node.attributes["difficulty_1"];
         hardText = node.attributes["difficulty_2"];
-        difficultyLabels = (string[]) Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(string), (Array) difficultyLabels, (Array) new string[]{node.attributes["difficulty_0"]});
-        difficultyLabels = (string[]) Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(string), (Array) difficultyLabels, (Array) new string[]{node.attributes["difficulty_1"]});
-        difficultyLabels = (string[]) Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(string), (Array) difficultyLabels, (Array) new string[]{node.attributes["difficulty_2"]});
+        difficultyLabels = (string[]) Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(string), difficultyLabels, new string[]{node.attributes["difficulty_0"]});
+        difficultyLabels = (string[]) Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(string), difficultyLabels, new string[]{node.attributes["difficulty_1"]});
+        difficultyLabels = (string[]) Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(string), difficultyLabels, new string[]{node.attributes["difficulty_2"]});
       }
       GUIStyle labelStyle = new GUIStyle("label");
       GUIStyle buttonStyle = new GUIStyle("button");

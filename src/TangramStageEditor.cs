@@ -115,7 +115,7 @@ public class TangramStageEditor : MonoBehaviour
 		if (((combination != String.Empty)
 				&& (!IsStringInArray(combination, thisCombinationStrings))))
 		{
-			thisCombinationStrings = (String[])RuntimeServices.AddArrays(typeof(String), ((Array)(thisCombinationStrings)), new String[] {combination});
+			thisCombinationStrings = (String[])RuntimeServices.AddArrays(typeof(String), thisCombinationStrings, new String[] {combination});
 		}
 		return thisCombinationStrings;
 	}
@@ -234,7 +234,7 @@ public class TangramStageEditor : MonoBehaviour
 		{
 			// Copies are looked up only in play mode; in edit mode the array stays empty and
 			// DoCopy does nothing.
-			copies = (TangramCopyTransforms[])UnityEngine.Object.FindObjectsOfType(typeof(TangramCopyTransforms)) as TangramCopyTransforms[];
+			copies = (TangramCopyTransforms[])UnityEngine.Object.FindObjectsOfType(typeof(TangramCopyTransforms));
 			commonClickHandler = new CommonClickHandler(10, 0.025f);
 		}
 	}
@@ -303,7 +303,7 @@ public class TangramStageEditor : MonoBehaviour
 				// preview.
 				for (
 					i = 0;
-					i < ((Array)cells).Length;
+					i < cells.Length;
 					i++)
 				{
 					cells[i].ResetGhostNumber();
@@ -574,7 +574,7 @@ public class TangramStageEditor : MonoBehaviour
 			if (((cam != null)
 					&& (!IsCameraInArray(cam, cameras))))
 			{
-				cameras = (Camera[])RuntimeServices.AddArrays(typeof(Camera), ((Array)(cameras)), new Camera[] {cam});
+				cameras = (Camera[])RuntimeServices.AddArrays(typeof(Camera), cameras, new Camera[] {cam});
 				cameraCullingMasks = (int[])RuntimeServices.AddArrays(typeof(int), cameraCullingMasks, new int[] {cam.cullingMask});
 			}
 			

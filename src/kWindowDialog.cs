@@ -239,8 +239,8 @@ public class kWindowDialog : kWindow
 		}
 		GUILayout.BeginArea(rect);
 		GUILayout.BeginVertical();
-		float contentMaxWidth = default(float);
-		float contentMinWidth = default(float);
+		float contentMaxWidth;
+		float contentMinWidth;
 		if (dialogMsg != string.Empty)
 		{
 			GUILayout.BeginHorizontal();
