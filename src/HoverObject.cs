@@ -27,11 +27,11 @@ public class HoverObject : MonoBehaviour
 			if (colliderClickHandler == null) {
 				colliderClickHandler = (ColliderClickHandler)gameObject.AddComponent(typeof(ColliderClickHandler));
 				
-				ColliderClickHandlerMessageData thisHoverObjectManager = new ColliderClickHandlerMessageData();
-				thisHoverObjectManager.@object = ((HoverObjectManager)FindObjectOfType(typeof(HoverObjectManager))).gameObject;
-				thisHoverObjectManager.functionName = "DoHover";
-				thisHoverObjectManager.gameObjectParameters = ((GameObject[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GameObject), thisHoverObjectManager.gameObjectParameters, new GameObject[]{gameObject}));
-				colliderClickHandler.onClickEvents = ((ColliderClickHandlerMessageData[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(ColliderClickHandlerMessageData), colliderClickHandler.onClickEvents, new ColliderClickHandlerMessageData[]{thisHoverObjectManager}));
+				ColliderClickHandlerMessageData hoverMessage = new ColliderClickHandlerMessageData();
+				hoverMessage.@object = ((HoverObjectManager)FindObjectOfType(typeof(HoverObjectManager))).gameObject;
+				hoverMessage.functionName = "DoHover";
+				hoverMessage.gameObjectParameters = ((GameObject[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(GameObject), hoverMessage.gameObjectParameters, new GameObject[]{gameObject}));
+				colliderClickHandler.onClickEvents = ((ColliderClickHandlerMessageData[])Boo.Lang.Runtime.RuntimeServices.AddArrays(typeof(ColliderClickHandlerMessageData), colliderClickHandler.onClickEvents, new ColliderClickHandlerMessageData[]{hoverMessage}));
 			}
 		}
 	}
