@@ -1223,13 +1223,12 @@ public class ChemGame : MonoBehaviour
 				// game camera itself; its field of view is kept equal to the game camera's.
 				Component[] childCameras = gameCamera.gameObject.GetComponentsInChildren(typeof(Camera));
 				int cameraIndex = 0;
-				Component[] cameras = childCameras;
-				int cameraCount = cameras.Length;
+				int cameraCount = childCameras.Length;
 				while (cameraIndex < cameraCount)
 				{
-					if ((Camera)cameras[cameraIndex] != gameCamera.GetComponent<Camera>())
+					if ((Camera)childCameras[cameraIndex] != gameCamera.GetComponent<Camera>())
 					{
-						cursorCamera = (Camera)cameras[cameraIndex];
+						cursorCamera = (Camera)childCameras[cameraIndex];
 						break;
 					}
 					cameraIndex++;
