@@ -16,10 +16,9 @@ public class PanSpeedManager : MonoBehaviour
 			for (int i = 0; i < cameras.Length; i++) {
 				kCameraOrbit camera = cameras[i];
 				if (camera && camera.enabled && !camera.IsFlying() && !camera.IsFading()) {
-					// This uses the pixels-per-unit value measured on the previous frame. On the
-					// first frame the value is 0, so the speed is infinite until a measurement
-					// exists.
-					camera.panSpeed = (1/baseSpeed) / pixelCountOnUnit;
+					// This uses the pixels-per-unit value measured on the previous frame. Until a
+					// measurement above 0 exists, the speed stays as it was.
+					if (pixelCountOnUnit > 0) camera.panSpeed = (1/baseSpeed) / pixelCountOnUnit;
 
 					// Probes to the camera's right from 1e9 units, dividing by 10 each time for up
 					// to 20 tries, until the probe point lands on screen. Pixels per unit is then

@@ -224,8 +224,13 @@ public class CameraTests : SceneTest
 		var orbit = Cam<kCameraOrbit>("orbit", new Vector3(0, 0, -10), c => c.target = target);
 		var go = Scene.Inactive("pan");
 		go.AddComponent<PanSpeedManager>().cameras = new[] { orbit };
+		// A pan held while the manager starts moves the target by nothing until the first measurement.
+		Engine.MouseDown(400, 300, 1);
+		Engine.Frame();
 		go.SetActive(true);
 		Engine.Frame(2);
+		Assert.Equal(Vector3.zero, target.position);
+		Engine.MouseUp(400, 300, 1);
 		// 600 pixels show 2 tan(30) 10 units at the target: 51 whole pixels per unit.
 		Assert.Equal(50f / 51f, orbit.panSpeed, 4);
 
