@@ -1600,7 +1600,7 @@ public class RenderPlayer : MonoBehaviour
 
 		SetCurrentCategories(bundleUrl);
 		
-		if (skin.Contains("Flat")) {
+		if (skin != null && skin.Contains("Flat")) {
 			skin = "Flat";
 		} else {
 			skin = "Default";

@@ -219,7 +219,8 @@ public class RenderPlayerTests : SceneTest, IDisposable
 		ExternalScene("demo/plain/castle", "castle", languages: "en,de");
 		Write("demo/plain/castle/Bundles/Android/Main/castle.unity3d.txt", "version: 3\ncrc: 0\nmainAssetVersion: 1.2");
 		var server = Serve();
-		var player = Player();
+		// Neither the start-up JSON nor the player's service JSON names a skin: the default one is taken.
+		var player = Player(setup: p => p.serviceJson = new TextAsset("{\"settings\":{\"fontSizes\":[100,125]}}"));
 		Open(player, StartJson(server.Url("demo/plain/castle/index.html"), ",\"ns\":true,\"sceneState\":\"\",\"globals\":{\"language\":\"de\",\"baseUrl\":\"" + server.Url() + "\"}"));
 
 		Assert.True(kGlobals.sceneStarted);
