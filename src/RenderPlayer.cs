@@ -1208,7 +1208,7 @@ public class RenderPlayer : MonoBehaviour
 						
 						//The GET proccess
 						DownloadStruct www = downloadManager.CreateDownload(galvodexInitUrl, false);
-						StartCoroutine(www.WaitForDownload());
+						yield return StartCoroutine(www.WaitForDownload());
 
 						if (!string.IsNullOrEmpty(www.error)) {
 							hasGalvodex = false;

@@ -220,7 +220,7 @@ public class RenderPlayerTests : SceneTest, IDisposable
 		Write("demo/plain/castle/Bundles/Android/Main/castle.unity3d.txt", "version: 3\ncrc: 0\nmainAssetVersion: 1.2");
 		var server = Serve();
 		// Neither the start-up JSON nor the player's service JSON names a skin: the default one is taken.
-		var player = Player(setup: p => p.serviceJson = new TextAsset("{\"settings\":{\"fontSizes\":[100,125]}}"));
+		var player = Player(RenderPlayerMode.GalvoDex_Windows, p => p.serviceJson = new TextAsset("{\"settings\":{\"fontSizes\":[100,125]}}"));
 		Open(player, StartJson(server.Url("demo/plain/castle/index.html"), ",\"ns\":true,\"sceneState\":\"\",\"globals\":{\"language\":\"de\",\"baseUrl\":\"" + server.Url() + "\"}"));
 
 		Assert.True(kGlobals.sceneStarted);
@@ -229,6 +229,8 @@ public class RenderPlayerTests : SceneTest, IDisposable
 		Assert.Equal("castle", k.data.GetSceneId());
 		Assert.Equal(DataAccessMode.External, k.dataSource.accessMode);
 		Assert.Equal(server.Url(), k.dataSource.GetBaseUrl());
+		// The API's init request found nothing on this server.
+		Assert.False(player.HasGalvodex());
 		Assert.Equal("castle de", kData.language.dataXML.children[0].attributes["cim"]);
 		Assert.Equal("plain", player.GetCurrent3DSubCategory());
 		Assert.Equal(new[] { server.Url("demo/plain/castle") }, player.bundleUrlHistory);
