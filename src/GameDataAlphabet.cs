@@ -614,6 +614,7 @@ public class GameDataAlphabet : MonoBehaviour
         if (setRestrictionEnabled)
         {
             SetRestriction();
+            setRestrictionEnabled = false;
         }
         if (restriction.ready && logicDragAndDropAlphabet)
         {

@@ -149,8 +149,9 @@ public class AlphabetTests : SceneTest
 	{
 		var manager = Scene(out var cam, out var dragDrop);
 		var words = manager.logicDragAndDropAlphabet;
-		manager.gameData[0].restriction = manager.gameData[0].restrictionList[6];
-		words.StartGame();
+		// The inspector's switch to the saved level 6 starts the game once.
+		manager.gameData[0].selectedIndex = 6;
+		manager.gameData[0].setRestrictionEnabled = true;
 		Engine.Frame();
 		string word = words.randomQuestionWords[0].name;
 		var items = dragDrop.items;
