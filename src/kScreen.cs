@@ -337,7 +337,6 @@ public class kScreen : kAsset
 	{
 		ClearScreenshotTexture();
 		StartCoroutine(CreateScreenshotTexture(width, height));
-		k.events.DoScreenshot(screenshotTexture);
 	}
 	
 	public virtual void TakeScreenshot ()
@@ -363,8 +362,13 @@ public class kScreen : kAsset
 		}
 		screenshotTexture.Apply(true);
 		// Scaling happens only when both sizes are positive. A 0 for either one keeps the full
-		// screen size.
-		if (width > 0 && height > 0) screenshotTexture = ScaleTexture(screenshotTexture, width, height);
+		// screen size. A scaled copy replaces the full-size texture, which is released.
+		if (width > 0 && height > 0) {
+			Texture2D fullSizeTexture = screenshotTexture;
+			screenshotTexture = ScaleTexture(fullSizeTexture, width, height);
+			if (screenshotTexture != fullSizeTexture) Destroy(fullSizeTexture);
+		}
+		k.events.DoScreenshot(screenshotTexture);
 	}
 
 	public virtual Texture2D GetScreenshotTexture ()
@@ -374,6 +378,7 @@ public class kScreen : kAsset
 	
 	public virtual void ClearScreenshotTexture ()
 	{
+		if (screenshotTexture) Destroy(screenshotTexture);
 		screenshotTexture = null;
 	}
 	

@@ -37,6 +37,8 @@ public class ServiceTests : SceneTest
 		public System.Collections.Generic.List<object[]> turned = new System.Collections.Generic.List<object[]>();
 		public void OnScreenResize(object[] p) { resized.Add(p); }
 		public void OnScreenOrientationChanged(object[] p) { turned.Add(p); }
+		public System.Collections.Generic.List<Texture2D> shots = new System.Collections.Generic.List<Texture2D>();
+		public void OnScreenshot(object[] p) { shots.Add((Texture2D)p[0]); }
 	}
 
 	class ClickListener : MonoBehaviour
@@ -150,6 +152,16 @@ public class ServiceTests : SceneTest
 		k.screen.AsyncScaleThumbnail(button, 2, 2);
 		Engine.Frame();
 		Assert.Equal(2, button.thumbnail.width);
+
+		// A screenshot, here scaled, reaches the listeners once it is taken; the next one releases it.
+		var listener = new GameObject("listener").AddComponent<ScreenListener>();
+		k.screen.TakeScreenshot(64, 36);
+		Engine.Frame();
+		Assert.Equal(64, listener.shots.Single().width);
+		k.screen.TakeScreenshot();
+		Engine.Frame();
+		Assert.False(listener.shots[0]);
+		Assert.Equal(640, listener.shots[1].width);
 	}
 
 	[Fact]
