@@ -327,6 +327,7 @@ public class JsonDataConverter : MonoBehaviour {
             // Both managers capture state, but only the render player's manager's JSON is encoded
             // into sceneState.
             RenderPlayer.renderPlayer.sceneStateManager.SetState();
+            if (sceneStateManager == null) sceneStateManager = (SceneStateManager) FindObjectOfType(typeof(SceneStateManager));
             sceneStateManager.SetState();
             locals["sceneState"] = kConverter.EncodeBase64(RenderPlayer.renderPlayer.sceneStateManager.GetJsonContent());
 

@@ -604,11 +604,12 @@ public class RenderPlayerTests : SceneTest, IDisposable
 	public void ASceneStateSavedForThePageIsRestoredWhenThePageSendsItBack()
 	{
 		ExternalScene("demo/plain/tower", "tower", ServicePrefab + "[Door]\n");
+		Write("demo/plain/tower/dbinit", "{\"id\":\"tower\",\"settings\":{}}");
 		var player = Player();
 		Open(player, StartJson(Url("demo/plain/tower")));
 		GameObject.Find("tower(Clone)/Door").transform.localPosition = new Vector3(3, 0, 0);
-		player.sceneStateManager.SetState();
-		string saved = kConverter.EncodeBase64(player.sceneStateManager.GetJsonContent());
+		// The state goes into the JSON for the page.
+		string saved = (string)k.jsonDataConverter.ParseServiceStateIntoTelriLiaJson(kData.service, kData.dbinit, false, true)["locals"]["sceneState"];
 
 		Open(player, StartJson(Url("demo/plain/tower"), ",\"locals\":{\"sceneState\":\"" + saved + "\"}"));
 		Assert.Equal(new Vector3(3, 0, 0), GameObject.Find("tower(Clone)/Door").transform.localPosition);
