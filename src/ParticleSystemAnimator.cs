@@ -57,15 +57,15 @@ public class ParticleSystemAnimator : MonoBehaviour
 							particleData[i].particleSystem.Play();
 							particleData[i].started = true;
 						}
-
-						// A paused system is re-simulated to the exact clip offset and paused
-						// again, so it shows the right frame while seeking.
-						if (particleData[i].particleSystem.isPaused) {
-							particleData[i].particleSystem.Play();
-							particleData[i].particleSystem.Simulate(anim[anim.clip.name].time - particleData[i].startDelay);
-							particleData[i].particleSystem.Pause();
-						} else particleData[i].particleSystem.time = anim[anim.clip.name].time - particleData[i].startDelay;
 					}
+
+					// A paused system is re-simulated to the exact clip offset and paused
+					// again, so it shows the right frame while seeking.
+					if (particleData[i].particleSystem.isPaused) {
+						particleData[i].particleSystem.Play();
+						particleData[i].particleSystem.Simulate(anim[anim.clip.name].time - particleData[i].startDelay);
+						particleData[i].particleSystem.Pause();
+					} else particleData[i].particleSystem.time = anim[anim.clip.name].time - particleData[i].startDelay;
 					particleData[i].simulatedTime = anim[anim.clip.name].time - particleData[i].startDelay;
 				} else {
 					if (anim[anim.clip.name].time < particleData[i].startDelay) particleData[i].particleSystem.Clear();

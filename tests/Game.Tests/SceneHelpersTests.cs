@@ -65,6 +65,13 @@ public class SceneHelpersTests : SceneTest
 		Assert.Equal(0f, particles.time);
 		Engine.Frame(30);
 		Assert.Equal(0.5f, particles.time, 1);
+		// Paused, the clip is scrubbed: the particles are simulated to the new clip time.
+		anim["burst"].speed = 0f;
+		Engine.Frame();
+		anim["burst"].time = 2.2f;
+		Engine.Frame();
+		Assert.Equal(1.2f, particles.time, 3);
+		anim["burst"].speed = 1f;
 		Engine.Frame(60);
 		Assert.Equal(0f, particles.time);
 
