@@ -132,8 +132,8 @@ public class WindowQuizFecskefalva : WindowQuiz
             // giving equal space below.
             Rect rectBtn = new Rect(buttonPosX, posY + (buttonSize.y * .5f), buttonSize.x, buttonSize.y);
 
-            // The alpha is stored in tempColor and only applied after the button is drawn, so it
-            // affects what follows, not this button.
+            // The button is drawn faded while its toggle is off; the color is restored after it.
+            Color windowColor = GUI.color;
             tempColor = GUI.color;
             
             if (helpButtonState)
@@ -141,10 +141,12 @@ public class WindowQuizFecskefalva : WindowQuiz
             else
                 tempColor.a = .5f;
 
+            GUI.color = tempColor;
+
             if (GUI.Button(rectBtn, buttonLabel, _styleButton))
                 helpButtonState = !helpButtonState;
 
-            GUI.color = tempColor;
+            GUI.color = windowColor;
 
             posY += Mathf.FloorToInt(buttonSize.y * 2);
         }

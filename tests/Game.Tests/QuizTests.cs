@@ -338,8 +338,11 @@ public class QuizTests : SceneTest
 		window.Show();
 		Engine.Frame(10);
 		Assert.Null(Drawn("village map"));
+		// The button is faded while its map is off.
+		Assert.Equal(0.5f, Drawn("Map").color.a);
 		ClickOn("Map");
 		Engine.Frame(10);
+		Assert.Equal(1f, Drawn("Map").color.a);
 		Assert.True(map.enabled);
 		Assert.NotNull(Drawn("village map"));
 		ClickOn("Map");
