@@ -43,8 +43,8 @@ public class TexScroll : MonoBehaviour
         // Time span of the scroll window, e.g. start 2 and end 7 give 5 seconds.
         this.nettotime = this.end_time - this.start_time;
         // Outside add mode the offsets count as a total to travel across the window, so 0.1 over 5
-        // seconds becomes 0.02 per second. Equal start and end times divide by zero.
-        if (!this.addmode)
+        // seconds becomes 0.02 per second. With no span (equal start and end times) they stay per second.
+        if (!this.addmode && this.nettotime != 0)
         {
             this.offset_U = this.offset_U / this.nettotime;
             this.offset_V = this.offset_V / this.nettotime;

@@ -43,6 +43,15 @@ public class SceneHelpersTests : SceneTest
 		scroll.offset_U = 1.5f;
 		Engine.Frame(30);
 		Assert.Equal(0.8f, material.GetTextureOffset("_MainTex").x, 3);
+
+		// Out of add mode with no time span (start and end both 0) the offsets are taken per second.
+		var riverMaterial = new Material(Shader.Find("Diffuse"));
+		var river = Scene.Inactive("river");
+		river.AddComponent<MeshRenderer>().sharedMaterials = new[] { riverMaterial };
+		river.AddComponent<TexScroll>().diffuse = true;
+		river.SetActive(true);
+		Engine.Frame(30);
+		Assert.Equal(0.1f, riverMaterial.GetTextureOffset("_MainTex").y, 3);
 	}
 
 	[Fact]
