@@ -75,7 +75,7 @@ public class LogicControlDragAndDropAlphabet : LogicDragAndDrop
             if (items[i] != null)
             {
                 int positions = items[i].GetOriginalPositionsLength();
-                for (int j = 0; j < positions; j += 1)
+                for (int j = positions - 1; j >= 0; j -= 1)
                 {
                     Vector3 originalPosition = items[i].GetOriginalPosition(j);
                     // When the selected item takes a target position, that position is removed
@@ -83,8 +83,7 @@ public class LogicControlDragAndDropAlphabet : LogicDragAndDrop
                     // Items sharing the selected item's name keep it.
                     if (selectedItem.GetOriginalPosition(index) == originalPosition && selectedItem.name != items[i].name)
                     {
-                        // Removing while iterating over j skips the entry that shifts into slot j;
-                        // positions is not re-read, so later reads may pass the new length.
+                        // j runs backwards, so a removal shifts only the entries already read.
                         items[i].RemoveOriginalPosition(j);
                     }
                 }
