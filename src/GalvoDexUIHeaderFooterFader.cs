@@ -59,14 +59,14 @@ public class GalvoDexUIHeaderFooterFader : MonoBehaviour
         this.isVisibleInCurrentPage = (this.isVisibleInLastPage ? true : !app.manager.isLastPage && !app.controller.searchActive);
       
 
+          // A position of exactly 1 counts as 0 unless the list was last scrolled near the top, so
+          // an initial or reset position of 1 does not hide the element.
+          if (this.scrollValue == 0 || (this.scrollValue == 1 && !this.isTrueOne))  this.scrollValue = 0 ;
+
           // Hysteresis: isTrueOne is set above 0.8 and cleared below 0.2, so in between the last
           // direction is kept.
           if (this.scrollValue >= 0.8f) this.isTrueOne = true ;
           if (this.scrollValue <= 0.2f) this.isTrueOne = false ;
-
-          // A position of exactly 1 counts as 0 unless the list was last scrolled near the top, so
-          // an initial or reset position of 1 does not hide the element.
-          if (this.scrollValue == 0 || (this.scrollValue == 1 && !this.isTrueOne))  this.scrollValue = 0 ;
 
           if (this.scrollValue <= 0) this.scrollValue = 0 ;
           

@@ -539,9 +539,9 @@ public class PhoneAppTests : SceneTest
 		fader.backGround = floats[0].gameObject;
 		fader.button = floats[1].gameObject;
 		root.SetActive(true);
+		// At the list's first position, the top, the footer shows.
 		Engine.Frame(2);
-		Assert.Equal(0f, group.alpha);
-		Assert.All(floats, f => Assert.Equal(-600f, f.transform.localPosition.x));
+		Assert.Equal(1f, group.alpha);
 
 		scroll.verticalNormalizedPosition = 0.25f;
 		Engine.Frame(15);
@@ -555,6 +555,10 @@ public class PhoneAppTests : SceneTest
 		Assert.Equal(0.1f, group.alpha, 3);
 		Assert.All(floats, f => Assert.False(f.gameObject.activeSelf));
 		Assert.All(floats, f => Assert.Equal(-600f, f.transform.localPosition.x));
+		// Scrolled up from near the top to the top itself, it is hidden.
+		scroll.verticalNormalizedPosition = 1f;
+		Engine.Frame();
+		Assert.Equal(0f, group.alpha);
 
 		// A list of three tiles or fewer never shows the footer.
 		scroll.verticalNormalizedPosition = 0.25f;
