@@ -539,9 +539,10 @@ public class PhoneAppTests : SceneTest
 		fader.backGround = floats[0].gameObject;
 		fader.button = floats[1].gameObject;
 		root.SetActive(true);
-		// At the list's first position, the top, the footer shows.
+		// At the list's first position, the top, the footer shows and its floats slide in.
 		Engine.Frame(2);
 		Assert.Equal(1f, group.alpha);
+		Assert.All(floats, f => Assert.True(f.isVisible));
 
 		scroll.verticalNormalizedPosition = 0.25f;
 		Engine.Frame(15);
