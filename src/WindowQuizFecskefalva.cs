@@ -134,7 +134,7 @@ public class WindowQuizFecskefalva : WindowQuiz
 
             // The button is drawn faded while its toggle is off; the color is restored after it.
             Color windowColor = GUI.color;
-            tempColor = GUI.color;
+            tempColor = windowColor;
             
             if (helpButtonState)
                 tempColor.a = 1f;
